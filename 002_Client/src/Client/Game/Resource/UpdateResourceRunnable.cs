@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace ElsaFen.Resource
+{
+    using Execute;
+    using Transport;
+
+    /// <summary>
+    /// 更新列表中的资源
+    /// </summary>
+    public class UpdateResourceRunnable : Runnable, IDisposable
+    {
+        private MultiFileDownload runnable;
+        
+        public static UpdateResourceRunnable Create(params PackageInfo[] packages)
+        {
+            UpdateResourceRunnable op;
+            var err = string.Join("", packages.Select(x => x.name));
+            if (Client.Running.TryGetOrCreate($"[UPDATE RESOURCES LIST]{err}", out op))
+            {
+                return op;
+            }
+            /*
+             * 开始下载
+             */
+            op.runnable = MultiFileDownload.Create(packages);
+            op.Execute(op.runnable.Waitting);
+            op.Execute(() => { op.RefreshLocalFileList(); });
+            return op;
+        }
+
+        public Runnable ListenerProgres(Action<float> callback)
+        {
+            runnable.ListenerProgres(callback);
+            return this;
+        }
+        
+
+        public override bool EnsureExecutedSuccessful()
+        {
+            return runnable.EnsureExecutedSuccessful();
+        }
+
+        /*
+         * 更新本地文件列表
+         */
+        private void RefreshLocalFileList()
+        {
+            var packages = runnable.result.Select(x => x.package).ToList();//采集此次更新的模块列表
+            var file = new Dictionary<string, List<PackageInfo>>();
+            foreach (PackageInfo package in packages)
+            {
+                if (!file.TryGetValue(package.module, out var list))
+                {
+                    file.Add(package.module, list = new List<PackageInfo>());
+                }
+                list.Add(package);
+            }
+
+            //遍历所有自模块产生新列表
+            foreach (var packageVar in file)
+            {
+                string val = JsonConvert.SerializeObject(packageVar.Value);
+                byte[] bytes = val.GetBytes();
+                Client.File.WriterData(AppConfig.GetModuleFileListName(packageVar.Key), bytes);
+                Client.Console.WriteLine($"更新{AppConfig.GetModuleFileListName(packageVar.Key)}文件列表{val}");
+            }
+        }
+    }
+}

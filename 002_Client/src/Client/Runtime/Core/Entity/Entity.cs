@@ -1,0 +1,36 @@
+using System;
+
+namespace ElsaFen.Game
+{
+   public sealed class Entity : IDisposable
+   {
+      public int guid
+      {
+         get;
+      }
+
+      public World world
+      {
+         get;
+         private set;
+      }
+
+      public Visibility visibility
+      {
+         get;
+         set;
+      }
+
+      internal Entity(int guild, World world)
+      {
+         this.guid = guild;
+         this.world = world;
+      }
+
+      public void Dispose()
+      {
+         this.world = null;
+         this.visibility = Visibility.Inactived;
+      }
+   }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using WebSocketSharp;
+namespace ElsaFen.Transport.Web
+{
+
+    public sealed class WebSocket : Common.IChannel
+    {
+
+        private List<Common.IChannelHandler> handlers = new List<Common.IChannelHandler>();
+        private readonly Dictionary<Type, Action<object>> waitingList = new Dictionary<Type, Action<object>>();
+        private WebSocketSharp.WebSocket _websocket;
+        private string url;
+        private INetworkSerialized serialized;
+
+        public bool IsConnected => _websocket != null && _websocket.IsConnected;
+
+        private TaskCompletionSource taskCompletionSource;
+
+        /// <summary>
+        /// create a web socket link
+        /// </summary>
+        /// <param name="url">server url</param>
+        /// <param name="serialized">serialized</param>
+        public WebSocket(string url, INetworkSerialized serialized)
+        {
+            this.url = url;
+            this.serialized = serialized;
+        }
+
+        public void AddOutput(Common.IChannelHandler handler)
+        {
+            handlers.Add(handler);
+        }
+
+        public void RemoveOutput(Common.IChannelHandler handler)
+        {
+            handlers.Remove(handler);
+        }
+        public Task Close()
+        {
+            _websocket.Close();
+            return Task.CompletedTask;
+        }
+        public Task Connect()
+        {
+            taskCompletionSource = new TaskCompletionSource();
+            _websocket = new WebSocketSharp.WebSocket(url);
+            _websocket.OnOpen += OnConnectCompletion;
+            _websocket.OnError += OnWebSocketCrashErrord;
+            _websocket.OnMessage += OnWebSocketRecvied;
+            _websocket.OnClose += OnWebSocketClosed;
+            _websocket.Connect();
+            Client.Tools.RunningInMainThread(() =>
+            {
+                for (int i = 0; i < handlers.Count; i++)
+                {
+                    handlers[i].HandleActived(this);
+                }
+            });
+            return Task.CompletedTask;
+        }
+
+        private void OnWebSocketClosed(object sender, CloseEventArgs e)
+        {
+            Client.Tools.RunningInMainThread(() =>
+            {
+                for (int i = 0; i < handlers.Count; i++)
+                {
+                    handlers[i].HandleInactived(this);
+                }
+            });
+        }
+
+        private void OnWebSocketRecvied(object sender, MessageEventArgs e)
+        {
+            Client.Tools.RunningInMainThread(() =>
+            {
+                var buff = serialized.Deserialized(new ByteBuf(e.RawData));
+                var key = buff.GetType();
+                if (waitingList.TryGetValue(key, out var action))
+                {
+                    action(buff);
+                    waitingList.Remove(key);
+                    return;
+                }
+                for (int i = 0; i < handlers.Count; i++)
+                {
+                    handlers[i].HandleReceive(this, buff);
+                }
+            });
+        }
+
+        private void OnWebSocketCrashErrord(object sender, ErrorEventArgs e)
+        {
+            Client.Tools.RunningInMainThread(() =>
+            {
+                for (int i = 0; i < handlers.Count; i++)
+                {
+                    handlers[i].HandleException(this, e.Exception);
+                }
+            });
+        }
+
+        private void OnConnectCompletion(object sender, EventArgs e)
+        {
+            taskCompletionSource.Completion();
+            taskCompletionSource = null;
+        }
+
+        public Task WriteAndFlush(object message)
+        {
+            var completionSource = new TaskCompletionSource();
+            var buffer = serialized.Serialized(message);
+            _websocket.SendAsync(buffer.GetRaw(), delegate (bool state)
+            {
+                completionSource.Completion();
+            });
+            return completionSource.Task;
+        }
+
+        public Task<T> WriteAndFlush<T>(object meesage)
+        {
+            var completionSource = new TaskCompletionSource<T>();
+            if (waitingList.ContainsKey(typeof(T)))
+            {
+                waitingList[typeof(T)] += (object args) => { completionSource.SetResult((T)args); };
+            }
+            else
+            {
+                waitingList[typeof(T)] = (object args) => { completionSource.SetResult((T)args); };
+            }
+            WriteAndFlush(meesage);
+            return completionSource.Task;
+        }
+    }
+
+}

@@ -1,0 +1,9 @@
+using protocol.game;
+using ProtoBuf;
+
+namespace SHOOTER
+{
+    public class NewAchievePanel : BEventListener
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public class t_error
+{
+    public int id;
+    public string text;
+}

@@ -1,0 +1,5 @@
+public class tdic_attr
+{
+    public int id;
+    public string desc;
+}

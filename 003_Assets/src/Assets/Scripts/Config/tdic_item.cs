@@ -1,0 +1,4 @@
+public class tdic_item : tdic_reward
+{
+
+}

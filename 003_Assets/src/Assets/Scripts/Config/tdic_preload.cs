@@ -1,0 +1,5 @@
+public class tdic_preload
+{
+    public string name;
+    public int num;
+}

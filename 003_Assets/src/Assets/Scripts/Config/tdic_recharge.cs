@@ -1,0 +1,19 @@
+public class tdic_recharge
+{
+    public int id;
+    public int type; // 1金币、5符石、101首充双倍
+    public int item_type;
+    public int value1; // 金币
+    public int value2; // 钻石
+    public int value3; // 赠送钻石
+    public string name;
+    public int value;
+    public int price;
+    public int past_type; // 类型：1临时时间(有时间限制)
+    public string icon;
+    public string code;
+    public string desc;
+    public int color;
+
+    public int check;
+}

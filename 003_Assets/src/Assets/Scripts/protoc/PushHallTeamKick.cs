@@ -1,0 +1,27 @@
+namespace protocol.game
+{
+
+    [global::System.Serializable, global::ProtoBuf.ProtoContractAttribute(Name = @"push_hall_team_kick")]
+    public class push_hall_team_kick : global::ProtoBuf.IExtensible
+    {
+        private ulong _player_guid;
+        [global::ProtoBuf.ProtoMemberAttribute(1, IsRequired = true, Name = @"player_guid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public ulong player_guid
+        {
+            get { return _player_guid; }
+            set { _player_guid = value; }
+        }
+        private ulong _target_guid;
+        [global::ProtoBuf.ProtoMemberAttribute(2, IsRequired = true, Name = @"target_guid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public ulong target_guid
+        {
+            get { return _target_guid; }
+            set { _target_guid = value; }
+        }
+        private global::ProtoBuf.IExtension extensionObject;
+
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+
+}

@@ -1,0 +1,59 @@
+namespace protocol.game
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"rep_hall_rc_has_battle")]
+    public class rep_hall_rc_has_battle : global::ProtoBuf.IExtensible
+    {
+        private int _is_new;
+
+        [global::ProtoBuf.ProtoMemberAttribute(1, IsRequired = true, Name = @"is_new", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int is_new
+        {
+            get => _is_new;
+            set => _is_new = value;
+        }
+
+        private string _udp_ip;
+        [global::ProtoBuf.ProtoMemberAttribute(2, IsRequired = true, Name = @"udp_ip", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public string udp_ip
+        {
+            get => _udp_ip;
+            set => _udp_ip = value;
+        }
+
+        private int _udp_port;
+        [global::ProtoBuf.ProtoMemberAttribute(3, IsRequired = true, Name = @"udp_port", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int udp_port
+        {
+            get => _udp_port;
+            set => _udp_port = value;
+        }
+
+        private string _tcp_ip;
+        [global::ProtoBuf.ProtoMemberAttribute(4, IsRequired = true, Name = @"tcp_ip", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public string tcp_ip
+        {
+            get => _tcp_ip;
+            set => _tcp_ip = value;
+        }
+
+        private int _tcp_port;
+        [global::ProtoBuf.ProtoMemberAttribute(5, IsRequired = true, Name = @"tcp_port", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int tcp_port
+        {
+            get => _tcp_port;
+            set => _tcp_port = value;
+        }
+
+        private string _code;
+        [global::ProtoBuf.ProtoMemberAttribute(6, IsRequired = true, Name = @"code", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public string code
+        {
+            get => _code;
+            set => _code = value;
+        }
+
+        private global::ProtoBuf.IExtension extensionObject;
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

@@ -1,0 +1,10 @@
+using message;
+using mproto;
+using UnityEngine;
+
+namespace SHOOTER
+{
+    public class AchievePanel : BEventListener
+    {
+    }
+}
