@@ -338,7 +338,7 @@ namespace ElsaFen.UI
                 GameObject.DontDestroyOnLoad(canvas.gameObject);
             }
 
-            view.gameObject.SetParent(canvas.gameObject);
+            view.gameObject.AsChildOf(canvas.gameObject);
             var rec = view.gameObject.GetComponent<RectTransform>();
             rec.offsetMax = Vector2.zero;
             rec.offsetMin = Vector2.zero;

@@ -474,7 +474,7 @@ namespace ElsaFen
             {
                 throw new ArgumentNullException("view");
             }
-            UILayer.To(view, layer);
+            UI.UILayer.To(view, layer);
             return view;
         }
 

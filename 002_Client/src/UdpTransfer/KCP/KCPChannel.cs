@@ -4,7 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using Client;
+using static ElsaFen.Client;
 using ElsaFen.Transport.Common;
 
 namespace ElsaFen.Transport.UDP

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Client;
+using static ElsaFen.Client;
 using System;
 
 namespace ElsaFen
@@ -700,7 +700,7 @@ namespace ElsaFen
                 return gameObject;
             }
 
-            var sp = Resource.LoadAsset<Sprite>(sprite, gameObject);
+            var sp = Client.Resource.LoadAsset<Sprite>(sprite, gameObject);
             if (sp == null)
             {
                 return gameObject;
@@ -730,7 +730,7 @@ namespace ElsaFen
                 return gameObject;
             }
 
-            var tex = Resource.LoadAsset<Texture2D>(texture, gameObject);
+            var tex = Client.Resource.LoadAsset<Texture2D>(texture, gameObject);
             if (tex == null)
             {
                 return gameObject;
@@ -767,7 +767,7 @@ namespace ElsaFen
                 return gameObject;
             }
 
-            Resource.LoadAssetAsync<Sprite>(sprite, gameObject).Execute(executed =>
+            Client.Resource.LoadAssetAsync<Sprite>(sprite, gameObject).Execute(executed =>
             {
                 if (executed == null || !executed.EnsureExecutedSuccessful())
                 {
@@ -799,7 +799,7 @@ namespace ElsaFen
                 return gameObject;
             }
 
-            Resource.LoadAssetAsync<Texture2D>(texture, gameObject).Execute(executed =>
+            Client.Resource.LoadAssetAsync<Texture2D>(texture, gameObject).Execute(executed =>
             {
                 if (executed == null || !executed.EnsureExecutedSuccessful())
                 {

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine.UI;
-using Client;
+using static ElsaFen.Client;
 using System.IO;
 using ElsaFen.Execute;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Client;
+using static ElsaFen.Client;
 
 namespace ElsaFen
 {

@@ -3,7 +3,7 @@ using System.Net.Sockets;
 using ElsaFen.Datable;
 using ElsaFen.Event;
 using ElsaFen.Transport.Common;
-using ElsaFen.Transport.Tcp;
+using ElsaFen.Transport.TCP;
 
 namespace ElsaFen.Game
 {

@@ -106,7 +106,7 @@ namespace ElsaFen
     {
         public static Runnable Execute(this Runnable runnable, UnityEngine.WaitUntil wait)
         {
-            return runnable.Execute(() => wait);
+            return (Runnable)runnable.Execute(() => wait);
         }
 
         public static Runnable<T> Execute<T>(this Runnable<T> runnable, UnityEngine.WaitUntil wait)
@@ -116,7 +116,7 @@ namespace ElsaFen
 
         public static Runnable Execute(this Runnable builder, Running running)
         {
-            return builder.Execute(running.Runnable);
+            return (Runnable)builder.Execute(running.Runnable);
         }
 
         public static Runnable<T> Execute<T>(this Runnable<T> builder, Running running)
@@ -131,7 +131,7 @@ namespace ElsaFen
 
         public static Runnable Execute<T2>(this Runnable builder, Func<Runnable, T2, IEnumerator> action, T2 args)
         {
-            return builder.Execute(() => action(builder,args));
+            return (Runnable)builder.Execute(() => action(builder,args));
         }
 
         public static Runnable<T> Execute<T, T2>(this Runnable<T> builder, Func<Runnable<T>, T2, IEnumerator> action, T2 args)

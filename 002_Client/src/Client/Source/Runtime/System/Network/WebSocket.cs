@@ -14,7 +14,7 @@ namespace ElsaFen.Transport.Web
         private string url;
         private INetworkSerialized serialized;
 
-        public bool IsConnected => _websocket != null && _websocket.IsConnected;
+        public bool IsConnected => _websocket != null && _websocket.IsAlive;
 
         private TaskCompletionSource taskCompletionSource;
 

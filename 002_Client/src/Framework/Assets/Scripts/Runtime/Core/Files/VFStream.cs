@@ -138,7 +138,7 @@ namespace ElsaFen.Files
                 return runnable;
             }
 
-            runnable.Execute(IE());
+            runnable.Execute(IE);
             return runnable;
 
             /// <summary>
@@ -280,7 +280,7 @@ namespace ElsaFen.Files
                 return runnable;
             }
 
-            runnable.Execute(IE());
+            runnable.Execute(IE);
             return runnable;
 
             /// <summary>

@@ -6,6 +6,11 @@ namespace ElsaFen.Game
     public enum CameraSort
     {
         /// <summary>
+        /// UI背景
+        /// </summary>
+        Background = 5,
+
+        /// <summary>
         /// 场景世界
         /// </summary>
         GameWorld = 10,
@@ -54,5 +59,10 @@ namespace ElsaFen.Game
         /// GM
         /// </summary>
         Gm = 95,
+
+        /// <summary>
+        /// UI
+        /// </summary>
+        UICamera = 100,
     }
 }

@@ -34,7 +34,7 @@ namespace ElsaFen.Resource
                 return checkRunnable;
             }
             checkRunnable.current_module = module;
-            checkRunnable.Execute(DownloadFileList);
+            checkRunnable.Execute(checkRunnable.DownloadFileList);
 
             return checkRunnable;
         }
