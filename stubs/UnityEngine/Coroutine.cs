@@ -15,6 +15,7 @@ namespace UnityEngine
         internal readonly IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
+        internal bool stopped;
         internal bool atEndOfFrame;
         private object waitFor;
         private int resumeFrame;
@@ -58,7 +59,7 @@ namespace UnityEngine
                 case WaitForSecondsRealtime _:
                     return (realtime ? Time.realtimeSinceStartup : Time.time) >= resumeTime;
                 case Coroutine other:
-                    return other.done;
+                    return other.done && !other.stopped;
                 case AsyncOperation op:
                     return op.isDone;
                 case CustomYieldInstruction custom:

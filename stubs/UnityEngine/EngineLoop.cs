@@ -326,13 +326,20 @@ namespace UnityEngine
             return co;
         }
 
+        /// <summary>Stops a coroutine; as in Unity, a coroutine that yields on it is not resumed.</summary>
         internal static void StopCoroutine(Coroutine co)
         {
-            if (co != null)
+            if (co != null && !co.done)
             {
-                co.done = true;
-                coroutines.Remove(co);
+                co.stopped = true;
+                Finish(co);
             }
+        }
+
+        private static void Finish(Coroutine co)
+        {
+            co.done = true;
+            coroutines.Remove(co);
         }
 
         internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -390,7 +397,7 @@ namespace UnityEngine
                 catch (Exception ex)
                 {
                     Debug.LogException(ex);
-                    StopCoroutine(co);
+                    Finish(co);
                     return;
                 }
                 if (!moved)
@@ -398,7 +405,7 @@ namespace UnityEngine
                     co.stack.Pop();
                     if (co.stack.Count == 0)
                     {
-                        StopCoroutine(co);
+                        Finish(co);
                         return;
                     }
                     continue;

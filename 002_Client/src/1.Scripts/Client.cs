@@ -1134,7 +1134,13 @@ namespace ElsaFen
             /// <returns></returns>
             public static Runnable Combine(params Runnable[] runnables)
             {
-                return null;
+                TryGetOrCreate(Guid.NewGuid().ToString(), out ParallelRunnable parallel);
+                foreach (var runnable in runnables)
+                {
+                    parallel.Execute(runnable);
+                }
+                TryGetOrCreate(Guid.NewGuid().ToString(), out Runnable combined);
+                return (Runnable)combined.Execute(parallel);
             }
         }
 

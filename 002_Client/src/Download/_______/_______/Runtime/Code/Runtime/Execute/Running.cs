@@ -19,7 +19,7 @@ namespace ElsaFen.Execute
 
         public void Cancel()
         {
-            if (state != RunState.Completed && state != RunState.Canceled)
+            if (state == RunState.Completed || state == RunState.Canceled)
             {
                 return;
             }
