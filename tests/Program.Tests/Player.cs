@@ -12,6 +12,18 @@ namespace Program.Tests
     /// <summary>Drives the Unity stand-in's player loop for the tests.</summary>
     public static class Player
     {
+        private static bool initialized;
+
+        /// <summary>What Startup.Start does before anything else: the game world and its camera (once per test run).</summary>
+        public static void Initialize()
+        {
+            if (!initialized)
+            {
+                initialized = true;
+                ElsaFen.Client.Game.Initialized();
+            }
+        }
+
         /// <summary>Runs frames of 1/60 s (simulated time) until the condition holds, or fails after `seconds` of real time.</summary>
         public static void RunUntil(Func<bool> condition, double seconds = 10)
         {

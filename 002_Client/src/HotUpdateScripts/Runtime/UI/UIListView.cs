@@ -109,7 +109,7 @@ namespace ElsaFen
             UIListViewItem item = GetViewItem(key);
             if (item != null)
             {
-                item.Dispose();
+                item.Disable();
                 items.Remove(key);
                 cache.Enqueue(item);
                 sortList.Remove(key);
