@@ -1,0 +1,46 @@
+// Stand-in for the servers the program calls: one console program on 127.0.0.1, on the ports the project's own settings name.
+// The web api and the asset server listen where 002_Client/Resources/AppConfig.json points.
+using System;
+using System.IO;
+using System.Threading;
+
+namespace Servers
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            string root = RepoRoot();
+            using HttpServer http = StartHttp(root, Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json"));
+            Console.WriteLine("servers running; Ctrl-C stops them");
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            stop.WaitOne();
+        }
+
+        /// <summary>The web api and the asset server, on the addresses AppConfig.json names.</summary>
+        public static HttpServer StartHttp(string repoRoot, string versionData)
+        {
+            Settings settings = Settings.Read(repoRoot);
+            HttpServer http = new HttpServer();
+            http.Route(settings.WebApi, new WebApi(versionData).Handle);
+            http.Route(settings.AssetsUrl + "/", new AssetServer(repoRoot, settings, AppContext.BaseDirectory).Handle);
+            http.Start();
+            Console.WriteLine($"web api on {settings.WebApi}, assets on {settings.AssetsUrl}/");
+            return http;
+        }
+
+        /// <summary>The checkout's root: the folder above that holds Program.sln.</summary>
+        public static string RepoRoot()
+        {
+            for (string dir = AppContext.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
+            {
+                if (File.Exists(Path.Combine(dir, "Program.sln")))
+                {
+                    return dir;
+                }
+            }
+            throw new DirectoryNotFoundException("Program.sln not found above " + AppContext.BaseDirectory);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in servers: the addresses and names they take from the project's own settings (002_Client/Resources/AppConfig.json).
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+namespace Servers
+{
+    public sealed class Settings
+    {
+        public string WebApi;
+        public string AssetsUrl;
+        public string DllName;
+        public string[] AotList;
+
+        public static Settings Read(string repoRoot)
+        {
+            JObject config = JObject.Parse(File.ReadAllText(Path.Combine(repoRoot, "002_Client", "Resources", "AppConfig.json")));
+            Settings settings = new Settings { DllName = (string)config["hotfixOptions"]["dllName"], AotList = config["hotfixOptions"]["aotList"].ToObject<string[]>() };
+            foreach (JToken a in config["addressOptions"]["addressDatas"])
+            {
+                if ((bool)a["isOn"] && (string)a["name"] == "webapi")
+                {
+                    settings.WebApi = (string)a["address"];
+                }
+            }
+            foreach (JToken a in config["hotfixOptions"]["AssetsUrl"])
+            {
+                if ((bool)a["isOn"] && settings.AssetsUrl == null)
+                {
+                    settings.AssetsUrl = ((string)a["address"]).TrimEnd('/');
+                }
+            }
+            return settings;
+        }
+    }
+}
