@@ -137,7 +137,6 @@ namespace ElsaFen.Resource
                     SetResult(new Exception("加载资源失败"));
                     yield break;
                 }
-                Client.File.WriterData(fileName, download.bytes, package.version, package.crc);
                 source = download.bytes;
             }
             else

@@ -55,8 +55,14 @@ namespace ElsaFen.Resource
             {
                 if (!file.TryGetValue(package.module, out var list))
                 {
-                    file.Add(package.module, list = new List<PackageInfo>());
+                    var fileName = AppConfig.GetModuleFileListName(package.module);
+                    if (!Client.File.Exists(fileName) || !Client.File.ReadData(fileName).GetString().TryGetJson(out list))
+                    {
+                        list = new List<PackageInfo>();
+                    }
+                    file.Add(package.module, list);
                 }
+                list.RemoveAll(x => x.name == package.name);
                 list.Add(package);
             }
 

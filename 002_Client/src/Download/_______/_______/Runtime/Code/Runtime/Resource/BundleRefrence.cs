@@ -66,13 +66,13 @@ namespace ElsaFen.Resource
                 }
                 return Instantiate<T>(obj, null);
             }
-            if (assetBundle == null || !assetBundle.Contains(url))
+            if (assetBundle == null || !assetBundle.Contains(fileName))
             {
-                Client.Console.WriteError(string.Format("[LOAD ASSET FAIL] {0} {1}", assetBundle == null, assetBundle != null && assetBundle.Contains(url)));
+                Client.Console.WriteError(string.Format("[LOAD ASSET FAIL] {0} {1}", assetBundle == null, assetBundle != null && assetBundle.Contains(fileName)));
                 return null;
             }
 
-            obj = assetBundle.LoadAsset<T>(url);
+            obj = assetBundle.LoadAsset<T>(fileName);
             if ((bool)obj)
             {
                 objects.Add(obj);

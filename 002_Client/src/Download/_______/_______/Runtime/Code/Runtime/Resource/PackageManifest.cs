@@ -50,6 +50,7 @@ namespace ElsaFen.Resource
             {
                 return;
             }
+            packages.RemoveAll(x => result.Exists(r => r.name == x.name));
             packages.AddRange(result);
         }
 
@@ -75,7 +76,7 @@ namespace ElsaFen.Resource
         {
             if (!EnsureAssetBuilderConfigStatus())
             {
-                return null;
+                return new List<PackageInfo>();
             }
             return packages.Where(x => x.module.ToLower() == module.ToLower()).ToList();
         }
