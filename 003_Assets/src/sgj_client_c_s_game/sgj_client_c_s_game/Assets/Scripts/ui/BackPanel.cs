@@ -27,6 +27,7 @@ namespace SHOOTER
         private Transform cup_btn_;//奖杯
 
         private int show_mode_ = 0;
+        public enum BackType { Normal = 0, Cup = 1, Level = 2, Simple = 3, ExchangePanel = 4 }
         private TimerManager timerMgr;
         public static BackPanel Instance;
 

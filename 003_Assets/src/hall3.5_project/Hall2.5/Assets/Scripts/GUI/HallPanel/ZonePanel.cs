@@ -18,6 +18,7 @@ namespace SHOOTER
         private  player_t            player;
         private  List<battle_his_t>  battle_results;
         private int open_mode_;
+        public enum join_type { hall_join_zone = 0, friend_join_zone = 1, rank_list_join_zone = 2 }
 
         private  LuaUIBehaviour      lua_script_;
         private Transform    home_panel_;   

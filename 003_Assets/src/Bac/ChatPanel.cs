@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using protocol.game;
+using UnityEngine;
+
+namespace SHOOTER
+{
+    /// <summary>
+    /// 聊天界面(大厅 chat_btn 打开). 显示世界聊天和系统消息: 每条一行写在 content 文字上, 最多 max_line 行. 关闭按钮 close_btn.
+    /// </summary>
+    public class ChatPanel : BEventListener
+    {
+        public static ChatPanel Instance;
+
+        public int max_line = 50;
+
+        private LuaUIBehaviour lua_script_;
+        private UILabel content_;
+        private readonly List<string> lines_ = new List<string>();
+
+        void Awake()
+        {
+            Instance = this;
+            lua_script_ = transform.GetComponent<LuaUIBehaviour>();
+            Transform content = transform.Find("content");
+            if (content != null)
+            {
+                content_ = content.GetComponent<UILabel>();
+            }
+            Transform close_btn = transform.Find("close_btn");
+            if (close_btn != null)
+            {
+                lua_script_.AddButtonEvent(close_btn.gameObject, "click", Click);
+            }
+        }
+
+        void OnDestroy()
+        {
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+        }
+
+        public void Click(GameObject obj)
+        {
+            if (obj.name == "close_btn")
+            {
+                GUIRoot.HideGUI("ChatPanel", true);
+            }
+        }
+
+        /// <summary>
+        /// 玩家聊天.
+        /// </summary>
+        public void SMSG_CHAT(smsg_chat msg)
+        {
+            AddLine(msg.player_name + ": " + msg.text);
+        }
+
+        /// <summary>
+        /// 系统消息.
+        /// </summary>
+        public void SMSG_SYS_INFO(smsg_sys_info msg)
+        {
+            AddLine(msg.text);
+        }
+
+        private void AddLine(string line)
+        {
+            lines_.Add(line);
+            if (lines_.Count > max_line)
+            {
+                lines_.RemoveAt(0);
+            }
+            if (content_ != null)
+            {
+                content_.text = string.Join("\n", lines_);
+            }
+        }
+    }
+}
