@@ -109,6 +109,7 @@ public class UILabel : UIWidget
     [SerializeField] private int mMaxLineCount;
     [SerializeField] private int mSpacingX;
     [SerializeField] private int mSpacingY;
+    [SerializeField] private int mOverflowWidth;
     private Vector2 mPrinted;
 
     public string text
@@ -135,6 +136,9 @@ public class UILabel : UIWidget
     public int spacingX { get => mSpacingX; set => mSpacingX = value; }
     public int spacingY { get => mSpacingY; set => mSpacingY = value; }
 
+    /// <summary>With ResizeFreely: the widest the label grows before its text wraps (0: no limit).</summary>
+    public int overflowWidth { get => mOverflowWidth; set => mOverflowWidth = value; }
+
     /// <summary>The size the text takes when printed (one line per '\n', a character is half the font size wide, a CJK one the full size).</summary>
     public Vector2 printedSize
     {
@@ -156,19 +160,24 @@ public class UILabel : UIWidget
             w = Math.Max(w, NGUIText.CalculatePrintedWidth(mTrueTypeFont, mFontSize, line));
         }
         mPrinted = new Vector2(w, lines.Length * (mFontSize + mSpacingY));
-        if (mOverflow == Overflow.ResizeFreely)
+        if (mOverflow == Overflow.ResizeFreely && (mOverflowWidth <= 0 || w <= mOverflowWidth))
         {
             mWidth = Math.Max(2, w);
             mHeight = Math.Max(2, (int)mPrinted.y);
         }
-        else if (mOverflow == Overflow.ResizeHeight)
+        else if (mOverflow == Overflow.ResizeHeight || mOverflow == Overflow.ResizeFreely)
         {
+            if (mOverflow == Overflow.ResizeFreely)
+            {
+                mWidth = Math.Max(2, mOverflowWidth);
+            }
             int wrapped = 0;
             foreach (string line in lines)
             {
                 wrapped += Math.Max(1, (NGUIText.CalculatePrintedWidth(mTrueTypeFont, mFontSize, line) + mWidth - 1) / Math.Max(1, mWidth));
             }
             mHeight = Math.Max(2, wrapped * (mFontSize + mSpacingY));
+            mPrinted = new Vector2(Math.Min(w, mWidth), mHeight);
         }
     }
 

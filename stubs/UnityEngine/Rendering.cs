@@ -248,6 +248,26 @@ namespace UnityEngine
 
         public void Play(string stateName)
         {
+            currentState = stateName;
+            stateStart = Time.time;
+        }
+
+        private string currentState = "";
+        private float stateStart;
+
+        /// <summary>The length in seconds a played state is taken to last (no clips are read).</summary>
+        public float stateLength { get; set; } = 1f;
+
+        public void Rebind()
+        {
+            parameters.Clear();
+            stateStart = Time.time;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            float length = stateLength > 0f ? stateLength : 1f;
+            return new AnimatorStateInfo(currentState, (Time.time - stateStart) * speed / length, length);
         }
     }
 

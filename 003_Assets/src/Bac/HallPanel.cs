@@ -101,7 +101,7 @@ namespace SHOOTER
 			// 显示顶部
 			GUIRoot.ShowGUI<TopPanel>("TopPanel");
 
-			HallScene.Instance.AddRole();
+			HallScene.Instance.AddRole(null);
 
 			HallScene.Instance.AddFashion();
 

@@ -1,5 +1,4 @@
 using protocol.game;
-using ShareEquip;
 using UnityEngine;
 using UnityEngine.UI;
 

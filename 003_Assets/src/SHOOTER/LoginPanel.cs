@@ -1,8 +1,6 @@
 using UnityEngine;
-using BRARERIO.UI;
 using UnityEngine.UI;
 using Proto = ProtoBuf.Serializer;
-using protocol.test;
 using protocol.login;
 using SHOOTER.Tool;
 using System.IO;
@@ -12,9 +10,6 @@ using System;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json;
-using SHOOTER.Proto;
-using Protocol.Backstage;
-using Shooter;
 
 namespace SHOOTER {
     public class LoginPanel : Singleton<LoginPanel>

@@ -1,4 +1,3 @@
-using Msg.Struct;
 using protocol.game;
 using System.Collections.Generic;
 using UnityEngine;

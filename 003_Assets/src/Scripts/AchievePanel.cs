@@ -1,5 +1,3 @@
-using message;
-using mproto;
 using UnityEngine;
 
 namespace SHOOTER

@@ -44,7 +44,7 @@ namespace SHOOTER
             Instance = null;
         }
 
-        public GameObject GetAvatar<T>(string avatar_name, int avatar_,string avatar_url, int? frame = null,T t=null,UIEventListener.VoidDelegate click_fun = null) where T:BEventListener
+        public GameObject GetAvatar<T>(string avatar_name, int avatar_id,string avatar_url, int? frame = null,T t=null,UIEventListener.VoidDelegate click_fun = null) where T:BEventListener
         {
             if (avatar_list_.ContainsKey(avatar_name))
             {
@@ -52,7 +52,7 @@ namespace SHOOTER
 
                 UISprite avatar_sprite = avatar_.transform.Find("avatar").GetComponent<UISprite>();
                 t_toukuang tou_kuang = Config.get_t_toukuang(frame.GetValueOrDefault());
-                t_avatar icon_ = GetIcon(avatar_sprite, avatar_, avatar_url);
+                t_avatar icon_ = GetIcon(avatar_sprite, avatar_id, avatar_url);
 
                 if (icon_ != null)
                 {
@@ -88,7 +88,7 @@ namespace SHOOTER
             }
         }
 
-        public GameObject GetAvatar(string avatar_name, UIEventListener.VoidDelegate click_fun = null, int avatar_ = 1, string avatar_url = "", int? frame = null)
+        public GameObject GetAvatar(string avatar_name, UIEventListener.VoidDelegate click_fun = null, int avatar_id = 1, string avatar_url = "", int? frame = null)
         {
             if (avatar_list_.ContainsKey(avatar_name))
             {
@@ -96,7 +96,7 @@ namespace SHOOTER
                 GameObject avatar_ = LuaHelper.Instantiate(avatar_list_[avatar_name].gameObject);
                 UISprite avatar_sprite = avatar_.transform.Find("avatar").GetComponent<UISprite>();
                 t_toukuang tou_kuang = Config.get_t_toukuang(frame.GetValueOrDefault());
-                t_avatar icon_ = GetIcon(avatar_sprite, avatar_, avatar_url);
+                t_avatar icon_ = GetIcon(avatar_sprite, avatar_id, avatar_url);
 
                 if (icon_ != null)
                 {
@@ -138,7 +138,7 @@ namespace SHOOTER
             }
         }
 
-        public GameObject GetAvatarSex(string avatar_name, UIEventListener.VoidDelegate click_fun = null, int avatar_ = 1, string avatar_url = "", int? frame = null, int sex = 0)
+        public GameObject GetAvatarSex(string avatar_name, UIEventListener.VoidDelegate click_fun = null, int avatar_id = 1, string avatar_url = "", int? frame = null, int sex = 0)
         {
             if (avatar_list_.ContainsKey(avatar_name))
             {
@@ -146,7 +146,7 @@ namespace SHOOTER
                 GameObject avatar_ = LuaHelper.Instantiate(avatar_list_[avatar_name].gameObject);
                 UISprite avatar_sprite = avatar_.transform.Find("avatar").GetComponent<UISprite>();
                 t_toukuang tou_kuang = Config.get_t_toukuang(frame.GetValueOrDefault());
-                t_avatar icon_ = GetIcon(avatar_sprite, avatar_, avatar_url);
+                t_avatar icon_ = GetIcon(avatar_sprite, avatar_id, avatar_url);
 
                 if (icon_ != null)
                 {

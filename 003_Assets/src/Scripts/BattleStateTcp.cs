@@ -1,7 +1,5 @@
-using message;
 using protocol.game;
 using ProtoBuf;
-using mproto;
 
 namespace SHOOTER
 {

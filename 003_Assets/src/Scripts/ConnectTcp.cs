@@ -1,5 +1,3 @@
-using message;
-using mproto;
 using ProtoBuf;
 using protocol.game;
 using System.IO;

@@ -123,6 +123,11 @@ namespace SHOOTER.Framework
             server_offset_ = (long)server_time - LocalMs();
         }
 
+        public void set_server_time(long server_time)
+        {
+            server_offset_ = server_time - LocalMs();
+        }
+
         /// <summary>
         /// 服务器当前时间(自 1970 年起的毫秒).
         /// </summary>

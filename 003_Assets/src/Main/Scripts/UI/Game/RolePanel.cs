@@ -5,6 +5,7 @@ using ProtoBuf;
 using System.IO;
 using UnityEngine;
 using SHOOTER.Tool;
+using SHOOTER.Framework;
 using System.Linq;
 
 namespace SHOOTER

@@ -571,11 +571,11 @@ namespace SHOOTER
                 level_exp_notask_obj_.SetActive(true);
             }
 
-            int num = GetCompleteTaskNum();
-            if (num > 0)
+            int complete_num = GetCompleteTaskNum();
+            if (complete_num > 0)
             {
                 level_task_redObj_.SetActive(true);
-                level_task_redObj_.transform.Find("num").GetComponent<UILabel>().text = num + "";
+                level_task_redObj_.transform.Find("num").GetComponent<UILabel>().text = complete_num + "";
             }
             else
             {

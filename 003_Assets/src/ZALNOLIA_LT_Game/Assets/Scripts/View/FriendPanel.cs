@@ -151,7 +151,7 @@ namespace SHOOTER
             lua_script_.AddButtonEvent(express_btn_, "click", Click);
             lua_script_.AddButtonEvent(unread_btn_.gameObject, "click", Click);
             lua_script_.AddButtonEvent(apply_flag_.gameObject, "click", Click);
-            lua_script_.AddButtonEvent(chat_view_.gameObject, "onDragFinished", OnDragFinished);
+            lua_script_.AddButtonEvent(chat_view_.gameObject, "onDragFinished", obj => OnDragFinished());
             RegisterMessage();
             InitExpressPanel();
             ClosePanel();

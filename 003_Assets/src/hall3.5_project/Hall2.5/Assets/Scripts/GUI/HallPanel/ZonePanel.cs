@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using promise;
 using ElsaFen;
-using SimpleJSON;
 using landaren;
 
 
@@ -725,7 +723,7 @@ namespace SHOOTER
                     else
                     {
                         var nmsg = new protocol.game.cmsg_player_name { name = input.value };
-                        GameTcp.Send(opclient_t.GMSG_CHANGE_NAME, nmsg, new List<int>() { (int)opclient_t.SMSG_CHANGE_NAME });
+                        GameTcp.Send(opclient_t.CMSG_CHANGE_NAME, nmsg, new List<int>() { (int)opclient_t.SMSG_CHANGE_NAME });
                     }
                 }
             } else {
@@ -1000,7 +998,7 @@ namespace SHOOTER
         {
 
             var nmsg = new protocol.game.cmsg_player_data { region_id = select_region_id,sex = player_sex_ };
-            GameTcp.Send(opclient_t.GMSG_MODIFY_DATA, nmsg, new List<int>() { (int)opclient_t.SMSG_MODIFY_DATA });
+            GameTcp.Send(opclient_t.CMSG_MODIFY_DATA, nmsg, new List<int>() { (int)opclient_t.SMSG_MODIFY_DATA });
 			
         }
 
@@ -1073,7 +1071,7 @@ namespace SHOOTER
                 }
 
                 var nmsg = new protocol.game.cmsg_infomation { info = this.signature_input_.value };
-                GameTcp.Send(opclient_t.GMSG_INFOMATION, nmsg, new List<int>() { (int)opclient_t.SMSG_INFOMATION });
+                GameTcp.Send(opclient_t.CMSG_INFOMATION, nmsg, new List<int>() { (int)opclient_t.SMSG_INFOMATION });
             }
         }
 

@@ -1,18 +1,10 @@
-using Google.Protobuf;
-using KBEngine;
-using protocol.battle;
-using protocol.code;
 using protocol.game;
-using protocol.sport;
 using SHOOTER;
-using SimpleObjectPool;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
-using ZyGames.Framework.Assets;
-using protocol.club;
 
 
 public static class GameTcp

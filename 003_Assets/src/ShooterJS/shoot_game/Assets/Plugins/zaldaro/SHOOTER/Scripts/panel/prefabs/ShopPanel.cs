@@ -119,7 +119,7 @@ namespace SHOOTER
             }
             GameObject open_btn = chest_panel_.Find("open_btn").gameObject;
             lua_script_.AddButtonEvent(open_btn, "click", Click);
-            lua_script_.AddButtonEvent(shop_view_.gameObject, "onDragFinished", OnDragFinished);
+            lua_script_.AddButtonEvent(shop_view_.gameObject, "onDragFinished", obj => OnDragFinished());
 
             chest_panel_.gameObject.SetActive(false);
             RegisterMessage();
