@@ -58,8 +58,8 @@ namespace SHOOTER
         }
 
         /// <summary>
-        /// 显示界面: 没有时创建(先有 LuaUIBehaviour, 再加界面组件, 其 Awake 随即运行), 有时重新激活并放到最上层;
-        /// 然后以 param 调用 OnParam.
+        /// 显示界面: 没有时从预制体创建(预制体没有 LuaUIBehaviour 时补上; 没有界面组件时添加, 其 Awake 随即运行),
+        /// 有时重新激活; 放到最上层, 然后以 param 调用 OnParam(没有参数时为空数组).
         /// </summary>
         public static T ShowGUI<T>(string name, params object[] param) where T : BEventListener
         {
@@ -74,15 +74,15 @@ namespace SHOOTER
                     guis.Remove(name);
                     return null;
                 }
+                if (prefab.GetComponent<LuaUIBehaviour>() == null)
+                {
+                    prefab.AddComponent<LuaUIBehaviour>();
+                }
                 go = Object.Instantiate(prefab, root, false);
                 go.name = name;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
                 guis[name] = go;
-                if (go.GetComponent<LuaUIBehaviour>() == null)
-                {
-                    go.AddComponent<LuaUIBehaviour>();
-                }
             }
             else
             {
