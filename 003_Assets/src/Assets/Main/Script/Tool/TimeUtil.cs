@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace SHOOTER
@@ -89,7 +90,7 @@ namespace SHOOTER
             {
                 return text;
             }
-            return text.Replace(key, value == null ? "" : value.ToString());
+            return text.Replace(key, Convert.ToString(value, CultureInfo.InvariantCulture) ?? "");
         }
 
         public static string string_replace(string text, string old_value, string new_value)
