@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using promise;
 using ElsaFen;
-using SimpleJSON;
 using landaren;
 
 
@@ -18,6 +16,7 @@ namespace SHOOTER
         private  player_t            player;
         private  List<battle_his_t>  battle_results;
         private int open_mode_;
+        public enum join_type { hall_join_zone = 0, friend_join_zone = 1, rank_list_join_zone = 2 }
 
         private  LuaUIBehaviour      lua_script_;
         private Transform    home_panel_;   
@@ -724,7 +723,7 @@ namespace SHOOTER
                     else
                     {
                         var nmsg = new protocol.game.cmsg_player_name { name = input.value };
-                        GameTcp.Send(opclient_t.GMSG_CHANGE_NAME, nmsg, new List<int>() { (int)opclient_t.SMSG_CHANGE_NAME });
+                        GameTcp.Send(opclient_t.CMSG_CHANGE_NAME, nmsg, new List<int>() { (int)opclient_t.SMSG_CHANGE_NAME });
                     }
                 }
             } else {
@@ -999,7 +998,7 @@ namespace SHOOTER
         {
 
             var nmsg = new protocol.game.cmsg_player_data { region_id = select_region_id,sex = player_sex_ };
-            GameTcp.Send(opclient_t.GMSG_MODIFY_DATA, nmsg, new List<int>() { (int)opclient_t.SMSG_MODIFY_DATA });
+            GameTcp.Send(opclient_t.CMSG_MODIFY_DATA, nmsg, new List<int>() { (int)opclient_t.SMSG_MODIFY_DATA });
 			
         }
 
@@ -1072,7 +1071,7 @@ namespace SHOOTER
                 }
 
                 var nmsg = new protocol.game.cmsg_infomation { info = this.signature_input_.value };
-                GameTcp.Send(opclient_t.GMSG_INFOMATION, nmsg, new List<int>() { (int)opclient_t.SMSG_INFOMATION });
+                GameTcp.Send(opclient_t.CMSG_INFOMATION, nmsg, new List<int>() { (int)opclient_t.SMSG_INFOMATION });
             }
         }
 
