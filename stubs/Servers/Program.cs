@@ -11,17 +11,16 @@ namespace Servers
         public static void Main(string[] args)
         {
             string root = RepoRoot();
-            using HttpServer http = StartHttp(root, Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json"));
+            using HttpServer http = StartHttp(root, Settings.Read(root), Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json"));
             Console.WriteLine("servers running; Ctrl-C stops them");
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             stop.WaitOne();
         }
 
-        /// <summary>The web api and the asset server, on the addresses AppConfig.json names.</summary>
-        public static HttpServer StartHttp(string repoRoot, string versionData)
+        /// <summary>The web api and the asset server, on the addresses of the settings (those AppConfig.json names).</summary>
+        public static HttpServer StartHttp(string repoRoot, Settings settings, string versionData)
         {
-            Settings settings = Settings.Read(repoRoot);
             HttpServer http = new HttpServer();
             http.Route(settings.WebApi, new WebApi(versionData).Handle);
             http.Route(settings.AssetsUrl + "/", new AssetServer(repoRoot, settings, AppContext.BaseDirectory).Handle);
