@@ -3,6 +3,9 @@ using System.Collections.Generic;
 public class Rds
 {
     public int type;
+    public int value1;
+    public int value2;
+    public int value3;
     public int id;
     public int num;
     public int show;

@@ -391,7 +391,7 @@ namespace SHOOTER
             //初始化自己的排名数据
             for (int index = 0; index < cur_ranks.Count; index++)
             {
-                if (cur_ranks[index].player_guid == this.self.player.guid)
+                if (cur_ranks[index].player_guid == self.player.guid)
                 {
                     self_info = cur_ranks[index];
                     rank_num = index;
@@ -401,42 +401,42 @@ namespace SHOOTER
             if (self_info == null)
             {
                 self_info = new social_t_1();
-                self_info.player_guid = this.self.player.guid;
-                self_info.name = this.self.player.name;
-                self_info.sex = this.self.player.sex;
-                self_info.level = this.self.player.level;
-                self_info.avatar = this.self.player.avatar_on;
-                self_info.toukuang = this.self.player.toukuang_on;
-                if (this.self.player.region_id <= 0)
+                self_info.player_guid = self.player.guid;
+                self_info.name = self.player.name;
+                self_info.sex = self.player.sex;
+                self_info.level = self.player.level;
+                self_info.avatar = self.player.avatar_on;
+                self_info.toukuang = self.player.toukuang_on;
+                if (self.player.region_id <= 0)
                 {
                     self_info.region_id = 0;
                 }
                 else
                 {
-                    self_info.region_id = this.self.player.region_id;
+                    self_info.region_id = self.player.region_id;
                 }
-                int name_color = NoticePanel.Instance.GetVipNameColor(this.self.player);
+                int name_color = NoticePanel.Instance.GetVipNameColor(self.player);
 
                 self_info.name_color = name_color;
                 if (rank_code == (int)RankType.T1_TUHAOBANG)
                 {
-                    self_info.value = this.self.player.cup;
+                    self_info.value = self.player.cup;
                 }
                 else if (rank_code == (int)RankType.T1_ACHIPONT)
                 {
-                    self_info.value = this.self.player.achieve_point;
+                    self_info.value = self.player.achieve_point;
                 }
                 else if (rank_code == (int)RankType.T1_HUOSHAN)
                 {
-                    self_info.value = this.self.player.max_score;
+                    self_info.value = self.player.max_score;
                 }
                 else if (rank_code == (int)RankType.T1_SHUIJING)
                 {
-                    self_info.value = this.self.player.max_sha;
+                    self_info.value = self.player.max_sha;
                 }
                 else if (rank_code == (int)RankType.T1_NATURAL_GAS)
                 {
-                    self_info.value = this.self.player.max_lsha;
+                    self_info.value = self.player.max_lsha;
                 }
             }
             
@@ -585,11 +585,11 @@ namespace SHOOTER
             if (is_friend)
             {
                 obj.transform.Find("add_friend").gameObject.SetActive(false);
-                if (this.self.player.guid == info.player_guid)
+                if (self.player.guid == info.player_guid)
                 {
                     obj.transform.Find("gold").gameObject.SetActive(false);
                 }
-                else if (this.self.send_social_golds(info.player_guid))
+                else if (self.send_social_golds(info.player_guid))
                 {
                     obj.transform.Find("gold").gameObject.SetActive(false);
                 }
@@ -603,11 +603,11 @@ namespace SHOOTER
             else
             {
                 obj.transform.Find("gold").gameObject.SetActive(false);
-                if (this.self.player.guid == info.player_guid)
+                if (self.player.guid == info.player_guid)
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
-                else if (this.self.social_type(info.player_guid) == 2)
+                else if (self.social_type(info.player_guid) == 2)
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
@@ -629,10 +629,10 @@ namespace SHOOTER
         public void OpenZonePanel(GameObject obj)
         {
             ulong guid = Decimal.ToUInt64(UInt64.Parse(obj.name));
-            if (this.self.player.guid == guid)
+            if (self.player.guid == guid)
             {
                 GUIRoot.HideGUI("RankPanel", false);
-                GUIRoot.ShowGUI<ZonePanel>("ZonePanel", this.self.player, this.self.battle_results, (int)ZonePanel.join_type.rank_list_join_zone);
+                GUIRoot.ShowGUI<ZonePanel>("ZonePanel", self.player, self.battle_results, (int)ZonePanel.join_type.rank_list_join_zone);
             }
             else
             {
@@ -785,11 +785,11 @@ namespace SHOOTER
             if (is_friend)
             {
                 obj.transform.Find("add_friend").gameObject.SetActive(false);
-                if (this.self.player.guid == info.player_guid)
+                if (self.player.guid == info.player_guid)
                 {
                     obj.transform.Find("gold").gameObject.SetActive(false);
                 }
-                else if (this.self.send_social_golds(info.player_guid))
+                else if (self.send_social_golds(info.player_guid))
                 {
                     obj.transform.Find("gold").gameObject.SetActive(false);
                 }
@@ -803,11 +803,11 @@ namespace SHOOTER
             else
             {
                 obj.transform.Find("gold").gameObject.SetActive(false);
-                if (this.self.player.guid == info.player_guid)
+                if (self.player.guid == info.player_guid)
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
-                else if (this.self.social_type(info.player_guid) == 2)
+                else if (self.social_type(info.player_guid) == 2)
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
@@ -883,12 +883,12 @@ namespace SHOOTER
 
         public void GiveGold(GameObject obj)
         {
-            if (this.self.player.social_golds.Count >= 10)
+            if (self.player.social_golds.Count >= 10)
             {
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RankPanel_008"));
                 return;
             }
-            if (this.self.send_social_golds(Decimal.ToUInt64(UInt64.Parse(obj.name))))
+            if (self.send_social_golds(Decimal.ToUInt64(UInt64.Parse(obj.name))))
             {
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RankPanel_009"));
                 return;
@@ -904,7 +904,7 @@ namespace SHOOTER
         {
             if (this.to_gift_gold_obj_ != null)
             {
-                this.self.player.social_golds.Add(Decimal.ToUInt64(UInt64.Parse(this.to_gift_gold_obj_.name)));
+                self.player.social_golds.Add(Decimal.ToUInt64(UInt64.Parse(this.to_gift_gold_obj_.name)));
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RankPanel_010"));
                 this.to_gift_gold_obj_.SetActive(false);
             }
@@ -1013,27 +1013,27 @@ namespace SHOOTER
             }
 
             social_t player_self_info = new social_t();
-            player_self_info.player_guid = this.self.player.guid;
-            player_self_info.name = this.self.player.name;
-            player_self_info.sex = this.self.player.sex;
-            player_self_info.level = this.self.player.level;
-            player_self_info.avatar = this.self.player.avatar_on;
-            player_self_info.toukuang = this.self.player.toukuang_on;
+            player_self_info.player_guid = self.player.guid;
+            player_self_info.name = self.player.name;
+            player_self_info.sex = self.player.sex;
+            player_self_info.level = self.player.level;
+            player_self_info.avatar = self.player.avatar_on;
+            player_self_info.toukuang = self.player.toukuang_on;
             if (self.player.region_id == 0)
             {
                 player_self_info.region_id = 0;
             }
             else
             {
-                player_self_info.region_id = this.self.player.region_id;
+                player_self_info.region_id = self.player.region_id;
             }
-            int name_color = NoticePanel.Instance.GetVipNameColor(this.self.player);
+            int name_color = NoticePanel.Instance.GetVipNameColor(self.player);
             player_self_info.name_color = name_color;
-            player_self_info.cup = this.self.player.cup;
-            player_self_info.achieve_point = this.self.player.achieve_point;
-            player_self_info.max_score = this.self.player.max_score;
-            player_self_info.max_sha = this.self.player.max_sha;
-            player_self_info.max_lsha = this.self.player.max_lsha;
+            player_self_info.cup = self.player.cup;
+            player_self_info.achieve_point = self.player.achieve_point;
+            player_self_info.max_score = self.player.max_score;
+            player_self_info.max_sha = self.player.max_sha;
+            player_self_info.max_lsha = self.player.max_lsha;
 
             social_msg.Add(player_self_info);
 

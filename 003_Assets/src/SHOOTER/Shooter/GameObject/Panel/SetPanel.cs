@@ -178,7 +178,7 @@ namespace SHOOTER
             gonggao_view_.GetComponent<UIPanel>().clipOffset = view_offset;
             gonggao_view_.localPosition = view_pos;
 
-            List<Dictionary<string, string>> gonggao_list = Application.self.gonggao;
+            List<Dictionary<string, string>> gonggao_list = self.gonggao;
             if (gonggao_list.Count == 0)
             {
                 empty_tip.gameObject.SetActive(true);
@@ -213,7 +213,7 @@ namespace SHOOTER
 
         public void ReadGongGao()
         {
-            Application.self.load_weburl(Application.self.get_gonggao(int.Parse(Application.self.gonggao[1]["id"]))["url"], ShowGongGao);
+            self.load_weburl(self.get_gonggao(int.Parse(self.gonggao[1]["id"]))["url"], ShowGongGao);
             GUIRoot.ShowGUI<MaskPanel>("MaskPanel", Config.get_t_script_str("SetPanel_001"));
         }
 
@@ -225,7 +225,7 @@ namespace SHOOTER
             {
                 if (lua_script_ != null)
                 {
-                    Application.self.get_gonggao(gonggao_select_id);
+                    self.get_gonggao(gonggao_select_id);
 
                     Transform desc_v = gonggao_panel_.Find("detail_panel/m_view");
 
@@ -244,7 +244,7 @@ namespace SHOOTER
                     desc_label.ProcessText();
                     desc_label.transform.GetComponent<BoxCollider>().size = new Vector3(800, desc_label.localSize.y, 1);
                     desc_label.transform.GetComponent<BoxCollider>().center = new Vector3(-desc_label.transform.localPosition.x, -desc_label.localSize.y / 2, 0);
-                    Application.self.read_gonggao(gonggao_select_id);
+                    self.read_gonggao(gonggao_select_id);
                     GUIRoot.UIEffectScalePos(gonggao_panel_.gameObject, true);
                     gonggao_panel_.gameObject.SetActive(true);
                     gonggao_panel_.Find("detail_panel").gameObject.SetActive(true);
@@ -256,7 +256,7 @@ namespace SHOOTER
                 if (open_mode_ == 1)
                 {
                     GUIRoot.HideGUI("SetPanel", true);
-                    if (Application.self.player.sign_finish == 0)
+                    if (self.player.sign_finish == 0)
                     {
                         GUIRoot.ShowGUI<SignPanel>("SignPanel");
                     }
@@ -312,7 +312,7 @@ namespace SHOOTER
             {
                 CloseAllPanel();
                 GUIRoot.UIEffectScalePos(quality_panel_.gameObject, true);
-                quality_id_ = Application.self.quality;
+                quality_id_ = self.quality;
                 ShowQuality();
                 quality_panel_.gameObject.SetActive(true);
             }
@@ -323,19 +323,19 @@ namespace SHOOTER
             }
             else if (obj.name == "forum_btn")//进入论坛
             {
-                UnityEngine.Application.OpenURL(Application.self.bbs_url);
+                UnityEngine.Application.OpenURL(self.bbs_url);
             }
             else if (obj.name == "host_btn")//进入官网
             {
-                UnityEngine.Application.OpenURL(Application.self.home_url);
+                UnityEngine.Application.OpenURL(self.home_url);
             }
             else if (obj.name == "active_btn")//进入活动
             {
-                UnityEngine.Application.OpenURL(Application.self.activity_url);
+                UnityEngine.Application.OpenURL(self.activity_url);
             }
             else if (obj.name == "help_btn")//帮助
             {
-                UnityEngine.Application.OpenURL(Application.self.help_url);
+                UnityEngine.Application.OpenURL(self.help_url);
             }
             else if (obj.name == "close_btn")//关闭
             {
@@ -348,7 +348,7 @@ namespace SHOOTER
                 if (open_mode_ == 1)
                 {
                     GUIRoot.HideGUI("SetPanel", true);
-                    if (Application.self.player.sign_finish == 0)
+                    if (self.player.sign_finish == 0)
                     {
                         GUIRoot.ShowGUI<SignPanel>("SignPanel");
                     }
@@ -412,32 +412,32 @@ namespace SHOOTER
         {
             if (id == 0)
             {
-                if (Application.self.mus_volum == 0)
+                if (self.mus_volum == 0)
                 {
-                    Application.self.mus_volum = 1;
+                    self.mus_volum = 1;
                 }
                 else
                 {
-                    Application.self.mus_volum = 0;
+                    self.mus_volum = 0;
                 }
             }
             else if (id == 1)
             {
-                if (Application.self.eff_volum == 0)
+                if (self.eff_volum == 0)
                 {
-                    Application.self.eff_volum = 1;
+                    self.eff_volum = 1;
                 }
                 else
                 {
-                    Application.self.eff_volum = 0;
+                    self.eff_volum = 0;
                 }
             }
-            Application.self.save_set();
+            self.save_set();
         }
 
         public void ShowVolum()
         {
-            if (Application.self.mus_volum == 0)
+            if (self.mus_volum == 0)
             {
                 mus_volum_.Find("fg").gameObject.SetActive(false);
                 mus_thumb_.localPosition = new Vector3(10, 0, 0);
@@ -448,7 +448,7 @@ namespace SHOOTER
                 mus_thumb_.localPosition = new Vector3(50, 0, 0);
             }
 
-            if (Application.self.eff_volum == 0)
+            if (self.eff_volum == 0)
             {
                 eff_volum_.Find("fg").gameObject.SetActive(false);
                 eff_thumb_.localPosition = new Vector3(10, 0, 0);
@@ -462,12 +462,12 @@ namespace SHOOTER
 
         public void SetQuality()
         {
-            if (Application.self.quality != quality_id_ || Application.self.eff_quality != eff_quality)
+            if (self.quality != quality_id_ || self.eff_quality != eff_quality)
             {
-                Application.self.quality = quality_id_;
-                QualitySettings.SetQualityLevel(Application.self.quality);
-                Application.self.eff_quality = eff_quality;
-                Application.self.save_set();
+                self.quality = quality_id_;
+                QualitySettings.SetQualityLevel(self.quality);
+                self.eff_quality = eff_quality;
+                self.save_set();
             }
 
             GUIRoot.HideGUI("SetPanel", true);
@@ -524,10 +524,10 @@ namespace SHOOTER
             smsg_libao response = new smsg_libao();
             using (System.IO.MemoryStream stream = new System.IO.MemoryStream(message.buffer))
                 response = ProtoBuf.Serializer.Deserialize<smsg_libao>(stream);
-            List<Rds> _rewardItems = Application.self.count_reward(response.types, response.value1s, response.value2s, response.value3s);
+            List<Rds> _rewardItems = self.count_reward(response.types, response.value1s, response.value2s, response.value3s);
             for (int i = 0; i < _rewardItems.Count; i++)
             {
-                Application.self.add_reward(_rewardItems[i]);
+                self.add_reward(_rewardItems[i]);
             }
             GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("SetPanel_004"));
             GUIRoot.ShowGUI<GainPanel>("GainPanel", _rewardItems);

@@ -102,7 +102,7 @@ namespace SHOOTER
             }
             else if (obj.name == "copy_btn")
             {
-                LuaHelper.GetToolManager().copy(Application.self.share_url);
+                LuaHelper.GetToolManager().copy(self.share_url);
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("SharePanel_001"));
             }
             else if (obj.name == "chest_btn")
@@ -137,7 +137,7 @@ namespace SHOOTER
 
         public void OpenChest()
         {
-            if (Application.self.player.fenxiang_state != 2)
+            if (self.player.fenxiang_state != 2)
             {
                 GUIRoot.ShowGUI<ChestPanel>("ChestPanel", 3, 301);
                 GUIRoot.HideGUI("SharePanel",true);
@@ -146,7 +146,7 @@ namespace SHOOTER
 
         public void Share(int pt, string share_type_ = "common")
         {
-            LuaHelper.GetShareManager().Share(pt, Application.self.share_text[share_type_]["title"], Application.self.share_text[share_type_]["desc"], Application.self.share_url, Application.self.icon_url);
+            LuaHelper.GetShareManager().Share(pt, self.share_text[share_type_]["title"], self.share_text[share_type_]["desc"], self.share_url, self.icon_url);
         }
 
         public void ClosePanel()
@@ -158,17 +158,17 @@ namespace SHOOTER
         {
             if (lua_script_ != null)
             {
-                if (Application.self.player.fenxiang_state == 2)
+                if (self.player.fenxiang_state == 2)
                 {
                     chest_btn_.GetComponent<UISprite>().spriteName = "b1_gray";
                     chest_btn_.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("SharePanel_002");
                 }
-                else if (Application.self.player.fenxiang_state == 0)
+                else if (self.player.fenxiang_state == 0)
                 {
                     chest_btn_.GetComponent<UISprite>().spriteName = "b1";
                     chest_btn_.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("SharePanel_003");
                 }
-                else if (Application.self.player.fenxiang_state == 1)
+                else if (self.player.fenxiang_state == 1)
                 {
                     chest_btn_.GetComponent<UISprite>().spriteName = "b1_green";
                     chest_btn_.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("SharePanel_004");
@@ -177,10 +177,10 @@ namespace SHOOTER
             }
             share_panel_.gameObject.SetActive(false);
             main_panel_.Find("icon").GetComponent<UISprite>().spriteName = Config.get_t_chest(301).icon;
-            url_label_.text = Application.self.share_url;
-            share_code_.mainTexture = Application.self.share_code;
-            jewel_slider_.GetComponent<UISlider>().value = Application.self.player.fenxiang_num / 20f;
-            jewel_slider_.Find("num").GetComponent<UILabel>().text = Application.self.player.fenxiang_num.ToString() + "/" + 20.ToString();
+            url_label_.text = self.share_url;
+            share_code_.mainTexture = self.share_code;
+            jewel_slider_.GetComponent<UISlider>().value = self.player.fenxiang_num / 20f;
+            jewel_slider_.Find("num").GetComponent<UILabel>().text = self.player.fenxiang_num.ToString() + "/" + 20.ToString();
             main_panel_.gameObject.SetActive(true);
         }
 

@@ -1,0 +1,3 @@
+public class t_avatar : tdic_reward
+{
+}

@@ -1,0 +1,3 @@
+public class t_fashion : tdic_reward
+{
+}

@@ -1,0 +1,3 @@
+public class t_role : tdic_reward
+{
+}

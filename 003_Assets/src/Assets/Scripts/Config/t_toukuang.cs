@@ -1,0 +1,3 @@
+public class t_toukuang : tdic_reward
+{
+}

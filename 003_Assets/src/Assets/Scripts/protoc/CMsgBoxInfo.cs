@@ -1,0 +1,27 @@
+namespace protocol.game
+{
+
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"cmsg_box_info")]
+    public class cmsg_box_info : global::ProtoBuf.IExtensible
+    {
+        private int _index;
+        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name = @"index", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int index
+        {
+            get { return _index; }
+            set { _index = value; }
+        }
+        private int _count;
+        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"count", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int count
+        {
+            get { return _count; }
+            set { _count = value; }
+        }
+        private global::ProtoBuf.IExtension extensionObject;
+
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace protocol.game
+{
+
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"cmsg_recharge")]
+    public class cmsg_recharge : global::ProtoBuf.IExtensible
+    {
+        private global::ProtoBuf.IExtension extensionObject;
+
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+
+}

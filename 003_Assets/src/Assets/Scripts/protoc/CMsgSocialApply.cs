@@ -1,0 +1,27 @@
+namespace protocol.game
+{
+
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"cmsg_social_apply")]
+    public class cmsg_social_apply : global::ProtoBuf.IExtensible
+    {
+        private ulong _target_guid;
+        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name = @"target_guid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public ulong target_guid
+        {
+            get { return _target_guid; }
+            set { _target_guid = value; }
+        }
+        private string _verify = "";
+        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"verify", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public string verify
+        {
+            get { return _verify; }
+            set { _verify = value; }
+        }
+        private global::ProtoBuf.IExtension extensionObject;
+
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+
+}

@@ -1,0 +1,20 @@
+namespace protocol.game
+{
+
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"cmsg_social_look")]
+    public class cmsg_social_look : global::ProtoBuf.IExtensible
+    {
+        private int _type;
+        [global::ProtoBuf.ProtoMember(1, IsRequired = false, Name = @"type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int type
+        {
+            get { return _type; }
+            set { _type = value; }
+        }
+        private global::ProtoBuf.IExtension extensionObject;
+
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+
+}
