@@ -3,6 +3,7 @@ using UnityEngine;
 
 using ProtoBuf;
 using protocol.game;
+using smsg_single_battle = protocol.game.smsg_multi_battle;
 using SHOOTER.Framework;
 using SHOOTER.Tool;
 using UnityEngine.UI;
@@ -1567,10 +1568,10 @@ namespace SHOOTER
 			{
 				recvMessage = Serializer.Deserialize<smsg_team_tuijian>(ms);
 			}
-			List<Social> socials = new List<Social>();
+			List<landaren.social_t> socials = new List<landaren.social_t>();
 			for (int i = 0; i < recvMessage.players.Count; i++)
 			{
-				Social temp = new Social();
+				landaren.social_t temp = new landaren.social_t();
 
 				temp.guid = recvMessage.players[i].guid;
 				temp.player_guid = recvMessage.players[i].guid;
@@ -1583,7 +1584,7 @@ namespace SHOOTER
 				temp.sex = recvMessage.players[i].sex;
 				temp.stype = 3;
 				temp.gold = 50;
-				temp.verify = Int32.Parse(Config.get_t_script_str("HallPanel_024"));
+				temp.verify = Config.get_t_script_str("HallPanel_024");
 
 
 
