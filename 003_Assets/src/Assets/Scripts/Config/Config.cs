@@ -138,7 +138,7 @@ public static class Config
         TextAsset asset = Resources.Load<TextAsset>(path + name);
         if (asset == null)
         {
-            Debug.LogError("config not found: " + path + name);
+            Debug.LogWarning("config not found: " + path + name);
             return null;
         }
         return asset.text;

@@ -269,7 +269,10 @@ public class self
         if (player.level != level)
         {
             calc_out_attr();
-            LuaAchieve.AccountLevelUp();
+            if (AchieveAnimation.Instance != null)
+            {
+                LuaAchieve.AccountLevelUp();
+            }
         }
     }
 
