@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// 玩家自己的数据: 服务器地址, 登录信息, 玩家数据 (player_t), 角色, 战绩, 好友, 本地设置
 /// </summary>
-public class self
+public static class self
 {
     //资源 id (add_resource / get_resource 的 type, 奖励类型为资源时的 rds.value1)
     public const int RES_GOLD = 1;
