@@ -5,8 +5,8 @@ public enum RewardType
 {
     eGOLD = 1, // 金币
     eJEWEL = 2, // 钻石
-    eSNOW = 3, // 雪花
-    eEXP = 4, // 经验
+    eEXP = 3, // 经验
+    eSNOW = 4, // 雪花
     eCUP = 5, // 奖杯
     eFENXIANG_NUM = 6, // 分享次数
 }
