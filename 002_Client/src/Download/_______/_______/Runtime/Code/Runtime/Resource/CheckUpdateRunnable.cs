@@ -29,7 +29,7 @@ namespace ElsaFen.Resource
 
         internal static CheckUpdateRunnable Create(string module)
         {
-            if (Client.Running.TryGetOrCreate<CheckUpdateRunnable>(module, out var checkRunnable))
+            if (Client.Running.TryGetOrCreate<CheckUpdateRunnable>($"[CHECK UPDATE]{module}", out var checkRunnable))
             {
                 return checkRunnable;
             }
