@@ -16,6 +16,11 @@ namespace Program.Tests
     {
     }
 
+    [UIOptions("Resources/TestPanel", UIOptions.UIDepth.Top, DG.Tweening.Ease.OutBack, DG.Tweening.Ease.InBack)]
+    public class EasedPanel : UIWindow
+    {
+    }
+
     [UIOptions("Resources/NoSuchPanel", (int)UIOptions.UIDepth.Top)]
     public class MissingPanel : UIWindow
     {
@@ -184,6 +189,21 @@ namespace Program.Tests
             list.Clear();
             Assert.Empty(list.GetListViews());
             Assert.Same(a, list.AddItem("d", 4).item);
+        }
+
+        [Fact]
+        public void OpenAndCloseEasesScaleTheRoot()
+        {
+            EasedPanel panel = Client.Window.GetOrOpen<EasedPanel>();
+            Transform root = panel.GetChild("root").transform;
+            Assert.Equal(Vector3.zero, root.localScale);
+            Player.Frames(30);
+            Assert.Equal(Vector3.one, root.localScale);
+            Client.Window.CloseView<EasedPanel>();
+            Assert.Same(panel, Client.Window.GetView<EasedPanel>());
+            Player.Frames(30);
+            Assert.Equal(Vector3.zero, root.localScale);
+            Assert.Null(Client.Window.GetView<EasedPanel>());
         }
 
         [Fact]
