@@ -25,6 +25,7 @@ namespace SHOOTER
             Object.DontDestroyOnLoad(new GameObject("MonoSingleton"));
             Message.Init();
             GUIRoot.Init();
+            platform_config_common.Load();
             State.ChangeState(GameState.ss_login);
         }
     }

@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace SHOOTER.Framework
 {
     /// <summary>
-    /// 网络管理器. 按名字管理连接("ConnectTcp", "GameTcp", "BattleTcp", "BattleStateTcp"),
-    /// 连接事件在主线程回调同名类的静态方法 OnConnect / OnDisconnect / OnConnectFail (没有该方法时忽略).
-    /// 传输层(套接字, 8 字节包头, 压缩, 数据包交给 Message.OnNetMessage)尚未接入: 连接一律失败, 发送被丢弃.
+    /// 网络管理器. 按名字管理 TCP 连接("ConnectTcp", "GameTcp", "BattleStateTcp"; "BattleTcp" 走 UDP),
+    /// 连接事件在主线程回调同名类的静态方法 OnConnect / OnDisconnect / OnConnectFail (没有该方法时忽略),
+    /// 数据包在主线程交给 Message.OnNetMessage.
+    /// 包头 8 字节(小端): [0] 压缩标志, [1] 0, [2-3] 协议号 uint16, [4-7] 包体长度 int32; 包体 >= 1024 字节时 zlib 压缩.
     /// </summary>
     public class NetManager : MonoBehaviour
     {
@@ -17,40 +23,55 @@ namespace SHOOTER.Framework
         public const int EVENT_DISCONNECT = -2;
         public const int EVENT_CONNECT_FAIL = -3;
 
+        public const int HEAD_SIZE = 8;
+        public const int COMPRESS_SIZE = 1024;
+        public const int MAX_BODY = 64 * 1024 * 1024;
+        public const int CONNECT_TIMEOUT = 10000;
+
         private class Link
         {
+            public string name;
             public string ip;
             public int port;
-            public bool udp;
+            public TcpClient client;
+            public NetworkStream stream;
+            public volatile bool closed;
             public bool connected;
+            public bool disconnected;
+        }
+
+        private class Event
+        {
+            public Link link;
+            public s_net_message message;
         }
 
         private readonly Dictionary<string, Link> links_ = new Dictionary<string, Link>();
-        private readonly ConcurrentQueue<KeyValuePair<string, int>> events_ = new ConcurrentQueue<KeyValuePair<string, int>>();
+        private readonly ConcurrentQueue<Event> events_ = new ConcurrentQueue<Event>();
         private static readonly Dictionary<string, Type> handlers_ = new Dictionary<string, Type>();
 
         /// <summary>
-        /// 建立 TCP 连接; 结果以 OnConnect 或 OnConnectFail 回调.
+        /// 建立 TCP 连接; 结果以 OnConnect 或 OnConnectFail 回调. 同名的旧连接先关掉(不回调).
         /// </summary>
         public void Connect(string name, string ip, int port)
         {
-            Open(name, ip, port, false);
+            Close(name, false);
+            Link link = new Link { name = name, ip = ip, port = port, client = new TcpClient() };
+            link.client.NoDelay = true;
+            links_[name] = link;
+            Task.Run(() => Run(link));
         }
 
         /// <summary>
-        /// 建立 UDP 连接(战斗); 结果以 OnConnect 或 OnConnectFail 回调.
+        /// 建立 UDP 连接(战斗). 这里没有战斗服务器和 UDP 传输: 以 OnConnectFail 回调.
         /// </summary>
         public void UdpConnect(string name, string ip, int port)
         {
-            Open(name, ip, port, true);
-        }
-
-        private void Open(string name, string ip, int port, bool udp)
-        {
             Close(name, false);
-            links_[name] = new Link { ip = ip, port = port, udp = udp, connected = false };
-            Debug.LogWarning("NetManager: no transport for " + name + " (" + (udp ? "udp " : "tcp ") + ip + ":" + port + ")");
-            PostEvent(name, EVENT_CONNECT_FAIL);
+            Link link = new Link { name = name, ip = ip, port = port };
+            links_[name] = link;
+            Debug.LogWarning("NetManager: no udp transport for " + name + " (" + ip + ":" + port + ")");
+            Post(link, EVENT_CONNECT_FAIL, null);
         }
 
         /// <summary>
@@ -63,30 +84,53 @@ namespace SHOOTER.Framework
 
         private void Close(string name, bool notify)
         {
-            if (links_.TryGetValue(name, out Link link))
+            Link link;
+            if (!links_.TryGetValue(name, out link))
             {
-                links_.Remove(name);
-                if (link.connected && notify)
-                {
-                    PostEvent(name, EVENT_DISCONNECT);
-                }
+                return;
+            }
+            links_.Remove(name);
+            link.closed = true;
+            if (link.client != null)
+            {
+                link.client.Close();
+            }
+            if (link.connected && notify)
+            {
+                Post(link, EVENT_DISCONNECT, null);
+            }
+            else
+            {
+                link.disconnected = true;
             }
         }
 
         public bool Isconnect(string name)
         {
-            return links_.TryGetValue(name, out Link link) && link.connected;
+            Link link;
+            return links_.TryGetValue(name, out link) && link.connected;
         }
 
         /// <summary>
-        /// 发送一条消息(操作码 + 消息体).
+        /// 发送一条消息(操作码 + 消息体). 未连接时丢弃.
         /// </summary>
         public void SendMessage(string name, int opcode, byte[] data)
         {
-            if (!Isconnect(name))
+            Link link;
+            if (!links_.TryGetValue(name, out link) || !link.connected || link.stream == null)
             {
                 Debug.LogWarning("NetManager: " + name + " not connected, drop " + opcode);
                 return;
+            }
+            try
+            {
+                byte[] packet = Pack(opcode, data);
+                link.stream.Write(packet, 0, packet.Length);
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("NetManager: " + name + " send " + opcode + ": " + e.Message);
+                Lost(link);
             }
         }
 
@@ -99,7 +143,7 @@ namespace SHOOTER.Framework
         }
 
         /// <summary>
-        /// 往返延迟(毫秒).
+        /// 往返延迟(毫秒). 只有战斗连接用, 这里不测.
         /// </summary>
         public int GetPing(string name)
         {
@@ -107,30 +151,206 @@ namespace SHOOTER.Framework
         }
 
         /// <summary>
-        /// 登记一个连接事件(任何线程可调用), 下一帧在主线程回调.
+        /// 打包: 8 字节包头 + 包体(>= COMPRESS_SIZE 时 zlib 压缩).
         /// </summary>
-        public void PostEvent(string name, int code)
+        public static byte[] Pack(int opcode, byte[] data)
         {
-            events_.Enqueue(new KeyValuePair<string, int>(name, code));
+            byte[] body = data ?? new byte[0];
+            bool compress = body.Length >= COMPRESS_SIZE;
+            if (compress)
+            {
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    using (ZLibStream z = new ZLibStream(ms, CompressionLevel.Fastest, true))
+                    {
+                        z.Write(body, 0, body.Length);
+                    }
+                    body = ms.ToArray();
+                }
+            }
+            byte[] packet = new byte[HEAD_SIZE + body.Length];
+            packet[0] = (byte)(compress ? 1 : 0);
+            packet[1] = 0;
+            BitConverter.TryWriteBytes(new Span<byte>(packet, 2, 2), (ushort)opcode);
+            BitConverter.TryWriteBytes(new Span<byte>(packet, 4, 4), body.Length);
+            Buffer.BlockCopy(body, 0, packet, HEAD_SIZE, body.Length);
+            return packet;
+        }
+
+        /// <summary>
+        /// 解包体: 压缩标志为 1 时 zlib 解压.
+        /// </summary>
+        public static byte[] Unpack(bool compressed, byte[] body)
+        {
+            if (!compressed)
+            {
+                return body;
+            }
+            using (ZLibStream z = new ZLibStream(new MemoryStream(body), CompressionMode.Decompress))
+            using (MemoryStream ms = new MemoryStream())
+            {
+                z.CopyTo(ms);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// 连接线程: 连接, 然后收包. 收到的字节累积起来, 每凑满一个包投递一次.
+        /// </summary>
+        private async Task Run(Link link)
+        {
+            try
+            {
+                using (CancellationTokenSource cts = new CancellationTokenSource(CONNECT_TIMEOUT))
+                {
+                    await link.client.ConnectAsync(link.ip, link.port, cts.Token);
+                }
+                link.stream = link.client.GetStream();
+            }
+            catch (Exception e)
+            {
+                if (!link.closed)
+                {
+                    Debug.LogWarning("NetManager: connect " + link.name + " " + link.ip + ":" + link.port + ": " + e.Message);
+                }
+                Post(link, EVENT_CONNECT_FAIL, null);
+                return;
+            }
+            Post(link, EVENT_CONNECT, null);
+
+            byte[] buffer = new byte[0];
+            int count = 0;
+            byte[] chunk = new byte[8192];
+            try
+            {
+                while (true)
+                {
+                    int n = await link.stream.ReadAsync(chunk, 0, chunk.Length);
+                    if (n <= 0)
+                    {
+                        break;
+                    }
+                    if (count + n > buffer.Length)
+                    {
+                        Array.Resize(ref buffer, Math.Max(buffer.Length * 2, count + n));
+                    }
+                    Buffer.BlockCopy(chunk, 0, buffer, count, n);
+                    count += n;
+
+                    int offset = 0;
+                    while (count - offset >= HEAD_SIZE)
+                    {
+                        bool compressed = buffer[offset] != 0;
+                        int opcode = BitConverter.ToUInt16(buffer, offset + 2);
+                        int size = BitConverter.ToInt32(buffer, offset + 4);
+                        if (size < 0 || size > MAX_BODY)
+                        {
+                            throw new InvalidDataException("bad packet length " + size);
+                        }
+                        if (count - offset < HEAD_SIZE + size)
+                        {
+                            break;
+                        }
+                        byte[] body = new byte[size];
+                        Buffer.BlockCopy(buffer, offset + HEAD_SIZE, body, 0, size);
+                        offset += HEAD_SIZE + size;
+                        Post(link, opcode, Unpack(compressed, body));
+                    }
+                    if (offset > 0)
+                    {
+                        Array.Copy(buffer, offset, buffer, 0, count - offset);
+                        count -= offset;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                if (!link.closed)
+                {
+                    Debug.LogWarning("NetManager: " + link.name + " receive: " + e.Message);
+                }
+            }
+            Post(link, EVENT_DISCONNECT, null);
+        }
+
+        private void Post(Link link, int opcode, byte[] body)
+        {
+            events_.Enqueue(new Event { link = link, message = new s_net_message(opcode, body) });
+        }
+
+        /// <summary>
+        /// 连接断了(发送失败): 关掉套接字, 收包线程随即投递断开事件.
+        /// </summary>
+        private void Lost(Link link)
+        {
+            if (link.client != null)
+            {
+                link.client.Close();
+            }
         }
 
         void Update()
         {
-            while (events_.TryDequeue(out KeyValuePair<string, int> e))
+            Event e;
+            while (events_.TryDequeue(out e))
             {
-                string method = e.Value == EVENT_CONNECT ? "OnConnect" : e.Value == EVENT_DISCONNECT ? "OnDisconnect" : "OnConnectFail";
-                if (links_.TryGetValue(e.Key, out Link link))
+                Link link = e.link;
+                int opcode = e.message.opcode;
+                Link cur;
+                bool current = links_.TryGetValue(link.name, out cur) && cur == link;
+                if (opcode == EVENT_CONNECT)
                 {
-                    if (e.Value == EVENT_CONNECT)
+                    if (!current)
                     {
-                        link.connected = true;
+                        continue;
                     }
-                    else if (e.Value == EVENT_CONNECT_FAIL)
+                    link.connected = true;
+                    Dispatch(link.name, "OnConnect");
+                }
+                else if (opcode == EVENT_CONNECT_FAIL)
+                {
+                    if (!current)
                     {
-                        links_.Remove(e.Key);
+                        continue;
+                    }
+                    links_.Remove(link.name);
+                    link.client?.Close();
+                    Dispatch(link.name, "OnConnectFail");
+                }
+                else if (opcode == EVENT_DISCONNECT)
+                {
+                    if (link.disconnected || !link.connected)
+                    {
+                        continue;
+                    }
+                    link.disconnected = true;
+                    if (current)
+                    {
+                        links_.Remove(link.name);
+                        link.closed = true;
+                        link.client.Close();
+                    }
+                    Dispatch(link.name, "OnDisconnect");
+                }
+                else if (current)
+                {
+                    try
+                    {
+                        Message.OnNetMessage(e.message);
+                    }
+                    catch (Exception ex)
+                    {
+                        Debug.LogError("NetManager: " + link.name + " message " + opcode + ": " + ex);
                     }
                 }
-                Dispatch(e.Key, method);
+            }
+        }
+
+        void OnDestroy()
+        {
+            foreach (string name in new List<string>(links_.Keys))
+            {
+                Close(name, false);
             }
         }
 

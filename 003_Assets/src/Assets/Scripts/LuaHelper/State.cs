@@ -151,6 +151,10 @@ public class State : Singleton<State>
         SHOOTER.ConnectTcp.Disconnect();
         GameTcp.Disconnect();
         self.ClearData();
+        if (cur_state != GameState.ss_login)
+        {
+            ChangeState(GameState.ss_login);
+        }
     }
 
     public static void InitSelfData()

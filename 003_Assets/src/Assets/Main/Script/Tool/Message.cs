@@ -151,12 +151,12 @@ namespace SHOOTER
                 rwards = self.count_reward(msg.types, msg.value1s, msg.value2s, msg.value3s);
                 if(rt.type == 2)//月卡
                 {
-                    self.player.yue_time = (ulong)(int.Parse(LuaHelper.GetTimerManager().now_string()) + 24 * 60 * 60 * 1000 * rt.value);
+                    self.player.yue_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * rt.value);
                 }
                 else//年卡
                 {
-                    self.player.nian_time = (ulong)(int.Parse(LuaHelper.GetTimerManager().now_string()) + 24 * 60 * 60 * 1000 * rt.value);
-                    if ((int)self.player.yue_time > int.Parse(LuaHelper.GetTimerManager().now_string()))
+                    self.player.nian_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * rt.value);
+                    if (self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                     {
                         Rds rd = new Rds()
                         {
@@ -795,7 +795,7 @@ namespace SHOOTER
 
         public static void OnMask(List<int> smsgs, string text, int time)
         {
-            cur_reopcode_ = smsgs;
+            cur_reopcode_ = smsgs ?? new List<int>();
             send_time_ = time;
             GUIRoot.ShowGUI<MaskPanel>("MaskPanel", new object[] { text });
         }

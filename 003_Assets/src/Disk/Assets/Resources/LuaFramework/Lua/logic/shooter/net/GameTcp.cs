@@ -183,12 +183,11 @@ public static class GameTcp
         else
         {
             GUIRoot.HideGUI("MaskPanel", true);
+            GUIRoot.ShowGUI<SelectPanel>("SelectPanel", new object[] { Config.get_t_script_str("GameTcp_004"), Config.get_t_script_str("GameTcp_005"), new Action(() =>
+            {
+                GameTcp.ReConnect();
+            }) });
         }
-
-        GUIRoot.ShowGUI<SelectPanel>("SelectPanel", new object[] { Config.get_t_script_str("GameTcp_004"), Config.get_t_script_str("GameTcp_005"), new Action(() =>
-        {
-            GameTcp.ReConnect();
-        }) });
     }
 
     public static void OnDisconnect()
