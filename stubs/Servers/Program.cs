@@ -1,5 +1,6 @@
 // Stand-in for the servers the program calls: one console program on 127.0.0.1, on the ports the project's own settings name.
-// The web api and the asset server listen where 002_Client/Resources/AppConfig.json points.
+// The web api and the asset server listen where 002_Client/Resources/AppConfig.json points; SHOOTER's connect/gate/game server
+// on the port of 003_Assets/Bundles/main/shooter/config/platform_config_common.json.
 using System;
 using System.IO;
 using System.Threading;
@@ -11,7 +12,9 @@ namespace Servers
         public static void Main(string[] args)
         {
             string root = RepoRoot();
-            using HttpServer http = StartHttp(root, Settings.Read(root), Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json"));
+            Settings settings = Settings.Read(root);
+            using HttpServer http = StartHttp(root, settings, Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json"));
+            using GameServer game = StartGame(settings.GamePort);
             Console.WriteLine("servers running; Ctrl-C stops them");
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
@@ -27,6 +30,15 @@ namespace Servers
             http.Start();
             Console.WriteLine($"web api on {settings.WebApi}, assets on {settings.AssetsUrl}/");
             return http;
+        }
+
+        /// <summary>SHOOTER's connect server, which names itself as the gate and game server (port 0: a free port).</summary>
+        public static GameServer StartGame(int port)
+        {
+            GameServer game = new GameServer(port);
+            game.Start();
+            Console.WriteLine($"game server on {GameServer.Host}:{game.Port}");
+            return game;
         }
 
         /// <summary>The checkout's root: the folder above that holds Program.sln.</summary>

@@ -1,4 +1,5 @@
-// Stand-in servers: the addresses and names they take from the project's own settings (002_Client/Resources/AppConfig.json).
+// Stand-in servers: the addresses and names they take from the project's own settings (002_Client/Resources/AppConfig.json, and
+// SHOOTER's connect server address in 003_Assets/Bundles/main/shooter/config/platform_config_common.json).
 using System.IO;
 using Newtonsoft.Json.Linq;
 
@@ -10,6 +11,7 @@ namespace Servers
         public string AssetsUrl;
         public string DllName;
         public string[] AotList;
+        public int GamePort;
 
         public static Settings Read(string repoRoot)
         {
@@ -29,6 +31,8 @@ namespace Servers
                     settings.AssetsUrl = ((string)a["address"]).TrimEnd('/');
                 }
             }
+            JObject game = JObject.Parse(File.ReadAllText(Path.Combine(repoRoot, "003_Assets", "Bundles", "main", "shooter", "config", "platform_config_common.json")));
+            settings.GamePort = (int)game["port"];
             return settings;
         }
     }
