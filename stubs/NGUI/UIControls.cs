@@ -328,6 +328,17 @@ public class UIInput : MonoBehaviour
         UpdateLabel();
     }
 
+    /// <summary>The user typed this text into the field: sets value and raises onChange (also when the text is unchanged).</summary>
+    public void Type(string text)
+    {
+        string before = mValue;
+        value = text;
+        if (mValue == before)
+        {
+            Raise(onChange);
+        }
+    }
+
     /// <summary>The user pressed return: raises onSubmit (and the object's UIEventListener.onSubmit).</summary>
     public void Submit()
     {

@@ -208,7 +208,8 @@ public class UISprite : UIWidget
     [SerializeField] private bool mInvert;
     [SerializeField] private Flip mFlip = Flip.Nothing;
 
-    public UIAtlas atlas { get => mAtlas; set => mAtlas = value; }
+    /// <summary>The sprite's atlas; with none set, a UIAtlas on the sprite's own object (how a prefab of the text format names one).</summary>
+    public UIAtlas atlas { get => mAtlas != null ? mAtlas : (mAtlas = GetComponent<UIAtlas>()); set => mAtlas = value; }
     public string spriteName { get => mSpriteName; set => mSpriteName = value ?? ""; }
     public Type type { get => mType; set => mType = value; }
     public float fillAmount { get => mFillAmount; set => mFillAmount = Mathf.Clamp(value, 0f, 1f); }

@@ -98,6 +98,7 @@ namespace SHOOTER
 		TimerManager timerMgr;
 
 		public void Awake () {
+			Instance = this;
 			timerMgr = LuaHelper.GetTimerManager();
 			// 显示顶部
 			GUIRoot.ShowGUI<TopPanel>("TopPanel");
@@ -381,6 +382,7 @@ namespace SHOOTER
 
 			timerMgr.RemoveRepeatTimer("HallPanel");
 			GUIRoot.HideGUI("TopPanel", true);
+			Instance = null;
 		}
 
 		#region 服务器消息
@@ -1145,8 +1147,8 @@ namespace SHOOTER
 			InitModePanel();
 
 
-			SetText(mode_panel_.Find("main_panel/Anchor/tip"), "HallPanel_014");
-			SetText(mode_panel_.Find("main_panel/Anchor/time_tip"), "HallPanel_015");
+			SetText(mode_panel_.Find("main_panel/Anchor/tip"), Config.get_t_script_str("HallPanel_014"));
+			SetText(mode_panel_.Find("main_panel/Anchor/time_tip"), Config.get_t_script_str("HallPanel_015"));
 			
 			float w_s_d = GUIRoot.width / 2;
 			float h_s_d = GUIRoot.height / 2;

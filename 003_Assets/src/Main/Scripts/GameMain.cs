@@ -23,6 +23,7 @@ namespace SHOOTER
         {
             _ = AppFacade.Instance;
             Object.DontDestroyOnLoad(new GameObject("MonoSingleton"));
+            Config.Init();
             Message.Init();
             GUIRoot.Init();
             State.ChangeState(GameState.ss_login);

@@ -5,12 +5,15 @@ using UnityEngine;
 namespace SHOOTER
 {
     /// <summary>
-    /// 界面根. 按名字显示/隐藏界面: 第一次显示时从 Resources/UI/名字 的预制体创建, 挂在 UIRoot 下.
+    /// 界面根. 按名字显示/隐藏界面: 第一次显示时从 shooter 资源包里的预制体 名字.prefab 创建, 挂在 UIRoot 下.
     /// 界面的 UI 坐标以高 640 为基准, 宽随屏幕比例.
     /// </summary>
     public static class GUIRoot
     {
-        public const string UI_PATH = "UI/";
+        /// <summary>
+        /// 界面预制体的扩展名(资源包里按文件名查找).
+        /// </summary>
+        public const string PREFAB_EXT = ".prefab";
 
         /// <summary>
         /// 已创建的界面, 按名字.
@@ -58,7 +61,7 @@ namespace SHOOTER
         }
 
         /// <summary>
-        /// 显示界面: 没有时从预制体创建(预制体没有 LuaUIBehaviour 时补上; 没有界面组件时添加, 其 Awake 随即运行),
+        /// 显示界面: 没有时从资源包加载预制体(得到一个新实例; 没有 LuaUIBehaviour 时补上; 没有界面组件时添加, 其 Awake 随即运行),
         /// 有时重新激活; 放到最上层, 然后以 param 调用 OnParam(没有参数时为空数组).
         /// </summary>
         public static T ShowGUI<T>(string name, params object[] param) where T : BEventListener
@@ -67,18 +70,18 @@ namespace SHOOTER
             GameObject go;
             if (!guis.TryGetValue(name, out go) || go == null)
             {
-                GameObject prefab = Resources.Load<GameObject>(UI_PATH + name);
-                if (prefab == null)
+                go = ElsaFen.Client.Resource.LoadAsset<GameObject>(name + PREFAB_EXT);
+                if (go == null)
                 {
-                    Debug.LogError("GUIRoot: no prefab " + UI_PATH + name);
+                    Debug.LogError("GUIRoot: no prefab " + name + PREFAB_EXT);
                     guis.Remove(name);
                     return null;
                 }
-                if (prefab.GetComponent<LuaUIBehaviour>() == null)
+                if (go.GetComponent<LuaUIBehaviour>() == null)
                 {
-                    prefab.AddComponent<LuaUIBehaviour>();
+                    go.AddComponent<LuaUIBehaviour>();
                 }
-                go = Object.Instantiate(prefab, root, false);
+                go.transform.SetParent(root, false);
                 go.name = name;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -4,13 +4,13 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
-/// 配置表: 每张表是 Resources/config/ 下的一个 json 文本
+/// 配置表: 每张表是 shooter 资源包 config/ 下的一个 json 文本 (表名.json, 按文件名加载)
 /// 文字表 (t_script_str, t_ui_string, t_lang) 为 {"key": "文字"}; t_name 为 ["名字", ...];
 /// 其他表为行数组 [{...}, ...], 字段同行类 (t_xxx / tdic_xxx)
 /// </summary>
 public static class Config
 {
-    public const string path = "config/";
+    public const string ext = ".json";
 
     //文字
     public static Dictionary<string, string> t_script_str = new Dictionary<string, string>();
@@ -135,10 +135,10 @@ public static class Config
     #region 读表
     private static string load_asset(string name)
     {
-        TextAsset asset = Resources.Load<TextAsset>(path + name);
+        TextAsset asset = ElsaFen.Client.Resource.LoadAsset<TextAsset>(name + ext);
         if (asset == null)
         {
-            Debug.LogWarning("config not found: " + path + name);
+            Debug.LogWarning("config not found: " + name + ext);
             return null;
         }
         return asset.text;

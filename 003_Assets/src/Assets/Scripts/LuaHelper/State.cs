@@ -38,9 +38,9 @@ public class State : Singleton<State>
         }
         else if (state_1 == GameState.ss_hall)
         {
-            LuaHelper.GetMapManager().LoadScene("sf_start",(LoadEnd));
-           
             GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,"hall"});
+           
+            LuaHelper.GetMapManager().LoadScene("sf_start",(LoadEnd));
         }
         else if (state_1 == GameState.ss_battle)
         {

@@ -76,7 +76,7 @@ namespace SHOOTER
 		{
 			RemoveFashion();
 
-			for(int i = 1; i <= 2; i++)
+			for(int i = 0; i < 2; i++)
 			{
 				if (self.player.fashion_on[i] != 0)
 				{
@@ -148,9 +148,9 @@ namespace SHOOTER
 				
 				string res_effect = "sn_shp002_show";
 	
-				if (self.player.fashion_on[3] != 0)
+				if (self.player.fashion_on[2] != 0)
 				{
-					res_effect = Config.get_t_fashion(self.player.fashion_on[3]).show;
+					res_effect = Config.get_t_fashion(self.player.fashion_on[2]).show;
 				}
 
 				unit_obj.GetComponent<unit>().change_static_part("weapon", res_effect, "Bone001");
