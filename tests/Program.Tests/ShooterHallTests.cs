@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using ElsaFen;
+using ElsaFen.Interface;
+using SHOOTER;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// SHOOTER's config and panels from the shooter bundle (served by the stand-in asset server, in-process on a free port),
+    /// and the way from login to the hall as the program goes it: GUIRoot, State, LoginPanel's SMSG_LOGIN_PLAYER handler.
+    /// </summary>
+    public class ShooterHallTests : IDisposable
+    {
+        public ShooterHallTests()
+        {
+            Player.Initialize();
+            if (Client.Resource.LoadAsset<TextAsset>("t_role.json") != null)
+            {
+                return; // loaded already by an earlier test of this run (StartChainTests' first start, or the first test here)
+            }
+            // ElsaFen's store takes one bucket a process: this first start, like StartChainTests', must be the first one to use it
+            int port = Player.FreePort();
+            Servers.Settings settings = Servers.Settings.Read(Servers.Program.RepoRoot());
+            settings.WebApi = $"http://127.0.0.1:{port}/api/";
+            settings.AssetsUrl = $"http://127.0.0.1:{port}/assets";
+            using Servers.HttpServer servers = Servers.Program.StartHttp(Servers.Program.RepoRoot(), settings, Path.GetTempFileName());
+            AppConfig.instance.hotfixOptions.AssetsUrl.Find(x => x.isOn).address = settings.AssetsUrl;
+            AppConfig.instance.gameOptions.bucket_name = "test-" + Guid.NewGuid().ToString("N");
+
+            // what Startup does before it enters SHOOTER: the update of the main module, then the preload of its bundles
+            var check = Client.Resource.CheckUpdateAssetList("main");
+            Player.RunUntil(() => check.state == RunState.Completed);
+            Assert.True(check.EnsureExecutedSuccessful());
+            if (check.EnsureNeedUpdateAssets())
+            {
+                var update = Client.Resource.UpdateModuleAssetList(check.result);
+                Player.RunUntil(() => update.state == RunState.Completed, 30);
+            }
+            var preload = Client.Resource.PreLoadBundle("main");
+            Player.RunUntil(() => preload.state == RunState.Completed);
+        }
+
+        public void Dispose()
+        {
+            foreach (string name in GUIRoot.guis.Keys.ToList())
+            {
+                GUIRoot.HideGUI(name);
+            }
+            UnityEngine.Object.Destroy(GUIRoot.Root.gameObject);
+            UnityEngine.Object.Destroy(AppFacade.Instance.gameObject);
+            State.cur_state = GameState.ss_none;
+            self.ClearData();
+            Player.Frames(1);
+        }
+
+        private static string Text(string panel, string path)
+        {
+            return GUIRoot.guis[panel].transform.Find(path).GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void ConfigComesFromTheBundleAndAMissingKeyOrRowIsNoError()
+        {
+            Config.Init();
+            Assert.Equal("Welcome back!", Config.get_t_script_str("LoginPanel_011"));
+            Assert.Equal("NoSuchKey_001", Config.get_t_script_str("NoSuchKey_001"));
+            Assert.Equal("role_1001", Config.get_t_role(1001).res);
+            Assert.Null(Config.get_t_role(9999));
+            Assert.Equal(1001, Config.get_t_avatar(1001).role_id);
+            Assert.NotNull(Config.get_t_chest(201));
+            Assert.Empty(Config.t_achieve_types[130]);
+        }
+
+        [Fact]
+        public void TheLoggedInPlayerIsShownInTheHall()
+        {
+            _ = AppFacade.Instance;
+            Config.Init();
+            GUIRoot.Init();
+            State.ChangeState(GameState.ss_login);
+            Assert.True(GUIRoot.HasGUI("StartPanel"));
+
+            // the server's answer to CMSG_LOGIN_PLAYER: one role of template 1001, the player's resources
+            var smg = new protocol.game.smsg_login_player { post_num = 0, server_time = 1700000000000 };
+            smg.player = new landaren.player_t { guid = 7, name = "alice", level = 1, exp = 30, jewel = 120, snow = 8, amc = 1234, amcp = 56789, role_on = 11 };
+            smg.player.fashion_on.AddRange(new[] { 0, 0, 0 });
+            smg.roles.Add(new landaren.role_t { guid = 11, player_guid = 7, template_id = 1001, level = 1 });
+            MemoryStream body = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(body, smg);
+            LoginPanel.Instance.SMSG_LOGIN_PLAYER(new s_net_message { opcode = (int)opclient_t.SMSG_LOGIN_PLAYER, buffer = body.ToArray() });
+
+            Assert.Equal(GameState.ss_hall, State.cur_state);
+            Assert.False(GUIRoot.HasGUI("StartPanel"));
+            Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
+            Assert.Equal("alice", Text("TopPanel", "Anchor_top_left/account_info/user_name"));
+            Assert.Equal("1", Text("TopPanel", "Anchor_top_left/account_info/lv/Label"));
+            Assert.Equal("120", Text("TopPanel", "Anchor_top_right/jewel_pro/num"));
+            Assert.Equal("567.89", Text("TopPanel", "Anchor_top_right/gold_pro/num"));
+            Assert.Equal("12.34", Text("TopPanel", "Anchor_top_right/amc_pro/num"));
+            Assert.Equal("8", Text("TopPanel", "Anchor_top_right/snow_pro/num"));
+            Assert.Equal("Welcome back!", Text("MessagePanel", "Anchor_top/baseboard/des"));
+            Assert.NotNull(LuaHelper.GetResManager().UnitRoot.Find("role_1001"));
+        }
+    }
+}
