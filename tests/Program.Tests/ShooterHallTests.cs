@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ElsaFen;
@@ -6,9 +7,27 @@ using ElsaFen.Interface;
 using SHOOTER;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: TestCollectionOrderer("Program.Tests.FirstStartFirst", "Program.Tests")]
 
 namespace Program.Tests
 {
+    /// <summary>
+    /// ElsaFen's file store takes its bucket once a process, so StartChainTests' first start must be the first use of the store:
+    /// its collection runs first, the others in the default order.
+    /// </summary>
+    public class FirstStartFirst : ITestCollectionOrderer
+    {
+        private readonly DefaultTestCollectionOrderer order = new DefaultTestCollectionOrderer();
+
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return order.OrderTestCollections(testCollections).OrderBy(c => c.DisplayName.EndsWith("." + nameof(StartChainTests)) ? 0 : 1);
+        }
+    }
+
     /// <summary>
     /// SHOOTER's config and panels from the shooter bundle (served by the stand-in asset server, in-process on a free port),
     /// and the way from login to the hall as the program goes it: GUIRoot, State, LoginPanel's SMSG_LOGIN_PLAYER handler.
@@ -22,7 +41,7 @@ namespace Program.Tests
             {
                 return; // loaded already by an earlier test of this run (StartChainTests' first start, or the first test here)
             }
-            // ElsaFen's store takes one bucket a process: this first start, like StartChainTests', must be the first one to use it
+            // the first start of this run (when this class runs alone)
             int port = Player.FreePort();
             Servers.Settings settings = Servers.Settings.Read(Servers.Program.RepoRoot());
             settings.WebApi = $"http://127.0.0.1:{port}/api/";
