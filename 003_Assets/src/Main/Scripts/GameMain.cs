@@ -23,6 +23,7 @@ namespace SHOOTER
         {
             _ = AppFacade.Instance;
             Object.DontDestroyOnLoad(new GameObject("MonoSingleton"));
+            Config.Init();
             Message.Init();
             GUIRoot.Init();
             platform_config_common.Load();
