@@ -24,14 +24,19 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>Runs frames of 1/60 s (simulated time) until the condition holds, or fails after `seconds` of real time.</summary>
-        public static void RunUntil(Func<bool> condition, double seconds = 10)
+        /// <summary>Runs frames of 1/60 s (simulated time) until the condition holds, or fails after `seconds` of real time;
+        /// with `realTime` the frames keep pace with the clock (for timers that race a network).</summary>
+        public static void RunUntil(Func<bool> condition, double seconds = 10, bool realTime = false)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition())
             {
                 Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
                 EngineLoop.Frame(1f / 60);
+                if (realTime)
+                {
+                    System.Threading.Thread.Sleep(16);
+                }
             }
         }
 

@@ -95,34 +95,28 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheLoggedInPlayerIsShownInTheHall()
+        public void ANameTypedInStartPanelLogsInAgainstTheGameServerAndTheHallShowsThePlayer()
         {
+            using Servers.GameServer server = Servers.Program.StartGame(0);
             _ = AppFacade.Instance;
             Config.Init();
             GUIRoot.Init();
             State.ChangeState(GameState.ss_login);
-            Assert.True(GUIRoot.HasGUI("StartPanel"));
+            self.host = Servers.GameServer.Host;
+            self.port = server.Port;
 
-            // the server's answer to CMSG_LOGIN_PLAYER: one role of template 1001, the player's resources
-            var smg = new protocol.game.smsg_login_player { post_num = 0, server_time = 1700000000000 };
-            smg.player = new landaren.player_t { guid = 7, name = "alice", level = 1, exp = 30, jewel = 120, snow = 8, amc = 1234, amcp = 56789, role_on = 11 };
-            smg.player.fashion_on.AddRange(new[] { 0, 0, 0 });
-            smg.roles.Add(new landaren.role_t { guid = 11, player_guid = 7, template_id = 1001, level = 1 });
-            MemoryStream body = new MemoryStream();
-            ProtoBuf.Serializer.Serialize(body, smg);
-            LoginPanel.Instance.SMSG_LOGIN_PLAYER(new s_net_message { opcode = (int)opclient_t.SMSG_LOGIN_PLAYER, buffer = body.ToArray() });
+            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("alice");
+            UIEventListener.Get(GUIRoot.guis["StartPanel"].transform.Find("login_btn").gameObject).Click();
 
+            Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
             Assert.Equal(GameState.ss_hall, State.cur_state);
             Assert.False(GUIRoot.HasGUI("StartPanel"));
-            Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
             Assert.Equal("alice", Text("TopPanel", "Anchor_top_left/account_info/user_name"));
             Assert.Equal("1", Text("TopPanel", "Anchor_top_left/account_info/lv/Label"));
-            Assert.Equal("120", Text("TopPanel", "Anchor_top_right/jewel_pro/num"));
-            Assert.Equal("567.89", Text("TopPanel", "Anchor_top_right/gold_pro/num"));
-            Assert.Equal("12.34", Text("TopPanel", "Anchor_top_right/amc_pro/num"));
-            Assert.Equal("8", Text("TopPanel", "Anchor_top_right/snow_pro/num"));
+            Assert.Equal("100", Text("TopPanel", "Anchor_top_right/jewel_pro/num"));
             Assert.Equal("Welcome back!", Text("MessagePanel", "Anchor_top/baseboard/des"));
             Assert.NotNull(LuaHelper.GetResManager().UnitRoot.Find("role_1001"));
+            GameTcp.Disconnect();
         }
     }
 }

@@ -78,10 +78,6 @@ namespace SHOOTER
             {
                 string username = username_input_ != null ? username_input_.value.Trim() : PlayerPrefs.GetString("username");
                 string password = password_input_ != null ? password_input_.value : PlayerPrefs.GetString("password");
-                if (username == "")
-                {
-                    return;
-                }
                 PlayerPrefs.SetString("username", username);
                 PlayerPrefs.SetString("password", password);
                 PlayerPrefs.Save();
