@@ -57,6 +57,9 @@ namespace Program.Tests
             Assert.True(Client.File.Exists("main"));
             Assert.Contains("SHOOTER.dll.bytes", Encoding.UTF8.GetString(Client.File.ReadData(AppConfig.GetModuleFileListName("main"))));
             Assert.NotNull(GameObject.Find("UIRoot"));
+            Assert.Null(Camera.main);
+            Client.Game.UnloadSubGame();
+            Assert.NotNull(Camera.main);
 
             Player.Frames(30);
             CheckUpdateRunnable again = Client.Resource.CheckUpdateAssetList("main");
