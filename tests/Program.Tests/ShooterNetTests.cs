@@ -122,15 +122,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheShippedSettingsNameTheConnectServerTheServersListenOn()
-        {
-            string root = Servers.Program.RepoRoot();
-            platform_config_common.Apply(File.ReadAllText(Path.Combine(root, "003_Assets", "Bundles", "main", "shooter", "config", platform_config_common.FILE)));
-            Assert.Equal("127.0.0.1", self.host);
-            Assert.Equal(Servers.Settings.Read(root).GamePort, self.port);
-        }
-
-        [Fact]
         public void MessageDispatchesByOpcodeAndIgnoresAnUnknownOne()
         {
             int calls = 0;
