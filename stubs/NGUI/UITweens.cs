@@ -1,4 +1,4 @@
-// Stand-in for NGUI's tweens: UITweener and TweenPosition, TweenScale, TweenRotation, TweenAlpha, TweenColor, TweenWidth, TweenHeight (they run on the player loop).
+// Stand-in for NGUI's tweens: UITweener and TweenPosition, TweenScale, TweenAlpha (they run on the player loop).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -312,33 +312,6 @@ public class TweenScale : UITweener
     public override void SetEndToCurrentValue() { to = value; }
 }
 
-/// <summary>Tweens the local rotation (Euler angles).</summary>
-public class TweenRotation : UITweener
-{
-    public Vector3 from;
-    public Vector3 to;
-
-    public Quaternion value { get => transform.localRotation; set => transform.localRotation = value; }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Quaternion.Euler(from * (1f - factor) + to * factor);
-    }
-
-    public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
-    {
-        TweenRotation comp = Begin<TweenRotation>(go, duration);
-        comp.from = comp.value.eulerAngles;
-        comp.to = rot.eulerAngles;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
-}
-
 /// <summary>Tweens the alpha of the object's UIRect (widget or panel).</summary>
 public class TweenAlpha : UITweener
 {
@@ -382,90 +355,4 @@ public class TweenAlpha : UITweener
 
     public override void SetStartToCurrentValue() { from = value; }
     public override void SetEndToCurrentValue() { to = value; }
-}
-
-/// <summary>Tweens the colour of the object's widget.</summary>
-public class TweenColor : UITweener
-{
-    public Color from = Color.white;
-    public Color to = Color.white;
-
-    public Color value
-    {
-        get
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            return w != null ? w.color : Color.white;
-        }
-        set
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null)
-            {
-                w.color = value;
-            }
-        }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Color.Lerp(from, to, factor);
-    }
-
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        TweenColor comp = Begin<TweenColor>(go, duration);
-        comp.from = comp.value;
-        comp.to = color;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
-}
-
-/// <summary>Tweens the width of the object's widget.</summary>
-public class TweenWidth : UITweener
-{
-    public int from = 100;
-    public int to = 100;
-
-    public int value
-    {
-        get => GetComponent<UIWidget>()?.width ?? 0;
-        set
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null) w.width = value;
-        }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
-    }
-}
-
-/// <summary>Tweens the height of the object's widget.</summary>
-public class TweenHeight : UITweener
-{
-    public int from = 100;
-    public int to = 100;
-
-    public int value
-    {
-        get => GetComponent<UIWidget>()?.height ?? 0;
-        set
-        {
-            UIWidget w = GetComponent<UIWidget>();
-            if (w != null) w.height = value;
-        }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
-    }
 }

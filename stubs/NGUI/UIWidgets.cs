@@ -304,16 +304,6 @@ public class UIAtlas : MonoBehaviour
         return mSprites.Find(s => s.name == name);
     }
 
-    public BetterList<string> GetListOfSprites()
-    {
-        BetterList<string> list = new BetterList<string>();
-        foreach (UISpriteData s in mSprites)
-        {
-            list.Add(s.name);
-        }
-        return list;
-    }
-
     /// <summary>Adds a named sprite (the stand-in's atlases start empty: the prefab text format carries no sprite table).</summary>
     public UISpriteData AddSprite(string name, int width = 0, int height = 0)
     {
@@ -340,11 +330,6 @@ public class UIFont : MonoBehaviour
     public bool isDynamic => mDynamicFont != null;
 }
 
-/// <summary>A list that NGUI returns from some queries.</summary>
-public class BetterList<T> : List<T>
-{
-    public int size => Count;
-}
 
 /// <summary>NGUI's text measuring and markup helpers.</summary>
 public static class NGUIText

@@ -20,7 +20,6 @@ namespace UnityEngine
         private object waitFor;
         private int resumeFrame;
         private float resumeTime;
-        private bool realtime;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -37,12 +36,6 @@ namespace UnityEngine
             if (current is WaitForSeconds s)
             {
                 resumeTime = Time.time + s.seconds;
-                realtime = false;
-            }
-            else if (current is WaitForSecondsRealtime r)
-            {
-                resumeTime = Time.realtimeSinceStartup + r.waitTime;
-                realtime = true;
             }
         }
 
@@ -56,8 +49,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _:
                     return Time.time >= resumeTime;
-                case WaitForSecondsRealtime _:
-                    return (realtime ? Time.realtimeSinceStartup : Time.time) >= resumeTime;
                 case Coroutine other:
                     return other.done && !other.stopped;
                 case AsyncOperation op:

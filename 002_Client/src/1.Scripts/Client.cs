@@ -216,7 +216,7 @@ namespace ElsaFen
             /// <typeparam name="T"></typeparam>
             public static void Remove<T>() where T : IDatable
             {
-                Singleton<DatableManager>.instance.Remove<T>(string.Empty);
+                Singleton<DatableManager>.instance.Remove<T>(typeof(T).Name);
             }
 
             /// <summary>

@@ -12,11 +12,6 @@ namespace ElsaFen.Cache
         private readonly List<IDatable> datables = new List<IDatable>();
 
         /// <summary>
-        /// 缓存数量
-        /// </summary>
-        public int Count => datables.Count;
-
-        /// <summary>
         /// 添加缓存
         /// </summary>
         /// <param name="datable"></param>
@@ -43,25 +38,7 @@ namespace ElsaFen.Cache
         /// </summary>
         public bool TryGetAndRemove<T>(Func<T, bool> func, out T result) where T : class, IDatable
         {
-            if (func == null)
-            {
-                throw new ArgumentNullException(nameof(func));
-            }
-
             return TryTake(func, out result);
-        }
-
-        /// <summary>
-        /// 释放并清空所有缓存
-        /// </summary>
-        public void Clear()
-        {
-            var list = datables.ToArray();
-            datables.Clear();
-            foreach (var datable in list)
-            {
-                datable.Dispose();
-            }
         }
 
         private bool TryTake<T>(Func<T, bool> match, out T result) where T : IDatable

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -19,11 +18,6 @@ namespace ElsaFen.Datable
         /// <param name="name">数据表名字</param>
         public T GetDatable<T>(string name) where T : IDatable
         {
-            if (name.IsNullOrEmpty())
-            {
-                name = typeof(T).Name;
-            }
-
             if (datables.TryGetValue(name, out var datable) && datable is T cached)
             {
                 return cached;
@@ -40,19 +34,15 @@ namespace ElsaFen.Datable
         }
 
         /// <summary>
-        /// 移除数据表缓存，name 为空时移除所有 T 类型的数据表
+        /// 移除数据表缓存
         /// </summary>
         /// <param name="name"></param>
         public void Remove<T>(string name) where T : IDatable
         {
-            var keys = name.IsNullOrEmpty()
-                ? datables.Where(x => x.Value is T).Select(x => x.Key).ToList()
-                : datables.Where(x => x.Key == name && x.Value is T).Select(x => x.Key).ToList();
-
-            foreach (var key in keys)
+            if (datables.TryGetValue(name, out var datable) && datable is T)
             {
-                datables[key].Dispose();
-                datables.Remove(key);
+                datable.Dispose();
+                datables.Remove(name);
             }
         }
 
@@ -111,23 +101,15 @@ namespace ElsaFen.Datable
                 return asset.text;
             }
 
-            try
+            asset = Client.Resource.LoadAsset<TextAsset>(name.EndsWith(".json") ? name : name + ".json");
+            if (asset == null)
             {
-                asset = Client.Resource.LoadAsset<TextAsset>(name.EndsWith(".json") ? name : name + ".json");
-                if (asset == null)
-                {
-                    return null;
-                }
-
-                var text = asset.text;
-                Client.Resource.Release(asset);
-                return text;
-            }
-            catch (Exception ex)
-            {
-                Client.Console.WriteError(ex);
                 return null;
             }
+
+            var text = asset.text;
+            Client.Resource.Release(asset);
+            return text;
         }
     }
 }
