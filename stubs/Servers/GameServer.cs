@@ -1,7 +1,8 @@
 // Stand-in for SHOOTER's connect server and its gate/game server: one TCP listener on 127.0.0.1 speaking the client's framing
 // (8-byte little-endian header: compressed flag, 0, opcode uint16, body length int32; zlib bodies from 1024 bytes) and its
 // protobuf-net messages (opclient_t, protocol.login, protocol.game, landaren). The connect server names this same listener as
-// the gate. Login, player data, heartbeat and relogin only; players are kept in memory, one per user name.
+// the gate. Login, player data, heartbeat and relogin here; players are kept in memory, one per user name. Each panel group's
+// requests are handled in a file of its own (GameServer.<Group>.cs): a method named after the CMSG opcode, (Session, byte[] body).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Concurrent;
@@ -18,14 +19,14 @@ using protocol.login;
 
 namespace Servers
 {
-    public sealed class GameServer : IDisposable
+    public sealed partial class GameServer : IDisposable
     {
         public const string Host = "127.0.0.1";
         /// <summary>The role every new player gets (a t_role id of the client's config).</summary>
         public const int FirstRole = 1001;
         private const int CompressSize = 1024;
 
-        private sealed class Account
+        private sealed partial class Account
         {
             public acc_t acc;
             public string code;
@@ -33,7 +34,7 @@ namespace Servers
             public List<role_t> roles = new List<role_t>();
         }
 
-        private sealed class Session
+        private sealed partial class Session
         {
             public TcpClient client;
             public NetworkStream stream;
@@ -154,7 +155,15 @@ namespace Servers
                     Interlocked.Increment(ref beats);
                     break;
                 default:
-                    Console.WriteLine($"game server: no handler for {opcode} ({(int)opcode})");
+                    System.Reflection.MethodInfo handler = typeof(GameServer).GetMethod(opcode.ToString(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    if (handler == null)
+                    {
+                        Console.WriteLine($"game server: no handler for {opcode} ({(int)opcode})");
+                    }
+                    else
+                    {
+                        handler.Invoke(this, new object[] { session, body });
+                    }
                     break;
             }
         }
