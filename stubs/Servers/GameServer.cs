@@ -227,7 +227,7 @@ namespace Servers
             smsg_login_player msg = new smsg_login_player
             {
                 player = session.account.player,
-                post_num = 0,
+                post_num = PostNum(session.account),
                 server_time = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             };
             msg.roles.AddRange(session.account.roles);

@@ -1331,7 +1331,7 @@ namespace SHOOTER
 				OpenItemPanel();
 			}
 			else if (obj.name == "mail_btn") {
-				GameTcp.Send<List<int>>(opclient_t.CMSG_POST_LOOK, new List<int>() { 40418 });
+				GameTcp.Send(opclient_t.CMSG_POST_LOOK, new List<int>() { 40418 });
 			} else if (obj.name == "set_btn") {
 				GUIRoot.ShowGUI<SetPanel>("SetPanel", 0);
 			} else if (obj.name == "friend_btn") {

@@ -25,11 +25,11 @@ namespace SHOOTER
         {
             if (param != null && param.Length >= 1)
             {
-                old_lb_.text = (string)param[0];
+                old_lb_.text = param[0].ToString();
             }
             if (param != null && param.Length >= 2)
             {
-                new_lb_.text = (string)param[1];
+                new_lb_.text = param[1].ToString();
             }
             if (param != null && param.Length >= 3)
             {

@@ -12,7 +12,7 @@ namespace SHOOTER
         UILabel hecheng_name_;
         List<string> hide_panel_ = new List<string>();
         List<landaren.role_t> role_list_ = new List<landaren.role_t>();
-        List<object> show_rewards = new List<object>();
+        List<Rds> show_rewards = new List<Rds>();
         int cur_index_ = 1;
         MapManager mapMgr;
         PanelManager panelMgr;
@@ -43,11 +43,11 @@ namespace SHOOTER
         {
             role_list_ = (List<landaren.role_t>)param[0];
             t_role role = Config.get_t_role(role_list_[cur_index_ - 1].template_id);
-            hide_panel_ = (List<string>)param[1];
-            show_rewards = (List<object>)param[2];
+            hide_panel_ = new List<string>((IEnumerable<string>)param[1] ?? new string[0]);
+            show_rewards = param.Length > 2 ? (List<Rds>)param[2] : null;
             if (show_rewards == null)
             {
-                show_rewards = new List<object>();
+                show_rewards = new List<Rds>();
             }
             mapMgr.SetVCam(0.0f, 0.6f, 3.0f);
             mapMgr.SetCurCam(50.0f, 0.0f, 0.0f);
@@ -90,7 +90,11 @@ namespace SHOOTER
                 Singleton<HallScene>.Instance.RemoveShowRole();
                 for (int i = 0; i < hide_panel_.Count; i++)
                 {
-                    GUIRoot.HideGUI(hide_panel_[i], false);
+                    GameObject hidden;
+                    if (GUIRoot.guis.TryGetValue(hide_panel_[i], out hidden) && hidden != null)
+                    {
+                        hidden.SetActive(true);
+                    }
                 }
                 if (show_rewards.Count > 0)
                 {

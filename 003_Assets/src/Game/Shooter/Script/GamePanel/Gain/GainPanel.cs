@@ -40,7 +40,7 @@ namespace SHOOTER
                 return;
             }
 
-            reward_list_ = (List<Rds>)parm[0];
+            reward_list_ = parm[0] as List<Rds> ?? new List<Rds> { (Rds)parm[0] };
             InitRewardList();
             AchieveAnimation.Instance.SetDelayStatus(true);
         }
@@ -71,7 +71,7 @@ namespace SHOOTER
                     Transform icon_trans = icon.transform.Find("icon");
                     var name_label = icon.transform.Find("name").GetComponent<UILabel>();
 
-                    icon_trans.name = reward_data.type.ToString() + reward_config.id.ToString();
+                    icon_trans.name = reward_data.type.ToString() + "+" + reward_config.id.ToString();
                     name_label.text = reward_config.name;
                     IconPanel.InitQualityLabel(name_label, reward_config.color % 10);
                     LuaHelper.GetTweenManager().Add_Tween_Scale(icon, 0.5f, new Vector3(0f, 0f, 0f), new Vector3(1f, 1f, 1f), 4, 0.6f);
