@@ -234,6 +234,13 @@ namespace Servers
             Send(session, opclient_t.SMSG_LOGIN_PLAYER, msg);
         }
 
+        /// <summary>The rows of a SHOOTER config table (003_Assets/Bundles/main/shooter/config/NAME.json), as the client's row class.</summary>
+        private static List<T> Table<T>(string name)
+        {
+            string path = Path.Combine(Program.RepoRoot(), "003_Assets", "Bundles", "main", "shooter", "config", name + ".json");
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(path));
+        }
+
         private static T Read<T>(byte[] body)
         {
             using MemoryStream ms = new MemoryStream(body);
