@@ -3,9 +3,7 @@
 // client asks. Mail older than 7 days is gone, as the client's MailPanel drops it.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using landaren;
-using Newtonsoft.Json;
 using protocol.game;
 
 namespace Servers
@@ -226,7 +224,7 @@ namespace Servers
         {
             if (levels == null)
             {
-                levels = JsonConvert.DeserializeObject<List<t_exp>>(File.ReadAllText(Path.Combine(Program.RepoRoot(), "003_Assets", "Bundles", "main", "shooter", "config", "t_exp.json")));
+                levels = Table<t_exp>("t_exp");
             }
             player.exp += num;
             t_exp next = levels.Find(l => l.level == player.level + 1);
