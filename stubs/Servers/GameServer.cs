@@ -241,6 +241,15 @@ namespace Servers
             return Newtonsoft.Json.JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(path));
         }
 
+        /// <summary>The epoch milliseconds the client's times are in.</summary>
+        private static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        /// <summary>A refused request: SMSG_ERROR with the code Message reads.</summary>
+        private static void SendError(Session session, opclient_t code)
+        {
+            Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)code, text = code.ToString() });
+        }
+
         private static T Read<T>(byte[] body)
         {
             using MemoryStream ms = new MemoryStream(body);
