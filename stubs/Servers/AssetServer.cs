@@ -1,6 +1,8 @@
 // Stand-in for Unity's bundle build and the CDN: packs each <part>/Bundles/<module>/<bundle>/ folder into a bundle (a zip whose
 // comment is the bundle's name), adds the hotfix assembly (and the AOT list's .bytes) to the main module's bundle, writes
-// <module>_files.data (the JSON list of PackageInfo) and serves them under AssetsUrl/<platform>/.
+// <module>_files.data (the JSON list of PackageInfo) and serves them under AssetsUrl/<platform>/. A PUT anywhere under AssetsUrl
+// stores its body at that path (the upload link of the web api's matter service, and the Aliyun OSS stand-in's objects), and a
+// GET of that path gives it back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,10 +20,15 @@ namespace Servers
         public const string Platform = "window";
         private static readonly DateTimeOffset stamp = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        private readonly Dictionary<string, byte[]> stored = new Dictionary<string, byte[]>();
         private readonly string prefix;
+
+        /// <summary>AssetsUrl, without the trailing slash.</summary>
+        public readonly string Url;
 
         public AssetServer(string repoRoot, Settings settings, string dllFolder)
         {
+            Url = settings.AssetsUrl;
             prefix = new Uri(settings.AssetsUrl + "/" + Platform + "/").AbsolutePath;
             var modules = new SortedDictionary<string, SortedDictionary<string, SortedDictionary<string, byte[]>>>();
             foreach (string part in new[] { "001_part", "002_Client", "003_Assets" })
@@ -110,11 +117,30 @@ namespace Servers
         public (int, byte[]) Handle(HttpListenerRequest request)
         {
             string path = request.Url.AbsolutePath;
-            if (request.HttpMethod == "GET" && path.StartsWith(prefix) && files.TryGetValue(path.Substring(prefix.Length), out byte[] body))
+            if (request.HttpMethod == "PUT")
+            {
+                using MemoryStream ms = new MemoryStream();
+                request.InputStream.CopyTo(ms);
+                stored[path] = ms.ToArray();
+                return (200, Encoding.UTF8.GetBytes("stored"));
+            }
+            if (request.HttpMethod == "GET" && (stored.TryGetValue(path, out byte[] body) || path.StartsWith(prefix) && files.TryGetValue(path.Substring(prefix.Length), out body)))
             {
                 return (200, body);
             }
             return (404, Encoding.UTF8.GetBytes("not found"));
+        }
+
+        /// <summary>What a PUT stored at that address (an absolute url under AssetsUrl), or null.</summary>
+        public byte[] Stored(string url)
+        {
+            return stored.TryGetValue(new Uri(url).AbsolutePath, out byte[] body) ? body : null;
+        }
+
+        /// <summary>Deletes what a PUT stored at that address.</summary>
+        public void Delete(string url)
+        {
+            stored.Remove(new Uri(url).AbsolutePath);
         }
     }
 }

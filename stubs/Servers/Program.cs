@@ -25,8 +25,9 @@ namespace Servers
         public static HttpServer StartHttp(string repoRoot, Settings settings, string versionData)
         {
             HttpServer http = new HttpServer();
-            http.Route(settings.WebApi, new WebApi(versionData).Handle);
-            http.Route(settings.AssetsUrl + "/", new AssetServer(repoRoot, settings, AppContext.BaseDirectory).Handle);
+            AssetServer assets = new AssetServer(repoRoot, settings, AppContext.BaseDirectory);
+            http.Route(settings.WebApi, new WebApi(versionData, assets).Handle);
+            http.Route(settings.AssetsUrl + "/", assets.Handle);
             http.Start();
             Console.WriteLine($"web api on {settings.WebApi}, assets on {settings.AssetsUrl}/");
             return http;

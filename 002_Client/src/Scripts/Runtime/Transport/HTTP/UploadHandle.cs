@@ -59,16 +59,20 @@ namespace ElsaFen.Transport
                     {
                         var result = oss.PutObject(address.name, remotePath, File.OpenRead(filePath));
                         Client.Console.WriteLineFormat("Put object:{0} succeeded", result.ETag);
+                        progres = 1;
+                        ChangeState(UploadState.Successfuly);
                     }
                     catch (Aliyun.OSS.Common.OssException ex)
                     {
                         Client.Console.WriteErrorFormat(
                             "Failed with error code: {0}; Error info: {1}. \nRequestID:{2}\tHostID:{3}",
                             ex.ErrorCode, ex.Message, ex.RequestId, ex.HostId);
+                        ChangeState(UploadState.Failurefuly);
                     }
                     catch (Exception ex)
                     {
                         Client.Console.WriteErrorFormat("Failed with error info: {0}", ex);
+                        ChangeState(UploadState.Failurefuly);
                     }
 
                     break;

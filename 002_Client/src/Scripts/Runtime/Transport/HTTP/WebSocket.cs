@@ -137,6 +137,7 @@ namespace ElsaFen.Transport
     {
         public static void UploadData(string url, byte[] bytes)
         {
+            CreateRequest(url, WebMethod.PUT).UploadData(bytes).OnStart();
         }
 
         public static Runnable<byte[]> DownloadAssetBytes(string url)
