@@ -94,7 +94,8 @@ namespace ElsaFen.Transport.UDP
                     IPAddress.Parse(address), port);
             }
 
-            client = new UdpClient(port);
+            // 客户端使用系统分配的本地端口, 不占用服务器的端口
+            client = serverAddr == null ? new UdpClient(port) : new UdpClient();
 
             kcp = new Kcp(cid, output, null);
             kcp.SetConv(cid);
@@ -216,6 +217,10 @@ namespace ElsaFen.Transport.UDP
             }
             catch (Exception e)
             {
+                if (!running) // 已关闭
+                {
+                    return;
+                }
                 Tools.RunningInMainThread(() =>
                 {
                     for (int i = 0; i < networkOutput.Count; i++)
@@ -286,7 +291,7 @@ namespace ElsaFen.Transport.UDP
                 }
             }
 
-            int ticks = (int) DateTime.Now.Ticks;
+            int ticks = Environment.TickCount; // 毫秒
             if (needUpdate ||
                 ticks >= kcp.GetNextUpdate())
             {
@@ -299,6 +304,7 @@ namespace ElsaFen.Transport.UDP
             {
                 if ((DateTime.Now - lastTime).TotalMilliseconds > timeout)
                 {
+                    lastTime = DateTime.MinValue; // 超时只通知一次
                     Tools.RunningInMainThread(() =>
                     {
                         for (int i = 0; i < networkOutput.Count; i++)

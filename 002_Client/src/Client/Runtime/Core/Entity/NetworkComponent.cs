@@ -62,28 +62,30 @@ namespace ElsaFen.Game
          cid = options.cid;
          name = options.name;
 
+         //绑定消息处理(在连接之前, 以收到连接成功)
+         this.messageHandle = new MessageHandle(this);
+
          //获取网络通道
          channel = Client.Network.GetChannel(name);
-         if (channel == null)
+         if (channel != null)
          {
-            //创建通道
-            switch (this.type)
-            {
-               case NetworkOptions.NetworkType.KCP:
-                  channel = await Client.Network.OnConnectKcpSocket<T>(name, cid, address, port);
-                  break;
-               case NetworkOptions.NetworkType.WEB:
-                  channel = await Client.Network.OnConnectWebSocket<T>(name, address);
-                  break;
-               case NetworkOptions.NetworkType.TCP:
-                  channel = await Client.Network.OnConnectTcpSocket<T>(name, address, port);
-                  break;
-            }
+            channel.AddOutput(messageHandle);
+            return;
          }
 
-         //绑定消息处理
-         this.messageHandle = new MessageHandle(this);
-         channel.AddOutput(messageHandle);
+         //创建通道(NetworkType.None 不创建)
+         switch (this.type)
+         {
+            case NetworkOptions.NetworkType.KCP:
+               channel = await Client.Network.OnConnectKcpSocket<T>(name, cid, address, port, messageHandle);
+               break;
+            case NetworkOptions.NetworkType.WEB:
+               channel = await Client.Network.OnConnectWebSocket<T>(name, address, messageHandle);
+               break;
+            case NetworkOptions.NetworkType.TCP:
+               channel = await Client.Network.OnConnectTcpSocket<T>(name, address, port, messageHandle);
+               break;
+         }
       }
 
       public override void Dispose()

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace ElsaFen.Transport.TCP
@@ -66,7 +68,7 @@ namespace ElsaFen.Transport.TCP
 
         private INetworkSerialized serialized;
 
-        public bool IsConnected => _socket.Connected;
+        public bool IsConnected => _socket != null && _socket.Connected;
 
         public TCPChannel(string address, ushort port, INetworkSerialized serialized)
         {
@@ -77,9 +79,16 @@ namespace ElsaFen.Transport.TCP
 
         public Task Close()
         {
+            if (!IsConnected)
+            {
+                return Task.CompletedTask;
+            }
             var args = new ChannelAsyncEventArgs(this, new TaskCompletionSource());
             args.AcceptSocket = _socket;
-            _socket.DisconnectAsync(args);
+            if (!_socket.DisconnectAsync(args))
+            {
+                DisConntentCompletion(args);
+            }
             return args.Task;
         }
 
@@ -93,38 +102,65 @@ namespace ElsaFen.Transport.TCP
             }
             args.RemoteEndPoint = endPoint;
             args.AcceptSocket = _socket;
-            _socket.ConnectAsync(args);
+            if (!_socket.ConnectAsync(args))
+            {
+                ContentCompletion(args);
+            }
             return args.Task;
         }
 
         internal void DisConntentCompletion(ChannelAsyncEventArgs args)
         {
+            OnInactived();
+            args.CompletionSource.Completion();
+        }
+
+        /// <summary>
+        /// 连接断开(主动关闭或对端断开), 只通知一次
+        /// </summary>
+        private void OnInactived()
+        {
+            var handlers = Interlocked.Exchange(ref networkOutput, null);
+            if (handlers == null)
+            {
+                return;
+            }
             Client.Tools.RunningInMainThread(() =>
             {
-                for (int i = 0; i < networkOutput.Count; i++)
+                for (int i = 0; i < handlers.Count; i++)
                 {
-                    networkOutput[i].HandleInactived(this);
-                    networkOutput[i].Dispose();
+                    handlers[i].HandleInactived(this);
+                    handlers[i].Dispose();
                 }
             });
-            args.CompletionSource.Completion();
+            _socket?.Close();
             _socket = null;
-            recvieCache = null;
-            recv = null;
             waitingSending.Clear();
-            networkOutput.Clear();
-            networkOutput = null;
+        }
+
+        private void Notify(Action<Common.IChannelHandler> action)
+        {
+            var handlers = networkOutput;
+            Client.Tools.RunningInMainThread(() =>
+            {
+                for (int i = 0; handlers != null && i < handlers.Count; i++)
+                {
+                    action(handlers[i]);
+                }
+            });
         }
 
         internal void ContentCompletion(ChannelAsyncEventArgs args)
         {
-            Client.Tools.RunningInMainThread(() =>
+            if (args.SocketError != SocketError.Success)
             {
-                for (int i = 0; i < networkOutput.Count; i++)
-                {
-                    networkOutput[i].HandleActived(this);
-                }
-            });
+                var ex = new SocketException((int)args.SocketError);
+                Notify(handler => handler.HandleException(this, ex));
+                args.CompletionSource.Completion();
+                return;
+            }
+            Notify(handler => handler.HandleActived(this));
+            OnBeginRecvie();
             args.CompletionSource.Completion();
         }
 
@@ -133,13 +169,24 @@ namespace ElsaFen.Transport.TCP
             var args = new ChannelAsyncEventArgs(this);
             args.AcceptSocket = _socket;
             args.SetBuffer(recvieCache, 0, recvieCache.Length);
-            _socket.ReceiveAsync(args);
+            try
+            {
+                if (!_socket.ReceiveAsync(args))
+                {
+                    RecvieData(args);
+                }
+            }
+            catch (Exception) // 通道已关闭
+            {
+                OnInactived();
+            }
         }
 
         internal void RecvieData(ChannelAsyncEventArgs args)
         {
-            if (args.BytesTransferred <= 0)
+            if (args.BytesTransferred <= 0 || args.SocketError != SocketError.Success)
             {
+                OnInactived(); // 对端断开
                 return;
             }
             if (recv_end_index + args.BytesTransferred > recv.Length)
@@ -147,10 +194,40 @@ namespace ElsaFen.Transport.TCP
                 Client.Console.WriteLine("缓冲池炸了");
                 return;
             }
-            OnBeginRecvie();
             //拷贝到缓冲区
             System.Array.Copy(args.Buffer, 0, recv, recv_end_index, args.BytesTransferred);//拷贝到缓冲区
             recv_end_index += args.BytesTransferred;
+            OnParse();
+            OnBeginRecvie();
+        }
+
+        /// <summary>
+        /// 解析缓冲区中的完整消息, 不完整的留在缓冲区头部等待后续数据
+        /// </summary>
+        private void OnParse()
+        {
+            var buff = new ByteBuf(recv.AsSpan(0, recv_end_index).ToArray());
+            int remain = buff.ReadableBytes();
+            while (remain > 0)
+            {
+                object message;
+                try
+                {
+                    message = serialized.Deserialized(buff);
+                }
+                catch (IndexOutOfRangeException) // 消息不完整
+                {
+                    message = null;
+                }
+                if (message == null)
+                {
+                    break;
+                }
+                remain = buff.ReadableBytes();
+                Notify(handler => handler.HandleReceive(this, message));
+            }
+            System.Array.Copy(recv, recv_end_index - remain, recv, 0, remain);
+            recv_end_index = remain;
         }
 
         internal void SendCompletion(ChannelAsyncEventArgs args)
@@ -165,7 +242,7 @@ namespace ElsaFen.Transport.TCP
 
         public void RemoveOutput(Common.IChannelHandler handler)
         {
-            networkOutput.Remove(handler);
+            networkOutput?.Remove(handler);
         }
 
         public Task WriteAndFlush(object message)
@@ -185,7 +262,11 @@ namespace ElsaFen.Transport.TCP
         private void OnStartSend()
         {
             isSended = true;
-            _socket.SendAsync(waitingSending.Dequeue());// 开始发送
+            var args = waitingSending.Dequeue();
+            if (!_socket.SendAsync(args))// 开始发送
+            {
+                SendCompletion(args);
+            }
         }
 
         public void AddOutput(Common.IChannelHandler handler)

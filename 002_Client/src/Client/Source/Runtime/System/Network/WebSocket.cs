@@ -46,29 +46,34 @@ namespace ElsaFen.Transport.Web
         public Task Connect()
         {
             taskCompletionSource = new TaskCompletionSource();
+            var task = taskCompletionSource.Task;
             _websocket = new WebSocketSharp.WebSocket(url);
             _websocket.OnOpen += OnConnectCompletion;
             _websocket.OnError += OnWebSocketCrashErrord;
             _websocket.OnMessage += OnWebSocketRecvied;
             _websocket.OnClose += OnWebSocketClosed;
             _websocket.Connect();
-            Client.Tools.RunningInMainThread(() =>
-            {
-                for (int i = 0; i < handlers.Count; i++)
-                {
-                    handlers[i].HandleActived(this);
-                }
-            });
-            return Task.CompletedTask;
+            return task;
         }
 
         private void OnWebSocketClosed(object sender, CloseEventArgs e)
         {
+            // 未连接成功就关闭: 连接失败
+            var connecting = taskCompletionSource;
+            taskCompletionSource = null;
+            connecting.Completion();
             Client.Tools.RunningInMainThread(() =>
             {
                 for (int i = 0; i < handlers.Count; i++)
                 {
-                    handlers[i].HandleInactived(this);
+                    if (connecting != null)
+                    {
+                        handlers[i].HandleException(this, new Exception(e.Reason));
+                    }
+                    else
+                    {
+                        handlers[i].HandleInactived(this);
+                    }
                 }
             });
         }
@@ -105,19 +110,23 @@ namespace ElsaFen.Transport.Web
 
         private void OnConnectCompletion(object sender, EventArgs e)
         {
+            Client.Tools.RunningInMainThread(() =>
+            {
+                for (int i = 0; i < handlers.Count; i++)
+                {
+                    handlers[i].HandleActived(this);
+                }
+            });
             taskCompletionSource.Completion();
             taskCompletionSource = null;
         }
 
         public Task WriteAndFlush(object message)
         {
-            var completionSource = new TaskCompletionSource();
             var buffer = serialized.Serialized(message);
-            _websocket.SendAsync(buffer.GetRaw(), delegate (bool state)
-            {
-                completionSource.Completion();
-            });
-            return completionSource.Task;
+            // websocket-sharp 的 SendAsync 使用委托的 BeginInvoke, .NET 上不支持: 同步发送
+            _websocket.Send(buffer.GetRaw().AsSpan(0, buffer.ReadableBytes()).ToArray());
+            return Task.CompletedTask;
         }
 
         public Task<T> WriteAndFlush<T>(object meesage)
