@@ -1,7 +1,6 @@
 // Stand-in for SHOOTER's game server, its mail: each player's mails kept in memory (a new player finds a few, some with
 // attachments), looked at, read, taken (the rewards are added to the player, as the client adds them) and deleted as the
 // client asks. Mail older than 7 days is gone, as the client's MailPanel drops it.
-using System;
 using System.Collections.Generic;
 using landaren;
 using protocol.game;
@@ -32,7 +31,7 @@ namespace Servers
         /// <summary>The account's mails (the first look gives a new player the FirstMails), less those past their 7 days.</summary>
         private static List<post_t> Posts(Account account)
         {
-            ulong now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            ulong now = Now;
             if (account.posts == null)
             {
                 account.posts = new List<post_t>();
