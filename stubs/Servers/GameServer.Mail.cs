@@ -73,7 +73,7 @@ namespace Servers
             return Posts(session.account).Find(p => p.guid == guid);
         }
 
-        private static void MailError(Session session, string text)
+        private static void SendTextError(Session session, string text)
         {
             Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)opclient_t.ERROR_TEXT, text = text });
         }
@@ -91,7 +91,7 @@ namespace Servers
             post_t post = FindPost(session, msg.post_guid);
             if (post == null)
             {
-                MailError(session, "This mail is gone.");
+                SendTextError(session, "This mail is gone.");
                 return;
             }
             post.is_read = 1;
@@ -103,7 +103,7 @@ namespace Servers
             post_t post = FindPost(session, Read<cmsg_post_get>(body).post_guid);
             if (post == null || post.is_pick == 1)
             {
-                MailError(session, post == null ? "This mail is gone." : "The attachment was already taken.");
+                SendTextError(session, post == null ? "This mail is gone." : "The attachment was already taken.");
                 return;
             }
             smsg_post_get msg = new smsg_post_get();
@@ -117,7 +117,7 @@ namespace Servers
             post_t post = FindPost(session, msg.post_guid);
             if (post == null || post.is_pick == 0)
             {
-                MailError(session, post == null ? "This mail is gone." : "Take the attachment first.");
+                SendTextError(session, post == null ? "This mail is gone." : "Take the attachment first.");
                 return;
             }
             session.account.posts.Remove(post);

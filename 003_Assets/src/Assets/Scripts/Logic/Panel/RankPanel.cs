@@ -282,6 +282,11 @@ namespace SHOOTER
                 {
                     int cur_rank_code = GetRankCode();
                     EnableRankArea(obj.name);
+                    if (obj.name == "world" && !world_ranks_.ContainsKey(cur_rank_code))
+                    {
+                        CMSG_RANK(cur_rank_code);
+                        return;
+                    }
                     if (!friend_ranks.ContainsKey(cur_rank_code) || friend_ranks[cur_rank_code] == null)
                     {
                         GetFriendsInfo(cur_rank_code);
@@ -1081,19 +1086,19 @@ namespace SHOOTER
                 lp_list.Add(info);
             }
 
-            jb_list.Sort((a, b) => a.cup > b.cup ? 1 : -1);
+            jb_list.Sort((a, b) => b.cup.CompareTo(a.cup));
             friend_ranks[(int)RankType.T1_TUHAOBANG] = jb_list;
 
-            cj_list.Sort((a, b) => a.achieve_point > b.achieve_point ? 1 : -1);
+            cj_list.Sort((a, b) => b.achieve_point.CompareTo(a.achieve_point));
             friend_ranks[(int)RankType.T1_ACHIPONT] = cj_list;
 
-            hs_list.Sort((a, b) => a.max_score > b.max_score ? 1 : -1);
+            hs_list.Sort((a, b) => b.max_score.CompareTo(a.max_score));
             friend_ranks[(int)RankType.T1_HUOSHAN] = hs_list;
 
-            js_list.Sort((a, b) => a.max_sha > b.max_sha ? 1 : -1);
+            js_list.Sort((a, b) => b.max_sha.CompareTo(a.max_sha));
             friend_ranks[(int)RankType.T1_SHUIJING] = js_list;
 
-            lp_list.Sort((a, b) => a.max_lsha > b.max_lsha ? 1 : -1);
+            lp_list.Sort((a, b) => b.max_lsha.CompareTo(a.max_lsha));
             friend_ranks[(int)RankType.T1_NATURAL_GAS] = lp_list;
         }
     }

@@ -1,0 +1,63 @@
+// Stand-in for SHOOTER's game server, its rank boards: computed on each request from the players the server knows, by the
+// board's value (RankType: trophies, achievement points, best score, most kills, longest kill streak), highest first, the
+// earlier player first on equal values, as many as the board's t_rank_type row allows.
+using System.Collections.Generic;
+using System.Linq;
+using landaren;
+using protocol.game;
+
+namespace Servers
+{
+    public sealed partial class GameServer
+    {
+        private static List<tdic_rank_type> rankTypes;
+
+        private static int RankValue(player_t player, int code)
+        {
+            switch ((RankType)code)
+            {
+                case RankType.T1_TUHAOBANG:
+                    return player.cup;
+                case RankType.T1_ACHIPONT:
+                    return player.achieve_point;
+                case RankType.T1_HUOSHAN:
+                    return player.max_score;
+                case RankType.T1_SHUIJING:
+                    return player.max_sha;
+                default:
+                    return player.max_lsha;
+            }
+        }
+
+        private void CMSG_RANK(Session session, byte[] body)
+        {
+            int code = Read<cmsg_rank>(body).id;
+            rankTypes ??= Table<tdic_rank_type>("t_rank_type");
+            tdic_rank_type type = rankTypes.Find(t => t.id == code);
+            if (type == null)
+            {
+                SendTextError(session, "There is no such board.");
+                return;
+            }
+            List<player_t> players;
+            lock (accounts)
+            {
+                players = accounts.Values.Select(a => a.player).OrderByDescending(p => RankValue(p, code)).ThenBy(p => p.guid).Take(type.num).ToList();
+            }
+            rank_t rank = new rank_t { guid = (ulong)code };
+            foreach (player_t p in players)
+            {
+                rank.player_guid.Add(p.guid);
+                rank.name.Add(p.name);
+                rank.sex.Add(p.sex);
+                rank.level.Add(p.level);
+                rank.avatar.Add(p.avatar_on);
+                rank.toukuang.Add(p.toukuang_on);
+                rank.region_id.Add(p.region_id);
+                rank.name_color.Add(0);
+                rank.value.Add(RankValue(p, code));
+            }
+            Send(session, opclient_t.SMSG_RANK, new smsg_rank { rank = rank });
+        }
+    }
+}
