@@ -295,9 +295,11 @@ namespace UnityEngine
             quitRequested = false;
         }
 
+        /// <summary>Sends OnApplicationQuit to the active behaviours, as Unity does before it quits.</summary>
         internal static void Quit()
         {
             quitRequested = true;
+            ForEachActive("OnApplicationQuit");
         }
 
         private static void PollOperations()

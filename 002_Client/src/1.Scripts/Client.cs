@@ -942,7 +942,7 @@ namespace ElsaFen
             /// <returns></returns>
             public static void Notify<T>(T argsData) where T : EventArgsData<T>
             {
-                Singleton<EventSystem>.instance.NotiflyEvent(argsData.name, argsData);
+                Singleton<EventSystem>.instance.NotiflyEvent(typeof(T).Name, argsData);
             }
 
             /// <summary>
@@ -950,7 +950,7 @@ namespace ElsaFen
             /// </summary>
             public static void Clear()
             {
-                Singleton<EventSystem>.instance.Dispose();
+                Singleton<EventSystem>.instance.Clear(string.Empty);
             }
 
             /// <summary>
@@ -979,7 +979,7 @@ namespace ElsaFen
             /// <param name="callback"></param>
             public static void Register(string evtName, Action<object> callback)
             {
-                Singleton<EventSystem>.instance.Register(evtName, true, callback);
+                Singleton<EventSystem>.instance.Register(evtName, false, callback);
             }
 
             /// <summary>
@@ -999,7 +999,7 @@ namespace ElsaFen
             /// <param name="callback"></param>
             public static void Once(string evtName, Action callback)
             {
-                Singleton<EventSystem>.instance.Register(evtName, true, (args) => { callback.Invoke(); });
+                Singleton<EventSystem>.instance.Register(evtName, true, callback.InvokeEvent);
             }
 
             /// <summary>
@@ -1009,7 +1009,7 @@ namespace ElsaFen
             /// <param name="callback"></param>
             public static void Register(string evtName, Action callback)
             {
-                Singleton<EventSystem>.instance.Register(evtName, true, (args) => { callback.Invoke(); });
+                Singleton<EventSystem>.instance.Register(evtName, false, callback.InvokeEvent);
             }
 
             /// <summary>
@@ -1018,7 +1018,7 @@ namespace ElsaFen
             /// <param name="callback"></param> 
             public static void Register<T>(Action callback) where T : EventArgsData<T>
             {
-                Singleton<EventSystem>.instance.Register(typeof(T).Name, true, (args) => { callback.Invoke(); });
+                Singleton<EventSystem>.instance.Register(typeof(T).Name, false, callback.InvokeEvent);
             }
 
             /// <summary>
@@ -1027,7 +1027,7 @@ namespace ElsaFen
             /// <param name="callback"></param>
             public static void Register<T>(Action<T> callback) where T : EventArgsData<T>
             {
-                Singleton<EventSystem>.instance.Register(typeof(T).Name, true, (args) => { callback.Invoke((T)args); });
+                Singleton<EventSystem>.instance.Register(typeof(T).Name, false, (args) => { callback.Invoke((T)args); });
             }
 
             /// <summary>
@@ -1037,7 +1037,7 @@ namespace ElsaFen
             /// <param name="callback"></param> 
             public static void Unregister(string evtName, Action callback)
             {
-                Singleton<EventSystem>.instance.Unregister(evtName, (args) => { callback.Invoke(); });
+                Singleton<EventSystem>.instance.Unregister(evtName, callback.InvokeEvent);
             }
 
             /// <summary>
@@ -1074,6 +1074,14 @@ namespace ElsaFen
             {
                 Singleton<EventSystem>.instance.Unsubscribe(type);
             }
+        }
+
+        /// <summary>
+        /// 无参回调作为事件回调：同一回调得到相等的委托，反注册才能找到它
+        /// </summary>
+        private static void InvokeEvent(this Action callback, object evtData)
+        {
+            callback.Invoke();
         }
 
         /// <summary>

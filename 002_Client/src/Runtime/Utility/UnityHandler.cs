@@ -208,6 +208,11 @@ namespace ElsaFen
             Invoke(lateUpdates);
         }
 
+        private void OnApplicationQuit()
+        {
+            Client.Events.Notify("APP_QUIT");
+        }
+
         private void OnDestroy()
         {
             if (_instance == this)
