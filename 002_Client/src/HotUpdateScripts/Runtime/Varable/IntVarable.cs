@@ -18,31 +18,31 @@ namespace ElsaFen
         }
         public static IntVarable operator +(IntVarable left, IntVarable right)
         {
-            left.value = Math.Clamp(left.value + right.value, int.MinValue, int.MaxValue);
+            left.value = (int)Math.Clamp((long)left.value + right.value, int.MinValue, int.MaxValue);
             return left;
         }
         public static IntVarable operator -(IntVarable left, IntVarable right)
         {
-            left.value = Math.Clamp(left.value - right.value, int.MinValue, int.MaxValue);
+            left.value = (int)Math.Clamp((long)left.value - right.value, int.MinValue, int.MaxValue);
             return left;
         }
         public static IntVarable operator *(IntVarable left, IntVarable right)
         {
-            left.value = Math.Clamp(left.value * right.value, int.MinValue, int.MaxValue);
+            left.value = (int)Math.Clamp((long)left.value * right.value, int.MinValue, int.MaxValue);
             return left;
         }
         public static IntVarable operator /(IntVarable left, IntVarable right)
         {
-            left.value = Math.Clamp(left.value / right.value, 0, int.MaxValue);
+            left.value = (int)Math.Clamp((long)left.value / right.value, int.MinValue, int.MaxValue);
             return left;
         }
         public static bool operator ==(IntVarable left, IntVarable right)
         {
-            return left.value == right.value;
+            return left?.value == right?.value;
         }
         public static bool operator !=(IntVarable left, IntVarable right)
         {
-            return left.value != right.value;
+            return left?.value != right?.value;
         }
     }
 }

@@ -18,31 +18,31 @@ namespace ElsaFen
         }
         public static LongVarable operator +(LongVarable left, LongVarable right)
         {
-            left.value = Math.Clamp(left.value + right.value, long.MinValue, long.MaxValue);
+            left.value = (long)Int128.Clamp((Int128)left.value + right.value, long.MinValue, long.MaxValue);
             return left;
         }
         public static LongVarable operator -(LongVarable left, LongVarable right)
         {
-            left.value = Math.Clamp(left.value - right.value, long.MinValue, long.MaxValue);
+            left.value = (long)Int128.Clamp((Int128)left.value - right.value, long.MinValue, long.MaxValue);
             return left;
         }
         public static LongVarable operator *(LongVarable left, LongVarable right)
         {
-            left.value = Math.Clamp(left.value * right.value, long.MinValue, long.MaxValue);
+            left.value = (long)Int128.Clamp((Int128)left.value * right.value, long.MinValue, long.MaxValue);
             return left;
         }
         public static LongVarable operator /(LongVarable left, LongVarable right)
         {
-            left.value = Math.Clamp(left.value / right.value, long.MinValue, long.MaxValue);
+            left.value = (long)Int128.Clamp((Int128)left.value / right.value, long.MinValue, long.MaxValue);
             return left;
         }
         public static bool operator ==(LongVarable left, LongVarable right)
         {
-            return left.value == right.value;
+            return left?.value == right?.value;
         }
         public static bool operator !=(LongVarable left, LongVarable right)
         {
-            return left.value != right.value;
+            return left?.value != right?.value;
         }
 
 

@@ -28,11 +28,11 @@ namespace ElsaFen
         }
         public static bool operator ==(StringVarable left, StringVarable right)
         {
-            return left.value == right.value;
+            return left?.value == right?.value;
         }
         public static bool operator !=(StringVarable left, StringVarable right)
         {
-            return left.value != right.value;
+            return left?.value != right?.value;
         }
     }
 }

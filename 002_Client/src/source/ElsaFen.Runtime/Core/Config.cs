@@ -311,13 +311,15 @@ namespace ElsaFen
 
                 case PathOptions.Localtion.File:
                     {
+                        // 写到 Load 读取的地方：本地存储中的同名文件
+                        var file_name = Path.GetFileName(option.filepath);
                         if (Config<T>.instance is ISerializeble serializeble)
                         {
-                            File.WriteAllText(option.filepath, serializeble.Serialized());
+                            Client.File.WriterData(file_name, serializeble.Serialized().GetBytes());
                         }
                         else
                         {
-                            File.WriteAllText(option.filepath, JsonConvert.SerializeObject(_instance));
+                            Client.File.WriterData(file_name, JsonConvert.SerializeObject(_instance).GetBytes());
                         }
                     }
                     break;

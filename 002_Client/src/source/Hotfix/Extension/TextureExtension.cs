@@ -15,6 +15,7 @@ namespace ElsaFen
         /// <param name="path"></param>
         public static void SaveTexture2D(this Texture2D texture, string path)
         { 
+            System.IO.File.WriteAllBytes(path, texture.EncodeToPNG());
         }
     }
 }

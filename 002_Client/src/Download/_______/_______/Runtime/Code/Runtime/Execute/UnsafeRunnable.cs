@@ -15,6 +15,7 @@ namespace ElsaFen.Execute
         {
             while (Jobs.TryDequeue(out var job))
             {
+                job.Execute();
             }
         }
     }
