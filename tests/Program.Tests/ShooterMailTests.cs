@@ -5,6 +5,7 @@ using landaren;
 using SHOOTER;
 using UnityEngine;
 using Xunit;
+using static Program.Tests.Panels;
 
 namespace Program.Tests
 {
@@ -28,37 +29,9 @@ namespace Program.Tests
 
         private void LogInAndOpenTheMail()
         {
-            _ = AppFacade.Instance;
-            Config.Init();
-            GUIRoot.Init();
-            State.ChangeState(GameState.ss_login);
-            self.host = Servers.GameServer.Host;
-            self.port = server.Port;
-            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("alice");
-            Click("StartPanel", "login_btn");
-            Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
+            LogIn(server.Port, "alice");
             Click("HallPanel", "Anchor_left/left_panel/mail_btn");
             Until(() => GUIRoot.HasGUI("MailPanel") && !GUIRoot.HasGUI("MaskPanel"));
-        }
-
-        private static Transform Find(string panel, string path)
-        {
-            return GUIRoot.guis[panel].transform.Find(path);
-        }
-
-        private static void Click(string panel, string path)
-        {
-            UIEventListener.Get(Find(panel, path).gameObject).Click();
-        }
-
-        private static string Text(string panel, string path)
-        {
-            return Find(panel, path).GetComponent<UILabel>().text;
-        }
-
-        private static void Until(Func<bool> condition)
-        {
-            Player.RunUntil(condition, 10, true);
         }
 
         /// <summary>The guid of the player's n-th mail (1: the newest).</summary>

@@ -7,6 +7,7 @@ using SHOOTER;
 using SHOOTER.Framework;
 using UnityEngine;
 using Xunit;
+using static Program.Tests.Panels;
 
 namespace Program.Tests
 {
@@ -40,37 +41,9 @@ namespace Program.Tests
 
         private void LogInAndOpenTheRanks(string name)
         {
-            _ = AppFacade.Instance;
-            Config.Init();
-            GUIRoot.Init();
-            State.ChangeState(GameState.ss_login);
-            self.host = Servers.GameServer.Host;
-            self.port = server.Port;
-            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type(name);
-            Click("StartPanel", "login_btn");
-            Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
+            LogIn(server.Port, name);
             Click("HallPanel", "Anchor_bottom_left/chat_panel/rank_btn");
             Until(() => GUIRoot.HasGUI("RankPanel") && !GUIRoot.HasGUI("MaskPanel"));
-        }
-
-        private static Transform Find(string panel, string path)
-        {
-            return GUIRoot.guis[panel].transform.Find(path);
-        }
-
-        private static void Click(string panel, string path)
-        {
-            UIEventListener.Get(Find(panel, path).gameObject).Click();
-        }
-
-        private static string Text(string panel, string path)
-        {
-            return Find(panel, path).GetComponent<UILabel>().text;
-        }
-
-        private static void Until(Func<bool> condition)
-        {
-            Player.RunUntil(condition, 10, true);
         }
 
         /// <summary>The names on the board, top first.</summary>
