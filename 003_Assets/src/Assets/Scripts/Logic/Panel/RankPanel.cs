@@ -458,6 +458,7 @@ namespace SHOOTER
 
         public GameObject InitJBRank(GameObject obj, social_t_1 info, int rank_num, bool is_friend)
         {
+            ResetGold(obj);
             Transform old_bg = obj.transform.Find("bg");
             this.lua_script_.AddButtonEvent(old_bg.gameObject, "click", Click);
 
@@ -630,6 +631,21 @@ namespace SHOOTER
             return obj;
         }
 
+        /// <summary>
+        /// 好友行的送金币按钮显示时改名为对方 guid; 行复用时改回 "gold", 下面才能按名字找到
+        /// </summary>
+        private void ResetGold(GameObject obj)
+        {
+            for (int i = 0; i < obj.transform.childCount; i++)
+            {
+                Transform child = obj.transform.GetChild(i);
+                if (ulong.TryParse(child.name, out _))
+                {
+                    child.name = "gold";
+                }
+            }
+        }
+
         public void OpenZonePanel(GameObject obj)
         {
             ulong guid = Decimal.ToUInt64(UInt64.Parse(obj.name));
@@ -704,6 +720,7 @@ namespace SHOOTER
 
         public GameObject InitOtherRank(GameObject obj, social_t_1 info, int? rank_num, int rank_code, bool is_friend)
         {
+            ResetGold(obj);
             Transform bg = this.transform.Find("bg");
             this.lua_script_.AddButtonEvent(bg.gameObject, "click", Click);
             //名次
