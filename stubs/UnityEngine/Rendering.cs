@@ -225,12 +225,20 @@ namespace UnityEngine
             isPlaying = false;
         }
 
+        /// <summary>Plays the clip once without taking the source's clip; a null clip plays nothing, as in Unity.</summary>
         public void PlayOneShot(AudioClip clip)
         {
+            PlayOneShot(clip, 1f);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
+            if (clip == null)
+            {
+                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+                return;
+            }
+            isPlaying = true;
         }
     }
 

@@ -167,6 +167,10 @@ namespace ElsaFen.Resource {
 
             IEnumerator LoadObject()
             {
+                if (concrte == null)
+                {
+                    yield break;
+                }
                 yield return concrte.GetObjectAsync(url, runnable, bindObject);
             }
 
@@ -177,6 +181,7 @@ namespace ElsaFen.Resource {
                 yield return waiting.Waitting();
                 if (!waiting.EnsureExecutedSuccessful())
                 {
+                    runnable.SetResult(new Exception("加载资源失败：" + url));
                     yield break;
                 }
                 concrte = (BundleRefrence)waiting.result;
@@ -223,6 +228,10 @@ namespace ElsaFen.Resource {
 
             IEnumerator LoadObject()
             {
+                if (context == null)
+                {
+                    yield break;
+                }
                 if (string.IsNullOrEmpty(name))
                 {
                     name = Path.GetFileNameWithoutExtension(url);
@@ -236,6 +245,7 @@ namespace ElsaFen.Resource {
                 yield return waiting.Waitting();
                 if (!waiting.EnsureExecutedSuccessful())
                 {
+                    result.SetResult(new Exception("加载资源失败：" + url));
                     yield break;
                 }
                 context = (BundleRefrence)waiting.result;
@@ -256,7 +266,7 @@ namespace ElsaFen.Resource {
             {
                 return LoadingManager.Completed;
             }
-            if (Client.Running.TryGetOrCreate($"{url}",out Runnable temp))
+            if (Client.Running.TryGetOrCreate($"[NETWORK BUNDLE]{url}",out Runnable temp))
             {
                 return temp;
             }

@@ -43,6 +43,7 @@ namespace ElsaFen.Resource
                     _progress_callback?.Invoke((disableProgress) / 100f);
                     yield return new WaitForEndOfFrame();
                 }
+                yield return null;
             }
 
             /*

@@ -84,6 +84,7 @@ namespace ElsaFen.Files
 
         public void OpenFileWindow(string path)
         {
+            Application.OpenURL("file://" + Path.GetDirectoryName(AppConfig.GetLocalFilePath(path)));
         }
 
         public bool Exists(string fileName, uint version = 0, uint crc = 0)
@@ -174,7 +175,7 @@ namespace ElsaFen.Files
                 foreach (var options in files.Values)
                 {
                     ///获取配置文件有数据的总大小，如果不等于总VFS缓存大小，说明VFS还有空间都不要
-                    var aa = options.Sum(x => x.lenght);
+                    var aa = options.Count(x => x.lenght > 0) * vfsFileLenght;
 
                     ///减去有缓存的VFS大小，如果还有剩余来最小存放单位保存，允许写入
                     if ((vfsAllSize - aa) >= lenght)
@@ -275,7 +276,7 @@ namespace ElsaFen.Files
 
         public Runnable WriteDataAsync(string fileName, byte[] bytes, uint version = 0, uint crc = 0)
         {
-            if (Client.Running.TryGetOrCreate<Runnable>(fileName, out var runnable))
+            if (Client.Running.TryGetOrCreate<Runnable>("[VFS WRITE]" + fileName, out var runnable))
             {
                 return runnable;
             }

@@ -54,7 +54,7 @@ namespace ElsaFen.Resource
             UnityEngine.Object obj = objects.Find(x => x.name == fileName && x.GetType() == typeof(T));
             if (obj != null)
             {
-                return Instantiate<T>(obj, null);
+                return Instantiate<T>(obj, bindObject);
             }
 
             if (url.StartsWith("Resources"))
@@ -64,7 +64,7 @@ namespace ElsaFen.Resource
                 {
                     objects.Add(obj);
                 }
-                return Instantiate<T>(obj, null);
+                return Instantiate<T>(obj, bindObject);
             }
             if (assetBundle == null || !assetBundle.Contains(fileName))
             {
@@ -78,7 +78,7 @@ namespace ElsaFen.Resource
                 objects.Add(obj);
             }
 
-            return Instantiate<T>(obj, null);
+            return Instantiate<T>(obj, bindObject);
         }
         public IEnumerator GetObjectAsync<T>(string url, Runnable<T> runnable, UnityEngine.GameObject bindObject = null) where T : UnityEngine.Object
         {
@@ -86,7 +86,7 @@ namespace ElsaFen.Resource
             UnityEngine.Object obj = objects.Find(x => x.name == fileName);
             if (obj)
             {
-                runnable.SetResult(Instantiate<T>(obj, null));
+                runnable.SetResult(Instantiate<T>(obj, bindObject));
                 yield break;
             }
 
@@ -101,7 +101,7 @@ namespace ElsaFen.Resource
                     yield break;
                 }
                 objects.Add(request.asset);
-                runnable.SetResult(Instantiate<T>(request.asset, null));
+                runnable.SetResult(Instantiate<T>(request.asset, bindObject));
                 yield break;
             }
             if (assetBundle == null)
@@ -118,7 +118,7 @@ namespace ElsaFen.Resource
             }
             objects.Add(bundleRequest.asset);
 
-            runnable.SetResult(Instantiate<T>(bundleRequest.asset, null));
+            runnable.SetResult(Instantiate<T>(bundleRequest.asset, bindObject));
         }
 
         public void Release(UnityEngine.Object target)
