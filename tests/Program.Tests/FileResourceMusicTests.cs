@@ -118,6 +118,8 @@ namespace Program.Tests
             Wait(missing);
             Assert.Equal("Wait(Clone)", wait.result.name);
             Assert.False(missing.EnsureExecutedSuccessful());
+            UnityEngine.Object.Destroy(toast);
+            UnityEngine.Object.Destroy(wait.result);
         }
 
         [Fact]
