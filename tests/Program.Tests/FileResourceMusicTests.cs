@@ -47,12 +47,7 @@ namespace Program.Tests
 
         private string StartServers()
         {
-            int port = Player.FreePort();
-            string root = Servers.Program.RepoRoot();
-            Servers.Settings settings = Servers.Settings.Read(root);
-            settings.WebApi = $"http://127.0.0.1:{port}/api/";
-            settings.AssetsUrl = $"http://127.0.0.1:{port}/assets";
-            servers = Servers.Program.StartHttp(root, settings, Path.GetTempFileName());
+            servers = Player.StartServers(out Servers.Settings settings);
             AppConfig.instance.gameOptions.bucket_name = "test-" + Guid.NewGuid().ToString("N");
             RestartStore();
             return $"{settings.AssetsUrl}/{Servers.AssetServer.Platform}/";

@@ -48,6 +48,17 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>The web api and the asset server in-process on a free port; `settings` gives their addresses.</summary>
+        public static Servers.HttpServer StartServers(out Servers.Settings settings)
+        {
+            int port = FreePort();
+            string root = Servers.Program.RepoRoot();
+            settings = Servers.Settings.Read(root);
+            settings.WebApi = $"http://127.0.0.1:{port}/api/";
+            settings.AssetsUrl = $"http://127.0.0.1:{port}/assets";
+            return Servers.Program.StartHttp(root, settings, System.IO.Path.GetTempFileName());
+        }
+
         public static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);

@@ -65,7 +65,7 @@ namespace ElsaFen.Avatar
         {
             Clear();
             options = args ?? new AvatarOptions();
-            root = options.root != null ? options.root : new GameObject("Avatar_" + options.groupName);
+            root = new GameObject("Avatar_" + options.groupName);
             if (!options.skeleton.IsNullOrEmpty())
             {
                 var skeleton = Client.Resource.LoadAsset<GameObject>(options.skeleton, root);
@@ -359,7 +359,7 @@ namespace ElsaFen.Avatar
             }
 
             datas.Clear();
-            if (root != null && options != null && options.root == null)
+            if (root != null)
             {
                 Object.Destroy(root);
             }

@@ -14,11 +14,6 @@ namespace ElsaFen.Avatar
         public string groupName = string.Empty;
 
         /// <summary>
-        /// 挂载的根物体，为空时创建
-        /// </summary>
-        public GameObject root;
-
-        /// <summary>
         /// 骨骼预制体路径，可为空
         /// </summary>
         public string skeleton;
