@@ -50,9 +50,10 @@ namespace Program.Tests
             Assert.True(Client.Avatar.EnsureAvatarBuildedGroupName("hero"));
             Assert.Null(Client.Avatar.GetElementData(1));
             Client.Avatar.ShowInView(1);
-            SetAndLoad(Element(1, "Resources/Hat.prefab", "hat"), Element(2, "Resources/Body.prefab"));
+            SetAndLoad(Element(1, "Resources/Hat.prefab", "hat"), Element(2, "Resources/Body.prefab"), Element(4, "Resources/Hat.prefab", "spare"));
             GameObject hat = Client.Avatar.GetElementComponent(1).gameObject, body = Client.Avatar.GetElementComponent(2).gameObject;
             Assert.Equal(("hat", "Element_2", "Avatar_hero"), (hat.name, body.name, hat.transform.parent.gameObject.name));
+            Assert.Equal("spare", Client.Avatar.GetElementComponent(4).gameObject.name);
             Assert.NotNull(GameObject.Find("Avatar_hero/Skeleton(Clone)"));
 
             Client.Running.TryGetOrCreate("avatar-one", out ParallelRunnable one);

@@ -333,8 +333,10 @@ namespace ElsaFen.Avatar
                 yield break;
             }
 
+            // 同一资源同时加载时共享一个实例，已属于其他元素就复制一份
+            var instance = loader.result.GetComponent<ElementComponent>() == null ? loader.result : Object.Instantiate(loader.result);
             RemoveComponent(element.element);
-            var component = loader.result.AsChildOf(root).GetOrAddComponent<ElementComponent>();
+            var component = instance.AsChildOf(root).GetOrAddComponent<ElementComponent>();
             component.Bind(element);
             components[element.element] = component;
         }
