@@ -143,11 +143,21 @@ namespace Program.Tests
             Client.Avatar.UploadAsset(1);
             Client.Avatar.SetElementData(new List<ElementData> { Element(1, file) });
             Player.Frames(5);
-            Client.Avatar.UploadAsset(1);
-            string link = $"{settings.AssetsUrl}/matter/window/{Path.GetFileName(file)}";
+            TextWriter stdout = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(log));
+            try
+            {
+                Client.Avatar.UploadAsset(1);
+                Player.RunUntil(() => log.ToString().Contains("[AVATAR UPLOAD] " + file), 20, true);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            Assert.Contains("matter/done -> 200", log.ToString());
             using HttpClient http = new HttpClient();
-            Player.RunUntil(() => http.GetAsync(link).Result.IsSuccessStatusCode, 20, true);
-            Assert.Equal(new byte[] { 137, 80, 78, 71 }, http.GetByteArrayAsync(link).Result);
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, http.GetByteArrayAsync($"{settings.AssetsUrl}/matter/window/{Path.GetFileName(file)}").Result);
         }
 
         private static ElsaFen.Drawing.DrawingInstance Drawing => Singleton<ElsaFen.Drawing.DrawingInstance>.instance;
