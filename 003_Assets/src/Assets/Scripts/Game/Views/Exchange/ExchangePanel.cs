@@ -192,7 +192,8 @@ namespace SHOOTER
             Message.remove_net_handle(opclient_t.SMSG_GET_AMC_TRANSFER_TX, SMSG_GET_AMC_TRANSFER_TX);
             Message.remove_net_handle(opclient_t.SMSG_EXCHANGE_JEWEL, SMSG_EXCHANGE_JEWEL);
             Message.remove_handle("back_panel_msg", Back);
-            w_form_uIlabel.onChange.Remove(new EventDelegate(WFormOnChange));
+            w_form_uIlabel.onSubmit.Remove(new EventDelegate(WFormOnChange));
+            r_form_uIlabel.onSubmit.Remove(new EventDelegate(RFormOnChange));
         }
 
 

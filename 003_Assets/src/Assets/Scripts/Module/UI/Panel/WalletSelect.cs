@@ -5,7 +5,7 @@ namespace WALLET
 {
     /// <summary>
     /// 钱包选择. 让玩家选 MetaMask 或 WalletConnect 来签名交易.
-    /// 本平台没有钱包应用可选: ShowActiove 直接以失败回调.
+    /// 本平台没有钱包应用: ShowActiove 选 WalletConnect(扫码配对), 没有钱包连上, 以失败回调.
     /// </summary>
     public class WalletSelect
     {
@@ -35,6 +35,10 @@ namespace WALLET
         public void ShowActiove(Action meta_mask, Action wallet_connect, Action fail)
         {
             Debug.LogWarning("WalletSelect: no wallet app");
+            if (wallet_connect != null)
+            {
+                wallet_connect();
+            }
             if (fail != null)
             {
                 fail();
