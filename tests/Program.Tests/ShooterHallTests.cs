@@ -72,6 +72,7 @@ namespace Program.Tests
             UnityEngine.Object.Destroy(GUIRoot.Root.gameObject);
             UnityEngine.Object.Destroy(AppFacade.Instance.gameObject);
             State.cur_state = GameState.ss_none;
+            HallScene.Instance.RemoveRole(); // as leaving the hall does: the next hall shows its role again
             self.ClearData();
             Player.Frames(1);
         }
