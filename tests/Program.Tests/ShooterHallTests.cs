@@ -36,6 +36,12 @@ namespace Program.Tests
     {
         public ShooterHallTests()
         {
+            LoadShooterBundle();
+        }
+
+        /// <summary>SHOOTER's bundle as Startup leaves it before it enters SHOOTER (the other SHOOTER test classes start here too).</summary>
+        public static void LoadShooterBundle()
+        {
             Player.Initialize();
             if (Client.Resource.LoadAsset<TextAsset>("t_role.json") != null)
             {
@@ -65,6 +71,13 @@ namespace Program.Tests
 
         public void Dispose()
         {
+            LeaveShooter();
+        }
+
+        /// <summary>Closes every panel and forgets the player, as a new start would find SHOOTER.</summary>
+        public static void LeaveShooter()
+        {
+            HallScene.Instance.RemoveRole();
             foreach (string name in GUIRoot.guis.Keys.ToList())
             {
                 GUIRoot.HideGUI(name);
@@ -73,6 +86,8 @@ namespace Program.Tests
             UnityEngine.Object.Destroy(AppFacade.Instance.gameObject);
             State.cur_state = GameState.ss_none;
             self.ClearData();
+            Message.handles.Clear();
+            Message.net_handles.Clear();
             Player.Frames(1);
         }
 
@@ -94,21 +109,24 @@ namespace Program.Tests
             Assert.Empty(Config.t_achieve_types[130]);
         }
 
+        /// <summary>SHOOTER's entry, then what a player does: the name typed in StartPanel, login, the hall.</summary>
+        public static void LogIn(Servers.GameServer server, string name)
+        {
+            GameMain.Entry(null);
+            self.host = Servers.GameServer.Host;
+            self.port = server.Port;
+
+            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type(name);
+            UIEventListener.Get(GUIRoot.guis["StartPanel"].transform.Find("login_btn").gameObject).Click();
+
+            Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
+        }
+
         [Fact]
         public void ANameTypedInStartPanelLogsInAgainstTheGameServerAndTheHallShowsThePlayer()
         {
             using Servers.GameServer server = Servers.Program.StartGame(0);
-            _ = AppFacade.Instance;
-            Config.Init();
-            GUIRoot.Init();
-            State.ChangeState(GameState.ss_login);
-            self.host = Servers.GameServer.Host;
-            self.port = server.Port;
-
-            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("alice");
-            UIEventListener.Get(GUIRoot.guis["StartPanel"].transform.Find("login_btn").gameObject).Click();
-
-            Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
+            LogIn(server, "alice");
             Assert.Equal(GameState.ss_hall, State.cur_state);
             Assert.False(GUIRoot.HasGUI("StartPanel"));
             Assert.Equal("alice", Text("TopPanel", "Anchor_top_left/account_info/user_name"));

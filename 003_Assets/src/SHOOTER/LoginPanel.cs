@@ -133,6 +133,7 @@ namespace SHOOTER {
             }
             self.game_code = smg.code;
             self.guid = smg.acc.guid.ToString() ;
+            self.load_share();
             GameTcp.SendNull(opclient_t.CMSG_LOGIN_PLAYER);
             select_text = Config.get_t_script_str("LoginPanel_007");
         }
@@ -148,6 +149,7 @@ namespace SHOOTER {
            
             self.game_code = smg.code;
             self.guid = smg.acc.guid.ToString();
+            self.load_share();
             if (!AppFacade.IsToke)
             {
                 GameTcp.SendNull(opclient_t.CMSG_LOGIN_PLAYER);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using landaren;
+using Newtonsoft.Json;
 using SHOOTER;
 using UnityEngine;
 
@@ -958,6 +959,20 @@ public static class self
             max_gonggao_id = id;
             save_set();
         }
+    }
+
+    /// <summary>
+    /// 分享: 分享文本 (share_text.json: 类型 -> title desc), 玩家的分享链接 (分享 id) 和它的二维码
+    /// </summary>
+    public static void load_share()
+    {
+        TextAsset asset = ElsaFen.Client.Resource.LoadAsset<TextAsset>("share_text.json");
+        if (asset != null)
+        {
+            share_text = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text);
+        }
+        share_url = LuaHelper.GetShareManager().GetShareID(guid);
+        share_code = (Texture2D)LuaHelper.GetShareManager().ShareZcode(share_url, 256, 256);
     }
 
     /// <summary>

@@ -684,7 +684,7 @@ namespace SHOOTER
                 opclient_t opcode = opclient_t.CMSG_GET_REWARD;
                 List<int> param = new List<int>();
                 param.Add(40430);
-                GameTcp.Send<List<int>>(opcode, param);
+                GameTcp.Send(opcode, param);
             }
         }
 

@@ -72,7 +72,7 @@ namespace SHOOTER
         public override void OnParam(params object[] parm)
         {
             open_mode_ = (int)parm[0];
-            share_type_ = (string)parm[1];
+            share_type_ = parm.Length > 1 ? (string)parm[1] : null;
             if (share_type_ == null)
             {
                 share_type_ = "common";
