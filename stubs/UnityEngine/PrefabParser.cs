@@ -1,6 +1,7 @@
 // Stand-in for Unity's prefab assets: reads the text format of DESIGN.md (one GameObject a line, two spaces of indent a level, `name: Component, Component`, a leading `!` for inactive).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -82,7 +83,8 @@ namespace UnityEngine
                     return cached;
                 }
                 Type found = null;
-                foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+                // an assembly loaded from bytes (the hotfix dll, when a test run also references it) after the one loaded from its file
+                foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.IsDynamic || a.Location.Length == 0))
                 {
                     Type[] all;
                     try

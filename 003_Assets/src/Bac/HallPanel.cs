@@ -1041,6 +1041,8 @@ namespace SHOOTER
 						GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("HallPanel_011")); // 每日领取
 					}
 					return;
+				} else {
+					BuyCard(2001);
 				}
 			} else {
 				if (tonumber(self.player.nian_time) > tonumber(timerMgr.now_string()))
@@ -1056,8 +1058,19 @@ namespace SHOOTER
 					{
 						GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("HallPanel_011")); // 每日领取
 					}
+				} else {
+					BuyCard(2002);
 				}
 			}
+		}
+
+		// 购买月卡(2001)/年卡(2002): 平台支付
+		public void BuyCard (int id) {
+			recharge_id_ = id;
+			platform._instance.on_game_pay(id, () => {
+				recharge_id_ = 0;
+				GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("ShopPanel_017"));
+			});
 		}
 
 		// 打开首充界面

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace SHOOTER
 {
     /// <summary>
-    /// 平台 SDK 的上报(登录, 升级). 没有接入 SDK: 上报记在 reports 里并写日志.
+    /// 平台 SDK 的上报(登录, 升级)和支付. 没有接入 SDK: 上报记在 reports 里并写日志.
     /// </summary>
     public class platform
     {
@@ -29,6 +29,15 @@ namespace SHOOTER
         public void on_game_user_upgrade(int level)
         {
             Report("upgrade " + level);
+        }
+
+        /// <summary>
+        /// 支付(充值, 月卡, 年卡). 没有接入支付 SDK: 付款不会完成, 上报后总是回答未付款(unpaid).
+        /// </summary>
+        public void on_game_pay(int recharge_id, System.Action unpaid)
+        {
+            Report("pay " + recharge_id + " unpaid");
+            unpaid();
         }
 
         private void Report(string text)

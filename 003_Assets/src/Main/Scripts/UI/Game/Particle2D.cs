@@ -8,7 +8,7 @@ namespace SHOOTER
     /// </summary>
     public class Particle2D : MonoBehaviour
     {
-        public List<string> sprites = new List<string>();
+        public List<string> sprites = new List<string>() { "lizi3" };
 
         /// <summary>
         /// 每张图片显示的秒数.

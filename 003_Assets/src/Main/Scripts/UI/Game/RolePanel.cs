@@ -1015,10 +1015,7 @@ namespace SHOOTER
                     continue;
                 }
 
-                if(item.Value.id == 1001)
-                {
-                    t_roles.Add(item.Value);
-                }
+                t_roles.Add(item.Value);
             }
 
             for (int i = 0; i < t_roles.Count; i++)

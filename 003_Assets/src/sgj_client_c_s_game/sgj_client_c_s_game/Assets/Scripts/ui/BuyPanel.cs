@@ -101,9 +101,13 @@ namespace SHOOTER
         //buy_item_id_:购买物品id    hide_panel_隐藏界面掉 buy_func_购买回调
         public override void OnParam(params object[] param)
         {
+            if (param.Length == 0) //cancel_func 重新显示隐藏的购买框
+            {
+                return;
+            }
             buy_item_id_ = (int)param[0];
-            hide_panel_ = (List<string>)param[1];
-            buy_func_ = (Action)param[2];
+            hide_panel_ = param.Length > 1 && param[1] != null ? (List<string>)param[1] : new List<string>();
+            buy_func_ = param.Length > 2 ? (Action)param[2] : null;
             buy_item_num_ = 1;
             tdic_shop shop_item_info = Config.get_t_shop(buy_item_id_);
             if (shop_item_info.item_type == 7)
