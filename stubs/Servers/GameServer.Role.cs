@@ -14,17 +14,17 @@ namespace Servers
             lock (account)
             {
                 role_t role = account.roles.Find(r => r.guid == msg.role_guid);
-                t_role role_temp = role == null ? null : ShopRow<t_role>("t_role", x => x.id, role.template_id);
-                tdic_role_level upper = role_temp == null ? null : ShopRow<tdic_role_level>("t_role_level", x => x.level, role.level + 1);
+                t_role role_temp = role == null ? null : Table<t_role>("t_role").Find(x => x.id == role.template_id);
+                tdic_role_level upper = role_temp == null ? null : Table<tdic_role_level>("t_role_level").Find(x => x.level == role.level + 1);
                 if (upper == null)
                 {
-                    ShopError(session, "This role can't level up.");
+                    SendError(session, opclient_t.ERROR_INSUFFICIENT_CONDITIONS);
                     return;
                 }
                 int gold = upper.gold_cost[role_temp.color];
                 if (account.player.gold < gold || ShopItemNum(account.player, role_temp.suipian_id) < upper.suipian_cost)
                 {
-                    ShopError(session, "Not enough gold or shards.");
+                    SendError(session, opclient_t.ERROR_INSUFFICIENT_CONDITIONS);
                     return;
                 }
                 account.player.gold -= gold;
@@ -37,7 +37,7 @@ namespace Servers
         private void CMSG_ROLE_HECHENG(Session session, byte[] body)
         {
             cmsg_role_hecheng msg = Read<cmsg_role_hecheng>(body);
-            t_role role_temp = ShopRow<t_role>("t_role", x => x.id, msg.role_id);
+            t_role role_temp = Table<t_role>("t_role").Find(x => x.id == msg.role_id);
             Account account = session.account;
             smsg_role_hecheng reply = new smsg_role_hecheng();
             lock (account)
@@ -45,7 +45,7 @@ namespace Servers
                 if (role_temp == null || role_temp.get_type != 0 || account.roles.Exists(r => r.template_id == msg.role_id)
                     || ShopItemNum(account.player, role_temp.suipian_id) < role_temp.suipian_cost)
                 {
-                    ShopError(session, "Not enough shards.");
+                    SendError(session, opclient_t.ERROR_INSUFFICIENT_CONDITIONS);
                     return;
                 }
                 ShopAddItem(account.player, role_temp.suipian_id, -role_temp.suipian_cost);
@@ -62,7 +62,7 @@ namespace Servers
             {
                 if (!account.roles.Exists(r => r.guid == msg.role_guid))
                 {
-                    ShopError(session, "No such role.");
+                    SendError(session, opclient_t.ERROR_INSUFFICIENT_CONDITIONS);
                     return;
                 }
                 account.player.role_on = msg.role_guid;
