@@ -217,8 +217,7 @@ namespace Servers
             player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, is_guide = 0, birth_time = now, last_login_time = now, role_on = role.guid };
             player.role_guid.Add(role.guid);
             player.fashion_on.AddRange(new[] { 0, 0, 0, 0 });
-            player.item_id.Add(4001); // shards of the first role
-            player.item_num.Add(10);
+            ShopNewPlayer(player);
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
             account.roles.Add(role);
             return account;

@@ -6,16 +6,13 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>
-    /// Roles, costumes and the VIP cards as a player reaches them from the hall: RolePanel (level up, buy through BuyPanel, the
-    /// battle role, RoleToHall), the hall's costume and VIP panels; against the game server, in-process on a free port.
-    /// </summary>
-    public class RolePanelTests : IDisposable
+    /// <summary>A new player logged in through StartPanel and in the hall, against the game server in-process on a free port.</summary>
+    public abstract class InTheHall : IDisposable
     {
         private readonly ShooterHallTests hall = new ShooterHallTests();
         private readonly Servers.GameServer server = Servers.Program.StartGame(0);
 
-        public RolePanelTests()
+        protected InTheHall()
         {
             _ = AppFacade.Instance;
             Config.Init();
@@ -23,7 +20,7 @@ namespace Program.Tests
             State.ChangeState(GameState.ss_login);
             self.host = Servers.GameServer.Host;
             self.port = server.Port;
-            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("role-" + Guid.NewGuid().ToString("N"));
+            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("player-" + Guid.NewGuid().ToString("N"));
             Click("StartPanel", "login_btn");
             Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
         }
@@ -37,7 +34,7 @@ namespace Program.Tests
         }
 
         /// <summary>The object of that name under the panel, at any depth (list items are clones).</summary>
-        internal static Transform Find(string panel, string name)
+        protected static Transform Find(string panel, string name)
         {
             return GUIRoot.guis[panel].GetComponentsInChildren<Transform>(true).First(t => t.name == name || Path(t).EndsWith("/" + name));
         }
@@ -47,24 +44,31 @@ namespace Program.Tests
             return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
         }
 
-        internal static void Click(string panel, string name)
+        protected static void Click(string panel, string name)
         {
             UIEventListener.Get(Find(panel, name).gameObject).Click();
             Player.Frames(2);
         }
 
-        internal static string Text(string panel, string name)
+        protected static string Text(string panel, string name)
         {
             return Find(panel, name).GetComponent<UILabel>().text;
         }
 
         /// <summary>Clicks, then runs frames until the reply of the game server has come and the mask is gone.</summary>
-        internal static void ClickAndWait(string panel, string name, Func<bool> done)
+        protected static void ClickAndWait(string panel, string name, Func<bool> done)
         {
             Click(panel, name);
             Player.RunUntil(() => done() && !GUIRoot.HasGUI("MaskPanel"), 10, true);
         }
+    }
 
+    /// <summary>
+    /// Roles, costumes and the VIP cards as a player reaches them from the hall: RolePanel (level up, buy through BuyPanel, the
+    /// battle role, RoleToHall), the hall's costume and VIP panels.
+    /// </summary>
+    public class RolePanelTests : InTheHall
+    {
         private static void OpenRole(int id)
         {
             Click("HallPanel", "role_btn");

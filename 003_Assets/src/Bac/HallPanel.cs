@@ -1334,7 +1334,8 @@ namespace SHOOTER
             else if (obj.name == "offline_btn") {
 
             } else if (obj.name == "shop_btn") {
-
+				GUIRoot.HideGUI("HallPanel", true);
+				GUIRoot.ShowGUI<ShopPanel>("ShopPanel");
             } else if (obj.name == "close_btn") {
 				HideItemPanel();
 			} else if (obj.name == "achiv_btn") {

@@ -199,7 +199,7 @@ namespace SHOOTER
                 if(item_table.type == 1001)
                     self.add_all_type_num(240, 1);
 
-                GUIRoot.ShowGUI<GainPanel>("GainPanel", rds);
+                GUIRoot.ShowGUI<GainPanel>("GainPanel", new List<Rds>() { rds });
                 GUIRoot.HideGUI("SellPanel");
 
                 if (sell_func_ != null) 

@@ -68,6 +68,7 @@ namespace SHOOTER
 
         public void Awake()
         {
+            Instance = this;
             roll_num = max_x_num * 2 + max_y_num * 2;
             GUIRoot.UIEffectScalePos(gameObject, true);
             GUIRoot.ShowGUI<BackPanel>("BackPanel", 3);
@@ -150,6 +151,7 @@ namespace SHOOTER
 
         public void OnDestroy()
         {
+            Instance = null;
             page_btn_.Clear();
             chest_list.Clear();
             roll_rewards.Clear();
@@ -318,7 +320,7 @@ namespace SHOOTER
                             icon.transform.GetComponent<UIWidget>().depth = 1;
                         }
                     }
-                    frame.spriteName = dj_frame[color_id];
+                    frame.spriteName = dj_frame[color_id - 1];
                     icon.spriteName = reward_info.icon;
                     icon.gameObject.name = shop_info.id.ToString();
                     item_name.text = reward_info.name;
@@ -516,11 +518,11 @@ namespace SHOOTER
                     {
                         last_id = roll_id - 1;
                     }
-                    chest_list[last_id].Find("select").gameObject.SetActive(false);
-                    chest_list[roll_id].Find("select").gameObject.SetActive(true);
+                    chest_list[last_id - 1].Find("select").gameObject.SetActive(false);
+                    chest_list[roll_id - 1].Find("select").gameObject.SetActive(true);
                     if (roll_id == target_id && roll_speed == max_speed)
                     {
-                        chest_list[roll_id].Find("effect").gameObject.SetActive(true);
+                        chest_list[roll_id - 1].Find("effect").gameObject.SetActive(true);
                         lua_script_.PlaySoundEX("ding");
                         LuaHelper.GetTimerManager().RemoveRepeatTimer("ShopPanel");
                         LuaHelper.GetTimerManager().AddTimer("RollEnd", RollEnd, 0.7f);
@@ -536,7 +538,7 @@ namespace SHOOTER
 
         public void RollEnd()
         {
-            chest_list[target_id].Find("effect").gameObject.SetActive(false);
+            chest_list[target_id - 1].Find("effect").gameObject.SetActive(false);
             if (self.player.duobao_num < 10)
             {
                 string content = Config.Format(Config.get_t_script_str("ShopPanel_008"), self.font_color[1], self.font_color[6], self.player.duobao_num);
@@ -564,7 +566,7 @@ namespace SHOOTER
         {
             RollEnd();
             InitChestPanel();
-            chest_list[target_id].Find("select").gameObject.SetActive(true);
+            chest_list[target_id - 1].Find("select").gameObject.SetActive(true);
         }
 
         public static void RefreshRollReward()
@@ -572,6 +574,8 @@ namespace SHOOTER
             self.chest_rewards = new List<Rds>();
             for (int i=1; i<=10; i++)
             {
+                //本周的奖池: duobao_items 为 10 个礼包(t_itembox) id
+                self.chest_rewards.Add(Config.get_t_item_box(self.player.duobao_items[i - 1]).rewards[0]);
             }
         }
 
@@ -808,6 +812,7 @@ namespace SHOOTER
 
                 print("lua test pur print");
             }
+            platform._instance.on_game_pay(recharge_id_, CanelRecharge);
         }
         public void CanelRecharge()
         {
@@ -855,7 +860,7 @@ namespace SHOOTER
             self.player.duobao_num += 1;
             tdic_shop shop_info = Config.get_t_shop(5001);
             self.add_resource(shop_info.past_type, -(shop_info.price));
-            Rds reward = self.chest_rewards[msg.id];
+            Rds reward = self.chest_rewards[msg.id - 1];
             if (reward.type == 7 && self.has_fashion(reward.value1))
             {
                 Rds temp_reward = new Rds();
