@@ -218,6 +218,7 @@ namespace Servers
             player.role_guid.Add(role.guid);
             player.fashion_on.AddRange(new[] { 0, 0, 0, 0 });
             player.box_ids.AddRange(new[] { FirstChest, 0, 0, 0 });
+            ShopNewPlayer(player);
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
             account.roles.Add(role);
             return account;
