@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using SHOOTER;
 using UnityEngine;
@@ -16,9 +15,6 @@ namespace Program.Tests
     {
         private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
         private readonly Servers.GameServer server = Servers.Program.StartGame(0);
-        // Message.Init (as GameMain.Entry runs it) registers its handlers once a test: the tables before it come back afterwards
-        private readonly Dictionary<string, List<Action<s_net_message>>> netHandles = Message.net_handles.ToDictionary(p => p.Key, p => p.Value.ToList());
-        private readonly Dictionary<string, List<Action<s_message>>> handles = Message.handles.ToDictionary(p => p.Key, p => p.Value.ToList());
 
         public void Dispose()
         {
@@ -26,8 +22,6 @@ namespace Program.Tests
             Player.Frames(2);
             hall.Dispose();
             server.Dispose();
-            Message.net_handles = netHandles;
-            Message.handles = handles;
         }
 
         private static void Until(Func<bool> condition)
@@ -66,16 +60,7 @@ namespace Program.Tests
 
         private void LogIn()
         {
-            _ = AppFacade.Instance;
-            Config.Init();
-            Message.Init();
-            GUIRoot.Init();
-            State.ChangeState(GameState.ss_login);
-            self.host = Servers.GameServer.Host;
-            self.port = server.Port;
-            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("alice");
-            UIEventListener.Get(GUIRoot.guis["StartPanel"].transform.Find("login_btn").gameObject).Click();
-            Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
+            ShooterHallTests.LogIn(server, "alice");
             GUIRoot.HideGUI("MessagePanel");
         }
 
