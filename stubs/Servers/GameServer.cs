@@ -214,7 +214,7 @@ namespace Servers
             ulong guid = ++nextGuid;
             ulong now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             role_t role = new role_t { guid = guid * 100 + 1, player_guid = guid, template_id = FirstRole, level = 1 };
-            player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, is_guide = 0, birth_time = now, last_login_time = now, role_on = role.guid };
+            player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, amcp = 1000, is_guide = 0, birth_time = now, last_login_time = now, role_on = role.guid };
             player.role_guid.Add(role.guid);
             player.fashion_on.AddRange(new[] { 0, 0, 0, 0 });
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };

@@ -15,6 +15,7 @@ namespace Servers
             Settings settings = Settings.Read(root);
             using HttpServer http = StartHttp(root, settings, Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json"));
             using GameServer game = StartGame(settings.GamePort);
+            using BattleServer battle = StartBattle(game);
             Console.WriteLine("servers running; Ctrl-C stops them");
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
@@ -39,6 +40,16 @@ namespace Servers
             game.Start();
             Console.WriteLine($"game server on {GameServer.Host}:{game.Port}");
             return game;
+        }
+
+        /// <summary>SHOOTER's battle server (on free ports), where the game server sends the teams it matches.</summary>
+        public static BattleServer StartBattle(GameServer game)
+        {
+            BattleServer battle = new BattleServer();
+            battle.Start();
+            game.Battle = battle;
+            Console.WriteLine($"battle server on {GameServer.Host}: udp {battle.UdpPort}, tcp {battle.TcpPort}");
+            return battle;
         }
 
         /// <summary>The checkout's root: the folder above that holds Program.sln.</summary>

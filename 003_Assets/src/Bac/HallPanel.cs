@@ -1247,7 +1247,7 @@ namespace SHOOTER
 				break;
 
 				case 1:
-					GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, new List<int>() { 40300, 40305 }, "");
+					GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, new cmsg_team_create { team_type = (int)TeamCreateType.Free }, new List<int>() { 40308 });
                     break;
                 case 2:
 					if (Config.get_tdic_mode(1) != null)

@@ -32,7 +32,7 @@ namespace SHOOTER
         public static int eff_quality = 0;
 
         /// <summary>
-        /// 进入战斗场景. online: 联网战斗; guide: 新手引导.
+        /// 进入战斗场景(场景加载完后): 联网战斗连上状态服, 关掉加载界面. online: 联网战斗; guide: 新手引导.
         /// </summary>
         public static void Awake(string map, bool online, bool guide = false)
         {
@@ -42,6 +42,14 @@ namespace SHOOTER
             is_end = false;
             is_start = false;
             Debug.Log("Battle.Awake " + map + " online=" + online + " guide=" + guide);
+            if (online)
+            {
+                BattleStateTcp.Connect();
+            }
+            if (LoadPanel.Instance != null)
+            {
+                LoadPanel.Instance.csharpclose();
+            }
         }
 
         /// <summary>

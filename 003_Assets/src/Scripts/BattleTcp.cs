@@ -155,10 +155,7 @@ namespace SHOOTER
         {
  
             Debug.LogError("BattleTcp Disconnect:" + self_dis_);
-            if (self_dis_ == 0)
-            {
-            }
-            else if (self_dis_ == 1)
+            if (self_dis_ == 1)
             {
                 //点击退出
                 GUIRoot.ShowGUI<SelectPanel>("SelectPanel", new object[] {Config.get_t_script_str("BattleTcp_006"),
@@ -172,7 +169,7 @@ namespace SHOOTER
                                                                                Config.get_t_script_str("BattleTcp_005"),new System.Action(()=>BattleTcp.DisconnectClick())});
 
             }
-            else if (self_dis_ == 4)
+            else if (self_dis_ == 4 || self_dis_ == 0)
             {
                 GUIRoot.ShowGUI<SelectPanel>("SelectPanel", new object[] {Config.get_t_script_str("BattleTcp_008"),
                                                                                Config.get_t_script_str("BattleTcp_005"),new System.Action(()=>BattleTcp.DisconnectClick())});

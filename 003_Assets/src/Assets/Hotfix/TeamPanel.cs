@@ -176,6 +176,14 @@ namespace SHOOTER
             {
                 SetPanelState(TeamPanelType.Team_type_panel);
             }
+            else if (parm[0] is msg_team team)
+            {
+                cur_team_msg = team;
+                cur_team_id = team.team_id;
+                SetPanelState(TeamPanelType.main_panel);
+                UpdateMemerData(cur_team_msg.member);
+                SelectInvitePage(InvertMemberType.Recommend);
+            }
         }
 
         public void Click(GameObject obj)
@@ -245,7 +253,7 @@ namespace SHOOTER
         /// </summary>
         public void Back(s_message message)
         {
-            if (curTeamPanelType == TeamPanelType.Team_type_panel)
+            if (curTeamPanelType == TeamPanelType.main_panel)
             {
                 if (InvalidOperation()) return;
 
@@ -269,7 +277,7 @@ namespace SHOOTER
             if (InvalidOperation()) return;
 
             exit_code_ = 2;
-            GameTcp.Send<List<int>>((opclient_t) 30312, new List<int>{40312});
+            GameTcp.Send((opclient_t) 30312, new List<int>{40312});
         }
 
         /// <summary>
@@ -311,7 +319,7 @@ namespace SHOOTER
         public void RechargeSure()
         {
             exit_code_ = 3;
-            GameTcp.Send<List<int>>((opclient_t) 30312, new List<int>{40312});
+            GameTcp.Send((opclient_t) 30312, new List<int>{40312});
         }
 
         public void JumpRecharge()

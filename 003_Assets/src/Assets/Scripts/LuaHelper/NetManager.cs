@@ -28,6 +28,13 @@ namespace SHOOTER.Framework
         public const int MAX_BODY = 64 * 1024 * 1024;
         public const int CONNECT_TIMEOUT = 10000;
 
+        /// <summary>
+        /// UDP 包的首字节: 连接请求(服务器原样回一个表示接受), 数据(后面是同样的 8 字节包头的包), 断开.
+        /// </summary>
+        public const byte UDP_CONNECT = 1;
+        public const byte UDP_DATA = 2;
+        public const byte UDP_DISCONNECT = 3;
+
         private class Link
         {
             public string name;
@@ -35,6 +42,9 @@ namespace SHOOTER.Framework
             public int port;
             public TcpClient client;
             public NetworkStream stream;
+            public UdpClient udp;
+            public byte[] buffer = new byte[0];
+            public int count;
             public volatile bool closed;
             public bool connected;
             public bool disconnected;
@@ -63,15 +73,14 @@ namespace SHOOTER.Framework
         }
 
         /// <summary>
-        /// 建立 UDP 连接(战斗). 这里没有战斗服务器和 UDP 传输: 以 OnConnectFail 回调.
+        /// 建立 UDP 连接(战斗): 发连接请求, 服务器回应即连上; 结果以 OnConnect 或 OnConnectFail 回调.
         /// </summary>
         public void UdpConnect(string name, string ip, int port)
         {
             Close(name, false);
-            Link link = new Link { name = name, ip = ip, port = port };
+            Link link = new Link { name = name, ip = ip, port = port, udp = new UdpClient() };
             links_[name] = link;
-            Debug.LogWarning("NetManager: no udp transport for " + name + " (" + ip + ":" + port + ")");
-            Post(link, EVENT_CONNECT_FAIL, null);
+            Task.Run(() => Run(link));
         }
 
         /// <summary>
@@ -91,10 +100,18 @@ namespace SHOOTER.Framework
             }
             links_.Remove(name);
             link.closed = true;
-            if (link.client != null)
+            if (link.udp != null && link.connected)
             {
-                link.client.Close();
+                try
+                {
+                    link.udp.Send(new byte[] { UDP_DISCONNECT }, 1);
+                }
+                catch (Exception)
+                {
+                }
             }
+            link.client?.Close();
+            link.udp?.Close();
             if (link.connected && notify)
             {
                 Post(link, EVENT_DISCONNECT, null);
@@ -117,7 +134,7 @@ namespace SHOOTER.Framework
         public void SendMessage(string name, int opcode, byte[] data)
         {
             Link link;
-            if (!links_.TryGetValue(name, out link) || !link.connected || link.stream == null)
+            if (!links_.TryGetValue(name, out link) || !link.connected || (link.stream == null && link.udp == null))
             {
                 Debug.LogWarning("NetManager: " + name + " not connected, drop " + opcode);
                 return;
@@ -125,7 +142,17 @@ namespace SHOOTER.Framework
             try
             {
                 byte[] packet = Pack(opcode, data);
-                link.stream.Write(packet, 0, packet.Length);
+                if (link.udp != null)
+                {
+                    byte[] datagram = new byte[packet.Length + 1];
+                    datagram[0] = UDP_DATA;
+                    Buffer.BlockCopy(packet, 0, datagram, 1, packet.Length);
+                    link.udp.Send(datagram, datagram.Length);
+                }
+                else
+                {
+                    link.stream.Write(packet, 0, packet.Length);
+                }
             }
             catch (Exception e)
             {
@@ -195,7 +222,8 @@ namespace SHOOTER.Framework
         }
 
         /// <summary>
-        /// 连接线程: 连接, 然后收包. 收到的字节累积起来, 每凑满一个包投递一次.
+        /// 连接线程: 连接, 然后收包, 直到断开. UDP 连接先发连接请求, 服务器回应即连上; 每个数据包去掉首字节后同 TCP 一样累积,
+        /// 服务器发来断开即断开.
         /// </summary>
         private async Task Run(Link link)
         {
@@ -203,9 +231,22 @@ namespace SHOOTER.Framework
             {
                 using (CancellationTokenSource cts = new CancellationTokenSource(CONNECT_TIMEOUT))
                 {
-                    await link.client.ConnectAsync(link.ip, link.port, cts.Token);
+                    if (link.udp != null)
+                    {
+                        link.udp.Connect(link.ip, link.port);
+                        link.udp.Send(new byte[] { UDP_CONNECT }, 1);
+                        UdpReceiveResult reply = await link.udp.ReceiveAsync(cts.Token);
+                        if (reply.Buffer.Length == 0 || reply.Buffer[0] != UDP_CONNECT)
+                        {
+                            throw new InvalidDataException("no connect reply");
+                        }
+                    }
+                    else
+                    {
+                        await link.client.ConnectAsync(link.ip, link.port, cts.Token);
+                        link.stream = link.client.GetStream();
+                    }
                 }
-                link.stream = link.client.GetStream();
             }
             catch (Exception e)
             {
@@ -218,49 +259,30 @@ namespace SHOOTER.Framework
             }
             Post(link, EVENT_CONNECT, null);
 
-            byte[] buffer = new byte[0];
-            int count = 0;
             byte[] chunk = new byte[8192];
             try
             {
                 while (true)
                 {
+                    if (link.udp != null)
+                    {
+                        byte[] datagram = (await link.udp.ReceiveAsync()).Buffer;
+                        if (datagram.Length == 0 || datagram[0] == UDP_DISCONNECT)
+                        {
+                            break;
+                        }
+                        if (datagram[0] == UDP_DATA)
+                        {
+                            Receive(link, datagram, 1, datagram.Length - 1);
+                        }
+                        continue;
+                    }
                     int n = await link.stream.ReadAsync(chunk, 0, chunk.Length);
                     if (n <= 0)
                     {
                         break;
                     }
-                    if (count + n > buffer.Length)
-                    {
-                        Array.Resize(ref buffer, Math.Max(buffer.Length * 2, count + n));
-                    }
-                    Buffer.BlockCopy(chunk, 0, buffer, count, n);
-                    count += n;
-
-                    int offset = 0;
-                    while (count - offset >= HEAD_SIZE)
-                    {
-                        bool compressed = buffer[offset] != 0;
-                        int opcode = BitConverter.ToUInt16(buffer, offset + 2);
-                        int size = BitConverter.ToInt32(buffer, offset + 4);
-                        if (size < 0 || size > MAX_BODY)
-                        {
-                            throw new InvalidDataException("bad packet length " + size);
-                        }
-                        if (count - offset < HEAD_SIZE + size)
-                        {
-                            break;
-                        }
-                        byte[] body = new byte[size];
-                        Buffer.BlockCopy(buffer, offset + HEAD_SIZE, body, 0, size);
-                        offset += HEAD_SIZE + size;
-                        Post(link, opcode, Unpack(compressed, body));
-                    }
-                    if (offset > 0)
-                    {
-                        Array.Copy(buffer, offset, buffer, 0, count - offset);
-                        count -= offset;
-                    }
+                    Receive(link, chunk, 0, n);
                 }
             }
             catch (Exception e)
@@ -273,6 +295,45 @@ namespace SHOOTER.Framework
             Post(link, EVENT_DISCONNECT, null);
         }
 
+        /// <summary>
+        /// 收到的字节累积起来, 每凑满一个包投递一次.
+        /// </summary>
+        private void Receive(Link link, byte[] data, int start, int n)
+        {
+            if (link.count + n > link.buffer.Length)
+            {
+                Array.Resize(ref link.buffer, Math.Max(link.buffer.Length * 2, link.count + n));
+            }
+            Buffer.BlockCopy(data, start, link.buffer, link.count, n);
+            link.count += n;
+
+            byte[] buffer = link.buffer;
+            int offset = 0;
+            while (link.count - offset >= HEAD_SIZE)
+            {
+                bool compressed = buffer[offset] != 0;
+                int opcode = BitConverter.ToUInt16(buffer, offset + 2);
+                int size = BitConverter.ToInt32(buffer, offset + 4);
+                if (size < 0 || size > MAX_BODY)
+                {
+                    throw new InvalidDataException("bad packet length " + size);
+                }
+                if (link.count - offset < HEAD_SIZE + size)
+                {
+                    break;
+                }
+                byte[] body = new byte[size];
+                Buffer.BlockCopy(buffer, offset + HEAD_SIZE, body, 0, size);
+                offset += HEAD_SIZE + size;
+                Post(link, opcode, Unpack(compressed, body));
+            }
+            if (offset > 0)
+            {
+                Array.Copy(buffer, offset, buffer, 0, link.count - offset);
+                link.count -= offset;
+            }
+        }
+
         private void Post(Link link, int opcode, byte[] body)
         {
             events_.Enqueue(new Event { link = link, message = new s_net_message(opcode, body) });
@@ -283,10 +344,8 @@ namespace SHOOTER.Framework
         /// </summary>
         private void Lost(Link link)
         {
-            if (link.client != null)
-            {
-                link.client.Close();
-            }
+            link.client?.Close();
+            link.udp?.Close();
         }
 
         void Update()
@@ -315,6 +374,7 @@ namespace SHOOTER.Framework
                     }
                     links_.Remove(link.name);
                     link.client?.Close();
+                    link.udp?.Close();
                     Dispatch(link.name, "OnConnectFail");
                 }
                 else if (opcode == EVENT_DISCONNECT)
@@ -328,7 +388,8 @@ namespace SHOOTER.Framework
                     {
                         links_.Remove(link.name);
                         link.closed = true;
-                        link.client.Close();
+                        link.client?.Close();
+                        link.udp?.Close();
                     }
                     Dispatch(link.name, "OnDisconnect");
                 }
