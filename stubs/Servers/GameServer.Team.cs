@@ -3,12 +3,10 @@
 // server (Battle) with SMSG_MATCH_TEAM_NOTICE.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using landaren;
-using Newtonsoft.Json;
 using protocol.game;
 
 namespace Servers
@@ -54,7 +52,7 @@ namespace Servers
                     ulong cost = (ulong)TicketCost();
                     if (player.amcp < cost)
                     {
-                        Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)opclient_t.ERROR_TICKET_FEE_NOT_ENOUGH, text = "ticket fee not enough" });
+                        SendError(session, opclient_t.ERROR_TICKET_FEE_NOT_ENOUGH);
                         return;
                     }
                     player.amcp -= cost;
@@ -100,7 +98,7 @@ namespace Servers
                 }
                 if (team.match != null)
                 {
-                    Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)opclient_t.ERROR_TEAM_MATCHING, text = "the team is matching" });
+                    SendError(session, opclient_t.ERROR_TEAM_MATCHING);
                     return;
                 }
                 Leave(session.account);
@@ -140,7 +138,7 @@ namespace Servers
                 }
                 if (account.invited.TryGetValue(msg.target_guid, out DateTime at) && DateTime.UtcNow - at < InviteCooldown)
                 {
-                    Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = ErrorInviteTooOften, text = "invited too often" });
+                    SendError(session, (opclient_t)ErrorInviteTooOften);
                     return;
                 }
                 account.invited[msg.target_guid] = DateTime.UtcNow;
@@ -212,10 +210,10 @@ namespace Servers
                 }
                 else
                 {
-                    Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)opclient_t.ERROR_TEAM_MATCHING, text = "matching already" });
+                    SendError(session, opclient_t.ERROR_TEAM_MATCHING);
                     return;
                 }
-                ToTeam(team, opclient_t.SMSG_MATCH_TEAM_OP, new smsg_hall_match_team { op = msg.op, begin = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+                ToTeam(team, opclient_t.SMSG_MATCH_TEAM_OP, new smsg_hall_match_team { op = msg.op, begin = Now });
             }
         }
 
@@ -312,8 +310,7 @@ namespace Servers
         /// <summary>The ticket of a paid team: t_mode's ticketCostNum of mode 2 (as TeamPanel reads it).</summary>
         private static int TicketCost()
         {
-            string file = Path.Combine(Program.RepoRoot(), "003_Assets", "Bundles", "main", "shooter", "config", "t_mode.json");
-            return JsonConvert.DeserializeObject<List<tdic_mode>>(File.ReadAllText(file))[ChargeTeam].ticketCostNum;
+            return Table<tdic_mode>("t_mode")[ChargeTeam].ticketCostNum;
         }
     }
 }
