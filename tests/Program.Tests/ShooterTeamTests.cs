@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -21,6 +22,7 @@ namespace Program.Tests
         private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
         private readonly Servers.GameServer server = Servers.Program.StartGame(0);
         private readonly Servers.BattleServer battle;
+        private readonly MessageHandlers handlers = new MessageHandlers();
 
         public ShooterTeamTests()
         {
@@ -34,9 +36,24 @@ namespace Program.Tests
             BattleTcp.Disconnect();
             GameTcp.Disconnect();
             Player.Frames(2);
+            State.LeaveState(State.cur_state); // the hall's role goes with it
             hall.Dispose();
+            handlers.Dispose();
             battle.Dispose();
             server.Dispose();
+        }
+
+        /// <summary>Message's handlers are static: those a test adds (Message.Init's own) go again when it ends.</summary>
+        internal sealed class MessageHandlers : IDisposable
+        {
+            private readonly Dictionary<string, List<Action<s_net_message>>> net = Message.net_handles.ToDictionary(h => h.Key, h => h.Value.ToList());
+            private readonly Dictionary<string, List<Action<s_message>>> local = Message.handles.ToDictionary(h => h.Key, h => h.Value.ToList());
+
+            public void Dispose()
+            {
+                Message.net_handles = net;
+                Message.handles = local;
+            }
         }
 
         /// <summary>A second player: a client connection of the test's own, logged in.</summary>
@@ -82,43 +99,42 @@ namespace Program.Tests
             }
         }
 
-        private static bool messageInitialized;
-
-        /// <summary>What GameMain does (Message's own handlers once a process: they are static), then StartPanel's login.</summary>
         private void LogIn(string name)
+        {
+            LogIn(name, server.Port);
+        }
+
+        /// <summary>What GameMain does (Message's own handlers: a test's MessageHandlers takes them away again), then StartPanel's login.</summary>
+        internal static void LogIn(string name, int port)
         {
             _ = AppFacade.Instance;
             Config.Init();
-            if (!messageInitialized)
-            {
-                messageInitialized = true;
-                Message.Init();
-            }
+            Message.Init();
             GUIRoot.Init();
             State.ChangeState(GameState.ss_login);
             self.host = Servers.GameServer.Host;
-            self.port = server.Port;
+            self.port = port;
             GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type(name);
             Click("StartPanel", "login_btn");
             Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
         }
 
-        private static Transform Find(string panel, string path)
+        internal static Transform Find(string panel, string path)
         {
             return GUIRoot.guis[panel].transform.Find(path);
         }
 
-        private static void Click(string panel, string path)
+        internal static void Click(string panel, string path)
         {
             UIEventListener.Get(Find(panel, path).gameObject).Click();
         }
 
-        private static string Text(string panel, string path)
+        internal static string Text(string panel, string path)
         {
             return Find(panel, path).GetComponent<UILabel>().text;
         }
 
-        private static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             Player.RunUntil(condition, 10, true);
         }
@@ -138,6 +154,7 @@ namespace Program.Tests
             Until(() => GUIRoot.HasGUI("SelectPanel"));
             Assert.Equal("Leave the team?", Text("SelectPanel", "des"));
             Click("SelectPanel", "double_panel/yes");
+            Assert.True(GUIRoot.HasGUI("MaskPanel")); // waiting for SMSG_TEAM_EXIT
             Until(() => GUIRoot.HasGUI("HallPanel"));
         }
 
@@ -147,7 +164,7 @@ namespace Program.Tests
             return Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).Find("name")).Where(n => n.gameObject.activeSelf).Select(n => n.GetComponent<UILabel>().text).ToArray();
         }
 
-        private static string Toast()
+        internal static string Toast()
         {
             return GUIRoot.HasGUI("MessagePanel") ? Text("MessagePanel", "Anchor_top/baseboard/des") : null;
         }

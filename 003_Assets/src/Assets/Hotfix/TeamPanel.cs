@@ -277,7 +277,7 @@ namespace SHOOTER
             if (InvalidOperation()) return;
 
             exit_code_ = 2;
-            GameTcp.Send((opclient_t) 30312, new List<int>{40312});
+            GameTcp.Send((opclient_t) 30312, new List<int>{40312}, "");
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace SHOOTER
         public void RechargeSure()
         {
             exit_code_ = 3;
-            GameTcp.Send((opclient_t) 30312, new List<int>{40312});
+            GameTcp.Send((opclient_t) 30312, new List<int>{40312}, "");
         }
 
         public void JumpRecharge()
@@ -681,7 +681,7 @@ namespace SHOOTER
         /// </summary>
         public void CMSG_TEAM_TUIJIAN()
         {
-            GameTcp.Send((opclient_t)30310, new List<int> { 40309 });
+            GameTcp.Send((opclient_t)30310, new List<int> { 40309 }, "");
         }
 
         public void SMSG_TEAM_TUIJIAN(s_net_message message)
