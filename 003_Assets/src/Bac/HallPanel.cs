@@ -220,6 +220,7 @@ namespace SHOOTER
 
 			CheckConnect();
 			ShowTip();
+			ShowGongGao();
 
 			CountModeSpace();
 
@@ -1385,10 +1386,10 @@ namespace SHOOTER
 
 		 public void ShowGongGao()//公告
         {
-			if (self.gonggao.Count > 0 && gonggao_time == 0 && tonumber(self.gonggao[1]["id"]) > self.max_gonggao_id)
+			if (self.gonggao.Count > 0 && gonggao_time == 0 && tonumber(self.gonggao[0]["id"]) > self.max_gonggao_id)
             {
 				gonggao_time++;
-				GUIRoot.ShowGUI<SetPanel>("SetPanel", 1, self.gonggao[1]["id"]);
+				GUIRoot.ShowGUI<SetPanel>("SetPanel", 1, self.gonggao[0]["id"]);
 			}
 			else
             {

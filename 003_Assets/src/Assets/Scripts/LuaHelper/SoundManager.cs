@@ -3,7 +3,8 @@ using UnityEngine;
 namespace SHOOTER.Framework
 {
     /// <summary>
-    /// 声音管理器. 背景音乐和音效各一个音源; 音量 0-100 存在 PlayerPrefs. 声音文件在 Resources/Sound/ 下.
+    /// 声音管理器. 背景音乐和音效各一个音源; 音量 0-100 存在 PlayerPrefs("music_volume" / "effect_volume"; self.save_set 的
+    /// "mus_volum" / "eff_volum" 是开关), 也交给 ElsaFen 的 Client.Music. 声音文件在 Resources/Sound/ 下.
     /// </summary>
     public class SoundManager : MonoBehaviour
     {
@@ -22,10 +23,12 @@ namespace SHOOTER.Framework
             music_.playOnAwake = false;
             effect_ = gameObject.AddComponent<AudioSource>();
             effect_.playOnAwake = false;
-            mus_volum_ = PlayerPrefs.GetInt("mus_volum", 100);
-            eff_volum_ = PlayerPrefs.GetInt("eff_volum", 100);
+            mus_volum_ = PlayerPrefs.GetInt("music_volume", 100);
+            eff_volum_ = PlayerPrefs.GetInt("effect_volume", 100);
             music_.volume = mus_volum_ / 100f;
             effect_.volume = eff_volum_ / 100f;
+            ElsaFen.Client.Music.SetSoundVolument(music_.volume);
+            ElsaFen.Client.Music.SetEffectSoundVolument(effect_.volume);
         }
 
         /// <summary>
@@ -83,13 +86,15 @@ namespace SHOOTER.Framework
             {
                 mus_volum_ = volum;
                 music_.volume = volum / 100f;
-                PlayerPrefs.SetInt("mus_volum", volum);
+                ElsaFen.Client.Music.SetSoundVolument(music_.volume);
+                PlayerPrefs.SetInt("music_volume", volum);
             }
             else
             {
                 eff_volum_ = volum;
                 effect_.volume = volum / 100f;
-                PlayerPrefs.SetInt("eff_volum", volum);
+                ElsaFen.Client.Music.SetEffectSoundVolument(effect_.volume);
+                PlayerPrefs.SetInt("effect_volume", volum);
             }
             PlayerPrefs.Save();
         }

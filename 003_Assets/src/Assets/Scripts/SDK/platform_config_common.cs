@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ElsaFen;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -6,7 +7,7 @@ namespace SHOOTER
 {
     /// <summary>
     /// 平台配置: 平台名(登录时上报, "test", "android_ixsalin", "ios_ixsalin"...)和调试开关.
-    /// 连同连接服务器的地址, 随 shooter 资源包发布在 config/platform_config_common.json.
+    /// 连同连接服务器的地址和公告列表, 随 shooter 资源包发布在 config/platform_config_common.json.
     /// </summary>
     public static class platform_config_common
     {
@@ -46,6 +47,7 @@ namespace SHOOTER
             self.port = (int?)config["port"] ?? self.port;
             m_platform = (string)config["m_platform"] ?? m_platform;
             m_debug = (bool?)config["m_debug"] ?? m_debug;
+            self.gonggao = config["gonggao"]?.ToObject<List<Dictionary<string, string>>>() ?? self.gonggao;
         }
     }
 }

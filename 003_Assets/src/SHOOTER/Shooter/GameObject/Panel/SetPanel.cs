@@ -213,7 +213,8 @@ namespace SHOOTER
 
         public void ReadGongGao()
         {
-            self.load_weburl(self.get_gonggao(int.Parse(self.gonggao[1]["id"]))["url"], ShowGongGao);
+            gonggao_select_id = int.Parse(self.gonggao[0]["id"]);
+            self.load_weburl(self.get_gonggao(gonggao_select_id)["url"], ShowGongGao);
             GUIRoot.ShowGUI<MaskPanel>("MaskPanel", Config.get_t_script_str("SetPanel_001"));
         }
 
@@ -281,6 +282,7 @@ namespace SHOOTER
             }
             else if (obj.name == "acc_btn")
             {
+                GUIRoot.HideGUI("SetPanel", true);
                 GameTcp.Disconnect();
                 State.Reset();
                 GameObject.DestroyImmediate(AppFacade._instance.gameObject);
