@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using ElsaFen;
 using SHOOTER;
 using UnityEngine;
@@ -18,14 +17,14 @@ namespace Program.Tests
     {
         private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
         private readonly Servers.GameServer server = Servers.Program.StartGame(0);
-        private readonly Servers.HttpServer web = new Servers.HttpServer();
-        private readonly string webApi = $"http://127.0.0.1:{Player.FreePort()}/api/";
+        private readonly Servers.HttpServer web;
+        private readonly string webApi;
         private readonly MessageHandlers handlers = new MessageHandlers();
 
         public ShooterSettingsTests()
         {
-            web.Route(webApi, new Servers.WebApi(Path.Combine(AppContext.BaseDirectory, "data", "platformversion.json")).Handle);
-            web.Start();
+            web = Player.StartServers(out Servers.Settings settings);
+            webApi = settings.WebApi;
             foreach (string key in new[] { "music_volume", "effect_volume", "quality", "eff_quality", "max_gonggao_id" })
             {
                 PlayerPrefs.DeleteKey(key);
