@@ -1,5 +1,6 @@
 // Stand-in for the web api: POST getplatformversion answers {"status":100,"message":"[...]"} from the server's own data file
 // (platform id, version, download address), read on each request; the client compares the version with Application.version.
+// GET gonggao/ID answers the text of announcement ID (data/gonggao/ID.txt of the servers), the page SetPanel loads.
 // The upload (matter) service that an UploadConfig of service Default names: POST avatar/resource/v1/matter/delete/, create/
 // (its reply names the upload link on the asset server, and the headers to send with it) and done?name= (the stored bytes
 // must match the hash and size given to create). Each takes the uploader from its userid header.
@@ -35,6 +36,11 @@ namespace Servers
         public (int, byte[]) Handle(HttpListenerRequest request)
         {
             string path = request.Url.AbsolutePath;
+            if (request.HttpMethod == "GET" && path.Contains("/gonggao/"))
+            {
+                string page = Path.Combine(System.AppContext.BaseDirectory, "data", "gonggao", Path.GetFileName(path) + ".txt");
+                return File.Exists(page) ? (200, File.ReadAllBytes(page)) : (404, Encoding.UTF8.GetBytes("not found"));
+            }
             if (request.HttpMethod != "POST" || !path.EndsWith("/getplatformversion") && !path.Contains(MatterPath))
             {
                 return (404, Encoding.UTF8.GetBytes("not found"));

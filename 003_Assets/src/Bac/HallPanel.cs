@@ -220,6 +220,7 @@ namespace SHOOTER
 
 			CheckConnect();
 			ShowTip();
+			ShowGongGao();
 
 			CountModeSpace();
 
@@ -1260,7 +1261,7 @@ namespace SHOOTER
 				break;
 
 				case 1:
-					GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, new List<int>() { 40300, 40305 }, "");
+					GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, new cmsg_team_create { team_type = (int)TeamCreateType.Free }, new List<int>() { 40308 });
                     break;
                 case 2:
 					if (Config.get_tdic_mode(1) != null)
@@ -1399,10 +1400,10 @@ namespace SHOOTER
 
 		 public void ShowGongGao()//公告
         {
-			if (self.gonggao.Count > 0 && gonggao_time == 0 && tonumber(self.gonggao[1]["id"]) > self.max_gonggao_id)
+			if (self.gonggao.Count > 0 && gonggao_time == 0 && tonumber(self.gonggao[0]["id"]) > self.max_gonggao_id)
             {
 				gonggao_time++;
-				GUIRoot.ShowGUI<SetPanel>("SetPanel", 1, self.gonggao[1]["id"]);
+				GUIRoot.ShowGUI<SetPanel>("SetPanel", 1, self.gonggao[0]["id"]);
 			}
 			else
             {
