@@ -220,6 +220,7 @@ namespace SHOOTER
 
 			CheckConnect();
 			ShowTip();
+			ShowGongGao();
 
 			CountModeSpace();
 
@@ -1041,6 +1042,8 @@ namespace SHOOTER
 						GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("HallPanel_011")); // 每日领取
 					}
 					return;
+				} else {
+					BuyCard(2001);
 				}
 			} else {
 				if (tonumber(self.player.nian_time) > tonumber(timerMgr.now_string()))
@@ -1056,8 +1059,19 @@ namespace SHOOTER
 					{
 						GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("HallPanel_011")); // 每日领取
 					}
+				} else {
+					BuyCard(2002);
 				}
 			}
+		}
+
+		// 购买月卡(2001)/年卡(2002): 平台支付
+		public void BuyCard (int id) {
+			recharge_id_ = id;
+			platform._instance.on_game_pay(id, () => {
+				recharge_id_ = 0;
+				GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("ShopPanel_017"));
+			});
 		}
 
 		// 打开首充界面
@@ -1247,7 +1261,7 @@ namespace SHOOTER
 				break;
 
 				case 1:
-					GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, new List<int>() { 40300, 40305 }, "");
+					GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, new cmsg_team_create { team_type = (int)TeamCreateType.Free }, new List<int>() { 40308 });
                     break;
                 case 2:
 					if (Config.get_tdic_mode(1) != null)
@@ -1321,7 +1335,8 @@ namespace SHOOTER
             else if (obj.name == "offline_btn") {
 
             } else if (obj.name == "shop_btn") {
-
+				GUIRoot.HideGUI("HallPanel", true);
+				GUIRoot.ShowGUI<ShopPanel>("ShopPanel");
             } else if (obj.name == "close_btn") {
 				HideItemPanel();
 			} else if (obj.name == "achiv_btn") {
@@ -1385,10 +1400,10 @@ namespace SHOOTER
 
 		 public void ShowGongGao()//公告
         {
-			if (self.gonggao.Count > 0 && gonggao_time == 0 && tonumber(self.gonggao[1]["id"]) > self.max_gonggao_id)
+			if (self.gonggao.Count > 0 && gonggao_time == 0 && tonumber(self.gonggao[0]["id"]) > self.max_gonggao_id)
             {
 				gonggao_time++;
-				GUIRoot.ShowGUI<SetPanel>("SetPanel", 1, self.gonggao[1]["id"]);
+				GUIRoot.ShowGUI<SetPanel>("SetPanel", 1, self.gonggao[0]["id"]);
 			}
 			else
             {
