@@ -9,7 +9,7 @@ namespace Program.Tests
     /// <summary>
     /// SHOOTER's exchange (TopPanel's withdraw and recharge buttons: ExchangePanel, the wallet's WalletConnectPanel) and the NFT
     /// reward (the hall's nft_reward_btn: NftRewardPanel, GainPanel), against the game server stand-in in-process on a free port.
-    /// A new player holds one NFT and no AMCP or AMC; t_withdrawal: AMCP to AMC 1:1 from 5 to 1000 in steps of 5, 1 AMC a diamond.
+    /// A new player holds one NFT, 10 AMCP and no AMC; t_withdrawal: AMCP to AMC 1:1 from 5 to 1000 in steps of 5, 1 AMC a diamond.
     /// </summary>
     public class ShooterExchangeTests : IDisposable
     {
@@ -68,7 +68,7 @@ namespace Program.Tests
         private static void TakeTheNftReward()
         {
             Click("HallPanel", "Anchor_top_right/top_right_panel/nft_reward_btn");
-            Until(() => GUIRoot.HasGUI("NftRewardPanel") && !GUIRoot.HasGUI("MaskPanel"));
+            Until(() => GUIRoot.HasGUI("NftRewardPanel") && Find("NftRewardPanel", "anchor/content/Scroll_View/content").childCount == 1);
             Click("NftRewardPanel", "anchor/content/get_btn");
             Until(() => GUIRoot.HasGUI("GainPanel") && !GUIRoot.HasGUI("MaskPanel"));
         }
@@ -84,9 +84,9 @@ namespace Program.Tests
         {
             LogIn();
             Click("HallPanel", "Anchor_top_right/top_right_panel/nft_reward_btn");
-            Until(() => GUIRoot.HasGUI("NftRewardPanel") && !GUIRoot.HasGUI("MaskPanel"));
+            Until(() => GUIRoot.HasGUI("NftRewardPanel"));
             Transform content = Find("NftRewardPanel", "anchor/content/Scroll_View/content");
-            Assert.Equal(1, content.childCount);
+            Until(() => content.childCount == 1);
             Assert.Equal(self.player.guid.ToString(), content.GetChild(0).Find("name_label").GetComponent<UILabel>().text);
             Assert.False(content.GetChild(0).Find("state").gameObject.activeSelf);
             Assert.True(Find("NftRewardPanel", "anchor/content/get_btn").GetComponent<BoxCollider>().enabled);
@@ -101,7 +101,7 @@ namespace Program.Tests
             Assert.True(content.GetChild(0).Find("state").gameObject.activeSelf);
 
             Back();
-            Assert.Equal("10", Text("TopPanel", "Anchor_top_right/gold_pro/num"));
+            Assert.Equal("20", Text("TopPanel", "Anchor_top_right/gold_pro/num"));
         }
 
         [Fact]
@@ -123,11 +123,11 @@ namespace Program.Tests
             Until(() => records.childCount == 1);
             Assert.Equal("Pending", records.GetChild(0).Find("state_bg/state_label").GetComponent<UILabel>().text);
             Assert.EndsWith(" withdrew 5 AMCP", records.GetChild(0).Find("dec_label").GetComponent<UILabel>().text);
-            Assert.Equal("5", Text("BackPanel", "Anchor_top_right/gold_pro/num"));
+            Assert.Equal("15", Text("BackPanel", "Anchor_top_right/gold_pro/num"));
             Assert.Equal("5", Text("BackPanel", "Anchor_top_right/amc_pro/num"));
 
             Back();
-            Assert.Equal("5", Text("TopPanel", "Anchor_top_right/gold_pro/num"));
+            Assert.Equal("15", Text("TopPanel", "Anchor_top_right/gold_pro/num"));
             Assert.Equal("5", Text("TopPanel", "Anchor_top_right/amc_pro/num"));
         }
 
@@ -145,12 +145,12 @@ namespace Program.Tests
             Click("ExchangePanel", "withdraw/left_panel/content/reduce_btn");
             Assert.Equal("5", Find("ExchangePanel", form).GetComponent<UIInput>().value);
             Click("ExchangePanel", "withdraw/left_panel/content/add_btn");
-            Assert.Equal("10", Text("ExchangePanel", "withdraw/left_panel/content/to_num_label"));
+            Click("ExchangePanel", "withdraw/left_panel/content/add_btn");
+            Assert.Equal("15", Text("ExchangePanel", "withdraw/left_panel/content/to_num_label"));
 
             Click("ExchangePanel", "withdraw/left_panel/content/extract_btn");
-            Until(() => Toast() != null);
-            Assert.Equal("Not enough AMCP to withdraw.", Toast());
-            Assert.Equal(0UL, self.player.amcp);
+            Until(() => Toast() == "Not enough AMCP to withdraw.");
+            Assert.Equal(1000UL, self.player.amcp);
             Assert.True(Find("ExchangePanel", "withdraw/right_panel/content/empty").gameObject.activeSelf);
         }
 
