@@ -126,6 +126,7 @@ namespace Servers
             }
             sessions.TryRemove(session, out _);
             session.client.Close();
+            SocialOut(session);
         }
 
         private void Handle(Session session, opclient_t opcode, byte[] body)
@@ -232,7 +233,12 @@ namespace Servers
             };
             msg.roles.AddRange(session.account.roles);
             Send(session, opclient_t.SMSG_LOGIN_PLAYER, msg);
+            SocialIn(session);
         }
+
+        partial void SocialIn(Session session);
+
+        partial void SocialOut(Session session);
 
         private static T Read<T>(byte[] body)
         {

@@ -6,6 +6,7 @@ namespace SHOOTER
 {
     /// <summary>
     /// 聊天界面(大厅 chat_btn 打开). 显示世界聊天和系统消息: 每条一行写在 content 文字上, 最多 max_line 行. 关闭按钮 close_btn.
+    /// chat_input 里的文字由 send_btn 发往世界聊天(CMSG_CHAT), 服务器以 SMSG_CHAT 发给每个在线玩家.
     /// </summary>
     public class ChatPanel : BEventListener
     {
@@ -15,6 +16,7 @@ namespace SHOOTER
 
         private LuaUIBehaviour lua_script_;
         private UILabel content_;
+        private UIInput chat_input_;
         private readonly List<string> lines_ = new List<string>();
 
         void Awake()
@@ -31,6 +33,8 @@ namespace SHOOTER
             {
                 lua_script_.AddButtonEvent(close_btn.gameObject, "click", Click);
             }
+            chat_input_ = transform.Find("chat_input").GetComponent<UIInput>();
+            lua_script_.AddButtonEvent(transform.Find("send_btn").gameObject, "click", Click);
         }
 
         void OnDestroy()
@@ -46,6 +50,16 @@ namespace SHOOTER
             if (obj.name == "close_btn")
             {
                 GUIRoot.HideGUI("ChatPanel", true);
+            }
+            else if (obj.name == "send_btn")
+            {
+                if (chat_input_.value == "")
+                {
+                    GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("FriendPanel_019"));
+                    return;
+                }
+                GameTcp.Send<cmsg_chat>(opclient_t.CMSG_CHAT, new cmsg_chat { text = chat_input_.value });
+                chat_input_.value = "";
             }
         }
 

@@ -1335,7 +1335,7 @@ namespace SHOOTER
 			} else if (obj.name == "set_btn") {
 				GUIRoot.ShowGUI<SetPanel>("SetPanel", 0);
 			} else if (obj.name == "friend_btn") {
-				FriendPanel.Instance.SocialLook(2);
+				GameTcp.Send<cmsg_social_look>(opclient_t.CMSG_SOCAIL_LOOK, new cmsg_social_look { type = 2 }, new List<int> { 40500 });
 			} else if (obj.name == "chest_btn") {
 				GUIRoot.HideGUI("HallPanel", true);
 				GUIRoot.ShowGUI<ChestShowPanel>("ChestShowPanel");

@@ -409,7 +409,7 @@ namespace SHOOTER
 				return social_msg_[guid];
 			}
 
-			return null;
+			return new List<protocol.game.smsg_chat>();
 		}
 
 		public void AddSocialMsg(ulong guid, protocol.game.smsg_chat msg)
@@ -433,7 +433,7 @@ namespace SHOOTER
 
 		public void DelSocialMsg(ulong guid)
 		{
-			social_msg_[guid] = null;
+			social_msg_.Remove(guid);
 			if(PlayerPrefs.HasKey(self.player.guid.ToString() + guid.ToString() + "record"))
 				PlayerPrefs.DeleteKey(self.player.guid.ToString() + guid.ToString() + "record");
 			if (PlayerPrefs.HasKey(self.player.guid.ToString() + guid.ToString() + "unread"))
@@ -575,7 +575,7 @@ namespace SHOOTER
 				}
 				cmsg_social_apply apply = new cmsg_social_apply();
 				apply.target_guid = add_guid_;
-				apply.verify = verify_input_.value.Substring(45);
+				apply.verify = verify_input_.value.Length > 45 ? verify_input_.value.Substring(0, 45) : verify_input_.value;
 				GameTcp.Send(opclient_t.CMSG_SOCIAL_APPLY, apply, new List<int>() {40501});
 			}
 			verify_panel_.gameObject.SetActive(false);
@@ -608,8 +608,8 @@ namespace SHOOTER
 				Config.get_t_script_str("NoticePanel_005")
 			});
 			self.del_social_guid(3, add_guid_);
-			FriendPanel.Instance.RemoveBlack(add_guid_);
-			ZonePanel.Instance.AddFriend();
+			FriendPanel.Instance?.RemoveBlack(add_guid_);
+			ZonePanel.Instance?.AddFriend();
 		}
 		
 		/// <summary>
@@ -628,8 +628,8 @@ namespace SHOOTER
 			{
 				chat_msg_.Add(new chat_msg(msg, 1));
 
-				HallPanel.Instance.SMSG_CHAT(msg);
-				ChatPanel.Instance.SMSG_CHAT(msg);
+				HallPanel.Instance?.SMSG_CHAT(msg);
+				ChatPanel.Instance?.SMSG_CHAT(msg);
 				if (msg.type == 1)
 				{
 					notice_msgs_.Add(msg);
@@ -653,8 +653,8 @@ namespace SHOOTER
 			chat.text = msg.text;
 			chat_msg_.Add(new chat_msg(chat, 2));
 
-			HallPanel.Instance.SMSG_SYS_INFO(msg);
-			ChatPanel.Instance.SMSG_SYS_INFO(msg);
+			HallPanel.Instance?.SMSG_SYS_INFO(msg);
+			ChatPanel.Instance?.SMSG_SYS_INFO(msg);
 		}
 		
 		/// <summary>
@@ -681,7 +681,7 @@ namespace SHOOTER
                 toukuang = msg.toukuang,
                 name_color = msg.name_color
             };
-			FriendPanel.Instance.SMSG_SOCIAL_CHAT(chat);
+			FriendPanel.Instance?.SMSG_SOCIAL_CHAT(chat);
 			HallPanel.ShowTip();
 			
 			if (msg.player_guid != self.player.guid)

@@ -404,9 +404,20 @@ public static class Config
         return get(t_exps, level);
     }
 
+    /// <summary>
+    /// 奖杯数 id 所在的一行: id 不大于它的最后一行 (该段位的星级从这一行数起)
+    /// </summary>
     public static t_cup get_t_cup(int id)
     {
-        return get(t_cups, id);
+        t_cup found = null;
+        foreach (t_cup cup in t_cups.Values)
+        {
+            if (cup.id <= id && (found == null || cup.id > found.id))
+            {
+                found = cup;
+            }
+        }
+        return found;
     }
 
     /// <summary>

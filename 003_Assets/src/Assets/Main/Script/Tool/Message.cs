@@ -521,9 +521,9 @@ namespace SHOOTER
             self.add_social_guid(2, msg.social.target_guid);
 
             self.add_all_type_num((int)AchieveType.eTYPE_ADD_FRIEND, 1);
-            ZonePanel.Instance.AddFriendEnd(msg.social.target_guid);
-            FriendPanel.Instance.SMSG_SOCIAL_ADD(msg);
-            TeamPanel.Instance.SMSG_SOCIAL_ADD(msg);
+            ZonePanel.Instance?.AddFriendEnd(msg.social.target_guid);
+            FriendPanel.Instance?.SMSG_SOCIAL_ADD(msg);
+            TeamPanel.Instance?.SMSG_SOCIAL_ADD(msg);
             NoticePanel.Instance.SaveSocialList();
         }
 
@@ -538,8 +538,8 @@ namespace SHOOTER
             if (self.social_type(msg.target_guid) == 2)
             {
                 self.del_social_guid(2, msg.target_guid);
-                self.unread_msg_num -= FriendPanel.Instance.GetUnreadNum(msg.target_guid);
-                FriendPanel.Instance.AddUnreadMsg(msg.target_guid, -FriendPanel.Instance.GetUnreadNum(msg.target_guid));
+                self.unread_msg_num -= FriendPanel.Instance?.GetUnreadNum(msg.target_guid) ?? 0;
+                FriendPanel.Instance?.AddUnreadMsg(msg.target_guid, -FriendPanel.Instance.GetUnreadNum(msg.target_guid));
 
                 NoticePanel.Instance.DelSocialMsg(msg.target_guid);
 
@@ -554,8 +554,8 @@ namespace SHOOTER
                     self.apply_num = 0;
             }
 
-            FriendPanel.Instance.SMSG_SOCIAL_DELETE(msg);
-            TeamPanel.Instance.SMSG_SOCIAL_DELETE(msg);
+            FriendPanel.Instance?.SMSG_SOCIAL_DELETE(msg);
+            TeamPanel.Instance?.SMSG_SOCIAL_DELETE(msg);
 
             HallPanel.ShowTip();
             FriendPanel.ShowTip();
@@ -572,12 +572,12 @@ namespace SHOOTER
             string content = Config.Format(Config.get_t_script_str("Message_009"), msg.social.name);
             GUIRoot.ShowGUI<MessagePanel>("MessagePanel", new object[] { content });
 
-            FriendPanel.Instance.AddBlack(msg.social);
+            FriendPanel.Instance?.AddBlack(msg.social);
 
             NoticePanel.Instance.DelSocialMsg(msg.social.target_guid);
 
-            ZonePanel.Instance.SMSG_SOCIAL_BLACK();
-            TeamPanel.Instance.SMSG_SOCIAL_BLACK(msg);
+            ZonePanel.Instance?.SMSG_SOCIAL_BLACK();
+            TeamPanel.Instance?.SMSG_SOCIAL_BLACK(msg);
 
             NoticePanel.Instance.SaveSocialList();
 
@@ -594,7 +594,7 @@ namespace SHOOTER
             }
 
             self.social_gold = true;
-            FriendPanel.Instance.ReceiveGift(msg);
+            FriendPanel.Instance?.ReceiveGift(msg);
 
             HallPanel.ShowTip();
             FriendPanel.ShowTip();
@@ -656,8 +656,8 @@ namespace SHOOTER
                     GUIRoot.ShowGUI<MessagePanel>("MessagePanel", new object[] { content });
                 }
 
-                FriendPanel.Instance.SMSG_SOCIAL_STAT(msg);
-                TeamPanel.Instance.SMSG_SOCIAL_STAT(msg);
+                FriendPanel.Instance?.SMSG_SOCIAL_STAT(msg);
+                TeamPanel.Instance?.SMSG_SOCIAL_STAT(msg);
             }
         }
 

@@ -200,6 +200,10 @@ namespace SHOOTER
 
         public override void OnParam(params object[] parm)
         {
+            if (parm.Length == 0)
+            {
+                return; //从 ZonePanel 返回, 列表不变
+            }
             friend_list_ = (List<social_t>)parm[0];
             friend_list_ = RankSocial(friend_list_);
             InitChatMsg();
@@ -756,7 +760,7 @@ namespace SHOOTER
                 chat_view_.localPosition = new Vector3(226, 0, 0);
             }
             social_t social = GetSocialGuid(friend_list_, cur_social_id_);
-            if (unread_list_[cur_social_id_] > 0)
+            if (GetUnreadNum(cur_social_id_) > 0)
             {
                 self.unread_msg_num -= unread_list_[cur_social_id_];
             }
@@ -805,6 +809,17 @@ namespace SHOOTER
 
         public void NewMesssage(object msg)
         {
+            smsg_chat chat = (smsg_chat)msg;
+            GameObject obj = LuaHelper.Instantiate(chat.player_guid == self.player.guid ? chat_msg_self_res_ : chat_msg_other_res_);
+            obj.transform.parent = chat_view_;
+            obj.transform.localScale = Vector3.one;
+            obj.transform.localPosition = new Vector3(0, -maxh_, 0);
+            obj.transform.Find("name").GetComponent<UILabel>().text = chat.player_name;
+            obj.transform.Find("text").GetComponent<UILabel>().text = chat.text;
+            pre_height = obj.transform.Find("text").GetComponent<UIWidget>().height + line_;
+            maxh_ += pre_height;
+            show_msg_prefabs_.Add(obj);
+            obj.SetActive(true);
         }
 
         public void SendMessage()
