@@ -240,6 +240,22 @@ namespace Servers
 
         partial void SocialOut(Session session);
 
+        /// <summary>The rows of a SHOOTER config table (003_Assets/Bundles/main/shooter/config/NAME.json), as the client's row class.</summary>
+        private static List<T> Table<T>(string name)
+        {
+            string path = Path.Combine(Program.RepoRoot(), "003_Assets", "Bundles", "main", "shooter", "config", name + ".json");
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(path));
+        }
+
+        /// <summary>The epoch milliseconds the client's times are in.</summary>
+        private static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        /// <summary>A refused request: SMSG_ERROR with the code Message reads.</summary>
+        private static void SendError(Session session, opclient_t code)
+        {
+            Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)code, text = code.ToString() });
+        }
+
         private static T Read<T>(byte[] body)
         {
             using MemoryStream ms = new MemoryStream(body);
