@@ -24,6 +24,8 @@ namespace Servers
         public const string Host = "127.0.0.1";
         /// <summary>The role every new player gets (a t_role id of the client's config).</summary>
         public const int FirstRole = 1001;
+        /// <summary>The avatar every new player wears (a t_avatar id); the avatars of the first role are owned, as the client counts them.</summary>
+        public const int FirstAvatar = 1001;
         private const int CompressSize = 1024;
 
         private sealed partial class Account
@@ -218,6 +220,10 @@ namespace Servers
             player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, is_guide = 0, birth_time = now, last_login_time = now, role_on = role.guid };
             player.role_guid.Add(role.guid);
             player.fashion_on.AddRange(new[] { 0, 0, 0, 0 });
+            player.avatar.AddRange(Table<t_avatar>("t_avatar").FindAll(a => a.role_id == FirstRole).ConvertAll(a => a.id));
+            player.avatar_on = FirstAvatar;
+            player.toukuang.Add(player.toukuang_on);
+            player.last_week_time = now;
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
             account.roles.Add(role);
             return account;

@@ -20,7 +20,7 @@ namespace Program.Tests
     public class ShooterSocialTests : IDisposable
     {
         private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
-        private readonly Servers.GameServer server = Servers.Program.StartGame(0);
+        internal readonly Servers.GameServer server = Servers.Program.StartGame(0);
 
         public void Dispose()
         {
@@ -31,7 +31,7 @@ namespace Program.Tests
         }
 
         /// <summary>Another player: a client connection of the test's own, logged in and sent its player.</summary>
-        private sealed class OtherPlayer : IDisposable
+        internal sealed class OtherPlayer : IDisposable
         {
             private readonly TcpClient client;
             public readonly ulong guid;
@@ -76,7 +76,7 @@ namespace Program.Tests
         }
 
         /// <summary>What GameMain does (Message's own handlers, once a process: they are static), then StartPanel's login.</summary>
-        private void LogIn(string name)
+        internal void LogIn(string name)
         {
             _ = AppFacade.Instance;
             Config.Init();
@@ -93,22 +93,22 @@ namespace Program.Tests
             Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
         }
 
-        private static Transform Find(string panel, string path)
+        internal static Transform Find(string panel, string path)
         {
             return GUIRoot.guis[panel].transform.Find(path);
         }
 
-        private static void Click(string panel, string path)
+        internal static void Click(string panel, string path)
         {
             UIEventListener.Get(Find(panel, path).gameObject).Click();
         }
 
-        private static string Text(string panel, string path)
+        internal static string Text(string panel, string path)
         {
             return Find(panel, path).GetComponent<UILabel>().text;
         }
 
-        private static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             Player.RunUntil(condition, 10, true);
         }

@@ -49,6 +49,7 @@ public void OnDestroy()
 	this.cur_show_cup = null;
 	this.cur_cup_id = 0;
 	this.is_show_ = false;
+	LuaHelper.GetTimerManager().RemoveRepeatTimer("CupPanel");
 	this.RemoveMessage();
 }
 

@@ -235,19 +235,19 @@ namespace SHOOTER
 
             if (type == 1)
             {
-                Instance.res_anim_[type].Play("jewel_up");  //铜币上涨的动画
+                Instance.res_anim_[type - 1].Play("jewel_up");  //铜币上涨的动画
             }
             else if (type == 2)
             {
-                Instance.res_anim_[type].Play("jewel_up");  //钻石上涨的动画
+                Instance.res_anim_[type - 1].Play("jewel_up");  //钻石上涨的动画
             }
             else if (type == 3)
             {
-                Instance.res_anim_[type].Play("exp_add");
+                Instance.res_anim_[type - 1].Play("exp_add");
             }
             else if (type == 4)
             {
-                Instance.res_anim_[type].Play("jewel_up"); //冰雪上涨的动画
+                Instance.res_anim_[type - 1].Play("jewel_up"); //冰雪上涨的动画
             }
         }
 

@@ -269,17 +269,17 @@ namespace SHOOTER
                 equip_btn_lab.text = Config.get_t_script_str("AvatarPanel_003");
                 equip_btn.spriteName = "b1";
             }
-            if (avatar_temp.id == 201 && (int)self.player.yue_time > int.Parse(LuaHelper.GetTimerManager().now_string()))
+            if (avatar_temp.id == 201 && self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
             {
-                int time = (int)self.player.yue_time - int.Parse(LuaHelper.GetTimerManager().now_string());
+                ulong time = self.player.yue_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
                 total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
 
             }
             if (avatar_temp.id == 202 || avatar_temp.id == 201)
             {
-                if ((int)self.player.nian_time > int.Parse(LuaHelper.GetTimerManager().now_string()))
+                if (self.player.nian_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                 {
-                    int time = (int)self.player.nian_time - int.Parse(LuaHelper.GetTimerManager().now_string());
+                    ulong time = self.player.nian_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
                     total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
                 }
             }
@@ -360,17 +360,17 @@ namespace SHOOTER
                 equip_btn_lab.text = Config.get_t_script_str("AvatarPanel_003");
                 equip_btn.spriteName = "b1";
             }
-            if (avatar_temp.id == 201 && (int)self.player.yue_time > int.Parse(LuaHelper.GetTimerManager().now_string()))
+            if (avatar_temp.id == 201 && self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
             {
-                int time = (int)self.player.yue_time - int.Parse(LuaHelper.GetTimerManager().now_string());
+                ulong time = self.player.yue_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
                 total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
 
             }
             if (avatar_temp.id == 202 || avatar_temp.id == 201)
             {
-                if ((int)self.player.nian_time > int.Parse(LuaHelper.GetTimerManager().now_string()))
+                if (self.player.nian_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                 {
-                    int time = (int)self.player.nian_time - int.Parse(LuaHelper.GetTimerManager().now_string());
+                    ulong time = self.player.nian_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
                     total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
                 }
             }
@@ -459,7 +459,7 @@ namespace SHOOTER
                 {
                     if (self.player.avatar_on == select_avatar_id)
                     {
-                        GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("AvatarPanel_006"));
+                        GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("AvatarPanel_008"));
                         return;
                     }
                     else
