@@ -223,7 +223,7 @@ namespace Servers
             player.avatar.AddRange(Table<t_avatar>("t_avatar").FindAll(a => a.role_id == FirstRole).ConvertAll(a => a.id));
             player.avatar_on = FirstAvatar;
             player.toukuang.Add(player.toukuang_on);
-            player.last_week_time = now;
+            ShopNewPlayer(player);
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
             account.roles.Add(role);
             return account;

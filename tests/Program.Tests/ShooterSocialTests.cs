@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -21,6 +22,9 @@ namespace Program.Tests
     {
         private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
         internal readonly Servers.GameServer server = Servers.Program.StartGame(0);
+        // Message's handlers as they were before the test (Message.Init's static ones stay for this test only)
+        private readonly Dictionary<string, List<Action<s_net_message>>> netHandles = Message.net_handles.ToDictionary(p => p.Key, p => p.Value.ToList());
+        private readonly Dictionary<string, List<Action<s_message>>> handles = Message.handles.ToDictionary(p => p.Key, p => p.Value.ToList());
 
         public void Dispose()
         {
@@ -28,6 +32,8 @@ namespace Program.Tests
             Player.Frames(2);
             hall.Dispose();
             server.Dispose();
+            Message.net_handles = netHandles;
+            Message.handles = handles;
         }
 
         /// <summary>Another player: a client connection of the test's own, logged in and sent its player.</summary>
@@ -75,7 +81,7 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>What GameMain does (Message's own handlers, once a process: they are static), then StartPanel's login.</summary>
+        /// <summary>What GameMain does (Message's own handlers, unless there already), then StartPanel's login.</summary>
         internal void LogIn(string name)
         {
             _ = AppFacade.Instance;
