@@ -223,6 +223,7 @@ namespace Servers
             player.avatar.AddRange(Table<t_avatar>("t_avatar").FindAll(a => a.role_id == FirstRole).ConvertAll(a => a.id));
             player.avatar_on = FirstAvatar;
             player.toukuang.Add(player.toukuang_on);
+            player.box_ids.AddRange(new[] { FirstChest, 0, 0, 0 });
             ShopNewPlayer(player);
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
             account.roles.Add(role);
