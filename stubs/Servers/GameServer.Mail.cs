@@ -73,11 +73,6 @@ namespace Servers
             return Posts(session.account).Find(p => p.guid == guid);
         }
 
-        private static void SendTextError(Session session, string text)
-        {
-            Send(session, opclient_t.SMSG_ERROR, new smsg_error { code = (int)opclient_t.ERROR_TEXT, text = text });
-        }
-
         private void CMSG_POST_LOOK(Session session, byte[] body)
         {
             smsg_post_look msg = new smsg_post_look();
@@ -91,7 +86,7 @@ namespace Servers
             post_t post = FindPost(session, msg.post_guid);
             if (post == null)
             {
-                SendTextError(session, "This mail is gone.");
+                SendError(session, "This mail is gone.");
                 return;
             }
             post.is_read = 1;
@@ -103,7 +98,7 @@ namespace Servers
             post_t post = FindPost(session, Read<cmsg_post_get>(body).post_guid);
             if (post == null || post.is_pick == 1)
             {
-                SendTextError(session, post == null ? "This mail is gone." : "The attachment was already taken.");
+                SendError(session, post == null ? "This mail is gone." : "The attachment was already taken.");
                 return;
             }
             smsg_post_get msg = new smsg_post_get();
@@ -117,7 +112,7 @@ namespace Servers
             post_t post = FindPost(session, msg.post_guid);
             if (post == null || post.is_pick == 0)
             {
-                SendTextError(session, post == null ? "This mail is gone." : "Take the attachment first.");
+                SendError(session, post == null ? "This mail is gone." : "Take the attachment first.");
                 return;
             }
             session.account.posts.Remove(post);

@@ -36,7 +36,7 @@ namespace Servers
             tdic_rank_type type = rankTypes.Find(t => t.id == code);
             if (type == null)
             {
-                SendTextError(session, "There is no such board.");
+                SendError(session, "There is no such board.");
                 return;
             }
             List<player_t> players;

@@ -24,6 +24,8 @@ namespace Servers
         public const string Host = "127.0.0.1";
         /// <summary>The role every new player gets (a t_role id of the client's config).</summary>
         public const int FirstRole = 1001;
+        /// <summary>The avatar every new player wears (a t_avatar id); the avatars of the first role are owned, as the client counts them.</summary>
+        public const int FirstAvatar = 1001;
         private const int CompressSize = 1024;
 
         private sealed partial class Account
@@ -126,6 +128,7 @@ namespace Servers
             }
             sessions.TryRemove(session, out _);
             session.client.Close();
+            SocialOut(session);
         }
 
         private void Handle(Session session, opclient_t opcode, byte[] body)
@@ -217,6 +220,9 @@ namespace Servers
             player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, amcp = 1000, is_guide = 0, birth_time = now, last_login_time = now, role_on = role.guid };
             player.role_guid.Add(role.guid);
             player.fashion_on.AddRange(new[] { 0, 0, 0, 0 });
+            player.avatar.AddRange(Table<t_avatar>("t_avatar").FindAll(a => a.role_id == FirstRole).ConvertAll(a => a.id));
+            player.avatar_on = FirstAvatar;
+            player.toukuang.Add(player.toukuang_on);
             player.box_ids.AddRange(new[] { FirstChest, 0, 0, 0 });
             ShopNewPlayer(player);
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
@@ -234,7 +240,12 @@ namespace Servers
             };
             msg.roles.AddRange(session.account.roles);
             Send(session, opclient_t.SMSG_LOGIN_PLAYER, msg);
+            SocialIn(session);
         }
+
+        partial void SocialIn(Session session);
+
+        partial void SocialOut(Session session);
 
         /// <summary>The rows of a SHOOTER config table (003_Assets/Bundles/main/shooter/config/NAME.json), as the client's row class.</summary>
         private static List<T> Table<T>(string name)

@@ -115,6 +115,7 @@ namespace Program.Tests
             ClickAndWait("BuyPanel", "buy_panel/ok_btn", () => self.get_role_id(1002) != null);
             Assert.Equal(500, self.player.gold);
             Assert.False(GUIRoot.HasGUI("BuyPanel"));
+            Click("RoleGetPanel", "HechengPanel/Anchor_bottom/ok_btn"); // the new role's showcase hid RolePanel until it is closed
 
             ClickAndWait("RolePanel", "battle_btn", () => self.player.role_on == self.get_role_id(1002).guid);
             Click("BackPanel", "back_btn");

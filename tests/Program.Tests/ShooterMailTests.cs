@@ -29,7 +29,7 @@ namespace Program.Tests
 
         private void LogInAndOpenTheMail()
         {
-            LogIn(server.Port, "alice");
+            ShooterHallTests.LogIn(server, "alice");
             Click("HallPanel", "Anchor_left/left_panel/mail_btn");
             Until(() => GUIRoot.HasGUI("MailPanel") && !GUIRoot.HasGUI("MaskPanel"));
         }

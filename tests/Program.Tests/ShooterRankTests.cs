@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using landaren;
+using protocol.game;
 using protocol.login;
 using SHOOTER;
 using SHOOTER.Framework;
@@ -28,22 +30,28 @@ namespace Program.Tests
             server.Dispose();
         }
 
-        /// <summary>Another player logs in (and is known to the server from then on).</summary>
-        private void OtherLogsIn(string name)
+        /// <summary>Another player logs in on a connection of the test's own (and is known to the server from then on).</summary>
+        private TcpClient OtherLogsIn(string name)
         {
-            using TcpClient client = new TcpClient(Servers.GameServer.Host, server.Port);
-            MemoryStream body = new MemoryStream();
-            ProtoBuf.Serializer.Serialize(body, new cmsg_login { username = name, password = "", pt = "test" });
-            byte[] packet = NetManager.Pack((int)opclient_t.CMSG_LOGIN, body.ToArray());
-            client.GetStream().Write(packet, 0, packet.Length);
+            TcpClient client = new TcpClient(Servers.GameServer.Host, server.Port);
+            Send(client, opclient_t.CMSG_LOGIN, new cmsg_login { username = name, password = "", pt = "test" });
             client.GetStream().ReadExactly(new byte[8]); // SMSG_LOGIN: the account is made
+            return client;
+        }
+
+        private static void Send<T>(TcpClient client, opclient_t opcode, T msg)
+        {
+            MemoryStream body = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(body, msg);
+            byte[] packet = NetManager.Pack((int)opcode, body.ToArray());
+            client.GetStream().Write(packet, 0, packet.Length);
         }
 
         private void LogInAndOpenTheRanks(string name)
         {
-            LogIn(server.Port, name);
+            ShooterHallTests.LogIn(server, name);
             Click("HallPanel", "Anchor_bottom_left/chat_panel/rank_btn");
-            Until(() => GUIRoot.HasGUI("RankPanel") && !GUIRoot.HasGUI("MaskPanel"));
+            Until(() => GUIRoot.HasGUI("RankPanel") && Names().Length > 0);
         }
 
         /// <summary>The names on the board, top first.</summary>
@@ -56,7 +64,7 @@ namespace Program.Tests
         [Fact]
         public void EachTabShowsTheWorldBoardOfThePlayersTheServerKnowsWithTheOwnPlace()
         {
-            OtherLogsIn("bob");
+            using TcpClient bob = OtherLogsIn("bob");
             LogInAndOpenTheRanks("alice");
             Assert.Equal("Trophies", Text("RankPanel", "right_anchor/rank_title_area/f4_lb"));
             Assert.Equal(new[] { "bob", "alice" }, Names()); // both without trophies: the earlier player first
@@ -72,6 +80,65 @@ namespace Program.Tests
                 Assert.Equal(new[] { "bob", "alice" }, Names());
                 Assert.Equal("0", Text("RankPanel", "bottom_anchor/self_info/final_lb"));
             }
+        }
+
+        /// <summary>The avatar of the row (the board's i-th, or the own place at the bottom): named after the player's guid.</summary>
+        private static Transform Avatar(int i)
+        {
+            Transform row = i < 0 ? Find("RankPanel", "bottom_anchor/self_info") : Find("RankPanel", "right_anchor/rank_view/content").GetChild(i);
+            return row.Find("tx").GetChild(0).Find(i < 0 ? self.player.guid.ToString() : row.Find("add_friend/guid").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void ARowOpensThatPlayersProfileAndItsBackReturnsToTheBoard()
+        {
+            using TcpClient bob = OtherLogsIn("bob");
+            LogInAndOpenTheRanks("alice");
+            UIEventListener.Get(Avatar(0).gameObject).Click();
+            Until(() => GUIRoot.HasGUI("ZonePanel") && !GUIRoot.HasGUI("MaskPanel"));
+            Assert.Equal("bob", Text("ZonePanel", "home_panel/data_panel/name"));
+            Assert.False(GUIRoot.guis["RankPanel"].activeSelf);
+
+            Click("BackPanel", "Anchor_top_left/top_left_panel/back_btn");
+            Until(() => !GUIRoot.HasGUI("ZonePanel"));
+            Assert.True(GUIRoot.guis["RankPanel"].activeSelf);
+
+            // one's own place opens one's own profile, without asking the server
+            UIEventListener.Get(Avatar(-1).gameObject).Click();
+            Assert.Equal("alice", Text("ZonePanel", "home_panel/data_panel/name"));
+        }
+
+        [Fact]
+        public void TheFriendsBoardShowsFriendsAndOneselfHighestFirstAndWorldComesBack()
+        {
+            using TcpClient bob = OtherLogsIn("bob");
+            LogInAndOpenTheRanks("alice");
+            Click("RankPanel", "right_anchor/rank_view/content/sc_item(Clone)/add_friend");
+            Until(() => GUIRoot.HasGUI("MessagePanel") && !GUIRoot.HasGUI("MaskPanel"));
+            Assert.Equal("Friend request sent.", Text("MessagePanel", "Anchor_top/baseboard/des"));
+            Send(bob, opclient_t.CMSG_SOCIAL_ADD, new cmsg_social_add { target_guid = self.player.guid, agree = true });
+
+            Click("RankPanel", "left_anchor/friend");
+            Until(() => Names().Length == 2);
+            Assert.Equal(new[] { "bob", "alice" }, Names());
+            Click("RankPanel", "left_anchor/left_panel/hs_btn");
+            Until(() => Text("RankPanel", "right_anchor/rank_title_area/f4_lb") == "Best score");
+
+            // friends with other best scores (as a look answers): highest first, oneself among them
+            smsg_social_look look = new smsg_social_look();
+            look.socials.Add(new social_t { target_guid = 7, name = "carol", max_score = 300 });
+            look.socials.Add(new social_t { target_guid = 8, name = "dave", max_score = 900 });
+            self.player.max_score = 500;
+            MemoryStream body = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(body, look);
+            Message.OnNetMessage(new s_net_message((int)opclient_t.SMSG_SOCAIL_LOOK, body.ToArray()));
+            Assert.Equal(new[] { "dave", "alice", "carol" }, Names());
+            Assert.Equal("500", Text("RankPanel", "bottom_anchor/self_info/final_lb"));
+
+            // the world board of this tab was not fetched yet
+            Click("RankPanel", "left_anchor/world");
+            Until(() => Names().Length == 2 && !GUIRoot.HasGUI("MaskPanel"));
+            Assert.Equal(new[] { "bob", "alice" }, Names());
         }
 
         [Fact]
