@@ -1,6 +1,7 @@
 // Stand-in for SHOOTER's game server, its rank boards: computed on each request from the players the server knows, by the
 // board's value (RankType: trophies, achievement points, best score, most kills, longest kill streak), highest first, the
-// earlier player first on equal values, as many as the board's t_rank_type row allows.
+// earlier player first on equal values, as many as the board's t_rank_type row allows. The friends board's gold gift: once to
+// each friend, 10 in all (the stand-in has no day change), and the friend is told.
 using System.Collections.Generic;
 using System.Linq;
 using landaren;
@@ -58,6 +59,27 @@ namespace Servers
                 rank.value.Add(RankValue(p, code));
             }
             Send(session, opclient_t.SMSG_RANK, new smsg_rank { rank = rank });
+        }
+
+        private const int GiftsPerDay = 10;
+
+        private void CMSG_SOCIAL_GIFT(Session session, byte[] body)
+        {
+            cmsg_social_gift msg = Read<cmsg_social_gift>(body);
+            player_t me = session.account.player;
+            if (!session.account.friends.Contains(msg.target_guid))
+            {
+                SendError(session, "Only friends take gold.");
+                return;
+            }
+            if (me.social_golds.Count >= GiftsPerDay || me.social_golds.Contains(msg.target_guid))
+            {
+                SendError(session, "No more gold to give today.");
+                return;
+            }
+            me.social_golds.Add(msg.target_guid);
+            Send(session, opclient_t.SMSG_SOCIAL_GIFT, msg); // the client reads nothing from the reply: it names the friend
+            Notify(msg.target_guid, opclient_t.SMSG_SOCIAL_GIFT_RECEIVE, new smsg_social_gift_receive { target_guid = me.guid, gold = msg.gold });
         }
     }
 }

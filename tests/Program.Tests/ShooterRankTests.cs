@@ -86,7 +86,7 @@ namespace Program.Tests
         private static Transform Avatar(int i)
         {
             Transform row = i < 0 ? Find("RankPanel", "bottom_anchor/self_info") : Find("RankPanel", "right_anchor/rank_view/content").GetChild(i);
-            return row.Find("tx").GetChild(0).Find(i < 0 ? self.player.guid.ToString() : row.Find("add_friend/guid").GetComponent<UILabel>().text);
+            return row.Find("tx").GetChild(0).GetChild(0);
         }
 
         [Fact]
@@ -119,8 +119,16 @@ namespace Program.Tests
             Send(bob, opclient_t.CMSG_SOCIAL_ADD, new cmsg_social_add { target_guid = self.player.guid, agree = true });
 
             Click("RankPanel", "left_anchor/friend");
-            Until(() => Names().Length == 2);
+            Until(() => !Find("RankPanel", "right_anchor/rank_view/content").GetChild(0).Find("add_friend").gameObject.activeSelf);
             Assert.Equal(new[] { "bob", "alice" }, Names());
+
+            // gold for a friend: once, then its button is gone
+            Transform gold = Find("RankPanel", "right_anchor/rank_view/content").GetChild(0).Find(Avatar(0).name);
+            UIEventListener.Get(gold.gameObject).Click();
+            Until(() => GUIRoot.HasGUI("MessagePanel") && Text("MessagePanel", "Anchor_top/baseboard/des") == "Gold sent.");
+            Assert.False(gold.gameObject.activeSelf);
+            Assert.Equal(new[] { ulong.Parse(gold.name) }, self.player.social_golds);
+
             Click("RankPanel", "left_anchor/left_panel/hs_btn");
             Until(() => Text("RankPanel", "right_anchor/rank_title_area/f4_lb") == "Best score");
 
