@@ -156,6 +156,10 @@ namespace SHOOTER
 
         public void InitPanel()
         {
+            if (lua_script_ == null) // 界面已关闭
+            {
+                return;
+            }
             if (lua_script_ != null)
             {
                 if (self.player.fenxiang_state == 2)
