@@ -8,6 +8,15 @@ namespace ElsaFen
         public ControllerState state => windowsCamera.type;
 
         private WindowsCameraController windowsCamera;
+
+        /// <summary>
+        /// 场景中的 Function 按钮(move/rotate/scale/pen)建好后首次使用时创建, 每帧驱动控制器
+        /// </summary>
+        public CameraCtrl()
+        {
+            windowsCamera = new WindowsCameraController();
+            Client.Tools.AddUpdate(Update);
+        }
         public void SetTarget(GameObject gameObject)
         {
             if (windowsCamera == null) return;

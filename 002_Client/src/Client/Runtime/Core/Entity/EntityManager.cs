@@ -20,12 +20,16 @@ namespace ElsaFen.Game
          }
 
          var entity = new Entity(guid == 0 ? Guid.NewGuid().GetHashCode() : guid, world);
+         list.Add(entity);
          if (components != null && components.Length > 0)
          {
-            this.components.Add(entity.guid, new List<EntityComponent>(components));
+            this.components[entity.guid] = new List<EntityComponent>(components);
+            foreach (var component in components)
+            {
+               component.entity = entity;
+               component.Awake();
+            }
          }
-
-         list.Add(entity);
 
          return entity;
       }
@@ -99,10 +103,12 @@ namespace ElsaFen.Game
          }
 
          var component = list.Find(x => x.GetType() == type);
-         if (component == null)
+         if (component != null)
          {
-            component = (EntityComponent)Activator.CreateInstance(type);
+            return component;
          }
+
+         component = (EntityComponent)Activator.CreateInstance(type);
          list.Add(component);
          component.entity = entity;
          component.Awake(dataList);

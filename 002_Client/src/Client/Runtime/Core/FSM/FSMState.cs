@@ -14,6 +14,14 @@ namespace ElsaFen.Game
          this.name = name;
       }
 
+      /// <summary>
+      /// 按类型注册的状态以类型名为名
+      /// </summary>
+      protected FSMState()
+      {
+         this.name = this.GetType().Name;
+      }
+
       protected internal virtual void Awake(Entity entity)
       {
 

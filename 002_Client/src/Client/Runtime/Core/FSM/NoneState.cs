@@ -8,6 +8,10 @@ namespace ElsaFen.Game
       {
       }
 
+      public NoneState()
+      {
+      }
+
       private Animator animator;
       protected internal override void Awake(Entity entity)
       {

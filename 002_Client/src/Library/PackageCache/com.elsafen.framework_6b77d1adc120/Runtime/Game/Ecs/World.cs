@@ -128,7 +128,7 @@ namespace ElsaFen.Game
             }
 
             cameras.Add(camera);
-            Singleton<WorldManager>.instance.AddCamera(sort, camera);
+            Singleton<WorldManager>.instance.AddCamera(sort, camera, false);
         }
 
 

@@ -87,7 +87,12 @@ namespace ElsaFen.Game
             current.Reload();
         }
 
-        public void AddCamera(int sort, Camera camera)
+        public void AddCamera(int sort, Camera camera) => AddCamera(sort, camera, true);
+
+        /// <summary>
+        /// 全局相机替换同一层级的旧相机; 世界的相机不替换, 与其他世界的相机并存
+        /// </summary>
+        internal void AddCamera(int sort, Camera camera, bool replace)
         {
             if (camera is null)
             {
@@ -96,17 +101,15 @@ namespace ElsaFen.Game
                 return;
             }
 
-            for (int i = 0; i < sortDatas.Count; i++)
+            for (int i = sortDatas.Count - 1; replace && i >= 0; i--)
             {
                 if (sortDatas[i].index != sort)
-                    continue;
-
-                if (sortDatas[i].camera == null)
                     continue;
 
                 UniversalData.cameraStack.Remove(sortDatas[i].camera);
                 if (sortDatas[i].camera != null)
                     GameObject.DestroyImmediate(sortDatas[i].camera.gameObject);
+                sortDatas.RemoveAt(i);
             }
 
             camera.GetUniversalAdditionalCameraData().renderType = CameraRenderType.Overlay;
