@@ -162,10 +162,11 @@ public class UIEventListener : MonoBehaviour
     /// <summary>Whether anything listens for clicks on this object.</summary>
     public bool hasClick => onClick != null;
 
-    /// <summary>A click of the pointer on this object (press, release, click), as NGUI's UICamera delivers it.</summary>
+    /// <summary>A click of the pointer on this object (press, release, click), as NGUI's UICamera delivers it: not through a disabled collider.</summary>
     public void Click()
     {
-        if (!isActiveAndEnabled)
+        Collider collider = GetComponent<Collider>();
+        if (!isActiveAndEnabled || (collider != null && !collider.enabled))
         {
             return;
         }

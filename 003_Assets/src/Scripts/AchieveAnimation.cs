@@ -63,6 +63,11 @@ namespace SHOOTER
             Message.register_net_handle(opclient_t.SMSG_ACHIEVE,SMSG_ACHIEVE);
         }
 
+        public void OnDestroy()
+        {
+            Message.remove_net_handle(opclient_t.SMSG_ACHIEVE, SMSG_ACHIEVE);
+        }
+
         bool hall_achieve_state = false;//大厅成就动画播放标志
         bool hall_delay_status = false;//大厅成就延迟播放标志
         GameObject hall_achieve_obj_;

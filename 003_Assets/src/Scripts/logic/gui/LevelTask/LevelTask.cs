@@ -415,7 +415,7 @@ namespace SHOOTER
                         break;
                     }
                 }
-                if (isGet)
+                if (!isGet)
                 {
                     if(current_level > self.player.level)
                     {
@@ -1155,7 +1155,7 @@ namespace SHOOTER
             }
             else if(obj.name == "go_btn")
             {
-                for (int i = 0; i < Config.max_level; i++)
+                for (int i = 1; i <= Config.max_level; i++)
                 {
 
                     if (IsComplete(i))

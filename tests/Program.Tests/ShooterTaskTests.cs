@@ -1,0 +1,182 @@
+using System;
+using System.IO;
+using System.Linq;
+using ProtoBuf;
+using protocol.game;
+using SHOOTER;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// SHOOTER's level tasks, daily tasks and achievements as the player reaches them from the hall (dress_btn: LevelTask;
+    /// achiv_btn: NewAchievePanel; AchieveAnimation's toast), against the game server stand-in in-process on a free port.
+    /// A new player (level 1, 1000 gold) finds level 1's reward and its task "Reach level 1" and the daily "Sign in" finished.
+    /// </summary>
+    public class ShooterTaskTests : IDisposable
+    {
+        private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
+        private readonly Servers.GameServer server = Servers.Program.StartGame(0);
+
+        public ShooterTaskTests()
+        {
+            Message.register_net_handle(opclient_t.SMSG_ERROR, Message.SMSG_ERROR); // as GameMain's Message.Init does
+        }
+
+        public void Dispose()
+        {
+            Message.remove_net_handle(opclient_t.SMSG_ERROR, Message.SMSG_ERROR);
+            GameTcp.Disconnect();
+            Player.Frames(2);
+            hall.Dispose();
+            server.Dispose();
+            SHOOTER.Tool.Singleton<HallScene>.Instance.Init(); // the hall's role is shown again at the next login of this run
+        }
+
+        private void LogIn()
+        {
+            _ = AppFacade.Instance;
+            Config.Init();
+            GUIRoot.Init();
+            State.ChangeState(GameState.ss_login);
+            self.host = Servers.GameServer.Host;
+            self.port = server.Port;
+            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("alice");
+            Click("StartPanel", "login_btn");
+            Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
+        }
+
+        private static Transform Find(string panel, string path)
+        {
+            return GUIRoot.guis[panel].transform.Find(path);
+        }
+
+        private static void Click(string panel, string path)
+        {
+            UIEventListener.Get(Find(panel, path).gameObject).Click();
+        }
+
+        private static string Text(string panel, string path)
+        {
+            return Find(panel, path).GetComponent<UILabel>().text;
+        }
+
+        private static bool Shown(string panel, string path)
+        {
+            return Find(panel, path).gameObject.activeSelf;
+        }
+
+        private static void Until(Func<bool> condition)
+        {
+            Player.RunUntil(condition, 10, true);
+        }
+
+        /// <summary>Clicks and waits for the server's answer.</summary>
+        private static void Take(string panel, string path)
+        {
+            Click(panel, path);
+            Until(() => !GUIRoot.HasGUI("MaskPanel"));
+        }
+
+        [Fact]
+        public void TheTasksListTheirProgressAndAFinishedTasksRewardIsTakenOnce()
+        {
+            LogIn();
+            Click("HallPanel", "Anchor_bottom_left/chat_panel/dress_btn");
+            Assert.False(GUIRoot.HasGUI("HallPanel"));
+
+            // the daily tab first: "Sign in" is finished, "Fighter" is not
+            Assert.Equal("[E8FCFF]Daily tasks[-]", Text("LevelTask", "left_menu/daily_task/label"));
+            Assert.Equal("Sign in", Text("LevelTask", "daily_task_page/daily_task_panel/content/1/title"));
+            Assert.True(Shown("LevelTask", "daily_task_page/daily_task_panel/content/1/getUnfinished"));
+            Assert.Equal("0/3", Text("LevelTask", "daily_task_page/daily_task_panel/content/2/times_label"));
+            Assert.True(Shown("LevelTask", "daily_task_page/daily_task_panel/content/2/unfinished"));
+            Take("LevelTask", "daily_task_page/daily_task_panel/content/1/daily_get_btn");
+            Assert.Equal(1100, self.player.gold);
+            Assert.True(Shown("LevelTask", "daily_task_page/daily_task_panel/content/1/finished"));
+
+            // the level tab: level 1's reward and its tasks
+            Click("LevelTask", "left_menu/level_task");
+            Assert.Equal("Level 1", Text("LevelTask", "level_task_page/top/level_title"));
+            Assert.True(Shown("LevelTask", "level_task_page/leftArea/level_reward/level_btn"));
+            Assert.Equal("Reach level 1", Text("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/desc_label"));
+            Assert.Equal("0/1", Text("LevelTask", "level_task_page/rightArea/exp_task/exp_task_2/task/score_label"));
+            Take("LevelTask", "level_task_page/leftArea/level_reward/level_btn");
+            Assert.Equal(1600, self.player.gold);
+            Assert.Equal(150, self.player.jewel);
+            Assert.Equal(2, self.player.level);
+            Assert.False(Shown("LevelTask", "level_task_page/leftArea/level_reward/level_btn"));
+            Assert.True(Shown("LevelTask", "level_task_page/leftArea/level_reward/lyLabel"));
+            Take("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/get_btn");
+            Assert.Equal(1800, self.player.gold);
+            Assert.True(Shown("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/lyLabel"));
+
+            // "go" jumps to the next level with something to take: level 2's reward
+            Click("LevelTask", "level_task_page/rightArea/go_btn");
+            Assert.Equal("Level 2", Text("LevelTask", "level_task_page/top/level_title"));
+            Assert.True(Shown("LevelTask", "level_task_page/leftArea/level_reward/level_btn"));
+        }
+
+        [Fact]
+        public void ATaskNotFinishedOrTakenAlreadyIsRefused()
+        {
+            LogIn();
+            Click("HallPanel", "Anchor_bottom_left/chat_panel/dress_btn");
+            Click("LevelTask", "left_menu/level_task");
+
+            // its button takes no click
+            Click("LevelTask", "level_task_page/rightArea/exp_task/exp_task_2/task/get_btn");
+            Assert.False(GUIRoot.HasGUI("MaskPanel"));
+
+            // and the server refuses the request, as it does a second take
+            LevelTask.Instance.CMSG_TASK(102);
+            Until(() => GUIRoot.HasGUI("MessagePanel") && Text("MessagePanel", "Anchor_top/baseboard/des") == "This task is not finished.");
+            Take("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/get_btn");
+            LevelTask.Instance.CMSG_TASK(101);
+            Until(() => Text("MessagePanel", "Anchor_top/baseboard/des") == "This reward was already taken.");
+            Assert.Equal(1200, self.player.gold);
+            Assert.DoesNotContain(102, self.player.task_reward);
+        }
+
+        [Fact]
+        public void AnAchievementReachedShowsItsToastAndItsPointsAreTaken()
+        {
+            LogIn();
+
+            // counted as the client counts it: a share adds to every task and achievement of its type
+            using (MemoryStream ms = new MemoryStream())
+            {
+                Message.SMSG_FENXIANG(new s_net_message { buffer = ms.ToArray() });
+            }
+            Assert.Equal(1, self.get_achieve_num(3));
+            Assert.Equal(1, self.get_task_num(201));
+            self.check_achieve();
+            Assert.Equal(1, self.is_achiv_show);
+
+            // reaching level 2 reaches "Growing up": the toast, and the server gives its points
+            Click("HallPanel", "Anchor_bottom_left/chat_panel/dress_btn");
+            Click("LevelTask", "left_menu/level_task");
+            Take("LevelTask", "level_task_page/leftArea/level_reward/level_btn");
+            Until(() => self.player.achieve_reward.Contains(1));
+            Transform toast = Find("AchieveAnimation", "Bottom").GetChild(0);
+            Player.RunUntil(() => toast.Find("content/tiaodai/label").GetComponent<UILabel>().text == "Growing up");
+            Assert.Equal("Reach level 2", toast.Find("content/desc").GetComponent<UILabel>().text);
+            Assert.Equal(10, self.player.achieve_point);
+            Click("AchieveAnimation", "content/ok_btn");
+            Player.Frames(1);
+            Assert.Equal(0, Find("AchieveAnimation", "Bottom").childCount);
+        }
+
+        [Fact]
+        public void TheAchievementButtonOpensTheBlankAchievementPanel()
+        {
+            LogIn();
+            Click("HallPanel", "Anchor_bottom_left/chat_panel/achiv_btn");
+            Assert.True(GUIRoot.guis["NewAchievePanel"].activeSelf);
+            Assert.False(GUIRoot.HasGUI("HallPanel"));
+            GUIRoot.HideGUI("NewAchievePanel");
+            Assert.False(GUIRoot.HasGUI("NewAchievePanel"));
+        }
+    }
+}
