@@ -99,6 +99,7 @@ namespace Servers
             if (session.account.player.fenxiang_state == 0)
             {
                 session.account.player.fenxiang_state = 1;
+                CountAll(session.account.player, AchieveType.eTYPE_SHARE, 1);
             }
             Send(session, opclient_t.SMSG_FENXIANG, new Empty());
         }

@@ -1,8 +1,8 @@
 // Stand-in for SHOOTER's game server, its level tasks, daily tasks and achievements: each player's progress is kept in the
 // player_t lists the client reads at login (level_reward; task_id/task_num/task_reward; daily_id/daily_num/daily_reward,
-// daily_point/daily_get_id; achieve_id/achieve_num/achieve_reward, achieve_point). A reward request is answered from them, as
-// the client's LevelTask and AchieveAnimation count them, with the rows of the client's config tables; one that is not
-// finished or already taken gets an ERROR_TEXT reply.
+// daily_point/daily_get_id; achieve_id/achieve_num/achieve_reward, achieve_point), counted by CountAll where the server tells
+// the client of what it counts (a share). A reward request is answered from them, as the client's LevelTask and
+// AchieveAnimation read them, with the rows of the client's config tables; one not finished or already taken gets ERROR_TEXT.
 using System.Collections.Generic;
 using landaren;
 using protocol.game;
@@ -21,6 +21,29 @@ namespace Servers
         {
             int index = ids.IndexOf(id);
             return index < 0 || index >= nums.Count ? 0 : nums[index];
+        }
+
+        private static void AddCount(List<int> ids, List<int> nums, int id, int num)
+        {
+            int index = ids.IndexOf(id);
+            if (index < 0)
+            {
+                ids.Add(id);
+                nums.Add(num);
+            }
+            else if (index < nums.Count)
+            {
+                nums[index] += num;
+            }
+        }
+
+        /// <summary>Something of a count type done num times, as the client's self.add_all_type_num counts it: every task, daily
+        /// and achievement of that type not taken yet.</summary>
+        private static void CountAll(player_t player, AchieveType type, int num)
+        {
+            Table<t_task>("t_task").FindAll(x => x.type == (int)type && !player.task_reward.Contains(x.id)).ForEach(x => AddCount(player.task_id, player.task_num, x.id, num));
+            Table<t_daily>("t_daily").FindAll(x => x.type == (int)type && !player.daily_reward.Contains(x.id)).ForEach(x => AddCount(player.daily_id, player.daily_num, x.id, num));
+            Table<t_achievement>("t_achievement").FindAll(x => x.type_id == (int)type && !player.achieve_reward.Contains(x.id)).ForEach(x => AddCount(player.achieve_id, player.achieve_num, x.id, num));
         }
 
         /// <summary>A taken task's counter goes, as the client's self.del_*_num drops it.</summary>

@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Linq;
-using ProtoBuf;
 using protocol.game;
 using SHOOTER;
 using UnityEngine;
@@ -22,11 +19,13 @@ namespace Program.Tests
         public ShooterTaskTests()
         {
             Message.register_net_handle(opclient_t.SMSG_ERROR, Message.SMSG_ERROR); // as GameMain's Message.Init does
+            Message.register_net_handle(opclient_t.SMSG_FENXIANG, Message.SMSG_FENXIANG);
         }
 
         public void Dispose()
         {
             Message.remove_net_handle(opclient_t.SMSG_ERROR, Message.SMSG_ERROR);
+            Message.remove_net_handle(opclient_t.SMSG_FENXIANG, Message.SMSG_FENXIANG);
             GameTcp.Disconnect();
             Player.Frames(2);
             hall.Dispose();
@@ -144,13 +143,10 @@ namespace Program.Tests
         {
             LogIn();
 
-            // counted as the client counts it: a share adds to every task and achievement of its type
-            using (MemoryStream ms = new MemoryStream())
-            {
-                Message.SMSG_FENXIANG(new s_net_message { buffer = ms.ToArray() });
-            }
+            // a share is counted, by the client and by the server: every task and achievement of its type
+            Message.ShareSuccess();
+            Until(() => self.get_task_num(201) == 1);
             Assert.Equal(1, self.get_achieve_num(3));
-            Assert.Equal(1, self.get_task_num(201));
             self.check_achieve();
             Assert.Equal(1, self.is_achiv_show);
 
@@ -166,6 +162,13 @@ namespace Program.Tests
             Click("AchieveAnimation", "content/ok_btn");
             Player.Frames(1);
             Assert.Equal(0, Find("AchieveAnimation", "Bottom").childCount);
+
+            // level 2's task "Share the game" is done: its reward is taken
+            Click("LevelTask", "level_task_page/bottomArea/2/circle");
+            Assert.Equal("1/1", Text("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/score_label"));
+            Take("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/get_btn");
+            Assert.Equal(1800, self.player.gold);
+            Assert.Contains(201, self.player.task_reward);
         }
 
         [Fact]
