@@ -37,11 +37,17 @@ namespace Program.Tests
     }
 
     /// <summary>ElsaFen's worlds, entities, components, FSM and camera controller (Client.Game and the entity layer).</summary>
-    public class WorldTests
+    public class WorldTests : System.IDisposable
     {
         public WorldTests()
         {
             Player.Initialize();
+        }
+
+        /// <summary>The world GameMain makes is the current one again, as the tests that enter SHOOTER find it.</summary>
+        public void Dispose()
+        {
+            Client.Game.CreateWorld<World>();
         }
 
         /// <summary>The main camera's overlay stack, with the main camera shown again the way SHOOTER leaves its sub-game.</summary>
