@@ -1,5 +1,4 @@
 using System;
-using protocol.game;
 using SHOOTER;
 using UnityEngine;
 using Xunit;
@@ -13,37 +12,31 @@ namespace Program.Tests
     /// </summary>
     public class ShooterTaskTests : IDisposable
     {
-        private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
-        private readonly Servers.GameServer server = Servers.Program.StartGame(0);
+        private readonly Servers.GameServer server;
 
         public ShooterTaskTests()
         {
-            Message.register_net_handle(opclient_t.SMSG_ERROR, Message.SMSG_ERROR); // as GameMain's Message.Init does
-            Message.register_net_handle(opclient_t.SMSG_FENXIANG, Message.SMSG_FENXIANG);
+            ShooterHallTests.LoadShooterBundle();
+            server = Servers.Program.StartGame(0);
         }
 
         public void Dispose()
         {
-            Message.remove_net_handle(opclient_t.SMSG_ERROR, Message.SMSG_ERROR);
-            Message.remove_net_handle(opclient_t.SMSG_FENXIANG, Message.SMSG_FENXIANG);
             GameTcp.Disconnect();
             Player.Frames(2);
-            hall.Dispose();
+            ShooterHallTests.LeaveShooter();
             server.Dispose();
-            SHOOTER.Tool.Singleton<HallScene>.Instance.Init(); // the hall's role is shown again at the next login of this run
         }
 
+        /// <summary>Logs in; the hall's new announcement, shown first, is read and closed.</summary>
         private void LogIn()
         {
-            _ = AppFacade.Instance;
-            Config.Init();
-            GUIRoot.Init();
-            State.ChangeState(GameState.ss_login);
-            self.host = Servers.GameServer.Host;
-            self.port = server.Port;
-            GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("alice");
-            Click("StartPanel", "login_btn");
-            Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
+            ShooterHallTests.LogIn(server, "alice");
+            Until(() => !GUIRoot.HasGUI("MaskPanel"));
+            if (GUIRoot.HasGUI("SetPanel"))
+            {
+                Click("SetPanel", "gonggao_panel/detail_panel/hide_btn");
+            }
         }
 
         private static Transform Find(string panel, string path)

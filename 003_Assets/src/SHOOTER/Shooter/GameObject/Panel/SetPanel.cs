@@ -261,6 +261,7 @@ namespace SHOOTER
                     {
                         GUIRoot.ShowGUI<SignPanel>("SignPanel");
                     }
+                    AchieveAnimation.Instance.SetDelayStatus(false);
                 }
             }
         }
