@@ -9,6 +9,7 @@ using SHOOTER;
 using SHOOTER.Framework;
 using UnityEngine;
 using Xunit;
+using OtherPlayer = Program.Tests.ShooterSocialTests.OtherPlayer;
 
 namespace Program.Tests
 {
@@ -53,49 +54,6 @@ namespace Program.Tests
             {
                 Message.net_handles = net;
                 Message.handles = local;
-            }
-        }
-
-        /// <summary>A second player: a client connection of the test's own, logged in.</summary>
-        private sealed class OtherPlayer : IDisposable
-        {
-            private readonly TcpClient client;
-            public readonly ulong guid;
-
-            public OtherPlayer(int port, string name)
-            {
-                client = new TcpClient(Servers.GameServer.Host, port) { ReceiveTimeout = 10000 };
-                Send(opclient_t.CMSG_LOGIN, new cmsg_login { username = name, password = "", pt = "test" });
-                guid = Receive<smsg_login>(opclient_t.SMSG_LOGIN).acc.guid;
-            }
-
-            public void Send<T>(opclient_t opcode, T msg)
-            {
-                MemoryStream ms = new MemoryStream();
-                ProtoBuf.Serializer.Serialize(ms, msg);
-                byte[] packet = NetManager.Pack((int)opcode, ms.ToArray());
-                client.GetStream().Write(packet, 0, packet.Length);
-            }
-
-            /// <summary>The next message with that opcode (the others before it are skipped).</summary>
-            public T Receive<T>(opclient_t opcode)
-            {
-                byte[] head = new byte[8];
-                while (true)
-                {
-                    client.GetStream().ReadExactly(head);
-                    byte[] body = new byte[BitConverter.ToInt32(head, 4)];
-                    client.GetStream().ReadExactly(body);
-                    if (BitConverter.ToUInt16(head, 2) == (int)opcode)
-                    {
-                        return ProtoBuf.Serializer.Deserialize<T>(new MemoryStream(NetManager.Unpack(head[0] != 0, body)));
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                client.Close();
             }
         }
 
