@@ -3,6 +3,7 @@ using System.Linq;
 using SHOOTER;
 using UnityEngine;
 using Xunit;
+using static Program.Tests.Panels;
 using static Program.Tests.ShooterSocialTests;
 
 namespace Program.Tests

@@ -5,6 +5,7 @@ using SHOOTER;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
+using static Program.Tests.Panels;
 using static Program.Tests.ShooterTeamTests;
 
 namespace Program.Tests

@@ -9,6 +9,7 @@ using SHOOTER;
 using SHOOTER.Framework;
 using UnityEngine;
 using Xunit;
+using static Program.Tests.Panels;
 using OtherPlayer = Program.Tests.ShooterSocialTests.OtherPlayer;
 
 namespace Program.Tests
@@ -75,26 +76,6 @@ namespace Program.Tests
             GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type(name);
             Click("StartPanel", "login_btn");
             Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
-        }
-
-        internal static Transform Find(string panel, string path)
-        {
-            return GUIRoot.guis[panel].transform.Find(path);
-        }
-
-        internal static void Click(string panel, string path)
-        {
-            UIEventListener.Get(Find(panel, path).gameObject).Click();
-        }
-
-        internal static string Text(string panel, string path)
-        {
-            return Find(panel, path).GetComponent<UILabel>().text;
-        }
-
-        internal static void Until(Func<bool> condition)
-        {
-            Player.RunUntil(condition, 10, true);
         }
 
         /// <summary>The hall's online button, then a mode of the mode panel.</summary>
