@@ -28,4 +28,20 @@ namespace Program.Tests
             Player.RunUntil(condition, 10, true);
         }
     }
+
+    /// <summary>A SHOOTER test against the game server stand-in in-process on a free port: the shooter bundle loaded; afterwards
+    /// the connection closed, the panels closed and the server stopped.</summary>
+    public abstract class ShooterServerTest : IDisposable
+    {
+        private readonly ShooterHallTests hall = new ShooterHallTests();
+        protected readonly Servers.GameServer server = Servers.Program.StartGame(0);
+
+        public void Dispose()
+        {
+            GameTcp.Disconnect();
+            Player.Frames(2);
+            hall.Dispose();
+            server.Dispose();
+        }
+    }
 }

@@ -11,19 +11,8 @@ namespace Program.Tests
     /// reward (the hall's nft_reward_btn: NftRewardPanel, GainPanel), against the game server stand-in in-process on a free port.
     /// A new player holds one NFT, 10 AMCP and no AMC; t_withdrawal: AMCP to AMC 1:1 from 5 to 1000 in steps of 5, 1 AMC a diamond.
     /// </summary>
-    public class ShooterExchangeTests : IDisposable
+    public class ShooterExchangeTests : ShooterServerTest
     {
-        private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
-        private readonly Servers.GameServer server = Servers.Program.StartGame(0);
-
-        public void Dispose()
-        {
-            GameTcp.Disconnect();
-            Player.Frames(2);
-            hall.Dispose();
-            server.Dispose();
-        }
-
         private static void Until(Func<bool> condition)
         {
             Player.RunUntil(condition, 10, true);

@@ -14,19 +14,8 @@ namespace Program.Tests
     /// RoleGetPanel, LevelUpPanel), against the game server stand-in in-process on a free port. A new player has four mails:
     /// gold, diamonds and items (the newest), a role, experience for a level, and a text (the oldest, nothing to take).
     /// </summary>
-    public class ShooterMailTests : IDisposable
+    public class ShooterMailTests : ShooterServerTest
     {
-        private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
-        private readonly Servers.GameServer server = Servers.Program.StartGame(0);
-
-        public void Dispose()
-        {
-            GameTcp.Disconnect();
-            Player.Frames(2);
-            hall.Dispose();
-            server.Dispose();
-        }
-
         private void LogInAndOpenTheMail()
         {
             ShooterHallTests.LogIn(server, "alice");

@@ -17,19 +17,8 @@ namespace Program.Tests
     /// SHOOTER's rank boards as the player reaches them from the hall's rank button (RankPanel), against the game server stand-in
     /// in-process on a free port. The other player logs in on a client connection of the test's own.
     /// </summary>
-    public class ShooterRankTests : IDisposable
+    public class ShooterRankTests : ShooterServerTest
     {
-        private readonly ShooterHallTests hall = new ShooterHallTests(); // the shooter bundle loaded, the panels closed afterwards
-        private readonly Servers.GameServer server = Servers.Program.StartGame(0);
-
-        public void Dispose()
-        {
-            GameTcp.Disconnect();
-            Player.Frames(2);
-            hall.Dispose();
-            server.Dispose();
-        }
-
         /// <summary>Another player logs in on a connection of the test's own (and is known to the server from then on).</summary>
         private TcpClient OtherLogsIn(string name)
         {
