@@ -3,6 +3,7 @@
 // itself is not played here: each link is accepted and, a short time later (Duration), the battle ends and the server closes it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -70,7 +71,7 @@ namespace Servers
                     }
                     Console.WriteLine($"battle server: {peer} joins");
                     await udp.SendAsync(new byte[] { UdpConnect }, 1, peer);
-                    _ = EndBattle(peer);
+                    _ = EndBattle(peer, Duration);
                 }
                 else if (datagram.Buffer[0] == UdpDisconnect)
                 {
@@ -82,9 +83,21 @@ namespace Servers
             }
         }
 
-        private async Task EndBattle(IPEndPoint peer)
+        /// <summary>Ends every battle now, as Duration does when it has passed.</summary>
+        public void End()
         {
-            await Task.Delay(Duration);
+            lock (peers)
+            {
+                foreach (IPEndPoint peer in peers.ToList())
+                {
+                    _ = EndBattle(peer, TimeSpan.Zero);
+                }
+            }
+        }
+
+        private async Task EndBattle(IPEndPoint peer, TimeSpan after)
+        {
+            await Task.Delay(after);
             lock (peers)
             {
                 if (!peers.Remove(peer))

@@ -156,8 +156,7 @@ namespace Program.Tests
 
             // no AMC yet
             Click("ExchangePanel", "recharge/panel/content/r_extract_btn");
-            Until(() => Toast() != null);
-            Assert.Equal("Not enough AMC for this exchange.", Toast());
+            Until(() => Toast() == "Not enough AMC for this exchange.");
             Assert.False(GUIRoot.HasGUI("WalletConnectPanel"));
 
             Back();

@@ -106,6 +106,7 @@ namespace Program.Tests
             Until(() => GUIRoot.HasGUI("MessagePanel") && !GUIRoot.HasGUI("MaskPanel"));
             Assert.Equal("Friend request sent.", Text("MessagePanel", "Anchor_top/baseboard/des"));
             Send(bob, opclient_t.CMSG_SOCIAL_ADD, new cmsg_social_add { target_guid = self.player.guid, agree = true });
+            Until(() => self.friend_guids.Count == 1); // bob's yes has reached the server before the friends board is asked
 
             Click("RankPanel", "left_anchor/friend");
             Until(() => !Find("RankPanel", "right_anchor/rank_view/content").GetChild(0).Find("add_friend").gameObject.activeSelf);

@@ -115,8 +115,9 @@ namespace Program.Tests
         /// <summary>The other player asks, the player accepts in FriendPanel's request list.</summary>
         private static void Befriend(OtherPlayer other)
         {
+            int before = self.apply_num;
             other.Send(opclient_t.CMSG_SOCIAL_APPLY, new cmsg_social_apply { target_guid = self.player.guid, verify = "hi" });
-            Until(() => self.apply_num > 0);
+            Until(() => self.apply_num > before);
             Assert.True(Find("HallPanel", "Anchor_left/left_panel/friend_btn/tip").gameObject.activeSelf);
             OpenFriends();
             Click("FriendPanel", "friend_panel/apply_btn");
@@ -166,6 +167,7 @@ namespace Program.Tests
             using OtherPlayer carol = new OtherPlayer(server.Port, "carol");
             LogIn("alice");
             carol.Send(opclient_t.CMSG_SOCIAL_APPLY, new cmsg_social_apply { target_guid = self.player.guid, verify = "me too" });
+            Until(() => self.apply_num == 1);
             Befriend(brian);
             Assert.Equal(self.player.guid, brian.Receive<smsg_social_add>(opclient_t.SMSG_SOCIAL_ADD).social.target_guid);
 

@@ -30,7 +30,7 @@ namespace Program.Tests
         {
             battle = Servers.Program.StartBattle(server);
             server.MatchTime = TimeSpan.FromSeconds(0.5);
-            battle.Duration = TimeSpan.FromSeconds(1);
+            battle.Duration = System.Threading.Timeout.InfiniteTimeSpan; // a battle ends when the test ends it
         }
 
         public void Dispose()
@@ -94,7 +94,8 @@ namespace Program.Tests
             Assert.Equal("Leave the team?", Text("SelectPanel", "des"));
             Click("SelectPanel", "double_panel/yes");
             Assert.True(GUIRoot.HasGUI("MaskPanel")); // waiting for SMSG_TEAM_EXIT
-            Until(() => GUIRoot.HasGUI("HallPanel"));
+            Until(() => !GUIRoot.HasGUI("TeamPanel"));
+            Assert.True(GUIRoot.HasGUI("HallPanel"));
         }
 
         private static string[] Members()
@@ -117,7 +118,6 @@ namespace Program.Tests
             Assert.Equal(new[] { "alice" }, Members());
 
             LeaveTheTeam();
-            Assert.False(GUIRoot.HasGUI("TeamPanel"));
 
             ChooseMode(2);
             Assert.True(Find("TeamPanel", "Team_type_panel").gameObject.activeSelf);
@@ -237,10 +237,12 @@ namespace Program.Tests
         {
             LogIn("alice");
             ChooseMode(1);
+            server.MatchTime = TimeSpan.FromMinutes(1); // this match is cancelled before it can come
             Click("TeamPanel", "main_panel/Anchor_center/start_btn");
             Until(() => Text("TeamPanel", "main_panel/Anchor_center/start_btn/Label").StartsWith("Matching"));
             Click("TeamPanel", "main_panel/Anchor_center/start_btn"); // cancel
             Until(() => Text("TeamPanel", "main_panel/Anchor_center/start_btn/Label") == "Start matching");
+            server.MatchTime = TimeSpan.FromSeconds(0.5);
             Click("TeamPanel", "main_panel/Anchor_center/start_btn");
 
             Until(() => State.cur_state == GameState.ss_battle);
@@ -249,6 +251,7 @@ namespace Program.Tests
             Assert.True(BattleTcp.Isconnect());
             Assert.False(GUIRoot.HasGUI("HallPanel"));
 
+            battle.End();
             Until(() => GUIRoot.HasGUI("SelectPanel") && Text("SelectPanel", "des") == "The battle is over.");
             Click("SelectPanel", "single_panel/single");
             Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));

@@ -1608,8 +1608,8 @@ namespace SHOOTER
 
 				socials.Add(temp);
 			}
-			if (!BattleTcp.Isconnect())
-			{//加入战局不加载
+			if (!BattleTcp.Isconnect() && !GUIRoot.HasGUI("TeamPanel"))
+			{//加入战局不加载; 队伍面板的推荐列表不是好友列表
 				GUIRoot.HideGUI("HallPanel", true);
 				GUIRoot.ShowGUI<FriendPanel>("FriendPanel", socials);
 			}
