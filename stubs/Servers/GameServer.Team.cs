@@ -1,6 +1,6 @@
 // SHOOTER's team requests (TeamPanel, NoticePanel's invites, the hall's mode panel): teams kept in memory, a paid team costs
-// the ticket of t_mode (in amcp), invites with a 30 s cooldown, and matching: after MatchTime the team is sent to the battle
-// server (Battle) with SMSG_MATCH_TEAM_NOTICE.
+// the ticket of t_mode (in amcp), invites with a 30 s cooldown, and matching: after MatchTime the team is sent to a room of
+// the battle server (Battle) with SMSG_MATCH_TEAM_NOTICE.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -237,6 +237,8 @@ namespace Servers
                 smsg_hall_team_match_notice notice = new smsg_hall_team_match_notice { type = 3 };
                 if (Battle != null)
                 {
+                    List<Account> members = team.members.ToList();
+                    Battle.Open(members.Count, () => BattleEnd(members, team.type));
                     notice = new smsg_hall_team_match_notice { type = 1, code = Guid.NewGuid().ToString("N"), tcp_ip = Host, tcp_port = Battle.TcpPort, udp_ip = Host, udp_port = Battle.UdpPort };
                 }
                 ToTeam(team, opclient_t.SMSG_MATCH_TEAM_NOTICE, notice);
@@ -297,8 +299,14 @@ namespace Servers
             return new msg_team_member
             {
                 member_type = team.members.Count > 0 && team.members[0] == account ? 1 : 0,
-                player = new msg_battle_player_info { guid = account.acc.guid, name = account.player.name, role_id = account.roles.FirstOrDefault(r => r.guid == account.player.role_on)?.template_id ?? FirstRole },
+                player = new msg_battle_player_info { guid = account.acc.guid, name = account.player.name, role_id = RoleOn(account) },
             };
+        }
+
+        /// <summary>The t_role id of the role the player has on.</summary>
+        private static int RoleOn(Account account)
+        {
+            return account.roles.FirstOrDefault(r => r.guid == account.player.role_on)?.template_id ?? FirstRole;
         }
 
         private static msg_team_player PlayerMsg(Account account)

@@ -239,6 +239,7 @@ namespace Servers
                 server_time = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             };
             msg.roles.AddRange(session.account.roles);
+            msg.battle_his.AddRange(session.account.battles);
             Send(session, opclient_t.SMSG_LOGIN_PLAYER, msg);
             SocialIn(session);
         }

@@ -256,6 +256,16 @@ namespace Program.Tests
             Click("SelectPanel", "single_panel/single");
             Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"));
             Assert.Equal(GameState.ss_hall, State.cur_state);
+
+            // the battle's end (SMSG_BATTLE_END): first place, a cup, the mode's exp, a slot chest, the won battle counted
+            Until(() => self.player.battle_num == 1);
+            Assert.Equal((1, 1, 1, 20), (self.battle_results[0].rank, self.player.cup, self.player.box_zd_num, self.player.exp));
+            Assert.Equal((1, 1), (self.get_daily_num(2), self.get_task_num(102))); // Fighter, Win a battle
+            // the game server kept the chests: ChestShowPanel asks it for them
+            Click("HallPanel", "Anchor_top_right/top_right_panel/chest_btn");
+            Until(() => GUIRoot.HasGUI("ChestShowPanel") && !GUIRoot.HasGUI("MaskPanel"));
+            Assert.Equal("1/3", Text("ChestShowPanel", "main_panel/battle_chest/Label"));
+            Assert.Equal("Silver chest", Find("ChestShowPanel", "main_panel/Scroll View/content").GetChild(1).Find("name").GetComponent<UILabel>().text);
         }
 
         [Fact]
