@@ -65,6 +65,7 @@ namespace Program.Tests
             CheckUpdateRunnable again = Client.Resource.CheckUpdateAssetList("main");
             Player.RunUntil(() => again.state == ElsaFen.Interface.RunState.Completed);
             Assert.False(again.EnsureNeedUpdateAssets());
+            ShooterHallTests.LeaveShooter(); // SHOOTER's UI and its message handlers outlive UnloadSubGame: the next test finds none
         }
 
         [Fact]
