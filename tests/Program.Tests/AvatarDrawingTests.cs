@@ -104,6 +104,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void APartSetAgainAtOnceAfterInitializedLoadsAgain()
+        {
+            Client.Avatar.Initialized(new AvatarOptions { groupName = "again" });
+            SetAndLoad(Element(1, "Resources/Hat.prefab", "hat"));
+            Client.Avatar.Initialized(new AvatarOptions { groupName = "again" });
+            SetAndLoad(Element(1, "Resources/Hat.prefab", "hat"));
+            Assert.Equal("hat", Client.Avatar.GetElementComponent(1).gameObject.name);
+        }
+
+        [Fact]
         public void CombineMergesTheElementsSkinnedMeshesAndFaceActionsWeightTheirShapes()
         {
             Client.Avatar.Initialized(new AvatarOptions { groupName = "combine" });

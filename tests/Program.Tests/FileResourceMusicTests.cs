@@ -118,6 +118,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AssetsInResourcesSubfoldersLoadSyncAndAsync()
+        {
+            Assert.Equal("alarm", Client.Resource.LoadAsset<AudioClip>("Resources/Sound/alarm.wav").name);
+            Runnable<AudioClip> bell = Client.Resource.LoadAssetAsync<AudioClip>("Resources/Sound/bell.wav");
+            Wait(bell);
+            Assert.Equal("bell", bell.result.name);
+        }
+
+        [Fact]
         public void LoadSceneShowsLoadingUntilTheSceneIsActive()
         {
             ElsaFen.Resource.SceneLoadRunnable loading = Client.Resource.LoadScene("Battle");

@@ -101,12 +101,22 @@ namespace Program.Tests
             Runnable<string> put = Client.Web.UploadData(assets + "/store/blob.bin", bytes).OnStart();
             Run(put);
             Assert.True(put.EnsureExecutedSuccessful());
-            Player.Frames(10); // the PUT's runnable, keyed by the same url, goes
             Assert.Equal(bytes, Run(Client.Web.DownloadData(assets + "/store/blob.bin")));
 
             Run(Client.Web.CreateRequest(assets + "/store/note.txt", WebMethod.PUT).UploadData("a note".GetBytes()).OnStart());
-            Player.Frames(10);
             Assert.Equal("a note", Run(Client.Web.CreateRequest(assets + "/store/note.txt", WebMethod.GET).OnStart()));
+        }
+
+        [Fact]
+        public void EachPostToOneUrlGetsItsOwnReply()
+        {
+            string url = webapi + "avatar/resource/v1/matter/create/", header = "[{\"key\":\"userid\",\"value\":\"tester\"}]";
+            Func<string, Runnable<string>> create = name => Client.Web.Post(url, "{\"name\":\"" + name + "\",\"hash\":\"x\",\"size\":1,\"content_type\":\"image/png\"}", header);
+            Func<Runnable<string>, string> link = runnable => (string)JObject.Parse(Run(runnable))["data"]["up_link"];
+            Runnable<string> first = create("first.png"), second = create("second.png");
+            Assert.Equal(assets + "/matter/first.png", link(first));
+            Runnable<string> third = create("third.png");
+            Assert.Equal((assets + "/matter/second.png", assets + "/matter/third.png"), (link(second), link(third)));
         }
 
         [Fact]

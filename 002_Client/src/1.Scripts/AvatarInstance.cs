@@ -321,7 +321,9 @@ namespace ElsaFen.Avatar
 
             var loader = Client.Resource.LoadAssetAsync<GameObject>(element.path, root);
             yield return loader.Waitting();
-            if (!loader.EnsureExecutedSuccessful() || loader.result == null)
+            // 共享的结果已被销毁(如 Initialized 清理)时重新加载
+            var asset = loader.result is not null && loader.result == null ? Client.Resource.LoadAsset<GameObject>(element.path, root) : loader.result;
+            if (!loader.EnsureExecutedSuccessful() || asset == null)
             {
                 yield break;
             }
@@ -329,12 +331,12 @@ namespace ElsaFen.Avatar
             // 加载期间被清理或替换
             if (root == null || !datas.TryGetValue(element.element, out var current) || current != element)
             {
-                Object.Destroy(loader.result);
+                Object.Destroy(asset);
                 yield break;
             }
 
             // 同一资源同时加载时共享一个实例，已属于其他元素就复制一份
-            var instance = loader.result.GetComponent<ElementComponent>() == null ? loader.result : Object.Instantiate(loader.result);
+            var instance = asset.GetComponent<ElementComponent>() == null ? asset : Object.Instantiate(asset);
             RemoveComponent(element.element);
             var component = instance.AsChildOf(root).GetOrAddComponent<ElementComponent>();
             component.Bind(element);

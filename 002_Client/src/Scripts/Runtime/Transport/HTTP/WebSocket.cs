@@ -33,7 +33,7 @@ namespace ElsaFen.Transport
 
         public Runnable<string> OnStart()
         {
-            Client.Running.TryGetOrCreate(url, out runnable);
+            Client.Running.TryGetOrCreate($"[WEB {method}]{url} {Guid.NewGuid()}", out runnable);
             runnable.Execute(Runnable);
             return runnable;
         }

@@ -59,7 +59,7 @@ namespace ElsaFen.Resource
 
             if (url.StartsWith("Resources"))
             {
-                obj = Resources.Load<T>(Path.GetFileNameWithoutExtension(url.Substring(url.IndexOf("/") + 1)));
+                obj = Resources.Load<T>(Path.ChangeExtension(url.Substring(url.IndexOf("/") + 1), null));
                 if (obj != null)
                 {
                     objects.Add(obj);
@@ -93,7 +93,7 @@ namespace ElsaFen.Resource
             if (url.StartsWith("Resources"))
             {
                 var rUrl = url.Substring(url.IndexOf("/") + 1);
-                ResourceRequest request = Resources.LoadAsync<T>(Path.GetFileNameWithoutExtension(rUrl));
+                ResourceRequest request = Resources.LoadAsync<T>(Path.ChangeExtension(rUrl, null));
                 yield return request;
                 if (!request.isDone || request.asset == null)
                 {
