@@ -165,13 +165,27 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheAchievementButtonOpensTheBlankAchievementPanel()
+        public void TheAchievementPanelListsProgressTakesADoneOneAndGoesBack()
         {
             LogIn();
+            Message.ShareSuccess();
+            Until(() => self.get_achieve_num(3) == 1);
             Click("HallPanel", "Anchor_bottom_left/chat_panel/achiv_btn");
-            Assert.True(GUIRoot.guis["NewAchievePanel"].activeSelf);
             Assert.False(GUIRoot.HasGUI("HallPanel"));
-            GUIRoot.HideGUI("NewAchievePanel");
+            Assert.Equal("Growing up", Text("NewAchievePanel", "achieve_view/content/1/name"));
+            Assert.Equal("0/2", Text("NewAchievePanel", "achieve_view/content/1/num"));
+            Assert.Equal("1/1", Text("NewAchievePanel", "achieve_view/content/3/num"));
+
+            // one not reached is refused; the reached one is taken through the toast's request
+            Click("NewAchievePanel", "achieve_view/content/1/get_btn");
+            Assert.Equal("Reach this achievement first.", Text("MessagePanel", "Anchor_top/baseboard/des"));
+            Take("NewAchievePanel", "achieve_view/content/3/get_btn");
+            Until(() => Shown("NewAchievePanel", "achieve_view/content/3/finished"));
+            Assert.False(Shown("NewAchievePanel", "achieve_view/content/3/get_btn"));
+            Assert.Equal(10, self.player.achieve_point);
+
+            Click("BackPanel", "Anchor_top_left/top_left_panel/back_btn");
+            Until(() => GUIRoot.HasGUI("HallPanel"));
             Assert.False(GUIRoot.HasGUI("NewAchievePanel"));
         }
     }
