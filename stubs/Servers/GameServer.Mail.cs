@@ -22,7 +22,7 @@ namespace Servers
         /// <summary>The mails a new player finds: (hours ago, title, text, rewards as type, value1, value2).</summary>
         private static readonly (int hours, string title, string text, int[] rewards)[] FirstMails =
         {
-            (0, "Welcome to SHOOTER", "A gift to start with: gold, diamonds and two rename cards.", new[] { 1, 1, 500, 1, 2, 50, 2, 1001, 2 }),
+            (0, "Welcome to SHOOTER", "A gift to start with: gold, diamonds and two rename cards.", new[] { 1, 1, 500, 1, 2, 50, 2, 1, 2 }),
             (1, "A new recruit", "The Sniper joins your squad.", new[] { 3, 1002, 1 }),
             (24, "Training pack", "Experience for your first steps.", new[] { 1, 3, 250 }),
             (48, "Server notice", "The servers were updated. Have fun!", new int[0]),
@@ -206,10 +206,7 @@ namespace Servers
                     }
                     break;
                 case reward_type.ROLE:
-                    role_t role = new role_t { guid = player.guid * 100 + (ulong)account.roles.Count + 1, player_guid = player.guid, template_id = value1, level = 1 };
-                    account.roles.Add(role);
-                    player.role_guid.Add(role.guid);
-                    return role;
+                    return ShopNewRole(account, value1);
             }
             return null;
         }

@@ -216,9 +216,7 @@ namespace Servers
         {
             ulong guid = ++nextGuid;
             ulong now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            role_t role = new role_t { guid = guid * 100 + 1, player_guid = guid, template_id = FirstRole, level = 1 };
-            player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, amcp = 1000, is_guide = 0, birth_time = now, last_login_time = now, role_on = role.guid };
-            player.role_guid.Add(role.guid);
+            player_t player = new player_t { guid = guid, serverid = 1, name = name, level = 1, gold = 1000, jewel = 100, amcp = 1000, is_guide = 0, birth_time = now, last_login_time = now };
             player.fashion_on.AddRange(new[] { 0, 0, 0, 0 });
             player.avatar.AddRange(Table<t_avatar>("t_avatar").FindAll(a => a.role_id == FirstRole).ConvertAll(a => a.id));
             player.avatar_on = FirstAvatar;
@@ -226,7 +224,7 @@ namespace Servers
             player.box_ids.AddRange(new[] { FirstChest, 0, 0, 0 });
             ShopNewPlayer(player);
             Account account = new Account { acc = new acc_t { guid = guid, userid = name }, player = player };
-            account.roles.Add(role);
+            player.role_on = ShopNewRole(account, FirstRole).guid;
             return account;
         }
 

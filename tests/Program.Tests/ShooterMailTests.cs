@@ -78,7 +78,7 @@ namespace Program.Tests
             Assert.Equal(new[] { "Gold", "Diamond", "Rename card" }, Gains());
             Assert.Equal(150, self.player.jewel);
             Assert.Equal(1500, self.player.gold);
-            Assert.Equal(2, self.get_item_num(1001));
+            Assert.Equal(2, self.get_item_num(1));
             Assert.False(Find("MailPanel", "detail_panel/get_btn").gameObject.activeSelf);
             Click("GainPanel", "bg");
 

@@ -63,6 +63,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASecondRenameWantsARenameCardFromTheShopAndTakesIt()
+        {
+            social.LogIn("alice");
+            OpenProfile();
+            Click("ZonePanel", "home_panel/self_panel/alter_name_btn");
+            UIInput name = Find("ZonePanel", "name_panel/name").GetComponent<UIInput>();
+            name.Type("alicia");
+            Click("ZonePanel", "name_panel/confirm_btn");
+            Until(() => Text("ZonePanel", "home_panel/data_panel/name") == "alicia");
+
+            Click("ZonePanel", "home_panel/self_panel/alter_name_btn");
+            Assert.Equal("Rename cards: 0", Text("ZonePanel", "name_panel/card_tip"));
+            name.Type("alina");
+            Click("ZonePanel", "name_panel/confirm_btn");
+            Assert.Equal("Rename card is needed to rename.", Text("MessagePanel", "Anchor_top/baseboard/des"));
+            Click("BuyPanel", "buy_panel/ok_btn");
+            Until(() => self.get_item_num(1) == 1);
+            Click("ZonePanel", "name_panel/confirm_btn");
+            Until(() => Text("ZonePanel", "home_panel/data_panel/name") == "alina");
+            Assert.Equal((0, 2, 50), (self.get_item_num(1), self.player.change_name_num, self.player.jewel));
+        }
+
+        [Fact]
         public void AnOwnedAvatarIsEquippedAndShowsInTheTopBarWhileLockedOnesAndTheOneOnAreRefused()
         {
             social.LogIn("alice");

@@ -232,11 +232,25 @@ namespace Program.Tests
 
             smsg_chat chat = brian.Receive<smsg_chat>(opclient_t.SMSG_CHAT);
             Assert.Equal(("alice", "hello all"), (chat.player_name, chat.text));
-            Until(() => Text("ChatPanel", "content") == "alice: hello all");
+            Until(() => Text("ChatPanel", "content") == "brian has entered the game.\nalice: hello all");
             brian.Send(opclient_t.CMSG_CHAT, new cmsg_chat { text = "hi alice" });
-            Until(() => Text("ChatPanel", "content") == "alice: hello all\nbrian: hi alice");
+            Until(() => Text("ChatPanel", "content") == "brian has entered the game.\nalice: hello all\nbrian: hi alice");
             Transform last = Find("HallPanel", "Anchor_bottom_left/chat_panel/chat_view").GetChild(2);
             Assert.Equal(("brian:", "hi alice"), (last.Find("name").GetComponent<UILabel>().text, last.Find("text").GetComponent<UILabel>().text));
+        }
+
+        [Fact]
+        public void TheHallShownAgainAfterAPanelShowsTheKeptChatAndSystemMessages()
+        {
+            LogIn("alice");
+            using OtherPlayer brian = new OtherPlayer(server.Port, "brian");
+            brian.Send(opclient_t.CMSG_CHAT, new cmsg_chat { text = "hi alice" });
+            Until(() => Find("HallPanel", "Anchor_bottom_left/chat_panel/chat_view").childCount == 2);
+            Click("HallPanel", "Anchor_bottom_right/right_bottom_panel/shop_btn");
+            Click("BackPanel", "Anchor_top_left/top_left_panel/back_btn");
+            Until(() => GUIRoot.HasGUI("HallPanel"));
+            Transform view = Find("HallPanel", "Anchor_bottom_left/chat_panel/chat_view");
+            Assert.Equal(new[] { "brian has entered the game.", "brian:" }, view.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text).ToArray());
         }
 
         [Fact]

@@ -35,6 +35,17 @@ namespace SHOOTER
             }
             chat_input_ = transform.Find("chat_input").GetComponent<UIInput>();
             lua_script_.AddButtonEvent(transform.Find("send_btn").gameObject, "click", Click);
+            foreach (chat_msg msg in NoticePanel.Instance.GetMsg())
+            {
+                if (msg.type_id == 1)
+                {
+                    SMSG_CHAT(msg.data);
+                }
+                else
+                {
+                    AddLine(msg.data.text);
+                }
+            }
         }
 
         void OnDestroy()

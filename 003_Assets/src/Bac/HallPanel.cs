@@ -452,6 +452,17 @@ namespace SHOOTER
 
 		public void InitChatMsg()
         {
+			foreach (chat_msg msg in NoticePanel.Instance.GetMsg())
+			{
+				if (msg.type_id == 1)
+				{
+					NewMesssage(msg.data);
+				}
+				else
+				{
+					NewSysMessage(new smsg_sys_info { text = msg.data.text });
+				}
+			}
 		}
 		public void NewSysMessage(smsg_sys_info msg)
         {
