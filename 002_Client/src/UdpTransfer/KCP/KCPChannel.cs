@@ -196,7 +196,13 @@ namespace ElsaFen.Transport.UDP
 
         private void output(ByteBuf msg, object user)
         {
-            client.Send(msg.GetRaw(), msg.ReadableBytes());
+            try
+            {
+                client.Send(msg.GetRaw(), msg.ReadableBytes());
+            }
+            catch (SocketException) // 对端拒绝(ICMP): 接收时已报告; 这个包丢掉, KCP 会重发
+            {
+            }
         }
 
         private void Received(IAsyncResult ar)
