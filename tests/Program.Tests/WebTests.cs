@@ -112,11 +112,14 @@ namespace Program.Tests
         {
             string url = webapi + "avatar/resource/v1/matter/create/", header = "[{\"key\":\"userid\",\"value\":\"tester\"}]";
             Func<string, Runnable<string>> create = name => Client.Web.Post(url, "{\"name\":\"" + name + "\",\"hash\":\"x\",\"size\":1,\"content_type\":\"image/png\"}", header);
-            Func<Runnable<string>, string> link = runnable => (string)JObject.Parse(Run(runnable))["data"]["up_link"];
+            Func<string, string> link = reply => (string)JObject.Parse(reply)["data"]["up_link"];
             Runnable<string> first = create("first.png"), second = create("second.png");
-            Assert.Equal(assets + "/matter/first.png", link(first));
+            // both at once: each reply is read as its request completes (a completed runnable is disposed 0.1 s later)
+            string[] replies = new string[2];
+            Player.RunUntil(() => (replies[0] ??= first.state == RunState.Completed ? first.result : null) != null & (replies[1] ??= second.state == RunState.Completed ? second.result : null) != null);
+            Assert.Equal(assets + "/matter/first.png", link(replies[0]));
             Runnable<string> third = create("third.png");
-            Assert.Equal((assets + "/matter/second.png", assets + "/matter/third.png"), (link(second), link(third)));
+            Assert.Equal((assets + "/matter/second.png", assets + "/matter/third.png"), (link(replies[1]), link(Run(third))));
         }
 
         [Fact]
