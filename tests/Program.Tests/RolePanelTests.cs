@@ -23,6 +23,7 @@ namespace Program.Tests
             GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type("player-" + Guid.NewGuid().ToString("N"));
             Click("StartPanel", "login_btn");
             Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
+            Player.RunUntil(() => !GUIRoot.HasGUI("MaskPanel"), 10, true); // a new announcement the hall shows loads its page first
         }
 
         public void Dispose()
