@@ -4,6 +4,7 @@
 // chest's count, a slot chest of t_chest in a free slot, the tasks and achievements of a won battle and of more cups). The
 // battle is not played here: its kills and score are 0, and the team's place is 1 (a match of one team).
 using System.Collections.Generic;
+using System.Linq;
 using landaren;
 using protocol.game;
 
@@ -32,7 +33,7 @@ namespace Servers
                 {
                     msg.box_id = p.box_ids[slot] = Table<tdic_chest>("t_chest").Find(x => x.id < BattleChest).id;
                 }
-                if (p.box_zd_opened == 0 && p.box_zd_num < ChestRow(BattleChest).time && Place == 1)
+                if (p.box_zd_opened == 0 && p.box_zd_num < ChestRow(BattleChest).time) // a first place
                 {
                     p.box_zd_num++;
                 }
@@ -42,8 +43,7 @@ namespace Servers
                 }
                 p.cup = msg.cup;
                 p.max_cup = System.Math.Max(p.max_cup, p.cup);
-                GiveRewards(account, new List<Rds> { new Rds { type = (int)reward_type.RESOURCE, value1 = (int)RewardType.eGOLD, value2 = msg.gold }, new Rds { type = (int)reward_type.RESOURCE, value1 = (int)RewardType.eEXP, value2 = msg.exp } });
-                p.battle_gold += msg.gold;
+                GiveRewards(account, new List<Rds> { new Rds { type = (int)reward_type.RESOURCE, value1 = (int)RewardType.eEXP, value2 = msg.exp } }); // no table holds a battle's gold
                 p.battle_num++;
                 CountAll(p, type == 0 ? AchieveType.eTYPE_PVE_WIN : AchieveType.eTYPE_PVP_WIN, 1);
                 Session session = SessionOf(p.guid);
@@ -58,8 +58,7 @@ namespace Servers
         /// (all when it is 0), another's as a win.</summary>
         private static int CupsWon(int cups, int type)
         {
-            t_cup row = null;
-            Table<t_cup>("t_cup").ForEach(x => row = x.id <= cups && (row == null || x.id > row.id) ? x : row);
+            t_cup row = Table<t_cup>("t_cup").Where(x => x.id <= cups).OrderBy(x => x.id).LastOrDefault();
             if (row == null)
             {
                 return 0;
