@@ -122,9 +122,11 @@ namespace Program.Tests
                 Client.Console.WriterWarningFormat("{0}!", "w");
                 TemplateLogger.Log("hi {0} {1}", "#ff0000", "bob", 2);
                 TemplateLogger.LogError("bad {0}", 9);
+                TemplateLogger.Log("hi {0}.{1}", "#ff0000", "bob", null);
+                TemplateLogger.LogError("bad {0}.", null);
             });
             Assert.Equal("[INFO] a,1\n[INFO] 2+3\nError: [ERROR] broken\nError: [ERROR] code 5\nWarning: [WARNING] careful,twice\n"
-                + "Warning: [WARNING] w!\n<color=#ff0000>hi bob 2</color>\nError: bad 9\n", log);
+                + "Warning: [WARNING] w!\n<color=#ff0000>hi bob 2</color>\nError: bad 9\n<color=#ff0000>hi bob.</color>\nError: bad .\n", log);
         }
 
         [Fact]
