@@ -24,15 +24,15 @@ namespace Host
                 case "screen":
                     Console.Write(Screen());
                     break;
-                case "click":
+                case "click" when parts.Length > 1:
                     Click(Find(parts[1]));
                     break;
-                case "type":
+                case "type" when parts.Length > 1:
                     string[] args = parts[1].Split(' ', 2);
                     Type(Find(args[0]), args.Length > 1 ? args[1] : string.Empty);
                     break;
-                case "wait":
-                    EngineLoop.Run(null, float.Parse(parts[1], CultureInfo.InvariantCulture));
+                case "wait" when parts.Length > 1 && float.TryParse(parts[1], CultureInfo.InvariantCulture, out float seconds):
+                    EngineLoop.Run(null, seconds);
                     break;
                 case "quit":
                     Application.Quit();
