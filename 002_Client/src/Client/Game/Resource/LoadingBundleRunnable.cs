@@ -83,6 +83,7 @@ namespace ElsaFen.Resource
             if (!success)
             {
                 for (var i = 0; i < bundles.Count; i++) bundles[i].Unload(true);
+                Singleton<LoadingManager>.instance.Remove(this.mainName);
             }
             else
             {
@@ -161,7 +162,7 @@ namespace ElsaFen.Resource
             {
                 var createRequest = AssetBundle.LoadFromMemoryAsync(source, package.crc);
                 yield return createRequest;
-                if (!createRequest.isDone)
+                if (!createRequest.isDone || createRequest.assetBundle == null)
                 {
                     SetFail();
                     SetResult(new Exception("加载资源失败"));

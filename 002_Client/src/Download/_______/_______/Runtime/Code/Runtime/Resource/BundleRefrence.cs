@@ -83,7 +83,7 @@ namespace ElsaFen.Resource
         public IEnumerator GetObjectAsync<T>(string url, Runnable<T> runnable, UnityEngine.GameObject bindObject = null) where T : UnityEngine.Object
         {
             var fileName = Path.GetFileNameWithoutExtension(url);
-            UnityEngine.Object obj = objects.Find(x => x.name == fileName);
+            UnityEngine.Object obj = objects.Find(x => x.name == fileName && x is T);
             if (obj)
             {
                 runnable.SetResult(Instantiate<T>(obj, bindObject));
