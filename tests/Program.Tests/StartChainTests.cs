@@ -65,6 +65,11 @@ namespace Program.Tests
             CheckUpdateRunnable again = Client.Resource.CheckUpdateAssetList("main");
             Player.RunUntil(() => again.state == ElsaFen.Interface.RunState.Completed);
             Assert.False(again.EnsureNeedUpdateAssets());
+            Player.Frames(30);
+            Client.File.WriterData(AppConfig.GetModuleFileListName("main"), Encoding.UTF8.GetBytes("damaged"));
+            CheckUpdateRunnable damaged = Client.Resource.CheckUpdateAssetList("main");
+            Player.RunUntil(() => damaged.state == ElsaFen.Interface.RunState.Completed);
+            Assert.True(damaged.EnsureNeedUpdateAssets());
             ShooterHallTests.LeaveShooter(); // SHOOTER's UI and its message handlers outlive UnloadSubGame: the next test finds none
         }
 

@@ -59,6 +59,7 @@ namespace ElsaFen.Resource
             else if (!Client.File.ReadData(fileListName, 0, 0).GetString().TryGetJson<List<PackageInfo>>(out var oldLists))
             {
                 Client.Window.Toast("读取文件列表失败！");
+                needUpdateAssets.AddRange(fileList);
             }
             else
             {
