@@ -79,6 +79,8 @@ namespace Program.Tests
             Runnable<byte[]> read = Client.File.ReadDataAsync("save.bin");
             Wait(read);
             Assert.Equal(new byte[] { 1, 2, 3 }, read.result);
+            Assert.True(Singleton<ElsaFen.Files.VFSManager>.instance.Delete("save.bin"));
+            Assert.False(Client.File.Exists("save.bin"));
         }
 
         [Fact]
@@ -113,6 +115,9 @@ namespace Program.Tests
             Wait(missing);
             Assert.Equal("Wait(Clone)", wait.result.name);
             Assert.False(missing.EnsureExecutedSuccessful());
+            Runnable<TextAsset> wrongType = Client.Resource.LoadAssetAsync<TextAsset>("Resources/Toast.prefab");
+            Wait(wrongType);
+            Assert.False(wrongType.EnsureExecutedSuccessful());
             UnityEngine.Object.Destroy(toast);
             UnityEngine.Object.Destroy(wait.result);
         }
@@ -169,6 +174,24 @@ namespace Program.Tests
             Wait(unknown);
             Assert.False(unknown.EnsureExecutedSuccessful());
             Assert.False(Client.File.Exists("unknown"));
+
+            Client.File.WriterData("broken", new byte[] { 1, 2, 3 });
+            for (int i = 0; i < 2; i++) // a damaged bundle fails each time it is asked for
+            {
+                Player.Frames(10);
+                Runnable<TextAsset> broken = Client.Resource.LoadNetworkAssetAsync<TextAsset>(assets + "broken");
+                Wait(broken);
+                Assert.False(broken.EnsureExecutedSuccessful());
+            }
+        }
+
+        [Fact]
+        public void DependenciesThatNameEachOtherAreListedOnce()
+        {
+            Client.File.WriterData(AppConfig.GetModuleFileListName("loop"), Encoding.UTF8.GetBytes("[{\"name\":\"loop_a\",\"module\":\"loop\",\"files\":[],"
+                + "\"dependencies\":[\"loop_b\"]},{\"name\":\"loop_b\",\"module\":\"loop\",\"files\":[],\"dependencies\":[\"loop_a\"]}]"));
+            ElsaFen.Resource.PackageInfo.LoadModulePackageConfig("loop");
+            Assert.Equal(new[] { "loop_a", "loop_b" }, Array.ConvertAll(ElsaFen.Resource.PackageInfo.GetDependciesPackages(ElsaFen.Resource.PackageInfo.GetPackage("loop_a")), x => x.name));
         }
 
         private static AudioSource Source(string name)

@@ -30,6 +30,10 @@ namespace ElsaFen.Resource
         [NonSerialized]
         static List<PackageInfo> packages = new List<PackageInfo>();
 
+        //正在展开依赖的包，依赖成环时不再重复进入
+        [NonSerialized]
+        static List<PackageInfo> resolving = new List<PackageInfo>();
+
         static bool EnsureAssetBuilderConfigStatus()
         {
             if (packages.Count == 0)
@@ -83,10 +87,11 @@ namespace ElsaFen.Resource
 
         public static PackageInfo[] GetDependciesPackages(PackageInfo package)
         {
-            if (package == null)
+            if (package == null || resolving.Contains(package))
             {
                 return Array.Empty<PackageInfo>();
             }
+            resolving.Add(package);
             var result = new List<PackageInfo>() { package };
             if (package.dependencies != null && package.dependencies.Count > 0)
             {
@@ -104,6 +109,7 @@ namespace ElsaFen.Resource
                     }
                 }
             }
+            resolving.Remove(package);
             return result.ToArray();
         }
         #endregion
