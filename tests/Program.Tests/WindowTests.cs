@@ -75,6 +75,16 @@ namespace Program.Tests
             Runnable<UIWindow> again = Client.Window.GetOrOpenAsync(typeof(TestPanel));
             Player.RunUntil(() => again.state == RunState.Completed);
             Assert.Same(typed.result, again.result);
+
+            Player.Frames(10);
+            Runnable<MissingPanel> missingTyped = Client.Window.GetOrOpenAsync<MissingPanel>();
+            Player.RunUntil(() => missingTyped.state == RunState.Completed);
+            Assert.False(missingTyped.EnsureExecutedSuccessful());
+            Assert.Null(Client.Window.GetView<ElsaFen.UI.Wait>());
+            Player.Frames(10);
+            missing = Client.Window.GetOrOpenAsync(typeof(MissingPanel));
+            Player.RunUntil(() => missing.state == RunState.Completed);
+            Assert.Null(Client.Window.GetView<ElsaFen.UI.Wait>());
         }
 
         [Fact]

@@ -124,7 +124,8 @@ namespace ElsaFen.UI
             if (context == null)
             {
                 Client.Console.WriteError("Load Window Prefab Failurefuly:" + options.path);
-                return null;
+                Client.Window.CloseWait();
+                return runnable.SetResult(new NullReferenceException());
             }
 
             context.Execute((args) =>
@@ -133,6 +134,7 @@ namespace ElsaFen.UI
                 {
                     Client.Console.WriteLine($"加载[{options.path}]失败");
                     runnable.SetResult(new NullReferenceException());
+                    Client.Window.CloseWait();
                     return;
                 }
 
@@ -186,7 +188,8 @@ namespace ElsaFen.UI
             if (context == null)
             {
                 Client.Console.WriteError("Load Window Prefab Failurefuly:" + options.path);
-                return null;
+                Client.Window.CloseWait();
+                return runnable.SetResult(new NullReferenceException());
             }
 
             context.Execute((args) =>
@@ -195,6 +198,7 @@ namespace ElsaFen.UI
                 {
                     Client.Console.WriteLine($"加载[{options.path}]失败");
                     runnable.SetResult(new NullReferenceException());
+                    Client.Window.CloseWait();
                     return;
                 }
 
