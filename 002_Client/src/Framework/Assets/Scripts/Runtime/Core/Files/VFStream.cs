@@ -98,6 +98,12 @@ namespace ElsaFen.Files
         }
         public bool Delete(string fileName)
         {
+            if (!isUseVfs)
+            {
+                var exists = File.Exists(AppConfig.GetLocalFilePath(fileName));
+                File.Delete(AppConfig.GetLocalFilePath(fileName));
+                return exists;
+            }
             var options =this.  optionsList. Where(x=>x .name ==fileName).ToList();
             ///清理包含该文件的所有vfs配置索引，vfs里面数据保留，因为太大不方便真的删除vfs包,vfs可以在主机端使用正整除方式再次整理
             foreach (var op in options)
