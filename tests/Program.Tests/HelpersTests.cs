@@ -133,24 +133,26 @@ namespace Program.Tests
             var seen = new List<int>();
             var number = new IntVarable(int.MaxValue - 1);
             number.Register(seen.Add);
-            number = number + (IntVarable)5;
+            number.value = number + (IntVarable)5;
             Assert.Equal(int.MaxValue, (int)number);
-            number = number * (IntVarable)2;
+            number.value = number * (IntVarable)2;
             Assert.Equal(int.MaxValue, (int)number);
             number.value = -10;
             Assert.Equal(-5, (int)(number / (IntVarable)2));
             Assert.Equal(int.MinValue, (int)(number - (IntVarable)int.MaxValue - (IntVarable)int.MaxValue));
-            Assert.Equal(new[] { int.MaxValue, int.MaxValue, -10, -5, int.MinValue, int.MinValue }, seen);
+            Assert.Equal(-10, (int)number); // the operators leave their operands as they were
+            Assert.Equal(new[] { int.MaxValue, int.MaxValue, -10 }, seen);
 
             var big = new LongVarable(long.MinValue + 1);
             Assert.Equal(long.MinValue, (long)(big - (LongVarable)10L));
             Assert.Equal(long.MaxValue, (long)(big * (LongVarable)(-2L)));
-            Assert.Equal(long.MaxValue / 2, (long)(big / (LongVarable)2L));
+            Assert.Equal(-(long.MaxValue / 2), (long)(big / (LongVarable)2L));
+            Assert.Equal(long.MinValue + 1, (long)big);
 
             var text = new StringVarable("ab");
             Assert.Equal("abcab", (string)(text + (StringVarable)"cab"));
-            Assert.Equal("c", (string)(text - (StringVarable)"ab"));
-            Assert.True(text == (StringVarable)"c");
+            Assert.Equal("c", (string)(text + (StringVarable)"cab" - (StringVarable)"ab"));
+            Assert.True(text == (StringVarable)"ab");
             Assert.False(text == null);
             Assert.True(text != null);
             Assert.False(new IntVarable(1) == null);

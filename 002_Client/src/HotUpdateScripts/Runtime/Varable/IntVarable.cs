@@ -18,23 +18,19 @@ namespace ElsaFen
         }
         public static IntVarable operator +(IntVarable left, IntVarable right)
         {
-            left.value = (int)Math.Clamp((long)left.value + right.value, int.MinValue, int.MaxValue);
-            return left;
+            return new IntVarable((int)Math.Clamp((long)left.value + right.value, int.MinValue, int.MaxValue));
         }
         public static IntVarable operator -(IntVarable left, IntVarable right)
         {
-            left.value = (int)Math.Clamp((long)left.value - right.value, int.MinValue, int.MaxValue);
-            return left;
+            return new IntVarable((int)Math.Clamp((long)left.value - right.value, int.MinValue, int.MaxValue));
         }
         public static IntVarable operator *(IntVarable left, IntVarable right)
         {
-            left.value = (int)Math.Clamp((long)left.value * right.value, int.MinValue, int.MaxValue);
-            return left;
+            return new IntVarable((int)Math.Clamp((long)left.value * right.value, int.MinValue, int.MaxValue));
         }
         public static IntVarable operator /(IntVarable left, IntVarable right)
         {
-            left.value = (int)Math.Clamp((long)left.value / right.value, int.MinValue, int.MaxValue);
-            return left;
+            return new IntVarable((int)Math.Clamp((long)left.value / right.value, int.MinValue, int.MaxValue));
         }
         public static bool operator ==(IntVarable left, IntVarable right)
         {

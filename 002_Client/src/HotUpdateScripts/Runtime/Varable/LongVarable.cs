@@ -18,23 +18,19 @@ namespace ElsaFen
         }
         public static LongVarable operator +(LongVarable left, LongVarable right)
         {
-            left.value = (long)Int128.Clamp((Int128)left.value + right.value, long.MinValue, long.MaxValue);
-            return left;
+            return new LongVarable((long)Int128.Clamp((Int128)left.value + right.value, long.MinValue, long.MaxValue));
         }
         public static LongVarable operator -(LongVarable left, LongVarable right)
         {
-            left.value = (long)Int128.Clamp((Int128)left.value - right.value, long.MinValue, long.MaxValue);
-            return left;
+            return new LongVarable((long)Int128.Clamp((Int128)left.value - right.value, long.MinValue, long.MaxValue));
         }
         public static LongVarable operator *(LongVarable left, LongVarable right)
         {
-            left.value = (long)Int128.Clamp((Int128)left.value * right.value, long.MinValue, long.MaxValue);
-            return left;
+            return new LongVarable((long)Int128.Clamp((Int128)left.value * right.value, long.MinValue, long.MaxValue));
         }
         public static LongVarable operator /(LongVarable left, LongVarable right)
         {
-            left.value = (long)Int128.Clamp((Int128)left.value / right.value, long.MinValue, long.MaxValue);
-            return left;
+            return new LongVarable((long)Int128.Clamp((Int128)left.value / right.value, long.MinValue, long.MaxValue));
         }
         public static bool operator ==(LongVarable left, LongVarable right)
         {

@@ -18,13 +18,11 @@ namespace ElsaFen
         }
         public static StringVarable operator +(StringVarable left, StringVarable right)
         {
-            left.value += right.value;
-            return left;
+            return new StringVarable(left.value + right.value);
         }
         public static StringVarable operator -(StringVarable left, StringVarable right)
         {
-            left.value = left.value.Replace(right, "");
-            return left;
+            return new StringVarable(left.value.Replace(right, ""));
         }
         public static bool operator ==(StringVarable left, StringVarable right)
         {
