@@ -90,6 +90,15 @@ namespace Program.Tests
             Client.Events.Notify("tock");
             Assert.Equal(new[] { "second", "first", "second" }, calls);
             Client.Events.Clear("tock");
+
+            Action<object> leaving = null; // a callback that unregisters itself while the event runs
+            leaving = data => { calls.Add("leaving"); Client.Events.Unregister("tock", leaving); };
+            Client.Events.Register("tock", first);
+            Client.Events.Register("tock", leaving);
+            Client.Events.Notify("tock");
+            Client.Events.Notify("tock");
+            Assert.Equal(new[] { "second", "first", "second", "leaving", "first", "first" }, calls);
+            Client.Events.Clear("tock");
         }
 
         [Fact]

@@ -229,14 +229,16 @@ namespace ElsaFen.Event
 
         public void OnTigger(object args)
         {
-            for (var i = actions.Count - 1; i >= 0; i--)
+            ///处理程序里可能注册或反注册同一事件，按触发前的列表逐个处理
+            var list = actions.ToArray();
+            for (var i = list.Length - 1; i >= 0; i--)
             {
                 ///当存在非一次性事件需要穿透性触发处理程序时
                 ///当发生意外异常时跳过当意外处理程序
-                Unsafe(actions[i], args);
-                if (actions[i].isOnce)
+                Unsafe(list[i], args);
+                if (list[i].isOnce)
                 {
-                    actions.Remove(actions[i]);
+                    actions.Remove(list[i]);
                 }
             }
         }
