@@ -111,6 +111,14 @@ namespace Program.Tests
             Client.Avatar.Initialized(new AvatarOptions { groupName = "again" });
             SetAndLoad(Element(1, "Resources/Hat.prefab", "hat"));
             Assert.Equal("hat", Client.Avatar.GetElementComponent(1).gameObject.name);
+
+            // two parts load the same prefab at once and one is cleared before its load completes
+            Player.Frames(10);
+            Client.Avatar.SetElementData(new List<ElementData> { Element(2, "Resources/Hat.prefab", "cleared"), Element(3, "Resources/Hat.prefab", "kept") });
+            Client.Avatar.ClearElement(2);
+            Player.RunUntil(() => Client.Avatar.GetElementComponent(3) != null);
+            Player.Frames(2);
+            Assert.Equal("kept", Client.Avatar.GetElementComponent(3)?.gameObject.name);
         }
 
         [Fact]

@@ -328,10 +328,13 @@ namespace ElsaFen.Avatar
                 yield break;
             }
 
-            // 加载期间被清理或替换
+            // 加载期间被清理或替换：共享的实例已属于其他元素时保留，否则立即销毁(同时等待的元素会重新加载)
             if (root == null || !datas.TryGetValue(element.element, out var current) || current != element)
             {
-                Object.Destroy(asset);
+                if (asset.GetComponent<ElementComponent>() == null)
+                {
+                    Object.DestroyImmediate(asset);
+                }
                 yield break;
             }
 
