@@ -80,6 +80,7 @@ namespace Program.Tests
             Wait(read);
             Assert.Equal(new byte[] { 1, 2, 3 }, read.result);
             Assert.True(Singleton<ElsaFen.Files.VFSManager>.instance.Delete("save.bin"));
+            RestartStore();
             Assert.False(Client.File.Exists("save.bin"));
         }
 

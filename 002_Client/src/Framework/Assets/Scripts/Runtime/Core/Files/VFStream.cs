@@ -113,6 +113,10 @@ namespace ElsaFen.Files
                 op.name = string.Empty;
             }
 
+            if (options.Count > 0)
+            {
+                this.SaveOptions();
+            }
             return options.  Count() > 0;
         }
         public byte[] ReadData(string fileName, uint version = 0, uint crc = 0)
