@@ -139,6 +139,15 @@ namespace Program.Tests
             Ping.Unsubscribe(callback);
             Ping.ExecuteSubscribe("b", 2);
             Assert.Equal(new[] { "a1" }, received);
+
+            Action<Ping> leaving = null; // a subscriber that unsubscribes itself while handling the event
+            leaving = ping => { received.Add("leaving"); Ping.Unsubscribe(leaving); };
+            Ping.Subscribe(leaving);
+            Ping.Subscribe(callback);
+            Ping.ExecuteSubscribe("c", 3);
+            Ping.ExecuteSubscribe("d", 4);
+            Ping.Unsubscribe(callback);
+            Assert.Equal(new[] { "a1", "leaving", "c3", "d4" }, received);
         }
 
         [Fact]

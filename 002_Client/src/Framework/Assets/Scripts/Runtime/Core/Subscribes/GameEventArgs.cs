@@ -44,9 +44,11 @@ namespace ElsaFen.Subscribes
 
             public static DefaultSubscribe Create(Action<T> callback)
             {
-                if (GetSubscribe(callback) != null)
+                var exists = GetSubscribe(callback);
+                if (exists != null)
                 {
                    Client.Console.WriteLine("The Event Subscribe is already exits");
+                   return exists;
                 }
 
                 var subscribe = new DefaultSubscribe() { callback = callback };

@@ -17,7 +17,10 @@ namespace ElsaFen.Subscribes
                 this._subs.Add(typeof(T), list = new List<ISubscribe>());
             }
 
-            list.Add(subscribe);
+            if (!list.Contains(subscribe))
+            {
+                list.Add(subscribe);
+            }
         }
 
         public void Remove(ISubscribe subscribe)
@@ -46,7 +49,7 @@ namespace ElsaFen.Subscribes
                 return;
             }
            
-            foreach (var subscribe in list)
+            foreach (var subscribe in list.ToArray())
             {
                 try
                 {
