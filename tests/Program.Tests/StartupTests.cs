@@ -35,5 +35,18 @@ namespace Program.Tests
             var updates = (System.Collections.Generic.List<Action>)typeof(UnityHandler).GetField("updates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(handler);
             Assert.Contains(updates, u => u.Method.Name == "OnUpdateWorld");
         }
+
+        [Fact]
+        public void AHotfixAssemblyThatFailsToLoadIsReported()
+        {
+            Player.Initialize();
+            GameObject go = new GameObject("LoadAssembly");
+            go.SetActive(false);
+            Client.Tools.StartCoroutine(go.AddComponent<ElsaFen.Game.Startup>().LoadAssembly("SHOOTER"));
+            Player.RunUntil(() => GameObject.Find("MsgBox(Clone)") != null);
+            Assert.Equal("Loading Game Fail", GameObject.Find("info").GetComponent<TMPro.TMP_Text>().text);
+            Client.Window.ClearView();
+            UnityEngine.Object.Destroy(go);
+        }
     }
 }

@@ -296,6 +296,10 @@ namespace ElsaFen.Game
             yield return loader.Waitting();
             if (!loader.EnsureExecutedSuccessful())
             {
+                Client.Window.MsgBox("Loading Game Fail", () =>
+                {
+                    Application.Quit();
+                });
                 yield break;
             }
 
