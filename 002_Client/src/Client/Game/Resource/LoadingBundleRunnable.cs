@@ -162,7 +162,7 @@ namespace ElsaFen.Resource
             {
                 var createRequest = AssetBundle.LoadFromMemoryAsync(source, package.crc);
                 yield return createRequest;
-                if (!createRequest.isDone || createRequest.assetBundle == null)
+                if (!createRequest.isDone || (createRequest.assetBundle == null && !Singleton<RefrenceManager>.instance.EnsureAssetBundleLoaded(fileName)))
                 {
                     SetFail();
                     SetResult(new Exception("加载资源失败"));
