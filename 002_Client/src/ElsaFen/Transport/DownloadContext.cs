@@ -106,6 +106,8 @@ namespace ElsaFen.Transport
             {
                 Client.Console.WriteLine(request.error, url);
                 this.state = DownloadState.Failure;
+                request.Dispose();
+                request = null;
                 
                 if (retryCount < MAX_RETRY_COUNT)
                 {

@@ -120,7 +120,7 @@ namespace ElsaFen.Transport
                 return;
 
             }
-            if (downloading.Count > MAX_DOWNLOAD_COUNT || waitingList.Count == 0 )
+            if (downloading.Count >= MAX_DOWNLOAD_COUNT || waitingList.Count == 0 )
             {
                 return;
             }

@@ -24,18 +24,21 @@ namespace ElsaFen.Resource
                 if (!Client.File.Exists(packages[i].name, packages[i].version, packages[i].crc))
                 {
                     Client.Console.WriteError("本地不存在文件：" + string.Format("{0} {1} {2}", packages[i].name, packages[i].version, packages[i].crc));
+                    bundles.ForEach(x => x.Unload(true));
                     return null;
                 }
                 var bytes = Client.File.ReadData(packages[i].name, packages[i].version, packages[i].crc);
                 if (bytes == null || bytes.Length == 0)
                 {
                     Client.Console.WriteError("读取文件失败：" + string.Format("{0} {1} {2}", packages[i].name, packages[i].version, packages[i].crc));
+                    bundles.ForEach(x => x.Unload(true));
                     return null;
                 }
                 var bundle = AssetBundle.LoadFromMemory(bytes);
                 if (bundle == null)
                 {
                     Client.Console.WriteError("加载资源包失败：" + string.Format("{0} {1} {2}", packages[i].name, packages[i].version, packages[i].crc));
+                    bundles.ForEach(x => x.Unload(true));
                     return null;
                 }
                 bundles.Add(bundle);
