@@ -90,6 +90,15 @@ namespace Program.Tests
             Client.Events.Notify("tock");
             Assert.Equal(new[] { "second", "first", "second" }, calls);
             Client.Events.Clear("tock");
+
+            Action<object> leaving = null; // a callback that unregisters itself while the event runs
+            leaving = data => { calls.Add("leaving"); Client.Events.Unregister("tock", leaving); };
+            Client.Events.Register("tock", first);
+            Client.Events.Register("tock", leaving);
+            Client.Events.Notify("tock");
+            Client.Events.Notify("tock");
+            Assert.Equal(new[] { "second", "first", "second", "leaving", "first", "first" }, calls);
+            Client.Events.Clear("tock");
         }
 
         [Fact]
@@ -130,6 +139,15 @@ namespace Program.Tests
             Ping.Unsubscribe(callback);
             Ping.ExecuteSubscribe("b", 2);
             Assert.Equal(new[] { "a1" }, received);
+
+            Action<Ping> leaving = null; // a subscriber that unsubscribes itself while handling the event
+            leaving = ping => { received.Add("leaving"); Ping.Unsubscribe(leaving); };
+            Ping.Subscribe(leaving);
+            Ping.Subscribe(callback);
+            Ping.ExecuteSubscribe("c", 3);
+            Ping.ExecuteSubscribe("d", 4);
+            Ping.Unsubscribe(callback);
+            Assert.Equal(new[] { "a1", "leaving", "c3", "d4" }, received);
         }
 
         [Fact]
