@@ -133,9 +133,12 @@ namespace ElsaFen.Transport.TCP
                     handlers[i].Dispose();
                 }
             });
-            _socket?.Close();
-            _socket = null;
-            waitingSending.Clear();
+            lock (waitingSending)
+            {
+                _socket?.Close();
+                _socket = null;
+                waitingSending.Clear();
+            }
         }
 
         private void Notify(Action<Common.IChannelHandler> action)
@@ -232,11 +235,14 @@ namespace ElsaFen.Transport.TCP
 
         internal void SendCompletion(ChannelAsyncEventArgs args)
         {
-            isSended = false;
             args.CompletionSource.Completion();
-            if (waitingSending.Count > 0)
+            lock (waitingSending) // 发送完成在socket线程, 写入在主线程
             {
-                OnStartSend();
+                isSended = false;
+                if (waitingSending.Count > 0)
+                {
+                    OnStartSend();
+                }
             }
         }
 
@@ -251,18 +257,26 @@ namespace ElsaFen.Transport.TCP
             var args = new ChannelAsyncEventArgs(this, new TaskCompletionSource());
             args.SetBuffer(buff.GetRaw(), 0, buff.ReadableBytes());
             args.AcceptSocket = _socket;
-            waitingSending.Enqueue(args);
-            if (!isSended) //判断是否正在发送
+            lock (waitingSending)
             {
-                OnStartSend();
+                waitingSending.Enqueue(args);
+                if (!isSended) //判断是否正在发送
+                {
+                    OnStartSend();
+                }
             }
             return args.Task;
         }
 
         private void OnStartSend()
         {
-            isSended = true;
             var args = waitingSending.Dequeue();
+            if (!IsConnected) // 未连接或已断开
+            {
+                args.CompletionSource.TrySetException(new SocketException((int)SocketError.NotConnected));
+                return;
+            }
+            isSended = true;
             if (!_socket.SendAsync(args))// 开始发送
             {
                 SendCompletion(args);
