@@ -9,7 +9,7 @@ namespace ElsaFen.Transport.Web
     {
 
         private List<Common.IChannelHandler> handlers = new List<Common.IChannelHandler>();
-        private readonly Dictionary<Type, Action<object>> waitingList = new Dictionary<Type, Action<object>>();
+        private readonly Dictionary<Type, Queue<Action<object>>> waitingList = new Dictionary<Type, Queue<Action<object>>>();
         private WebSocketSharp.WebSocket _websocket;
         private string url;
         private INetworkSerialized serialized;
@@ -84,10 +84,13 @@ namespace ElsaFen.Transport.Web
             {
                 var buff = serialized.Deserialized(new ByteBuf(e.RawData));
                 var key = buff.GetType();
-                if (waitingList.TryGetValue(key, out var action))
+                if (waitingList.TryGetValue(key, out var actions)) // 同类型的回复按请求的顺序交给各自的请求
                 {
-                    action(buff);
-                    waitingList.Remove(key);
+                    actions.Dequeue()(buff);
+                    if (actions.Count == 0)
+                    {
+                        waitingList.Remove(key);
+                    }
                     return;
                 }
                 for (int i = 0; i < handlers.Count; i++)
@@ -134,11 +137,11 @@ namespace ElsaFen.Transport.Web
             var completionSource = new TaskCompletionSource<T>();
             if (waitingList.ContainsKey(typeof(T)))
             {
-                waitingList[typeof(T)] += (object args) => { completionSource.SetResult((T)args); };
+                waitingList[typeof(T)].Enqueue((object args) => { completionSource.SetResult((T)args); });
             }
             else
             {
-                waitingList[typeof(T)] = (object args) => { completionSource.SetResult((T)args); };
+                waitingList[typeof(T)] = new Queue<Action<object>>(new Action<object>[] { (object args) => { completionSource.SetResult((T)args); } });
             }
             WriteAndFlush(meesage);
             return completionSource.Task;
