@@ -45,7 +45,7 @@ namespace ElsaFen.Transport
                 WebMethod.POST => UnityWebRequest.PostWwwForm(url, Encoding.UTF8.GetString(data)),
                 WebMethod.GET => UnityWebRequest.Get(url),
                 WebMethod.PUT => UnityWebRequest.Put(url, Encoding.UTF8.GetString(data)),
-                WebMethod.DELETE => UnityWebRequest.Delete(url),
+                WebMethod.DELETE => new UnityWebRequest(url, UnityWebRequest.kHttpVerbDELETE, new DownloadHandlerBuffer(), null), // 要读取回复
                 _ => null
             };
 
