@@ -42,6 +42,7 @@ namespace ElsaFen.Transport
             }
 
             await channel.Connect();
+            if (!channel.IsConnected) channels.Remove(name); // 连接失败: 不留下, 再次连接时重新创建
             return (WebSocket)channel;
         }
 
@@ -58,6 +59,7 @@ namespace ElsaFen.Transport
             }
 
             await channel.Connect();
+            if (!channel.IsConnected) channels.Remove(name); // 连接失败: 不留下, 再次连接时重新创建
             return (TCPChannel)channel;
         }
 
@@ -73,6 +75,7 @@ namespace ElsaFen.Transport
             }
 
             await channel.Connect();
+            if (!channel.IsConnected) channels.Remove(name); // 连接失败: 不留下, 再次连接时重新创建
             return (KCPChannel)channel;
         }
 
