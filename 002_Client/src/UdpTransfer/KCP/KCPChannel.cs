@@ -234,6 +234,13 @@ namespace ElsaFen.Transport.UDP
                         networkOutput[i].HandleException(this, e);
                     }
                 });
+                try
+                {
+                    u.BeginReceive(Received, ar.AsyncState); // 继续接收(如对端拒绝的ICMP之后)
+                }
+                catch (ObjectDisposedException) // 已关闭
+                {
+                }
             }
         }
 
