@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using ElsaFen;
 using ElsaFen.Game;
 using ElsaFen.Transport.Common;
+using ElsaFen.Transport.TCP;
 using ElsaFen.Transport.UDP;
 using WebSocketSharp.Server;
 using Xunit;
@@ -117,10 +118,10 @@ namespace Program.Tests
             return $"ws://{Host}:{port}/echo";
         }
 
-        /// <summary>A KCP echo peer over UDP with the project's Kcp.</summary>
-        private int KcpEcho(int conv)
+        /// <summary>A KCP echo peer over UDP with the project's Kcp (on a free port, or the one given).</summary>
+        private int KcpEcho(int conv, int port = 0)
         {
-            UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Parse(Host), 0));
+            UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Parse(Host), port));
             udp.Client.ReceiveTimeout = 10;
             IPEndPoint remote = null;
             Kcp kcp = new Kcp(conv, (buffer, user) => udp.Send(buffer.GetRaw(), buffer.ReadableBytes(), remote), null);
@@ -186,6 +187,17 @@ namespace Program.Tests
             Recorder recorder = new Recorder();
             var channel = Connected(Client.Network.OnConnectTcpSocket<TextSerialized>("tcp", Host, (ushort)port, recorder), recorder);
             SendReceiveClose("tcp", channel, recorder);
+
+            // a write before the connect fails by itself, and the writes after the connect go
+            TCPChannel early = new TCPChannel(Host, (ushort)port, new TextSerialized());
+            Assert.True(early.WriteAndFlush("early").IsFaulted);
+            Recorder later = new Recorder();
+            early.AddOutput(later);
+            early.Connect();
+            Player.RunUntil(() => later.events.Contains("actived"), 10, true);
+            early.WriteAndFlush("late");
+            Player.RunUntil(() => later.events.Contains("received late"), 10, true);
+            early.Close();
         }
 
         [Fact]
@@ -194,6 +206,9 @@ namespace Program.Tests
             string url = WebSocketEcho();
             Recorder recorder = new Recorder();
             var channel = Connected(Client.Network.OnConnectWebSocket<TextSerialized>("ws", url, recorder), recorder);
+            Task<string> first = channel.WriteAndFlush<string>("first"), second = channel.WriteAndFlush<string>("second");
+            Player.RunUntil(() => first.IsCompleted && second.IsCompleted, 10, true);
+            Assert.Equal(new[] { "first", "second" }, new[] { first.Result, second.Result }); // each request its own reply
             SendReceiveClose("ws", channel, recorder);
         }
 
@@ -212,15 +227,20 @@ namespace Program.Tests
             Recorder tcp = new Recorder();
             Connected(Client.Network.OnConnectTcpSocket<TextSerialized>("tcp-refused", Host, (ushort)Player.FreePort(), tcp), tcp);
             Assert.Equal(new[] { "SocketException" }, tcp.events);
+            Assert.Null(Client.Network.GetChannel("tcp-refused")); // a later connect under the name tries again
 
             Recorder ws = new Recorder();
             Connected(Client.Network.OnConnectWebSocket<TextSerialized>("ws-refused", $"ws://{Host}:{Player.FreePort()}/echo", ws), ws);
             Assert.Equal(new[] { "Exception" }, ws.events);
+            Assert.Null(Client.Network.GetChannel("ws-refused"));
 
             Recorder kcp = new Recorder();
-            var channel = Connected(Client.Network.OnConnectKcpSocket<TextSerialized>("kcp-refused", 7, Host, (ushort)Player.FreePort(), kcp), kcp);
+            int port = Player.FreePort();
+            var channel = Connected(Client.Network.OnConnectKcpSocket<TextSerialized>("kcp-refused", 7, Host, (ushort)port, kcp), kcp);
             channel.WriteAndFlush("anyone?");
             Player.RunUntil(() => kcp.events.Contains("SocketException"), 10, true);
+            KcpEcho(7, port); // a peer comes up there: the channel still receives, KCP's resend is answered
+            Player.RunUntil(() => kcp.events.Contains("received anyone?"), 10, true);
             Client.Network.CloseConnect("kcp-refused");
         }
 

@@ -93,6 +93,10 @@ namespace Program.Tests
             Client.Web.POST($"http://127.0.0.1:{Player.FreePort()}/api/getplatformversion", new { platform = "0" }, r => nobody = r);
             Player.RunUntil(() => nobody != null);
             Assert.False(nobody.EnsureExecutedSuccessful());
+
+            Runnable<string> delete = Client.Web.CreateRequest(assets + "/store/none.txt", WebMethod.DELETE).OnStart();
+            Run(delete); // a DELETE the server refuses ends failed
+            Assert.False(delete.EnsureExecutedSuccessful());
         }
 
         [Fact]
