@@ -36,6 +36,18 @@ namespace Program.Tests
     {
     }
 
+    /// <summary>A sub-game whose entry makes its own world, with an entity in it.</summary>
+    public class SubGameEntry
+    {
+        public class SubGameWorld : World
+        {
+        }
+
+        public static Entity made;
+
+        public static void Entry(object[] args) => made = Client.Game.CreateWorld<SubGameWorld>().NewEntity();
+    }
+
     /// <summary>ElsaFen's worlds, entities, components, FSM and camera controller (Client.Game and the entity layer).</summary>
     public class WorldTests : System.IDisposable
     {
@@ -125,6 +137,11 @@ namespace Program.Tests
             Client.Game.UnloadSubGame();
             Assert.Equal(1, main.reloads);
             Client.Game.CloseWorld("MainWorld");
+
+            Client.Game.LoadSubGame(0, typeof(SubGameEntry).FullName + ".Entry"); // the world the entry makes keeps its entity
+            Assert.Same(SubGameEntry.made, Client.Game.GetWorld("SubGameWorld").GetEntity(SubGameEntry.made.guid));
+            Client.Game.UnloadSubGame();
+            Client.Game.CloseWorld("SubGameWorld");
         }
 
         [Fact]
@@ -266,6 +283,16 @@ namespace Program.Tests
                 Drag(30, 30);
                 Assert.Equal(position, main.transform.position);
                 Assert.Equal(25f, main.fieldOfView, 2);
+
+                GameObject target = new GameObject("target");
+                target.transform.position = new Vector3(3, 0, 0);
+                ctrl.SetTarget(target);
+                ctrl.SetControllrtType(ControllerState.Rotate);
+                float distance = Vector3.Distance(target.transform.position, position);
+                Drag(0, 10); // the pitch turns about the target
+                Assert.NotEqual(position, main.transform.position);
+                Assert.Equal(distance, Vector3.Distance(target.transform.position, main.transform.position), 2);
+                Object.Destroy(target);
             }
             finally
             {

@@ -128,7 +128,8 @@ namespace ElsaFen
         {
             if (Input.GetMouseButtonDown(0))
             {
-                isActive = !Physics.Raycast(Input.mousePosition, Vector3.forward);
+                var point = mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, mainCamera.nearClipPlane));
+                isActive = !Physics.Raycast(point, point - mainCamera.transform.position); // 鼠标下的射线
                 return;
             }
             if (!isActive) return;
@@ -184,7 +185,7 @@ namespace ElsaFen
             {
                 if (Mathf.Abs(-mouseLeapPose.y * rotateSpeed) < 0.02f) return;
 
-                Camera.main.transform.RotateAround(Vector3.zero, Camera.main.transform.right, -mouseLeapPose.y * rotateSpeed);
+                Camera.main.transform.RotateAround(target, Camera.main.transform.right, -mouseLeapPose.y * rotateSpeed);
             }
         }
 

@@ -60,9 +60,9 @@ namespace ElsaFen.Game
             // 创建主类实例
             var instance = Activator.CreateInstance(startupEntry);
             MethodInfo method = startupEntry.GetMethod(mainMethodName, BindingFlags.Public | BindingFlags.Static);
+            current?.Clear(); // 清理进入前的世界, 不清理子游戏入口创建的世界
             method.Invoke(null, new object[] { paramsList });
 
-            current.Clear();
             mainCamera.gameObject.SetActive(false);
 
             Client.Window.ClearView();
