@@ -25,7 +25,7 @@ namespace ElsaFen
         public static T GetOrAddComponent<T>(this UIWindow window, string name) where T : UnityEngine.Component
         {
             T component = window.GetComponent<T>(name);
-            if (component is null)
+            if (component == null)
             {
                 GameObject go = window.GetChild(name);
                 if (go is null)

@@ -269,7 +269,7 @@ namespace ElsaFen
             }
 
             T component = gameObject.GetComponent<T>();
-            if (component is null)
+            if (component == null)
             {
                 component = gameObject.AddComponent<T>();
             }
@@ -622,6 +622,8 @@ namespace ElsaFen
             screenshotTexture.Apply();
             RenderTexture.active = null;
             camera.targetTexture = null;
+            rt.Release();
+            UnityEngine.Object.Destroy(rt);
 
             camera.transform.position = cachePosition;
             camera.transform.rotation = cacheRotation;
