@@ -93,8 +93,11 @@ namespace Program.Tests
             Assert.True(stack.IndexOf(second.camera) < stack.IndexOf(effect));
             Assert.Equal(CameraRenderType.Overlay, firstCamera.GetUniversalAdditionalCameraData().renderType);
 
+            Camera removed = second.camera;
+            second.RemoveCamera(removed); // a camera the world removes stays out when the stack is built again
             Camera replacing = new GameObject("effect2").AddComponent<Camera>();
             Client.Game.AddGlobalCamera(CameraSort.Effect2D, replacing);
+            Assert.DoesNotContain(removed, stack);
             Camera gm = new GameObject("gm").AddComponent<Camera>();
             Client.Game.AddGlobalCamera(CameraSort.Gm, gm);
             Assert.True(effect == null);
@@ -112,6 +115,7 @@ namespace Program.Tests
             Assert.True(firstCamera == null);
             Assert.DoesNotContain(firstCamera, stack);
             Assert.DoesNotContain(replacing, stack);
+            Object.Destroy(removed.gameObject);
         }
 
         [Fact]

@@ -139,7 +139,7 @@ namespace ElsaFen.Game
                 cameras.Remove(camera);
             }
 
-            Singleton<WorldManager>.instance.UniversalData.cameraStack.Remove(camera);
+            Singleton<WorldManager>.instance.RemoveCamera(camera, false);
         }
 
         public virtual void Enable()

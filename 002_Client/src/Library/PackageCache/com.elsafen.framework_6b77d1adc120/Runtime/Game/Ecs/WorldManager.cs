@@ -126,13 +126,19 @@ namespace ElsaFen.Game
         }
 
 
-        public void RemoveCamera(Camera camera)
+        public void RemoveCamera(Camera camera) => RemoveCamera(camera, true);
+
+        /// <summary>
+        /// 全局相机移除时销毁; 世界移除的相机只离开相机栈
+        /// </summary>
+        internal void RemoveCamera(Camera camera, bool destroy)
         {
             UniversalData.cameraStack.Remove(camera);
             var sortData = sortDatas.Find(x => x.camera == camera);
             if (sortData != null)
                 sortDatas.Remove(sortData);
-            GameObject.DestroyImmediate(camera.gameObject);
+            if (destroy)
+                GameObject.DestroyImmediate(camera.gameObject);
         }
 
         void OnFixedUpdate()
