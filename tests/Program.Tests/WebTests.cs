@@ -97,6 +97,14 @@ namespace Program.Tests
             Runnable<string> delete = Client.Web.CreateRequest(assets + "/store/none.txt", WebMethod.DELETE).OnStart();
             Run(delete); // a DELETE the server refuses ends failed
             Assert.False(delete.EnsureExecutedSuccessful());
+
+            HttpListener deletes = new HttpListener(); // a server that answers a DELETE: its reply is the result
+            string url = $"http://127.0.0.1:{Player.FreePort()}/";
+            deletes.Prefixes.Add(url);
+            deletes.Start();
+            deletes.GetContextAsync().ContinueWith(t => { t.Result.Response.OutputStream.Write("gone".GetBytes()); t.Result.Response.Close(); });
+            Assert.Equal("gone", Run(Client.Web.CreateRequest(url + "note", WebMethod.DELETE).OnStart()));
+            deletes.Close();
         }
 
         [Fact]
