@@ -203,6 +203,9 @@ namespace ElsaFen.Transport.UDP
             catch (SocketException) // 对端拒绝(ICMP): 接收时已报告; 这个包丢掉, KCP 会重发
             {
             }
+            catch (ObjectDisposedException) // Close 时线程正在发送
+            {
+            }
         }
 
         private void Received(IAsyncResult ar)
