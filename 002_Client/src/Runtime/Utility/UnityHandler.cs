@@ -142,7 +142,11 @@ namespace ElsaFen
 
         public static void AddUnityEventListener(GameObject gameObject, UnityEventNames eventNames, Action<object> callback)
         {
-            var listener = gameObject.GetComponent<UnityEventListener>() ?? gameObject.AddComponent<UnityEventListener>();
+            var listener = gameObject.GetComponent<UnityEventListener>();
+            if (listener == null) // 引擎的 null 判断
+            {
+                listener = gameObject.AddComponent<UnityEventListener>();
+            }
             listener.Add(eventNames, callback);
         }
 
