@@ -304,13 +304,13 @@ namespace ElsaFen
             TMP_Text text = gameObject.GetComponent<TMP_Text>();
             if (text)
             {
-                text.text = value.ToString();
+                text.text = value?.ToString();
                 return view;
             }
             Text intext = gameObject.GetComponent<Text>();
             if (intext)
             {
-                intext.text = value.ToString();
+                intext.text = value?.ToString();
                 return view;
             }
             return view;
@@ -330,13 +330,13 @@ namespace ElsaFen
             TMP_Text text = go.GetComponent<TMP_Text>();
             if (text)
             {
-                text.text = value.ToString();
+                text.text = value?.ToString();
                 return view;
             }
             Text intext = go.GetComponent<Text>();
             if (intext)
             {
-                intext.text = value.ToString();
+                intext.text = value?.ToString();
             }
             return view;
         }

@@ -127,11 +127,11 @@ namespace ElsaFen
                 int num = random.Next();
                 if ((num % 2) == 0)
                 {
-                    ch = (char)(0x30 + ((ushort)(num % 10)));
+                    ch = (char)(0x30 + ((ushort)((num / 2) % 10))); // 奇偶只决定数字或字母
                 }
                 else
                 {
-                    ch = (char)(0x41 + ((ushort)(num % 0x1a)));
+                    ch = (char)(0x41 + ((ushort)((num / 2) % 0x1a)));
                 }
                 str = str + ch.ToString();
             }
