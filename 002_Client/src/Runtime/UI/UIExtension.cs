@@ -25,7 +25,7 @@ namespace ElsaFen
         public static T GetOrAddComponent<T>(this UIWindow window, string name) where T : UnityEngine.Component
         {
             T component = window.GetComponent<T>(name);
-            if (component is null)
+            if (component == null)
             {
                 GameObject go = window.GetChild(name);
                 if (go is null)
@@ -304,13 +304,13 @@ namespace ElsaFen
             TMP_Text text = gameObject.GetComponent<TMP_Text>();
             if (text)
             {
-                text.text = value.ToString();
+                text.text = value?.ToString();
                 return view;
             }
             Text intext = gameObject.GetComponent<Text>();
             if (intext)
             {
-                intext.text = value.ToString();
+                intext.text = value?.ToString();
                 return view;
             }
             return view;
@@ -330,13 +330,13 @@ namespace ElsaFen
             TMP_Text text = go.GetComponent<TMP_Text>();
             if (text)
             {
-                text.text = value.ToString();
+                text.text = value?.ToString();
                 return view;
             }
             Text intext = go.GetComponent<Text>();
             if (intext)
             {
-                intext.text = value.ToString();
+                intext.text = value?.ToString();
             }
             return view;
         }

@@ -60,9 +60,9 @@ namespace ElsaFen.Game
             // 创建主类实例
             var instance = Activator.CreateInstance(startupEntry);
             MethodInfo method = startupEntry.GetMethod(mainMethodName, BindingFlags.Public | BindingFlags.Static);
+            current?.Clear(); // 清理进入前的世界, 不清理子游戏入口创建的世界
             method.Invoke(null, new object[] { paramsList });
 
-            current.Clear();
             mainCamera.gameObject.SetActive(false);
 
             Client.Window.ClearView();
@@ -126,13 +126,19 @@ namespace ElsaFen.Game
         }
 
 
-        public void RemoveCamera(Camera camera)
+        public void RemoveCamera(Camera camera) => RemoveCamera(camera, true);
+
+        /// <summary>
+        /// 全局相机移除时销毁; 世界移除的相机只离开相机栈
+        /// </summary>
+        internal void RemoveCamera(Camera camera, bool destroy)
         {
             UniversalData.cameraStack.Remove(camera);
             var sortData = sortDatas.Find(x => x.camera == camera);
             if (sortData != null)
                 sortDatas.Remove(sortData);
-            GameObject.DestroyImmediate(camera.gameObject);
+            if (destroy)
+                GameObject.DestroyImmediate(camera.gameObject);
         }
 
         void OnFixedUpdate()
