@@ -198,6 +198,12 @@ namespace UnityEngine
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
     }
 
+    public struct BoneWeight
+    {
+        public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
+        public float weight0, weight1, weight2, weight3;
+    }
+
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
@@ -209,6 +215,7 @@ namespace UnityEngine
         public int subMeshCount { get; set; } = 1;
         public int blendShapeCount { get; set; }
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
+        public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
 
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {

@@ -257,13 +257,15 @@ namespace Program.Tests
             foreach (string name in new[] { "head", "legs" })
             {
                 var skin = new GameObject(name).AsChildOf(avatar).AddComponent<SkinnedMeshRenderer>();
-                skin.sharedMesh = new Mesh { subMeshCount = 2 };
+                skin.sharedMesh = new Mesh { subMeshCount = 2, boneWeights = new[] { new BoneWeight { weight0 = 1 } } };
+                skin.bones = new[] { new GameObject(name + "_bone").transform };
                 skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
             }
             SkinnedMeshRenderer combined = avatar.Combine();
             Assert.Same(avatar, combined.gameObject);
             Assert.Equal(4, combined.sharedMesh.subMeshCount);
             Assert.Equal(2, combined.sharedMaterials.Length);
+            Assert.Equal(new[] { 0, 0, 1, 1 }, Array.ConvertAll(combined.sharedMesh.boneWeights, w => w.boneIndex0));
             Assert.All(avatar.GetComponentsInChildren<SkinnedMeshRenderer>(), r => Assert.Equal(r == combined, r.enabled));
 
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");

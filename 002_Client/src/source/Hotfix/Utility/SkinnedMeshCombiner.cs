@@ -24,6 +24,7 @@ namespace ElsaFen
             var materials = new List<Material>();
             var bones = new List<Transform>();
             var bindposes = new List<Matrix4x4>();
+            var boneWeights = new List<BoneWeight>();
             Transform rootBone = null;
 
             foreach (var renderer in renderers)
@@ -37,6 +38,16 @@ namespace ElsaFen
                 for (int i = 0; i < mesh.subMeshCount; i++)
                 {
                     combines.Add(new CombineInstance { mesh = mesh, subMeshIndex = i });
+                    // 每个合并实例带上整个网格的顶点，骨骼索引移到这个网格的骨骼在合并后的位置
+                    foreach (var weight in mesh.boneWeights)
+                    {
+                        var moved = weight;
+                        moved.boneIndex0 += bones.Count;
+                        moved.boneIndex1 += bones.Count;
+                        moved.boneIndex2 += bones.Count;
+                        moved.boneIndex3 += bones.Count;
+                        boneWeights.Add(moved);
+                    }
                 }
 
                 materials.AddRange(renderer.sharedMaterials);
@@ -55,6 +66,7 @@ namespace ElsaFen
             combined.name = root.name + "_Combined";
             combined.CombineMeshes(combines.ToArray(), false, false);
             combined.bindposes = bindposes.ToArray();
+            combined.boneWeights = boneWeights.ToArray();
 
             var target = root.GetComponent<SkinnedMeshRenderer>();
             if (target == null)
