@@ -179,10 +179,19 @@ namespace Program.Tests
             // one not reached is refused; the reached one is taken through the toast's request
             Click("NewAchievePanel", "achieve_view/content/1/get_btn");
             Assert.Equal("Reach this achievement first.", Text("MessagePanel", "Anchor_top/baseboard/des"));
+            self.player.achieve_point = 55; // level 2 (30 points); its 10 points go past the last level (3: 60 points)
             Take("NewAchievePanel", "achieve_view/content/3/get_btn");
             Until(() => Shown("NewAchievePanel", "achieve_view/content/3/finished"));
             Assert.False(Shown("NewAchievePanel", "achieve_view/content/3/get_btn"));
-            Assert.Equal(10, self.player.achieve_point);
+            Assert.Equal(65, self.player.achieve_point);
+            Assert.Equal(0f, Find("NewAchievePanel", "achieve_view/content/1").localPosition.x); // the new list from the first cell
+
+            // the toast counts up from level 2 to the last level
+            Transform toast = Find("AchieveAnimation", "Bottom").GetChild(0);
+            Player.RunUntil(() => toast.Find("content/tiaodai/label").GetComponent<UILabel>().text == "Sharer");
+            Assert.Equal("2", toast.Find("content/lb/achieve_level").GetComponent<UILabel>().text);
+            Player.RunUntil(() => toast.Find("content/lb/achieve_level").GetComponent<UILabel>().text == "3");
+            Click("AchieveAnimation", "content/ok_btn");
 
             Click("BackPanel", "Anchor_top_left/top_left_panel/back_btn");
             Until(() => GUIRoot.HasGUI("HallPanel"));

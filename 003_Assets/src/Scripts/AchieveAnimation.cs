@@ -184,14 +184,14 @@ namespace SHOOTER
                 tdic_achievement_reward next_reward = Config.get_t_achievement_reward(hall_achieve_data_.now_level);
                 while (true)
                 {
-                    if (next_reward.total_point >= cur_point)
+                    if (next_reward.total_point >= cur_point || Config.get_t_achievement_reward(next_reward.id + 1) == null)
                     {
                         break;
                     }
                     next_reward = Config.get_t_achievement_reward(next_reward.id + 1);
                 }
 
-                if (next_reward.total_point == cur_point)
+                if (next_reward.total_point <= cur_point)//正好够, 或超过了最高一级
                 {
                     hall_achieve_data_.final_level = next_reward.id;
                 }
@@ -290,7 +290,7 @@ namespace SHOOTER
 
         public int GetCurrentAchieveLevel()
         {
-            for (int i = 1; i < Config.max_achieve_level; i++)
+            for (int i = 1; i <= Config.max_achieve_level; i++)
             {
                 tdic_achievement_reward data = Config.get_t_achievement_reward(i);
                 if (self.player.achieve_point < data.total_point)//基础成就点数比当前等级所需高

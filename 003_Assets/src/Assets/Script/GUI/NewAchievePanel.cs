@@ -46,6 +46,7 @@ namespace SHOOTER
             {
                 Destroy(achieve_content_.GetChild(i).gameObject);
             }
+            achieve_content_.DetachChildren(); //销毁在帧末才生效, 先移出, 新行才从头排
             foreach (t_achievement achieve in Config.t_achievements.Values)
             {
                 bool taken = self.player.achieve_reward.Contains(achieve.id);
