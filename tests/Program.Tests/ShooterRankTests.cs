@@ -101,6 +101,7 @@ namespace Program.Tests
         public void TheFriendsBoardShowsFriendsAndOneselfHighestFirstAndWorldComesBack()
         {
             using TcpClient bob = OtherLogsIn("bob");
+            using TcpClient carol = OtherLogsIn("carol");
             LogInAndOpenTheRanks("alice");
             Click("RankPanel", "right_anchor/rank_view/content/sc_item(Clone)/add_friend");
             Until(() => GUIRoot.HasGUI("MessagePanel") && !GUIRoot.HasGUI("MaskPanel"));
@@ -119,6 +120,12 @@ namespace Program.Tests
             Assert.False(gold.gameObject.activeSelf);
             Assert.Equal(new[] { ulong.Parse(gold.name) }, self.player.social_golds);
 
+            // the world board again on the rows the friends had: the stranger can be asked
+            Click("RankPanel", "left_anchor/world");
+            Assert.Equal(new[] { "bob", "carol", "alice" }, Names());
+            Assert.True(AddFriendShown(1));
+            Click("RankPanel", "left_anchor/friend");
+
             Click("RankPanel", "left_anchor/left_panel/hs_btn");
             Until(() => Text("RankPanel", "right_anchor/rank_title_area/f4_lb") == "Best score");
 
@@ -135,8 +142,39 @@ namespace Program.Tests
 
             // the world board of this tab was not fetched yet
             Click("RankPanel", "left_anchor/world");
-            Until(() => Names().Length == 2 && !GUIRoot.HasGUI("MaskPanel"));
-            Assert.Equal(new[] { "bob", "alice" }, Names());
+            Until(() => Names().Length == 3 && !GUIRoot.HasGUI("MaskPanel"));
+            Assert.Equal(new[] { "bob", "carol", "alice" }, Names());
+            Assert.True(AddFriendShown(1));
+        }
+
+        private static bool AddFriendShown(int row)
+        {
+            return Find("RankPanel", "right_anchor/rank_view/content").GetChild(row).Find("add_friend").gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void ABoardScrolledToItsEndShowsTheRestAndAnotherTabHidesThem()
+        {
+            LogInAndOpenTheRanks("alice");
+            rank_t rank = new rank_t { guid = (ulong)RankType.T1_TUHAOBANG };
+            for (int i = 0; i < 25; i++)
+            {
+                rank.player_guid.Add(100UL + (ulong)i); rank.name.Add("p" + i); rank.sex.Add(0); rank.level.Add(1); rank.avatar.Add(1001);
+                rank.toukuang.Add(0); rank.region_id.Add(0); rank.name_color.Add(0); rank.value.Add(0);
+            }
+            MemoryStream body = new MemoryStream();
+            ProtoBuf.Serializer.Serialize(body, new smsg_rank { rank = rank });
+            Message.OnNetMessage(new s_net_message((int)opclient_t.SMSG_RANK, body.ToArray()));
+            Assert.Equal(21, Names().Length);
+
+            Transform view = Find("RankPanel", "right_anchor/rank_view");
+            view.GetComponent<UIScrollView>().SetDragAmount(1f, 1f, false);
+            UIEventListener.Get(Find("RankPanel", "right_anchor/rank_view/content").GetChild(20).Find("bg").gameObject).Drag(Vector2.zero);
+            Assert.Equal(Enumerable.Range(0, 25).Select(i => "p" + i), Names());
+
+            Click("RankPanel", "left_anchor/left_panel/hs_btn");
+            Until(() => Text("RankPanel", "right_anchor/rank_title_area/f4_lb") == "Best score" && !GUIRoot.HasGUI("MaskPanel"));
+            Assert.Equal(new[] { "alice" }, Names());
         }
 
         [Fact]

@@ -620,6 +620,7 @@ namespace SHOOTER
                 {
                     this.lua_script_.AddButtonEvent(obj.transform.Find("add_friend").gameObject, "click", AddFriend);
                     obj.transform.Find("add_friend/guid").GetComponent<UILabel>().text = info.player_guid.ToString();
+                    obj.transform.Find("add_friend").gameObject.SetActive(true);
                 }
             }
 
@@ -699,7 +700,16 @@ namespace SHOOTER
                 {
                     break;
                 }
-                GameObject obj = LuaHelper.Instantiate(rank_item_);
+                GameObject obj = null;
+                if (i < RankObjList.Count)
+                {
+                    obj = RankObjList[i];
+                }
+                else
+                {
+                    obj = LuaHelper.Instantiate(rank_item_);
+                    RankObjList.Add(obj);
+                }
                 if (cur_rank_code == (int)RankType.T1_TUHAOBANG)
                 {
                     InitJBRank(obj, cur_ranks[i], i, is_friend);
@@ -708,13 +718,14 @@ namespace SHOOTER
                 {
                     InitOtherRank(obj, cur_ranks[i], i, cur_rank_code, is_friend);
                 }
-                obj.transform.parent = rank_root_.transform;
-                obj.transform.localPosition = new Vector3(offset_x_, offset_y_ - 105 * (i - 1), 0);
+                obj.transform.parent = rank_content_.transform;
+                obj.transform.localPosition = Vector3.one;
                 obj.transform.localScale = Vector3.one;
                 obj.SetActive(true);
                 count++;
             }
             loading_num += count;
+            rank_content_.GetComponent<UIGrid>().Reposition();
 
         }
 
@@ -836,6 +847,7 @@ namespace SHOOTER
                 {
                     this.lua_script_.AddButtonEvent(obj.transform.Find("add_friend").gameObject, "click", AddFriend);
                     obj.transform.Find("add_friend/guid").GetComponent<UILabel>().text = info.player_guid.ToString();
+                    obj.transform.Find("add_friend").gameObject.SetActive(true);
                 }
             }
 
