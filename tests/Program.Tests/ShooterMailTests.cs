@@ -159,6 +159,12 @@ namespace Program.Tests
             GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel", roles, new List<string> { "BackPanel" });
             Click("RoleGetPanel", "HechengPanel/Anchor_bottom/ok_btn");
             Assert.False(GUIRoot.HasGUI("GainPanel"));
+
+            // a team joined while the role is shown closes it and shows what it hid
+            GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel", roles, new List<string> { "BackPanel" });
+            Message.OnMessage(new s_message { name = "team_join_msg" });
+            Assert.False(GUIRoot.HasGUI("RoleGetPanel"));
+            Assert.True(GUIRoot.guis["BackPanel"].activeSelf);
         }
     }
 }

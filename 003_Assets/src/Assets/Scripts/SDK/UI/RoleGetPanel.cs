@@ -68,7 +68,11 @@ namespace SHOOTER
             Singleton<HallScene>.Instance.RemoveShowRole();
             for (int i = 0; i < hide_panel_.Count; i++)
             {
-                GUIRoot.HideGUI(hide_panel_[i], false);
+                GameObject hidden;
+                if (GUIRoot.guis.TryGetValue(hide_panel_[i], out hidden) && hidden != null)
+                {
+                    hidden.SetActive(true);
+                }
             }
         }
         public void RegisterMessage()
