@@ -97,6 +97,7 @@ namespace Program.Tests
             Assert.Equal(new[] { "1001", "1002", "1003" }, items.Select(t => t.GetChild(0).name).ToArray());
             Assert.Equal(new[] { false, false, true }, items.Select(t => t.Find("mask").gameObject.activeSelf).ToArray());
             Assert.True(items[0].Find("tip").gameObject.activeSelf);
+            Assert.Equal(new[] { -270f, -160f, -50f }, items.Select(t => t.localPosition.x).ToArray()); // four a row from the first column
 
             UIEventListener.Get(items[2].Find("1003").gameObject).Click();
             Click("AvatarPanel", "desc_panel/equip_btn");
@@ -113,6 +114,7 @@ namespace Program.Tests
             self.player.yue_time = ulong.Parse(LuaHelper.GetTimerManager().now_string()) + 3UL * 24 * 3600 * 1000 - 1000;
             Click("AvatarPanel", "left_panel/frame_btn");
             Assert.True(Find("AvatarPanel", "avatar_view/201/lock").gameObject.activeSelf);
+            Assert.Equal((-270f, -160f), (Find("AvatarPanel", "avatar_view/0").localPosition.x, Find("AvatarPanel", "avatar_view/201").localPosition.x));
             Click("AvatarPanel", "avatar_view/201");
             Assert.Equal(("Locked", "Time left: 3天"), (Text("AvatarPanel", "desc_panel/equip_btn/Label"), Text("AvatarPanel", "desc_panel/gain_desc")));
 

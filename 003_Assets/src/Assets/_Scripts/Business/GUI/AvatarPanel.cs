@@ -144,7 +144,7 @@ namespace SHOOTER
                 }
                 avatar_item.transform.Find("avatar").name = avatar_temp.id.ToString();
                 avatar_item.transform.parent = avatar_view;
-                avatar_item.transform.localPosition = new Vector3((i - 1) % 4 * space_x_, -(Mathf.CeilToInt((i - 1) / 4) * space_y_), 0) + avatar_pos;
+                avatar_item.transform.localPosition = new Vector3(i % 4 * space_x_, -(Mathf.CeilToInt(i / 4) * space_y_), 0) + avatar_pos;
                 avatar_item.transform.localScale = Vector3.one;
                 avatar_item.SetActive(true);
             }
@@ -195,7 +195,7 @@ namespace SHOOTER
                     frame_item.transform.GetComponent<UISprite>().atlas = IconPanel.Instance.GetAltas(avatar_temp.icon);
                     frame_item.transform.GetComponent<UISprite>().MakePixelPerfect();
                     frame_item.transform.parent = avatar_view;
-                    frame_item.transform.localPosition = new Vector3((i - 1) % 4 * space_x_, -(Mathf.CeilToInt((i - 1) / 4) * space_y_), 0) + avatar_pos;
+                    frame_item.transform.localPosition = new Vector3(i % 4 * space_x_, -(Mathf.CeilToInt(i / 4) * space_y_), 0) + avatar_pos;
                     frame_item.transform.localScale = Vector3.one;
                     lua_script_.AddButtonEvent(frame_item, "click", SelectFrame);
                     frame_item.SetActive(true);
