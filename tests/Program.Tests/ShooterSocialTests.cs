@@ -237,6 +237,19 @@ namespace Program.Tests
             Until(() => Text("ChatPanel", "content") == "brian has entered the game.\nalice: hello all\nbrian: hi alice");
             Transform last = Find("HallPanel", "Anchor_bottom_left/chat_panel/chat_view").GetChild(2);
             Assert.Equal(("brian:", "hi alice"), (last.Find("name").GetComponent<UILabel>().text, last.Find("text").GetComponent<UILabel>().text));
+
+            // the server's notices roll across the top one after the other, each for ten seconds
+            foreach (string text in new[] { "first notice", "second notice" })
+            {
+                MemoryStream ms = new MemoryStream();
+                ProtoBuf.Serializer.Serialize(ms, new smsg_gonggao { text = text });
+                Message.OnNetMessage(new s_net_message((int)opclient_t.SMSG_GONGGAO, ms.ToArray()));
+            }
+            Transform roll = Find("NoticePanel", "Anchor_top/notice_view");
+            Player.RunUntil(() => roll.childCount == 1);
+            Assert.Equal("first notice", roll.GetChild(0).Find("text").GetComponent<UILabel>().text);
+            Player.Frames(60 * 13);
+            Assert.Equal(new[] { "second notice" }, roll.Cast<Transform>().Select(t => t.Find("text").GetComponent<UILabel>().text));
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace SHOOTER
 		public static NoticePanel Instance;
 
 		private LuaUIBehaviour lua_script_;
-		private const float time_speed = 0.1f;
+		private const float time_speed = 1f;//Refresh 每秒一次
 		private float notice_time_ = 10f;
 		
 		private float refresh_time_;
