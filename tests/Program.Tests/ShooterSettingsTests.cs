@@ -73,6 +73,7 @@ namespace Program.Tests
             Click("SetPanel", "mus_panel/close_btn");
             Click("SetPanel", "main_panel/btn_root/quality_btn");
             Click("SetPanel", "quality_panel/low");
+            Click("SetPanel", "quality_panel/high_eff");
             Click("SetPanel", "quality_panel/quality_ok_btn");
             Assert.False(GUIRoot.HasGUI("SetPanel"));
             Assert.Equal(0, QualitySettings.GetQualityLevel());
@@ -89,6 +90,10 @@ namespace Program.Tests
             Click("SetPanel", "main_panel/btn_root/quality_btn");
             Assert.True(Find("SetPanel", "quality_panel/low/tip").gameObject.activeSelf);
             Assert.False(Find("SetPanel", "quality_panel/high/tip").gameObject.activeSelf);
+            Assert.True(Find("SetPanel", "quality_panel/high_eff/tip").gameObject.activeSelf);
+            Click("SetPanel", "quality_panel/mid"); // another level keeps the effects' quality
+            Click("SetPanel", "quality_panel/quality_ok_btn");
+            Assert.Equal((1, 1), (self.quality, self.eff_quality));
         }
 
         [Fact]
@@ -114,6 +119,17 @@ namespace Program.Tests
             Assert.StartsWith("Welcome to SHOOTER!", Text("SetPanel", "gonggao_panel/detail_panel/m_view/desc"));
             Click("SetPanel", "gonggao_panel/detail_panel/hide_btn");
             Assert.True(Find("SetPanel", "main_panel").gameObject.activeSelf);
+
+            // in the list, an entry other than the newest opens its own page; with none, the button shows the empty list
+            self.gonggao.Insert(0, new Dictionary<string, string> { ["id"] = "8", ["title"] = "Later", ["url"] = webApi + "gonggao/404" });
+            GUIRoot.guis["SetPanel"].GetComponent<SetPanel>().InitGongGaoPanel();
+            Click("SetPanel", "gonggao_panel/list_panel/m_view/7");
+            Until(() => !GUIRoot.HasGUI("MaskPanel"));
+            Assert.True(Find("SetPanel", "gonggao_panel/detail_panel").gameObject.activeSelf);
+            Click("SetPanel", "gonggao_panel/detail_panel/hide_btn");
+            self.gonggao.Clear();
+            Click("SetPanel", "main_panel/btn_root/gonggao_btn");
+            Assert.True(Find("SetPanel", "gonggao_panel/list_panel/empty_tip").gameObject.activeSelf);
         }
 
         [Fact]

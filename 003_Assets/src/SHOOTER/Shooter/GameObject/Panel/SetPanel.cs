@@ -208,12 +208,18 @@ namespace SHOOTER
 
         public void SelectGongGao(GameObject obj)
         {
-            ReadGongGao();
+            ReadGongGao(obj.name);
         }
 
-        public void ReadGongGao()
+        //读所选的公告(id 为空时读最新的一条); 没有公告时显示空的公告列表
+        public void ReadGongGao(string id = null)
         {
-            gonggao_select_id = int.Parse(self.gonggao[0]["id"]);
+            if (self.gonggao.Count == 0)
+            {
+                InitGongGaoPanel();
+                return;
+            }
+            gonggao_select_id = int.Parse(id ?? self.gonggao[0]["id"]);
             self.load_weburl(self.get_gonggao(gonggao_select_id)["url"], ShowGongGao);
             GUIRoot.ShowGUI<MaskPanel>("MaskPanel", Config.get_t_script_str("SetPanel_001"));
         }
@@ -316,6 +322,7 @@ namespace SHOOTER
                 CloseAllPanel();
                 GUIRoot.UIEffectScalePos(quality_panel_.gameObject, true);
                 quality_id_ = self.quality;
+                eff_quality = self.eff_quality;
                 ShowQuality();
                 quality_panel_.gameObject.SetActive(true);
             }
