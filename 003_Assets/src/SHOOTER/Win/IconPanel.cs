@@ -519,7 +519,7 @@ namespace SHOOTER
 
 			eff_num ++;
 			GameObject obj;
-			if(!icon_list_.ContainsKey(name))
+			if(icon_list_.ContainsKey(name))
 			{
 				obj =  LuaHelper.Instantiate(icon_list_[name]);
 				obj.transform.parent = icon_panel_;
@@ -527,7 +527,7 @@ namespace SHOOTER
 				obj.transform.localScale = Vector3.one;
 			}else
 			{
-				obj = icon_list_[name];
+				return;
 			}
 			eff_parm.obj = obj;
 			eff_parm.state = 0;
