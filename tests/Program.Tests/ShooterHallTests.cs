@@ -110,13 +110,17 @@ namespace Program.Tests
         }
 
         /// <summary>SHOOTER's entry, then what a player does: the name typed in StartPanel, login, the hall.</summary>
-        public static void LogIn(Servers.GameServer server, string name)
+        public static void LogIn(Servers.GameServer server, string name, string password = null)
         {
             GameMain.Entry(null);
             self.host = Servers.GameServer.Host;
             self.port = server.Port;
 
             GUIRoot.guis["StartPanel"].transform.Find("username").GetComponent<UIInput>().Type(name);
+            if (password != null)
+            {
+                GUIRoot.guis["StartPanel"].transform.Find("password").GetComponent<UIInput>().Type(password);
+            }
             UIEventListener.Get(GUIRoot.guis["StartPanel"].transform.Find("login_btn").gameObject).Click();
 
             Player.RunUntil(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("LoadPanel"), 10, true);
@@ -126,8 +130,10 @@ namespace Program.Tests
         public void ANameTypedInStartPanelLogsInAgainstTheGameServerAndTheHallShowsThePlayer()
         {
             using Servers.GameServer server = Servers.Program.StartGame(0);
-            LogIn(server, "alice");
+            LogIn(server, "alice", "secret");
             Assert.Equal(GameState.ss_hall, State.cur_state);
+            Assert.Equal("alice", PlayerPrefs.GetString("username")); // the name is kept for the next start, the password is not
+            Assert.False(PlayerPrefs.HasKey("password"));
             Assert.False(GUIRoot.HasGUI("StartPanel"));
             Assert.Equal("alice", Text("TopPanel", "Anchor_top_left/account_info/user_name"));
             Assert.Equal("1", Text("TopPanel", "Anchor_top_left/account_info/lv/Label"));

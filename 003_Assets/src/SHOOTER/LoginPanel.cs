@@ -105,7 +105,7 @@ namespace SHOOTER {
             {
                 cmsg_login msg = new cmsg_login();
                 msg.username = PlayerPrefs.GetString("username");
-                msg.password = PlayerPrefs.GetString("password");
+                msg.password = StartPanel.Instance != null ? StartPanel.Instance.getPassword() : "";
                 msg.pt = platform_config_common.m_platform;
                 GameTcp.Send(opclient_t.CMSG_LOGIN, msg);
             }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace SHOOTER
 {
     /// <summary>
-    /// 开始界面(登录状态 ss_login 显示). 输入账号密码(存在 PlayerPrefs), 点登录后由 LoginPanel 连接服务器登录.
+    /// 开始界面(登录状态 ss_login 显示). 输入账号密码(账号存在 PlayerPrefs, 密码只留在内存, 由 getPassword 给出), 点登录后由 LoginPanel 连接服务器登录.
     /// 令牌登录(AppFacade.IsToke)时 getToken 给出令牌.
     /// </summary>
     public class StartPanel : BEventListener
@@ -14,6 +14,7 @@ namespace SHOOTER
         private UIInput username_input_;
         private UIInput password_input_;
         private string token_ = "";
+        private string password_ = "";
 
         void Awake()
         {
@@ -70,7 +71,7 @@ namespace SHOOTER
         }
 
         /// <summary>
-        /// 保存账号密码并登录.
+        /// 保存账号并登录; 密码不存盘(以前存下的明文也删掉).
         /// </summary>
         public void Login()
         {
@@ -79,7 +80,8 @@ namespace SHOOTER
                 string username = username_input_ != null ? username_input_.value.Trim() : PlayerPrefs.GetString("username");
                 string password = password_input_ != null ? password_input_.value : PlayerPrefs.GetString("password");
                 PlayerPrefs.SetString("username", username);
-                PlayerPrefs.SetString("password", password);
+                PlayerPrefs.DeleteKey("password");
+                password_ = password;
                 PlayerPrefs.Save();
             }
             GUIRoot.ShowGUI<MaskPanel>("MaskPanel");
@@ -92,6 +94,14 @@ namespace SHOOTER
         public string getToken()
         {
             return token_;
+        }
+
+        /// <summary>
+        /// 账号登录用的密码(登录时输入的).
+        /// </summary>
+        public string getPassword()
+        {
+            return password_;
         }
     }
 }
