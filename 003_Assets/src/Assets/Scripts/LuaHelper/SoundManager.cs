@@ -64,7 +64,7 @@ namespace SHOOTER.Framework
             AudioClip clip = Resources.Load<AudioClip>(SOUND_PATH + name);
             if (clip != null && eff_volum_ > 0)
             {
-                effect_.PlayOneShot(clip, eff_volum_ / 100f);
+                effect_.PlayOneShot(clip); //音源的 volume 已是音效音量, 不再乘一次
             }
         }
 
