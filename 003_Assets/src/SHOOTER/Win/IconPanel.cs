@@ -532,7 +532,7 @@ namespace SHOOTER
 			eff_parm.obj = obj;
 			eff_parm.state = 0;
 			eff_parm.id = eff_num;
-			eff_parm.st = (UnityEngine.Random.Range(1, 100) / 100) / speed;
+			eff_parm.st = (UnityEngine.Random.Range(1, 100) / 100f) / speed;
 			eff_parm.func = func;
 			eff_parm.param = param;
 			eff_list.Add(eff_parm);

@@ -266,7 +266,7 @@ namespace SHOOTER
 			UILabel desc_label = detail_panel_.Find("desc").GetComponent<UILabel>();
 			UILabel limit_time = detail_panel_.Find("limit_time").GetComponent<UILabel>();
 			UILabel title = detail_panel_.Find("title").GetComponent<UILabel>();
-			UInt64 end_time = post.send_date + (7*24*3600*1000) - UInt64.Parse(LuaHelper.GetTimerManager().now_string());
+			UInt64 end_time = post.send_date + (7*24*3600*1000) - Math.Min(UInt64.Parse(LuaHelper.GetTimerManager().now_string()), post.send_date + (7*24*3600*1000)); //过期未删时为 0
 			desc_label.text = post.text;
 			title.text = post.title;
 			limit_time.text = TimeUtil.count_time_day(end_time);

@@ -623,7 +623,7 @@ namespace SHOOTER
             }
             if (msg.msg_num == 0)
                 msg.msg_num = 0;
-            if (msg.social_gold == true)
+            if (msg.social_gold == false)
                 msg.social_gold = false;
             if (msg.apply_num == 0)
                 msg.apply_num = 0;
