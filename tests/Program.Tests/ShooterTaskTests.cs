@@ -88,9 +88,13 @@ namespace Program.Tests
             Assert.Equal(1100, self.player.gold);
             Assert.True(Shown("LevelTask", "daily_task_page/daily_task_panel/content/1/finished"));
 
-            // the level tab: level 1's reward and its tasks
+            // the level tab: level 1's reward and its tasks; a reward's count has its colour's (gold's first colour is blue),
+            // a third-colour reward's count too (Snow, shown in place of task 102's diamonds)
+            Config.get_t_task(102).rewards[0].value1 = 4;
             Click("LevelTask", "left_menu/level_task");
             Assert.Equal("Level 1", Text("LevelTask", "level_task_page/top/level_title"));
+            Assert.Equal(new Color(0, 0, 1), Find("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/task_rewards/exp_reward_res(Clone)/num_label").GetComponent<UILabel>().color);
+            Assert.Equal("x10", Text("LevelTask", "level_task_page/rightArea/exp_task/exp_task_2/task/task_rewards/exp_reward_res(Clone)/num_label"));
             Assert.True(Shown("LevelTask", "level_task_page/leftArea/level_reward/level_btn"));
             Assert.Equal("Reach level 1", Text("LevelTask", "level_task_page/rightArea/exp_task/exp_task_1/task/desc_label"));
             Assert.Equal("0/1", Text("LevelTask", "level_task_page/rightArea/exp_task/exp_task_2/task/score_label"));

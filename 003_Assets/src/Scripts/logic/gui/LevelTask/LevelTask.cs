@@ -501,7 +501,7 @@ namespace SHOOTER
                             if (tt.rewards[j].value2 > 0)
                             {
                                 num_lable.text = "x" + tt.rewards[j].value2;
-                                num_lable.color = frame_true_color[color % 10];
+                                num_lable.color = frame_true_color[Math.Max(color % 10 - 1, 0)];
                                 num_lable.gameObject.SetActive(true);
                             }
                             else
