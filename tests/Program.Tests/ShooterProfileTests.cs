@@ -57,6 +57,14 @@ namespace Program.Tests
             Assert.False(Find("ZonePanel", "name_panel").gameObject.activeSelf);
             Assert.Equal(1, self.player.change_name_num);
 
+            // the data page lists the regions (the first is the player's), once however often it is opened
+            Click("ZonePanel", "home_panel/self_panel/alter_data_btn");
+            Assert.True(Find("ZonePanel", "data_panel/country_show/0/btn/selectBtn").gameObject.activeSelf);
+            Click("ZonePanel", "data_panel/cancel_btn");
+            Click("ZonePanel", "home_panel/self_panel/alter_data_btn");
+            Player.Frames(1);
+            Assert.Equal(1, Find("ZonePanel", "data_panel/country_show").childCount);
+
             Click("BackPanel", "Anchor_top_left/top_left_panel/back_btn");
             Until(() => GUIRoot.HasGUI("HallPanel") && !GUIRoot.HasGUI("ZonePanel"));
             Assert.Equal("alicia", Text("TopPanel", "Anchor_top_left/account_info/user_name"));

@@ -762,6 +762,9 @@ namespace SHOOTER
         {
             //地区
             data_panel_.gameObject.SetActive(true);
+            for (int i = 0; i < region_obj.Count; i++)
+                GameObject.Destroy(region_obj[i]);
+            region_obj.Clear();
 
             region_list = new List<t_region>();
             foreach (var item in Config.t_regions)
@@ -783,7 +786,7 @@ namespace SHOOTER
             {
                 int index_y = i / 5;
                 int index_x = i % 5;
-                t_region t = region_list[i + 1];
+                t_region t = region_list[i];
                 GameObject r_obj = LuaHelper.Instantiate(countryItem_res);
 				r_obj.transform.parent = country_iconItem_panel;
                 r_obj.transform.localPosition = new Vector3(-250 + index_x * 125, index_y * -50, 0f);
@@ -849,7 +852,7 @@ namespace SHOOTER
                 int index_y = i / 5;
                 int index_x = i % 5;
 
-                t_region t = region_list[i + 1];
+                t_region t = region_list[i];
                 GameObject r_obj = LuaHelper.Instantiate(countryItem_res);
                 r_obj.transform.parent = country_iconItem_panel.transform;
                 r_obj.transform.localPosition = new Vector3(-250 + index_x * 125, index_y * -50, 0f);
