@@ -1,4 +1,6 @@
+using System.Linq;
 using SHOOTER;
+using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
@@ -20,6 +22,7 @@ namespace Program.Tests
         {
             Click("HallPanel", "shop_btn");
             Assert.Equal("Supply box", Text("ShopPanel", "shop_view/shop_res(Clone)/name"));
+            Assert.Equal(Find("ShopPanel", "201").parent.localPosition.y, Find("ShopPanel", "203").parent.localPosition.y); // one row of four
             Click("ShopPanel", "left_panel/role_btn");
             Player.Frames(1);
             Assert.Equal("Sniper", Text("ShopPanel", "shop_view/shop_res(Clone)/name"));
@@ -29,6 +32,7 @@ namespace Program.Tests
             Click("ShopPanel", "left_panel/recharge_btn");
             Player.Frames(1);
             Assert.Equal("Month card", Text("ShopPanel", "shop_view/recharge_res(Clone)/name"));
+            Assert.Equal(Find("ShopPanel", "2001").parent.localPosition.y, Find("ShopPanel", "2002").parent.localPosition.y);
 
             Click("BackPanel", "back_btn");
             Assert.False(GUIRoot.HasGUI("ShopPanel"));
@@ -55,6 +59,20 @@ namespace Program.Tests
             Assert.False(GUIRoot.HasGUI("UsePanel"));
             Player.Frames(1);
             Assert.Equal("20", Text("BackPanel", "snow_pro/num"));
+        }
+
+        [Fact]
+        public void AnEntryWithAPrerequisiteShowsOnceTheRoleThatEntrySellsIsOwned()
+        {
+            Config.get_t_shop(202).pre_item = 301; // the Scout shards want the Sniper of entry 301
+            OpenShopPage("item_btn");
+            Assert.DoesNotContain(GUIRoot.guis["ShopPanel"].GetComponentsInChildren<Transform>(), t => t.name == "202");
+            Click("ShopPanel", "left_panel/role_btn");
+            Click("ShopPanel", "301");
+            ClickAndWait("BuyPanel", "buy_panel/ok_btn", () => self.get_role_id(1002) != null);
+            Click("RoleGetPanel", "HechengPanel/Anchor_bottom/ok_btn");
+            Click("ShopPanel", "left_panel/item_btn");
+            Assert.Equal("Scout shard", Find("ShopPanel", "202").parent.Find("name").GetComponent<UILabel>().text);
         }
 
         [Fact]
@@ -92,6 +110,9 @@ namespace Program.Tests
         {
             OpenShopPage("chest_btn");
             Assert.Equal("10", Text("ShopPanel", "open_btn/cost/price"));
+            // the ten prizes ring the middle: four along the top and the bottom, one at each side
+            Vector3[] ring = GUIRoot.guis["ShopPanel"].GetComponentsInChildren<Transform>().Where(t => t.name == "chest_res(Clone)").Select(t => t.localPosition).ToArray();
+            Assert.Equal((-240f, 240f, 240f, 240f), (ring[0].x, ring[3].x, ring[4].x, ring[5].x));
             ClickAndWait("ShopPanel", "open_btn", () => self.player.duobao_num == 1);
             Assert.Contains(self.player.jewel, new[] { 90, 95, 110 }); // 10 for the spin; 2 of the 10 prizes are diamonds
             Player.RunUntil(() => !ShopPanel.Instance.IsRolling(), 20);

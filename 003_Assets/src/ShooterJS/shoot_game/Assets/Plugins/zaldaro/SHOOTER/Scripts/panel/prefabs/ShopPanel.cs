@@ -218,7 +218,7 @@ namespace SHOOTER
                 bool visible = true;
                 if (shop_info.pre_item != 0)
                 {
-                    if (self.get_role_id(Config.get_t_shop(shop_info.id).value1) == null)
+                    if (self.get_role_id(Config.get_t_shop(shop_info.pre_item).value1) == null)
                     {
                         visible = false;
                     }
@@ -258,7 +258,7 @@ namespace SHOOTER
                 bool visible = true;
                 if (shop_info.pre_item != 0)
                 {
-                    if (self.get_role_id(Config.get_t_shop(shop_info.id).value1) == null)
+                    if (self.get_role_id(Config.get_t_shop(shop_info.pre_item).value1) == null)
                     {
                         visible = false;
                     }
@@ -281,7 +281,7 @@ namespace SHOOTER
                     }
                     GameObject item = LuaHelper.Instantiate(res_need.gameObject);
                     item.transform.parent = shop_view_.transform;
-                    item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.CeilToInt((float)count / shop_x_line) * shop_space_y_), 0) + shop_pos;
+                    item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.FloorToInt((float)count / shop_x_line) * shop_space_y_), 0) + shop_pos;
                     item.transform.localScale = Vector3.one;
                     UILabel item_name = item.transform.Find("name").GetComponent<UILabel>();
                     UISprite currency = item.transform.Find("price_icon").GetComponent<UISprite>();
@@ -335,7 +335,7 @@ namespace SHOOTER
                     count++;
                 }
             }
-            view_max = Mathf.CeilToInt((float)(count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
+            view_max = Mathf.FloorToInt((float)(count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
             OnDragFinished();
         }
 
@@ -353,7 +353,7 @@ namespace SHOOTER
             {
                 GameObject item = LuaHelper.Instantiate(recharge_res_.gameObject);
                 item.transform.parent = shop_view_.transform;
-                item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.CeilToInt((float)count / shop_x_line) * shop_space_y_), 0) + shop_pos;
+                item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.FloorToInt((float)count / shop_x_line) * shop_space_y_), 0) + shop_pos;
                 item.transform.localScale = Vector3.one;
                 UILabel item_name = item.transform.Find("name").GetComponent<UILabel>();
                 UILabel price = item.transform.Find("price").GetComponent<UILabel>();
@@ -386,7 +386,7 @@ namespace SHOOTER
                 item.SetActive(true);
                 count++;
             }
-            view_max = Mathf.CeilToInt((float)(count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
+            view_max = Mathf.FloorToInt((float)(count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
             OnDragFinished();
         }
 
@@ -434,8 +434,8 @@ namespace SHOOTER
             }
 
             chest_list = new List<Transform>();
-            float begin_x = -(max_x_num - 1) / 2 * chest_space;
-            float begin_y = (max_y_num - 1) / 2 * chest_space;
+            float begin_x = -(max_x_num - 1) / 2f * chest_space;
+            float begin_y = (max_y_num - 1) / 2f * chest_space;
             for (int i = 1; i <= roll_num; i++)
             {
                 GameObject chest = LuaHelper.Instantiate(chest_res_.gameObject);
