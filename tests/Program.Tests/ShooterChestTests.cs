@@ -72,6 +72,14 @@ namespace Program.Tests
             Assert.Equal(99, self.player.jewel);
             Assert.InRange(self.player.gold, 1050, 1100);
             Assert.Equal("Gold", Find("ChestPanel", "reward_panel/reward/name").GetComponent<UILabel>().text);
+            // its count runs up to the player's gold and stays there
+            UILabel count = Find("ChestPanel", "reward_panel/reward/num_slider/Label").GetComponent<UILabel>();
+            Player.RunUntil(() => count.text == self.getNumRate(self.player.gold));
+            for (int i = 0; i < 30; i++)
+            {
+                Player.Frames(1);
+                Assert.Equal(self.getNumRate(self.player.gold), count.text);
+            }
             Player.RunUntil(() => self.player.box_ids[0] == 0 && self.player.box_open_slot == 0, 10, true);
             Player.RunUntil(() =>
             {

@@ -524,28 +524,32 @@ namespace SHOOTER
                         {
                             effect_num_start_ += 5;
                         }
+                        else
+                        {
+                            effect_num_start_ += 1;
+                        }
                     }
                     else
                     {
                         if (chestReward.type == 1 || chestReward.value1 == 10) //金币单独处理，加速累加
                         {
-                            if (effect_num_start_ >= chestReward.value2)
+                            if (effect_num_start_ >= effect_num_end_)
                             {
-                                effect_num_start_ = chestReward.value2;
+                                effect_num_start_ = effect_num_end_;
                             }
                             else
                             {
                                 effect_num_start_ += 500;
-                                if (effect_num_start_ >= chestReward.value2)
+                                if (effect_num_start_ >= effect_num_end_)
                                 {
-                                    effect_num_start_ = chestReward.value2;
+                                    effect_num_start_ = effect_num_end_;
                                 }
                             }
 
                         }
                         else
                         {
-                            effect_num_start_ += 1;
+                            effect_num_start_ = effect_num_end_;
                         }
                     }
 
