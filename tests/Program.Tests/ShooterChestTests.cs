@@ -64,6 +64,16 @@ namespace Program.Tests
         public void ASlotChestUnlocksAndJewelsOpenItNowWithItsGold()
         {
             StartUnlockingSlot1();
+            // back in the hall the chest button shows no tip until the unlocking's end
+            Click(Find("BackPanel", "Anchor_top_left/top_left_panel/back_btn"));
+            Player.RunUntil(() => GUIRoot.HasGUI("HallPanel"));
+            Assert.False(Find("HallPanel", "Anchor_top_right/top_right_panel/chest_btn/tip").gameObject.activeSelf);
+            ulong end = self.player.box_open_time;
+            self.player.box_open_time = ulong.Parse(LuaHelper.GetTimerManager().now_string()); // as if it had come
+            Player.RunUntil(() => Find("HallPanel", "Anchor_top_right/top_right_panel/chest_btn/tip").gameObject.activeSelf);
+            self.player.box_open_time = end;
+            Click(Find("HallPanel", "Anchor_top_right/top_right_panel/chest_btn"));
+            Player.RunUntil(() => GUIRoot.HasGUI("ChestShowPanel"));
             OpenSlot(1);
             Assert.True(Find("ChestPanel", "open_panel/unlock_btn").gameObject.activeSelf);
             Click(Find("ChestPanel", "open_panel/unlock_btn"));

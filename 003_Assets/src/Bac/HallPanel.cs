@@ -430,7 +430,7 @@ namespace SHOOTER
 				{
 					self.player.box_open_time = 0;
 				}
-				if (tonumber(timerMgr.now_string()) >= tonumber(self.player.box_open_time))
+				if (ulong.Parse(timerMgr.now_string()) >= self.player.box_open_time)
 				{
 					tip.SetActive(true);
 				}
@@ -1438,7 +1438,7 @@ namespace SHOOTER
 
 		public void OpenVideo ()
 		{
-			if (tonumber(self.player.advertisement_time) <= tonumber(timerMgr.now_string()))  //满足时间限制 播放广告
+			if (self.player.advertisement_time <= ulong.Parse(timerMgr.now_string()))  //满足时间限制 播放广告
 			{
 
 				if (UnityAdsHelper.isInitialized)
@@ -1456,7 +1456,7 @@ namespace SHOOTER
 			}
 			else //不满足时间限制
             {
-				float time = tonumber(self.player.advertisement_time) - tonumber(timerMgr.now_string()); //还剩时间
+				float time = self.player.advertisement_time - ulong.Parse(timerMgr.now_string()); //还剩时间
 
 				GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.Format(Config.get_t_script_str("HallPanel_028"), TimeUtil.count_time((ulong)time)));
 			}
