@@ -452,6 +452,7 @@ namespace SHOOTER
             Particle2D effect = operate_panel_.Find("up_slider/effec").GetComponent<Particle2D>();
 
             arrow.GetComponent<UISprite>().spriteName = "jiantou-b";
+            arrow.gameObject.SetActive(true);
             fg.GetComponent<UISprite>().spriteName = "jdt-30-blue";
             tips.gameObject.SetActive(false);
             int cost_num = self.get_item_num(role_temp.suipian_id);
@@ -556,6 +557,7 @@ namespace SHOOTER
             tdic_role_level role_level_upper = Config.get_t_role_level(role.level + 1);
 
             arrow.GetComponent<UISprite>().spriteName = "jiantou-b";
+            arrow.gameObject.SetActive(true);
             fg.GetComponent<UISprite>().spriteName = "jdt-30-blue";
 
             tips.gameObject.SetActive(false);

@@ -197,6 +197,7 @@ namespace SHOOTER
 
 		public void RemoveShowRole()
 		{
+			LuaHelper.GetTimerManager().RemoveTimer("HallScene");
 			if (role_show_unit_ != null)
 			{
                 GameObject.Destroy(role_show_unit_);

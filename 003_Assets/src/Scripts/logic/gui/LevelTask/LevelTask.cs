@@ -297,7 +297,12 @@ namespace SHOOTER
                 }
                 else
                 {
-                    preStart = level_task_load_Pos;
+                    preStart = level_task_load_Pos + 1;
+                    Transform preTf = level_panel_.Find(level_task_load_Pos + "");
+                    if (preTf != null)
+                    {
+                        preTf.Find("next_lines").gameObject.SetActive(true);
+                    }
                 }
                 level_task_load_Pos = Config.max_level;
                 for (int i = preStart; i <= Config.max_level; i++)
@@ -1163,7 +1168,8 @@ namespace SHOOTER
                         if (i > level_task_load_Pos)
                         {
                             
-                            int preStart = level_task_load_Pos;
+                            int preStart = level_task_load_Pos + 1;
+                            level_panel_.Find(level_task_load_Pos + "").Find("next_lines").gameObject.SetActive(true);
                             level_task_load_Pos = Config.max_level;
                             for (int j = preStart; j <= Config.max_level; j++)
                             {

@@ -1325,7 +1325,9 @@ namespace SHOOTER
             else if (look_type_ == 2)
             {
                 friend_list_ = msg.socials;
+                friend_list_ = RankSocial(friend_list_);
                 SelectPage(0);
+                CountOnlineNum();
             }
         }
 

@@ -54,6 +54,7 @@ namespace SHOOTER
                 {
                     Destroy(reward_root_.GetChild(i).gameObject);
                 }
+                reward_root_.DetachChildren();
             }
 
             for (int i = 0; i < reward_list_.Count; ++i)

@@ -50,7 +50,7 @@ public static class GameTcp
                 }
             }
             str.Append("}");
-            SHOOTER.Message.OnMask(null, text, (int)time);
+            SHOOTER.Message.OnMask(smsgs.ConvertAll(s => (int)Enum.Parse<opclient_t>(s)), text, (int)time);
         }
         if (t == null)
             SendNull(opcode);
