@@ -235,7 +235,7 @@ namespace ElsaFen.Event
             {
                 ///当存在非一次性事件需要穿透性触发处理程序时
                 ///当发生意外异常时跳过当意外处理程序
-                Unsafe(list[i], args);
+                SafeInvoke(list[i], args);
                 if (list[i].isOnce)
                 {
                     actions.Remove(list[i]);
@@ -243,7 +243,7 @@ namespace ElsaFen.Event
             }
         }
 
-        private void  Unsafe(ActionUnlit  unlit, object  args)
+        private void  SafeInvoke(ActionUnlit  unlit, object  args)
         {
             try
             {

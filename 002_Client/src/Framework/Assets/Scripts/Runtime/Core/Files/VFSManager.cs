@@ -125,8 +125,7 @@ namespace ElsaFen.Files
             {
                 return File.ReadAllBytes(AppConfig.GetLocalFilePath(fileName));
             }
-            var all =this.  optionsList. Where(x => x.name == fileName);
-            var options = all.  ToArray();
+            var options = this.optionsList.Where(x => x.name == fileName).ToArray();
             if (options == null || options.Length == 0)
             {
                 throw new FileNotFoundException(fileName);
@@ -149,14 +148,14 @@ namespace ElsaFen.Files
                 return runnable;
             }
 
-            runnable.Execute(IE);
+            runnable.Execute(ReadAfterFrame);
             return runnable;
 
             /// <summary>
             /// 等一帧读取唯一读取，因为如果写入就不能同时读取
             /// </summary>
             /// <returns></returns>
-            System.Collections.IEnumerator IE()
+            System.Collections.IEnumerator ReadAfterFrame()
             {
                 yield return new WaitForEndOfFrame();
                 runnable.SetResult(this.ReadData(fileName, version, crc));
@@ -185,10 +184,10 @@ namespace ElsaFen.Files
                 foreach (var options in files.Values)
                 {
                     ///获取配置文件有数据的总大小，如果不等于总VFS缓存大小，说明VFS还有空间都不要
-                    var aa = options.Count(x => x.lenght > 0) * vfsFileLenght;
+                    var usedSize = options.Count(x => x.lenght > 0) * vfsFileLenght;
 
                     ///减去有缓存的VFS大小，如果还有剩余来最小存放单位保存，允许写入
-                    if ((vfsAllSize - aa) >= lenght)
+                    if ((vfsAllSize - usedSize) >= lenght)
                     {
                         vfsStream = vfsList.Find(x => x.name == options[0].vfsName);
                         if (vfsStream == null)
@@ -291,14 +290,14 @@ namespace ElsaFen.Files
                 return runnable;
             }
 
-            runnable.Execute(IE);
+            runnable.Execute(WriteAfterFrame);
             return runnable;
 
             /// <summary>
             /// 等一帧写入唯一写入，因为如果读就不能同时写入
             /// </summary>
             /// <returns></returns>
-            System.Collections.IEnumerator IE()
+            System.Collections.IEnumerator WriteAfterFrame()
             {
                 yield return new WaitForEndOfFrame();
                 //虚拟文件系统

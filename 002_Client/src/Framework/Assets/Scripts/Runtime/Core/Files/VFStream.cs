@@ -83,12 +83,12 @@ namespace ElsaFen.Files
             var data = new byte[list.Sum(x => x.lenght)];
 
             var size = Config<AppConfig>.instance.vfsOptions.VFSSingleFileSize;
-            long indexOf = 0;
+            long readOffset = 0;
             for (var i = 0; i < list.Count; i++)
             {
                 this.fileStream.Seek(list[i].offset, SeekOrigin.Begin);
-                this.fileStream.Read(data, (int)indexOf, list[i].lenght);
-                indexOf += list[i].lenght;
+                this.fileStream.Read(data, (int)readOffset, list[i].lenght);
+                readOffset += list[i].lenght;
 
                 Client.Console.WriteLine($"Read {list[i].name} Data With:{list[i].vfsName} Index:{list[i].sort} Offset:{list[i].offset} Lenght:{list[i].lenght}");
             }
