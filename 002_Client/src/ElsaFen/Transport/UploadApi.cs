@@ -47,17 +47,17 @@ namespace ElsaFen.Transport
             return PostJson(config.url + create, config.name, config.pid, config.token, JsonConvert.SerializeObject(fileForms));
         }
 
-        public static UnityWebRequest RequestDelete(UploadConfig config, string md, string fileName)
+        public static UnityWebRequest RequestDelete(UploadConfig config, string md5, string fileName)
         {
-            var rsps = new
+            var deleteForms = new
             {
                 owner_id = config.sid,
                 project_id = config.pid,
                 name = fileName,
-                hash = md
+                hash = md5
             };
 
-            return PostJson(config.url + delete, config.name, config.pid, config.token, JsonConvert.SerializeObject(rsps));
+            return PostJson(config.url + delete, config.name, config.pid, config.token, JsonConvert.SerializeObject(deleteForms));
         }
         
         public static UnityWebRequest RequestUpload(string content, byte[] fileBytes)
@@ -120,15 +120,15 @@ namespace ElsaFen.Transport
         /// 上传文件
         /// </summary>
         /// <param name="config"></param>
-        /// <param name="files"></param>
-        public void Upload(UploadConfig config, string files)
+        /// <param name="filePath"></param>
+        public void Upload(UploadConfig config, string filePath)
         {
-            if (files == null || files.Length == 0)
+            if (filePath == null || filePath.Length == 0)
             {
                 return;
             }
             uploadCount++;
-            waiting.Enqueue(new UploadHandle(files, config));
+            waiting.Enqueue(new UploadHandle(filePath, config));
 
         }
 

@@ -20,10 +20,10 @@ namespace ElsaFen.UI
         /// <summary>
         /// 默认构造
         /// </summary>
-        /// <param name="org"></param>
-        public UIListViewItem(GameObject org)
+        /// <param name="item"></param>
+        public UIListViewItem(GameObject item)
         {
-            this.item = org;
+            this.item = item;
         }
 
         /// <summary>

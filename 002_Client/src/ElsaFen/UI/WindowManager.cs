@@ -326,10 +326,10 @@ namespace ElsaFen.UI
             if (!layers.TryGetValue(layer, out canvas))
             {
                 canvas = new GameObject("Canvas").AddComponent<Canvas>();
-                var can = canvas.gameObject.AddComponent<CanvasScaler>();
-                can.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
-                can.screenMatchMode = CanvasScaler.ScreenMatchMode.MatchWidthOrHeight;
-                can.referenceResolution = Config<AppConfig>.instance.gameOptions.screneSize;
+                var scaler = canvas.gameObject.AddComponent<CanvasScaler>();
+                scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+                scaler.screenMatchMode = CanvasScaler.ScreenMatchMode.MatchWidthOrHeight;
+                scaler.referenceResolution = Config<AppConfig>.instance.gameOptions.screneSize;
                 canvas.gameObject.AddComponent<GraphicRaycaster>();
                 canvas.sortingOrder = layer;
                 canvas.renderMode = RenderMode.ScreenSpaceCamera;
