@@ -21,9 +21,9 @@ namespace ElsaFen.Game
          set;
       }
 
-      internal Entity(int guild, World world)
+      internal Entity(int guid, World world)
       {
-         this.guid = guild;
+         this.guid = guid;
          this.world = world;
       }
 

@@ -82,11 +82,11 @@ namespace ElsaFen.Transport.Web
         {
             Client.Tools.RunningInMainThread(() =>
             {
-                var buff = serialized.Deserialized(new ByteBuf(e.RawData));
-                var key = buff.GetType();
+                var message = serialized.Deserialized(new ByteBuf(e.RawData));
+                var key = message.GetType();
                 if (waitingList.TryGetValue(key, out var actions)) // 同类型的回复按请求的顺序交给各自的请求
                 {
-                    actions.Dequeue()(buff);
+                    actions.Dequeue()(message);
                     if (actions.Count == 0)
                     {
                         waitingList.Remove(key);
@@ -95,7 +95,7 @@ namespace ElsaFen.Transport.Web
                 }
                 for (int i = 0; i < handlers.Count; i++)
                 {
-                    handlers[i].HandleReceive(this, buff);
+                    handlers[i].HandleReceive(this, message);
                 }
             });
         }
