@@ -97,16 +97,16 @@ namespace ElsaFen.Game
                 
                 if (fSMComponent.Switch<RunState>())
                 {
-                    var a = camera.transform.rotation.eulerAngles.y;
-                    nextPosition = Quaternion.Euler(0, a, 0) * nextPosition;
+                    var cameraYaw = camera.transform.rotation.eulerAngles.y;
+                    nextPosition = Quaternion.Euler(0, cameraYaw, 0) * nextPosition;
                     transformComponent.rotation = new Vector3(transformComponent.rotation.x,camera.transform.rotation.eulerAngles.y,transformComponent.rotation.z);
                 }
                 else
                 {
-                    var a = camera.transform.rotation.eulerAngles.y;
-                    nextPosition = Quaternion.Euler(0, a, 0) * nextPosition;
-                    var cur = transformComponent.position + nextPosition;
-                    transformComponent.transform.LookAt(cur, transformComponent.transform.up);
+                    var cameraYaw = camera.transform.rotation.eulerAngles.y;
+                    nextPosition = Quaternion.Euler(0, cameraYaw, 0) * nextPosition;
+                    var lookTarget = transformComponent.position + nextPosition;
+                    transformComponent.transform.LookAt(lookTarget, transformComponent.transform.up);
                 }
                 characterController.SimpleMove(nextPosition * 2);
 

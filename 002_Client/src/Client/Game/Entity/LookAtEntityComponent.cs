@@ -112,13 +112,13 @@ namespace ElsaFen.Game
                 {
                     return;
                 }
-                var a = ((Input.mousePosition.x-screne.x) / screne.x) - ((orgins.x- screne.x) / screne.x);
-                var y = 360 * a;
-                Vector3 axis = Quaternion.AngleAxis(y, transformComponent.transform.up) * offset;
+                var dragRatio = ((Input.mousePosition.x-screne.x) / screne.x) - ((orgins.x- screne.x) / screne.x);
+                var angle = 360 * dragRatio;
+                Vector3 axis = Quaternion.AngleAxis(angle, transformComponent.transform.up) * offset;
                 axis = transformComponent.position + axis;
                 camera.transform.position = new Vector3(axis.x, camera.transform.position.y, axis.z);
                 camera.transform.rotation =
-                    Quaternion.Euler(new Vector3(12, camera.transform.rotation.eulerAngles.y + y, 0));
+                    Quaternion.Euler(new Vector3(12, camera.transform.rotation.eulerAngles.y + angle, 0));
                 offset = camera.transform.position - transformComponent.position;
                 orgins = Input.mousePosition;
             }

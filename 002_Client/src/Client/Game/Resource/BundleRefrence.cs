@@ -73,7 +73,7 @@ namespace ElsaFen.Resource
             }
 
             obj = assetBundle.LoadAsset<T>(fileName);
-            if ((bool)obj)
+            if (obj)
             {
                 objects.Add(obj);
             }

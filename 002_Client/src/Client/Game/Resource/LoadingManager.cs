@@ -100,8 +100,8 @@ namespace ElsaFen.Resource
 
                 foreach (var package in packageList)
                 {
-                    var p = PackageInfo.GetDependciesPackages(package);
-                    foreach (var item in p)
+                    var dependencies = PackageInfo.GetDependciesPackages(package);
+                    foreach (var item in dependencies)
                     {
                         if (!dependenciesList.Contains(item))
                         {

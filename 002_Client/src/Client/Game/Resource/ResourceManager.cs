@@ -65,7 +65,7 @@ namespace ElsaFen.Resource {
             }
             Client.Console.WriteLine("[LOAD ASSETS]" + url);
             BundleRefrence bundle = null;
-            T objT = default(T);
+            T asset = default(T);
 
             if (EnsureInternalOrEditorLoadAsset(url))
             {
@@ -73,7 +73,7 @@ namespace ElsaFen.Resource {
                 {
                     Singleton<RefrenceManager>.instance.Enqueue(bundle = new BundleRefrence("EDITOR"));
                 }
-                objT = bundle.GetObject<T>(url, bind);
+                asset = bundle.GetObject<T>(url, bind);
             }
             else
             {
@@ -87,17 +87,17 @@ namespace ElsaFen.Resource {
                     {
                         bundle = Singleton<LoadingManager>.instance.LoadSync(package);
                     }
-                    objT = bundle.GetObject<T>(url, bind);
+                    asset = bundle.GetObject<T>(url, bind);
                 }
                 else
                 {
                     if (Singleton<RefrenceManager>.instance.TryOutBundleWithAssetName(url, out bundle))
                     {
-                        objT = bundle.GetObject<T>(url, bind);
+                        asset = bundle.GetObject<T>(url, bind);
                     }
                 }
             }
-            return objT;
+            return asset;
         }
 
 
@@ -127,12 +127,12 @@ namespace ElsaFen.Resource {
              * 如果存在直接加载
              */
 
-            BundleRefrence concrte = null;
+            BundleRefrence bundle = null;
             if (EnsureInternalOrEditorLoadAsset(url))
             {
-                if (!Singleton<RefrenceManager>.instance.TryOutBundle("EDITOR", out concrte))
+                if (!Singleton<RefrenceManager>.instance.TryOutBundle("EDITOR", out bundle))
                 {
-                    Singleton<RefrenceManager>.instance.Enqueue(concrte = new BundleRefrence("EDITOR"));
+                    Singleton<RefrenceManager>.instance.Enqueue(bundle = new BundleRefrence("EDITOR"));
                 }
                 runnable.Execute(LoadObject);
                 return runnable;
@@ -143,7 +143,7 @@ namespace ElsaFen.Resource {
              */
             if (package == null)
             {
-                if (Singleton<RefrenceManager>.instance.TryOutBundleWithAssetName(url, out concrte))
+                if (Singleton<RefrenceManager>.instance.TryOutBundleWithAssetName(url, out bundle))
                 {
                     runnable.Execute(LoadObject);
                 }
@@ -152,7 +152,7 @@ namespace ElsaFen.Resource {
             /*
              * 已经存在到资源管理器中了
              */
-            if (Singleton<RefrenceManager>.instance.TryOutBundle(package.name,out concrte))
+            if (Singleton<RefrenceManager>.instance.TryOutBundle(package.name,out bundle))
             {
                 //缓存池存在
                 runnable.Execute(LoadObject);
@@ -167,11 +167,11 @@ namespace ElsaFen.Resource {
 
             IEnumerator LoadObject()
             {
-                if (concrte == null)
+                if (bundle == null)
                 {
                     yield break;
                 }
-                yield return concrte.GetObjectAsync(url, runnable, bindObject);
+                yield return bundle.GetObjectAsync(url, runnable, bindObject);
             }
 
             //加载模块
@@ -184,7 +184,7 @@ namespace ElsaFen.Resource {
                     runnable.SetResult(new Exception("加载资源失败：" + url));
                     yield break;
                 }
-                concrte = (BundleRefrence)waiting.result;
+                bundle = (BundleRefrence)waiting.result;
             }
         }
 
@@ -210,12 +210,12 @@ namespace ElsaFen.Resource {
                 return result;
             }
 
-            var kpi = Path.GetFileName(url);
+            var bundleName = Path.GetFileName(url);
             /*
              * 缓存池是否存在bundle对象
              * 如果存在直接加载
              */
-            if (Singleton<RefrenceManager>.instance.TryOutBundle(kpi,out BundleRefrence context))
+            if (Singleton<RefrenceManager>.instance.TryOutBundle(bundleName,out BundleRefrence context))
             {
                 result.Execute(LoadObject);
                 return result;
@@ -257,21 +257,21 @@ namespace ElsaFen.Resource {
             /*
              * 检查是否加载过了
              */
-            var kpi = Path.GetFileName(url);
+            var bundleName = Path.GetFileName(url);
             /*
              * 缓存池是否存在bundle对象
              * 如果存在直接加载
              */
-            if (Singleton<RefrenceManager>.instance.TryOutBundle(kpi, out BundleRefrence context))
+            if (Singleton<RefrenceManager>.instance.TryOutBundle(bundleName, out BundleRefrence context))
             {
                 return LoadingManager.Completed;
             }
-            if (Client.Running.TryGetOrCreate($"[NETWORK BUNDLE]{url}",out Runnable temp))
+            if (Client.Running.TryGetOrCreate($"[NETWORK BUNDLE]{url}",out Runnable runnable))
             {
-                return temp;
+                return runnable;
             }
-            temp.Execute(LoadNetworkBundle);
-            return temp;
+            runnable.Execute(LoadNetworkBundle);
+            return runnable;
 
             IEnumerator LoadNetworkBundle()
             {

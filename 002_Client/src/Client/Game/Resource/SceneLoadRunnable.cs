@@ -27,7 +27,7 @@ namespace ElsaFen.Resource
 
         private IEnumerator LoadScene()
         {
-            var disableProgress = 0;
+            var displayProgress = 0;
             var toProgress = 0;
             var op = SceneManager.LoadSceneAsync(name);
             op.allowSceneActivation = false;
@@ -37,10 +37,10 @@ namespace ElsaFen.Resource
                  * 加载场景
                  */
                 toProgress = (int)(op.progress * 100);
-                while (disableProgress < toProgress)
+                while (displayProgress < toProgress)
                 {
-                    ++disableProgress;
-                    _progress_callback?.Invoke((disableProgress) / 100f);
+                    ++displayProgress;
+                    _progress_callback?.Invoke((displayProgress) / 100f);
                     yield return new WaitForEndOfFrame();
                 }
                 yield return null;
@@ -50,10 +50,10 @@ namespace ElsaFen.Resource
              * 显示进度条
              */
             toProgress = 100;
-            while (disableProgress < toProgress)
+            while (displayProgress < toProgress)
             {
-                ++disableProgress;
-                _progress_callback?.Invoke((disableProgress) / 100f);
+                ++displayProgress;
+                _progress_callback?.Invoke((displayProgress) / 100f);
                 yield return new WaitForEndOfFrame();
             }
 

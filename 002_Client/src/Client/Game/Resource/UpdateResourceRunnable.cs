@@ -18,8 +18,8 @@ namespace ElsaFen.Resource
         public static UpdateResourceRunnable Create(params PackageInfo[] packages)
         {
             UpdateResourceRunnable op;
-            var err = string.Join("", packages.Select(x => x.name));
-            if (Client.Running.TryGetOrCreate($"[UPDATE RESOURCES LIST]{err}", out op))
+            var names = string.Join("", packages.Select(x => x.name));
+            if (Client.Running.TryGetOrCreate($"[UPDATE RESOURCES LIST]{names}", out op))
             {
                 return op;
             }
@@ -50,29 +50,29 @@ namespace ElsaFen.Resource
         private void RefreshLocalFileList()
         {
             var packages = runnable.result.Select(x => x.package).ToList();//采集此次更新的模块列表
-            var file = new Dictionary<string, List<PackageInfo>>();
+            var fileLists = new Dictionary<string, List<PackageInfo>>();
             foreach (PackageInfo package in packages)
             {
-                if (!file.TryGetValue(package.module, out var list))
+                if (!fileLists.TryGetValue(package.module, out var list))
                 {
                     var fileName = AppConfig.GetModuleFileListName(package.module);
                     if (!Client.File.Exists(fileName) || !Client.File.ReadData(fileName).GetString().TryGetJson(out list))
                     {
                         list = new List<PackageInfo>();
                     }
-                    file.Add(package.module, list);
+                    fileLists.Add(package.module, list);
                 }
                 list.RemoveAll(x => x.name == package.name);
                 list.Add(package);
             }
 
             //遍历所有自模块产生新列表
-            foreach (var packageVar in file)
+            foreach (var packageVar in fileLists)
             {
-                string val = JsonConvert.SerializeObject(packageVar.Value);
-                byte[] bytes = val.GetBytes();
+                string json = JsonConvert.SerializeObject(packageVar.Value);
+                byte[] bytes = json.GetBytes();
                 Client.File.WriterData(AppConfig.GetModuleFileListName(packageVar.Key), bytes);
-                Client.Console.WriteLine($"更新{AppConfig.GetModuleFileListName(packageVar.Key)}文件列表{val}");
+                Client.Console.WriteLine($"更新{AppConfig.GetModuleFileListName(packageVar.Key)}文件列表{json}");
             }
         }
     }
