@@ -96,11 +96,11 @@ namespace ElsaFen.Game
             }
 
             isJoint = true;
-            var obj = new Dictionary<string, string>
+            var data = new Dictionary<string, string>
             {
                 { "platform", "0" }
             };
-            Client.Web.POST(AppConfig.GetServiceAddress("webapi") + "getplatformversion", obj, (args) =>
+            Client.Web.POST(AppConfig.GetServiceAddress("webapi") + "getplatformversion", data, (args) =>
             {
                 if (!args.EnsureExecutedSuccessful())
                 {
@@ -113,10 +113,10 @@ namespace ElsaFen.Game
                     }, false);
                     return;
                 }
-                JObject r = JObject.Parse(args.result);
+                JObject response = JObject.Parse(args.result);
 
 
-                if (!r.EnsureResponseStatusCode())
+                if (!response.EnsureResponseStatusCode())
                 {
                     Client.Window.MsgBox($" Version check failed. Please try again!", () =>
                     {
@@ -129,9 +129,9 @@ namespace ElsaFen.Game
                 }
 
 
-                if (int.Parse(r["status"].ToString()) == 100)
+                if (int.Parse(response["status"].ToString()) == 100)
                 {
-                    JArray responseData = JArray.Parse(r["message"].ToString());
+                    JArray responseData = JArray.Parse(response["message"].ToString());
                     string getversion = "";
                     int getplatformid = 2;
                     string downloadaddress = "";
@@ -185,7 +185,7 @@ namespace ElsaFen.Game
                     }
                     else
                     {
-                        bek();
+                        CheckResourceUpdate();
                     }
                 }
                 else
@@ -318,7 +318,7 @@ namespace ElsaFen.Game
             }
         }
 
-        void bek()
+        void CheckResourceUpdate()
 
         {
             var loadingWin = Client.Window.GetOrOpen<LoadingWindow>();
