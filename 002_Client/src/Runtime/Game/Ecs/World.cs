@@ -35,9 +35,9 @@ namespace ElsaFen.Game
 
         public virtual void Awake()
         {
-            var tempcamera = new GameObject("Camera_" + this.GetType().Name);
+            var cameraObject = new GameObject("Camera_" + this.GetType().Name);
 
-            SetWorldMainCamera(tempcamera.AddComponent<Camera>(), true);
+            SetWorldMainCamera(cameraObject.AddComponent<Camera>(), true);
         }
 
         public virtual void Update()
@@ -144,37 +144,37 @@ namespace ElsaFen.Game
 
         public virtual void Enable()
         {
-            TransformComponent[] num = WorldExtension.GetComponents<TransformComponent>(this);
-            if (num == null)
+            TransformComponent[] components = WorldExtension.GetComponents<TransformComponent>(this);
+            if (components == null)
                 return;
 
-            if (num.Length == 0)
+            if (components.Length == 0)
                 return;
 
 
-            for (int i = 0; i < num.Length; i++)
+            for (int i = 0; i < components.Length; i++)
             {
-                if (num[i] == null) continue;
+                if (components[i] == null) continue;
 
-                num[i].gameObject.SetActive(true);
+                components[i].gameObject.SetActive(true);
             }
         }
 
         public virtual void Disable()
         {
-            TransformComponent[] num = WorldExtension.GetComponents<TransformComponent>(this);
-            if (num == null)
+            TransformComponent[] components = WorldExtension.GetComponents<TransformComponent>(this);
+            if (components == null)
                 return;
 
-            if (num.Length == 0)
+            if (components.Length == 0)
                 return;
 
 
-            for (int i = 0; i < num.Length; i++)
+            for (int i = 0; i < components.Length; i++)
             {
-                if (num[i] == null) continue;
+                if (components[i] == null) continue;
 
-                num[i].gameObject.SetActive(false);
+                components[i].gameObject.SetActive(false);
             }
 
         }
