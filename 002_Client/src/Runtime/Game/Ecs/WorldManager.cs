@@ -30,7 +30,7 @@ namespace ElsaFen.Game
             mainCamera = Camera.main;
             if(mainCamera is null)
             {
-                mainCamera = new GameObject("Main Camera").AddComponent<Camera>(); ;
+                mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
                 mainCamera.tag = "MainCamera";
             }
 
@@ -53,9 +53,9 @@ namespace ElsaFen.Game
         {
             Client.Window.Wait("Please Waiting...");
 
-            string mainNameSpaceNmae = entryName.Substring(0, entryName.LastIndexOf('.'));
+            string mainTypeName = entryName.Substring(0, entryName.LastIndexOf('.'));
             string mainMethodName = entryName.Substring(entryName.LastIndexOf('.') + 1);
-            Type startupEntry = AppDomain.CurrentDomain.GetTypeWithFullName(mainNameSpaceNmae);
+            Type startupEntry = AppDomain.CurrentDomain.GetTypeWithFullName(mainTypeName);
 
             // 创建主类实例
             var instance = Activator.CreateInstance(startupEntry);
