@@ -1204,10 +1204,10 @@ namespace ElsaFen
             /// <summary>
             /// 关闭协程
             /// </summary>
-            /// <param name="enumerator"></param>
-            public static void StopCoroutine(Coroutine enumerator)
+            /// <param name="coroutine"></param>
+            public static void StopCoroutine(Coroutine coroutine)
             {
-                UnityHandler.OnStopCoroutine(enumerator);
+                UnityHandler.OnStopCoroutine(coroutine);
             }
 
             /// <summary>

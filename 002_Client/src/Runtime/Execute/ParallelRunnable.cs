@@ -10,22 +10,22 @@ namespace ElsaFen.Execute
     public class ParallelRunnable : Runnable<object>
     {
         private Exception _ex;
-        private List<Running> untils = new List<Running>();
+        private List<Running> runnings = new List<Running>();
         private Queue<Running> finishs = new Queue<Running>();
 
         public override void Dispose()
         {
-            untils.Clear();
-            untils = null;
+            runnings.Clear();
+            runnings = null;
             finishs.Clear(); finishs = null;
             GC.SuppressFinalize(this);
         }
 
         protected override IEnumerator DoRunning()
         {
-            for (int i = 0; i < untils.Count; i++)
+            for (int i = 0; i < runnings.Count; i++)
             {
-                Client.Tools.StartCoroutine(OnStartRunnig(untils[i]));
+                Client.Tools.StartCoroutine(OnStartRunnig(runnings[i]));
             }
             yield return new WaitUntil(CheckCompleted);
             while (finishs.TryDequeue(out var running))
@@ -52,18 +52,18 @@ namespace ElsaFen.Execute
             {
                 return true;
             }
-            return untils.Find(x => x.state != RunState.Completed && x.state != RunState.Canceled) == null;
+            return runnings.Find(x => x.state != RunState.Completed && x.state != RunState.Canceled) == null;
         }
         public override Runnable<object> Execute(Func<IEnumerator> func)
         {
-            var plat = new Running(func);
-            untils.Add(plat);
+            var running = new Running(func);
+            runnings.Add(running);
             return this;
         }
         public ParallelRunnable DoFinish(Func<IEnumerator> action)
         {
-            var plat = new Running(action);
-            finishs.Enqueue(plat);
+            var running = new Running(action);
+            finishs.Enqueue(running);
             return this;
         }
     }

@@ -17,7 +17,7 @@ namespace ElsaFen.Execute
         public string name { get; set; }
         private Exception exception;
         private Queue<Running> taskList = new Queue<Running>();
-        private Coroutine enumerator;
+        private Coroutine coroutine;
 
         public Runnable()
         {
@@ -50,11 +50,11 @@ namespace ElsaFen.Execute
             taskList.Clear();
             result = default;
             exception = null;
-            if (enumerator != null)
+            if (coroutine != null)
             {
-                Client.Tools.StopCoroutine(enumerator);
+                Client.Tools.StopCoroutine(coroutine);
             }
-            enumerator = null;
+            coroutine = null;
             GC.SuppressFinalize(this);
         }
 
@@ -63,7 +63,7 @@ namespace ElsaFen.Execute
             if (state == RunState.None)
             {
                 state = RunState.Running;
-                enumerator = Client.Tools.StartCoroutine(DoRunning());
+                coroutine = Client.Tools.StartCoroutine(DoRunning());
             }
             yield return new WaitUntil(CheckCompleted);
         }
@@ -79,7 +79,7 @@ namespace ElsaFen.Execute
                 task.Dispose();
             }
             state = RunState.Completed;
-            enumerator = null;
+            coroutine = null;
             Client.Tools.Wait(0.1f, RemoveThisRunnable);
         }
 
@@ -90,8 +90,8 @@ namespace ElsaFen.Execute
 
         public virtual Runnable<T> Execute(Func<IEnumerator> func)
         {
-            Running plat = new Running(func);
-            taskList.Enqueue(plat);
+            Running running = new Running(func);
+            taskList.Enqueue(running);
             return this;
         }
 

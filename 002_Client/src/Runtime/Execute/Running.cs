@@ -9,7 +9,7 @@ namespace ElsaFen.Execute
     public class Running : IDisposable
     {
         public RunState state { get; private set; }
-        private Coroutine enumerator;
+        private Coroutine coroutine;
         private Func<IEnumerator> func;
         public Running(Func<IEnumerator> func)
         {
@@ -23,12 +23,12 @@ namespace ElsaFen.Execute
             {
                 return;
             }
-            if (enumerator == null)
+            if (coroutine == null)
             {
                 return;
             }
             state = RunState.Canceled;
-            Client.Tools.StopCoroutine(enumerator);
+            Client.Tools.StopCoroutine(coroutine);
         }
 
         public bool TryCancel()
@@ -43,16 +43,16 @@ namespace ElsaFen.Execute
                 yield break;
             }
             state = RunState.Running;
-            enumerator = Client.Tools.StartCoroutine(func());
+            coroutine = Client.Tools.StartCoroutine(func());
 
-            yield return enumerator;
+            yield return coroutine;
 
             state = RunState.Completed;
         }
 
         public void Dispose()
         {
-            enumerator = null;
+            coroutine = null;
             func = null;
         }
     }
