@@ -1132,7 +1132,7 @@ namespace ElsaFen
             /// <returns></returns>
             public static Runnable FromException(Exception ex)
             {
-                return Singleton<RunnableManager>.instance.FromCompleted(ex);
+                return Singleton<RunnableManager>.instance.FromException(ex);
             }
 
             /// <summary>

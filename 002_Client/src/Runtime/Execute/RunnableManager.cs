@@ -90,7 +90,7 @@ namespace ElsaFen.Execute
         }
 
 
-        public Runnable FromCompleted(Exception args)
+        public Runnable FromException(Exception args)
         {
             this.TryGetOrCreate<Runnable>(Guid.NewGuid().ToString(), out var result);
             Client.Tools.StartCoroutine(StartRunning());
