@@ -144,15 +144,15 @@ namespace ElsaFen
                 input.SetTextWithoutNotify(defaultvalue);
                 return view;
             }
-            InputField intField = go.GetComponent<InputField>();
-            if (intField)
+            InputField inputField = go.GetComponent<InputField>();
+            if (inputField)
             {
-                intField.onValueChanged.RemoveAllListeners();
-                intField.onValueChanged.AddListener((string args) =>
+                inputField.onValueChanged.RemoveAllListeners();
+                inputField.onValueChanged.AddListener((string args) =>
                 {
                     action(args);
                 });
-                intField.SetTextWithoutNotify(defaultvalue);
+                inputField.SetTextWithoutNotify(defaultvalue);
                 return view;
             }
             return view;
@@ -180,15 +180,15 @@ namespace ElsaFen
                 input.SetTextWithoutNotify(defaultvalue);
                 return view;
             }
-            InputField intField = go.GetComponent<InputField>();
-            if (intField)
+            InputField inputField = go.GetComponent<InputField>();
+            if (inputField)
             {
-                intField.onSubmit.RemoveAllListeners();
-                intField.onSubmit.AddListener((string args) =>
+                inputField.onSubmit.RemoveAllListeners();
+                inputField.onSubmit.AddListener((string args) =>
                 {
                     action(args);
                 });
-                intField.SetTextWithoutNotify(defaultvalue);
+                inputField.SetTextWithoutNotify(defaultvalue);
                 return view;
             }
             return view;
@@ -216,15 +216,15 @@ namespace ElsaFen
                 input.SetTextWithoutNotify(defaultvalue);
                 return view;
             }
-            InputField intField = go.GetComponent<InputField>();
-            if (intField)
+            InputField inputField = go.GetComponent<InputField>();
+            if (inputField)
             {
-                intField.onEndEdit.RemoveAllListeners();
-                intField.onEndEdit.AddListener((string args) =>
+                inputField.onEndEdit.RemoveAllListeners();
+                inputField.onEndEdit.AddListener((string args) =>
                 {
                     action(args);
                 });
-                intField.SetTextWithoutNotify(defaultvalue);
+                inputField.SetTextWithoutNotify(defaultvalue);
                 return view;
             }
             return view;
@@ -252,15 +252,15 @@ namespace ElsaFen
                 drop.SetValueWithoutNotify(value);
                 return view;
             }
-            Dropdown d = go.GetComponent<Dropdown>();
-            if (d)
+            Dropdown dropdown = go.GetComponent<Dropdown>();
+            if (dropdown)
             {
-                d.onValueChanged.RemoveAllListeners();
-                d.onValueChanged.AddListener((int args) =>
+                dropdown.onValueChanged.RemoveAllListeners();
+                dropdown.onValueChanged.AddListener((int args) =>
                 {
                     action(args);
                 });
-                d.SetValueWithoutNotify(value);
+                dropdown.SetValueWithoutNotify(value);
                 return view;
             }
             return view;
@@ -307,10 +307,10 @@ namespace ElsaFen
                 text.text = value?.ToString();
                 return view;
             }
-            Text intext = gameObject.GetComponent<Text>();
-            if (intext)
+            Text uiText = gameObject.GetComponent<Text>();
+            if (uiText)
             {
-                intext.text = value?.ToString();
+                uiText.text = value?.ToString();
                 return view;
             }
             return view;
@@ -333,10 +333,10 @@ namespace ElsaFen
                 text.text = value?.ToString();
                 return view;
             }
-            Text intext = go.GetComponent<Text>();
-            if (intext)
+            Text uiText = go.GetComponent<Text>();
+            if (uiText)
             {
-                intext.text = value?.ToString();
+                uiText.text = value?.ToString();
             }
             return view;
         }

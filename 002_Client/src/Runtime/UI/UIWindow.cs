@@ -33,11 +33,11 @@ namespace ElsaFen
         public virtual void Awake(params object[] paramsList)
         {
             RectTransform[] transforms = gameObject.GetComponentsInChildren<RectTransform>(true);
-            for (int a = 0; a < transforms.Length; a++)
+            for (int i = 0; i < transforms.Length; i++)
             {
-                if (!cache.ContainsKey(transforms[a].name))
+                if (!cache.ContainsKey(transforms[i].name))
                 {
-                    cache.Add(transforms[a].name, transforms[a].gameObject);
+                    cache.Add(transforms[i].name, transforms[i].gameObject);
                 }
             }
         }
@@ -92,10 +92,10 @@ namespace ElsaFen
 
         internal UIListView GetListView(string name)
         {
-            UIListView invariate;
-            if (viewLists.TryGetValue(name, out invariate))
+            UIListView listView;
+            if (viewLists.TryGetValue(name, out listView))
             {
-                return invariate;
+                return listView;
             }
             return null;
         }
