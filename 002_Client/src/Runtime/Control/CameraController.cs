@@ -41,16 +41,16 @@ namespace ElsaFen
             windowsCamera.SetControllerType(type);
         }
 
-        internal void Hide(ControllerState pen)
+        internal void Hide(ControllerState type)
         {
             if (windowsCamera == null) return;
-            windowsCamera.SetActived(pen, false);
+            windowsCamera.SetActived(type, false);
         }
 
-        internal void Show(ControllerState pen)
+        internal void Show(ControllerState type)
         {
             if (windowsCamera == null) return;
-            windowsCamera.SetActived(pen, true);
+            windowsCamera.SetActived(type, true);
         }
     }
 
@@ -136,16 +136,16 @@ namespace ElsaFen
 
             if (type == ControllerState.Move)
             {
-                HandleInputType0();
+                HandleMove();
             }
             else if (type == ControllerState.Rotate)
             {
-                HandleInputType1();
+                HandleRotate();
 
             }
             else if (type == ControllerState.Scale)
             {
-                HandleInputType2();
+                HandleScale();
             }
         }
 
@@ -160,19 +160,19 @@ namespace ElsaFen
 
         }
 
-        void HandleInputType0()
+        void HandleMove()
         {
             mainCamera.transform.position -= GetAxisValue("Mouse X") * Time.timeScale * movementSpeed * mainCamera.transform.right;
             mainCamera.transform.position -= GetAxisValue("Mouse Y") * Time.timeScale * movementSpeed * mainCamera.transform.up;
 
         }
 
-        void HandleInputType1()
+        void HandleRotate()
         {
             Vector2 direction = new Vector2(GetAxisValue("Mouse X"), GetAxisValue("Mouse Y")) * Time.timeScale * rotateSpeed;
             mouseLeapPose = Vector2.Lerp(mouseLeapPose, direction, 9 * Time.timeScale);
-            var target = this.target != null ? this.target.transform.position : zeroVector;
-            mainCamera.transform.RotateAround(target, upVector, mouseLeapPose.x);
+            var targetPosition = this.target != null ? this.target.transform.position : zeroVector;
+            mainCamera.transform.RotateAround(targetPosition, upVector, mouseLeapPose.x);
 
             this.nowCamEulerX -= mouseLeapPose.y * rotateSpeed;
             if (this.nowCamEulerX > this.maxAngle || this.nowCamEulerX < this.minAngle)
@@ -185,11 +185,11 @@ namespace ElsaFen
             {
                 if (Mathf.Abs(-mouseLeapPose.y * rotateSpeed) < 0.02f) return;
 
-                Camera.main.transform.RotateAround(target, Camera.main.transform.right, -mouseLeapPose.y * rotateSpeed);
+                Camera.main.transform.RotateAround(targetPosition, Camera.main.transform.right, -mouseLeapPose.y * rotateSpeed);
             }
         }
 
-        void HandleInputType2()
+        void HandleScale()
         {
             float deltaFov = GetAxisValue("Mouse Y") != 0 ? GetAxisValue("Mouse Y") * zoomSpeed : GetAxisValue("Mouse X") * zoomSpeed;
             float targetFov = Mathf.Clamp(mainCamera.fieldOfView - deltaFov, minFieldOfView, maxFieldOfView);
