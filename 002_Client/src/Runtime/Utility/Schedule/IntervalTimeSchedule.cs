@@ -11,14 +11,14 @@ namespace ElsaFen
             private set;
         }
 
-        private float time;
+        private float lastCheckTime;
         private float interval;
         private Action callback;
         private ScheduleCancelToken cancelToken;
 
         public IntervalTimeSchedule(ScheduleCancelToken cancelToken, float time, Action action)
         {
-            this.time = Time.realtimeSinceStartup;
+            this.lastCheckTime = Time.realtimeSinceStartup;
             cancelToken.Register(CancelSchedule);
             this.cancelToken = cancelToken;
             this.callback = action;
@@ -33,15 +33,15 @@ namespace ElsaFen
         public void Execute()
         {
             if (isCompletion) return;
-            if (Time.realtimeSinceStartup - time < this.interval) return;
-            time = Time.realtimeSinceStartup;
+            if (Time.realtimeSinceStartup - lastCheckTime < this.interval) return;
+            lastCheckTime = Time.realtimeSinceStartup;
             callback?.Invoke();
         }
         public void Dispose()
         {
             cancelToken = null;
             callback = null;
-            time = 0;
+            lastCheckTime = 0;
             interval = 0;
 
         }
@@ -49,7 +49,7 @@ namespace ElsaFen
         public void Restart()
         {
             this.isCompletion = false;
-            this.time = Time.realtimeSinceStartup;
+            this.lastCheckTime = Time.realtimeSinceStartup;
             cancelToken.Restart();
         }
     }
