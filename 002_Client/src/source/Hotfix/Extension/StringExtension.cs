@@ -34,20 +34,20 @@ namespace ElsaFen
         /// <returns></returns>
         public static bool EnsureResponseStatusCode(this JObject data, Action<int> action = null)
         {
-            if (((JToken)data["status"]).ToString() != "100")
+            if (data["status"].ToString() != "100")
             {
-                if (data.ContainsKey("code") && ((JToken)data).Value<int>("code") != 0)
+                if (data.ContainsKey("code") && data.Value<int>("code") != 0)
                 {
-                    Debug.LogError(((JToken)data).Value<int>("code"));
+                    Debug.LogError(data.Value<int>("code"));
                     if (action != null)
                     {
-                        action(((JToken)data).Value<int>("code"));
+                        action(data.Value<int>("code"));
                     }
 
                     return false;
                 }
 
-                Window.Toast(((JToken)data)["message"].ToString());
+                Window.Toast(data["message"].ToString());
                 return false;
             }
 
@@ -108,7 +108,7 @@ namespace ElsaFen
             }
         }
 
-        private static int rep = 0;
+        private static int callCount = 0;
 
         /// <summary>
         ///  产生一个指定长度(codeCount)的随机字母和数字混合字符串，用于生成验证码
@@ -118,20 +118,20 @@ namespace ElsaFen
         public static string GenerateCheckCode(int codeCount)
         {
             string str = string.Empty;
-            long num2 = DateTime.Now.Ticks + rep;
-            rep++;
-            System.Random random = new System.Random(((int)(((ulong)num2) & 0xffffffffL)) | ((int)(num2 >> rep)));
+            long ticks = DateTime.Now.Ticks + callCount;
+            callCount++;
+            System.Random random = new System.Random(((int)(((ulong)ticks) & 0xffffffffL)) | ((int)(ticks >> callCount)));
             for (int i = 0; i < codeCount; i++)
             {
                 char ch;
-                int num = random.Next();
-                if ((num % 2) == 0)
+                int next = random.Next();
+                if ((next % 2) == 0)
                 {
-                    ch = (char)(0x30 + ((ushort)((num / 2) % 10))); // 奇偶只决定数字或字母
+                    ch = (char)(0x30 + ((next / 2) % 10)); // 奇偶只决定数字或字母
                 }
                 else
                 {
-                    ch = (char)(0x41 + ((ushort)((num / 2) % 0x1a)));
+                    ch = (char)(0x41 + ((next / 2) % 0x1a));
                 }
                 str = str + ch.ToString();
             }
@@ -216,13 +216,13 @@ namespace ElsaFen
             using (SHA256 sha256 = SHA256.Create())
             {
                 byte[] bytes = sha256.ComputeHash(Encoding.UTF8.GetBytes(value));
-                string marker = string.Empty;
-                foreach (var chars in bytes)
+                string hex = string.Empty;
+                foreach (var hashByte in bytes)
                 {
-                    marker += $"{chars:x2}";
+                    hex += $"{hashByte:x2}";
                 }
-                Client.Console.WriteLine($"org:{value} sha256:{marker}");
-                return marker;
+                Client.Console.WriteLine($"org:{value} sha256:{hex}");
+                return hex;
             }
         }
         /// <summary>
