@@ -132,8 +132,7 @@ namespace ElsaFen
             {
                 throw new NullReferenceException("没有找到已经启用的资源地址");
             }
-            var response = $"{selectUrl.address}/{GetPlatformName().ToLower()}/{fileName}";
-            return response;
+            return $"{selectUrl.address}/{GetPlatformName().ToLower()}/{fileName}";
         }
 
         public static string GetLocalFilePath(string fileName)

@@ -456,10 +456,10 @@ namespace ElsaFen
             {
                 return;
             }
-            var childs = gameObject.GetComponentsInChildren<MeshCollider>();
-            foreach (var child in childs)
+            var colliders = gameObject.GetComponentsInChildren<MeshCollider>();
+            foreach (var collider in colliders)
             {
-                GameObject.DestroyImmediate(child);
+                GameObject.DestroyImmediate(collider);
             }
         }
 
@@ -636,8 +636,8 @@ namespace ElsaFen
         private static Bounds CalculateBounds(GameObject go)
         {
             Bounds bounds = new Bounds(go.transform.position, Vector3.zero);
-            var children = go.GetComponentsInChildren(typeof(Renderer));
-            foreach (Renderer renderer in children)
+            var renderers = go.GetComponentsInChildren(typeof(Renderer));
+            foreach (Renderer renderer in renderers)
             {
                 bounds.Encapsulate(renderer.bounds);
             }
