@@ -117,10 +117,10 @@ namespace ElsaFen.Transport.UDP
                 client.BeginReceive(Received, client);
 
                 //KCP消息接收处理线程
-                Thread t = new Thread(run);
-                t.IsBackground = true;
+                Thread thread = new Thread(run);
+                thread.IsBackground = true;
                 running = true;
-                t.Start(); //开启线程
+                thread.Start(); //开启线程
 
                 Tools.RunningInMainThread(() =>
                 {
@@ -210,10 +210,10 @@ namespace ElsaFen.Transport.UDP
 
         private void Received(IAsyncResult ar)
         {
-            UdpClient u = (UdpClient) ar.AsyncState;
+            UdpClient udpClient = (UdpClient) ar.AsyncState;
             try
             {
-                var buff = u.EndReceive(ar, ref curAddr);
+                var buff = udpClient.EndReceive(ar, ref curAddr);
 
                 lock (LOCK)
                 {
@@ -222,7 +222,7 @@ namespace ElsaFen.Transport.UDP
                     lastTime = DateTime.Now;
                 }
 
-                u.BeginReceive(Received, ar.AsyncState);
+                udpClient.BeginReceive(Received, ar.AsyncState);
             }
             catch (Exception e)
             {
@@ -239,7 +239,7 @@ namespace ElsaFen.Transport.UDP
                 });
                 try
                 {
-                    u.BeginReceive(Received, ar.AsyncState); // 继续接收(如对端拒绝的ICMP之后)
+                    udpClient.BeginReceive(Received, ar.AsyncState); // 继续接收(如对端拒绝的ICMP之后)
                 }
                 catch (ObjectDisposedException) // 已关闭
                 {
@@ -288,10 +288,10 @@ namespace ElsaFen.Transport.UDP
                 {
                     Tools.RunningInMainThread(() =>
                     {
-                        var v = serialized.Deserialized(buf);
+                        var message = serialized.Deserialized(buf);
                         for (int i = 0; i < networkOutput.Count; i++)
                         {
-                            networkOutput[i].HandleReceive(this, v);
+                            networkOutput[i].HandleReceive(this, message);
                         }
                     });
                 }
@@ -301,8 +301,8 @@ namespace ElsaFen.Transport.UDP
             {
                 while (sendList.Count > 0)
                 {
-                    var m = sendList.First.Value;
-                    kcp.Send(m);
+                    var content = sendList.First.Value;
+                    kcp.Send(content);
                     sendList.RemoveFirst();
                 }
             }

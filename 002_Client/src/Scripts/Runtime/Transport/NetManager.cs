@@ -81,16 +81,16 @@ namespace ElsaFen.Transport
 
         internal async Task CloseConnect(string name)
         {
-            if (!channels.TryGetValue(name, out var connect)) return;
-            await connect.Close();
+            if (!channels.TryGetValue(name, out var channel)) return;
+            await channel.Close();
             channels.Remove(name);
         }
 
         public IChannel GetChannel(string name)
         {
-            if (channels.TryGetValue(name, out var connect))
+            if (channels.TryGetValue(name, out var channel))
             {
-                return connect;
+                return channel;
             }
 
             return null;
