@@ -19,20 +19,20 @@ namespace ElsaFen.Transport
 
         private string fileName;
         private string remotePath;
-        private UploadConfig address;
+        private UploadConfig config;
         private OssClient oss;
 
         public UploadHandle(string path, UploadConfig config)
         {
             filePath = path;
-            address = config;
+            this.config = config;
             fileName = Path.GetFileName(filePath);
             remotePath = AppConfig.GetPlatformName().ToLower() + "/" + fileName;
-            if (address.service == Service.OSS)
+            if (config.service == Service.OSS)
             {
                 var conf = new Aliyun.OSS.Common.ClientConfiguration();
                 conf.ConnectionTimeout = 10000;
-                oss = new OssClient(address.url, address.pid, address.sid, conf);
+                oss = new OssClient(config.url, config.pid, config.sid, conf);
             }
         }
 
@@ -52,12 +52,12 @@ namespace ElsaFen.Transport
             reCount++;
             fileData = File.ReadAllBytes(filePath);
             md5 = fileData.GetMd5();
-            switch (address.service)
+            switch (config.service)
             {
                 case Service.OSS:
                     try
                     {
-                        var result = oss.PutObject(address.name, remotePath, File.OpenRead(filePath));
+                        var result = oss.PutObject(config.name, remotePath, File.OpenRead(filePath));
                         Client.Console.WriteLineFormat("Put object:{0} succeeded", result.ETag);
                         progres = 1;
                         ChangeState(UploadState.Successfuly);
@@ -76,7 +76,7 @@ namespace ElsaFen.Transport
                     }
 
                     break;
-                case default(Service):
+                case Service.Default:
                     yield return RequestDeleteFile();
                     break;
             }
@@ -84,7 +84,7 @@ namespace ElsaFen.Transport
 
         private IEnumerator RequestDeleteFile()
         {
-            using var request = UploadApi.RequestDelete(address, md5, remotePath);
+            using var request = UploadApi.RequestDelete(config, md5, remotePath);
             yield return request.SendWebRequest();
             if (!EnsureWebRequestState(request))
             {
@@ -98,7 +98,7 @@ namespace ElsaFen.Transport
 
         private IEnumerator OnRequestCreateFile()
         {
-            using var request = UploadApi.RequestCreate(address, remotePath, md5, fileData.Length);
+            using var request = UploadApi.RequestCreate(config, remotePath, md5, fileData.Length);
             yield return request.SendWebRequest();
             if (!EnsureWebRequestState(request))
             {
@@ -137,7 +137,7 @@ namespace ElsaFen.Transport
 
         private IEnumerator RequestDoneUpload()
         {
-            using var request = UploadApi.RequestDone(address, remotePath);
+            using var request = UploadApi.RequestDone(config, remotePath);
             yield return request.SendWebRequest();
             if (!EnsureWebRequestState(request))
             {

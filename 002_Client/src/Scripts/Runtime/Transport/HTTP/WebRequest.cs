@@ -34,11 +34,11 @@ namespace ElsaFen.Transport
         public Runnable<string> OnStart()
         {
             Client.Running.TryGetOrCreate($"[WEB {method}]{url} {Guid.NewGuid()}", out runnable);
-            runnable.Execute(Runnable);
+            runnable.Execute(SendRequest);
             return runnable;
         }
 
-        private IEnumerator Runnable()
+        private IEnumerator SendRequest()
         {
             using var request = method switch
             {
@@ -147,10 +147,10 @@ namespace ElsaFen.Transport
                 return executedBuilder;
             }
 
-            executedBuilder.Execute(Runnable);
+            executedBuilder.Execute(Download);
             return executedBuilder;
 
-            IEnumerator Runnable()
+            IEnumerator Download()
             {
                 using var request = UnityWebRequest.Get(url);
                 yield return request.SendWebRequest();
