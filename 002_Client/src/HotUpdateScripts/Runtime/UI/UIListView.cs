@@ -80,14 +80,14 @@ namespace ElsaFen
                 item.Enable();
                 return item;
             }
-            GameObject tempObj = GameObject.Instantiate(template) as GameObject;
-            tempObj.name = this.template.name;
-            tempObj.AsChildOf(this.template.transform.parent.gameObject);
-            RectTransform tempTransform = tempObj.GetComponent<RectTransform>();
-            tempTransform.localPosition = Vector3.zero;
-            tempTransform.localRotation = Quaternion.identity;
-            tempTransform.localScale = Vector3.one;
-            items.Add(key, item = new UIListViewItem(tempObj));
+            GameObject itemObject = GameObject.Instantiate(template);
+            itemObject.name = this.template.name;
+            itemObject.AsChildOf(this.template.transform.parent.gameObject);
+            RectTransform itemTransform = itemObject.GetComponent<RectTransform>();
+            itemTransform.localPosition = Vector3.zero;
+            itemTransform.localRotation = Quaternion.identity;
+            itemTransform.localScale = Vector3.one;
+            items.Add(key, item = new UIListViewItem(itemObject));
             sortList.Add(key);
             item.Init(data);
             item.Enable();

@@ -8,17 +8,17 @@ namespace ElsaFen.UI
     [UIOptions("Resources/Wait", UIOptions.UIDepth.Waiting)]
     internal class Wait : UIWindow
     {
-        Coroutine enumerator;
+        Coroutine waitCoroutine;
         public void SetWait(string msg,float timeout,System.Action action)
         {
 
             if (timeout > 0)
             {
-                enumerator = Client.Tools.StartCoroutine(IEnumerator());
+                waitCoroutine = Client.Tools.StartCoroutine(WaitTimeout());
             }
             this.SetText("Text (TMP)", msg);
 
-           IEnumerator IEnumerator()
+           IEnumerator WaitTimeout()
             {
 
                 yield return new WaitForSeconds(timeout);
@@ -30,20 +30,20 @@ namespace ElsaFen.UI
         public override void Disable()
         {
             base.Disable();
-            if (enumerator != null)
+            if (waitCoroutine != null)
             {
-                Client.Tools.StopCoroutine(enumerator);
+                Client.Tools.StopCoroutine(waitCoroutine);
             }
-            enumerator = null;
+            waitCoroutine = null;
         }
         public override void Dispose()
         {
             base.Dispose();
-            if (enumerator != null)
+            if (waitCoroutine != null)
             {
-                Client.Tools.StopCoroutine(enumerator);
+                Client.Tools.StopCoroutine(waitCoroutine);
             }
-            enumerator = null;
+            waitCoroutine = null;
         }
     }
 }

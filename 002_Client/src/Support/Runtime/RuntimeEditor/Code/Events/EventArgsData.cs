@@ -34,14 +34,14 @@ namespace ElsaFen.Event
 
         public static T Create(params object[] dataList)
         {
-            var key = Activator.CreateInstance<T>();
+            var args = Activator.CreateInstance<T>();
             if (dataList == null ||dataList .Length==0)
             {
-                return key;
+                return args;
             }
 
-            key.Initialize(dataList);  //传递数据
-            return key;
+            args.Initialize(dataList);  //传递数据
+            return args;
         }
     }
 }
