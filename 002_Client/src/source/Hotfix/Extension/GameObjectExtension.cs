@@ -390,8 +390,8 @@ namespace ElsaFen
         /// 替换着色器，解决某些移动设备不兼容Shader导致渲染失败
         /// </summary>
         /// <param name="gameObject"></param>
-        /// <param name="fail">失败的情况下替换的shader</param>
-        public static void ResetMaterialShader(this GameObject gameObject, string fail = "Unlit/Texture")
+        /// <param name="fallbackShader">失败的情况下替换的shader</param>
+        public static void ResetMaterialShader(this GameObject gameObject, string fallbackShader = "Unlit/Texture")
         {
             var renderers = gameObject.GetComponentsInChildren<Renderer>();
             if (renderers == null)
@@ -405,7 +405,7 @@ namespace ElsaFen
                 Shader target = Shader.Find(renderers[i].sharedMaterial.shader.name);
                 if (target == null)
                 {
-                    target = Shader.Find(fail);
+                    target = Shader.Find(fallbackShader);
                 }
 
                 renderers[i].sharedMaterial.shader = target;
