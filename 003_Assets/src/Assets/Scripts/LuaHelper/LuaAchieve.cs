@@ -40,20 +40,20 @@ public class LuaAchieve
 
         for (int i = 0; i < Config.t_achieve_types[30].Count; i++)
         {
-            t_achievement dic = Config.t_achieve_types[30][i];
-            if (self.get_achieve_num(dic.id) >= dic.target_num && IsFirstComplete(dic.id))
+            t_achievement achieve = Config.t_achieve_types[30][i];
+            if (self.get_achieve_num(achieve.id) >= achieve.target_num && IsFirstComplete(achieve.id))
             {
-                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(dic.id, true);
-                completeAchieve.Add(dic.id);
+                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(achieve.id, true);
+                completeAchieve.Add(achieve.id);
             }
         }
         for (int i = 0; i < Config.t_achieve_types[130].Count; i++)
         {
-            t_achievement dic = Config.t_achieve_types[130][i];
-            if (self.get_achieve_num(dic.id) >= dic.target_num && IsFirstComplete(dic.id))
+            t_achievement achieve = Config.t_achieve_types[130][i];
+            if (self.get_achieve_num(achieve.id) >= achieve.target_num && IsFirstComplete(achieve.id))
             {
-                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(dic.id, true);
-                completeAchieve.Add(dic.id);
+                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(achieve.id, true);
+                completeAchieve.Add(achieve.id);
             }
         }
 
@@ -67,19 +67,19 @@ public class LuaAchieve
             return;
         }
         
-        for (int i = 0; i < Config.t_achieve_types[1].Count; i++)
+        for (int i = 0; i < Config.t_achieve_types[(int)AchieveType.eTYPE_ROLE_NUM].Count; i++)
         {
-            t_achievement dic = Config.t_achieve_types[1][i];
+            t_achievement achieve = Config.t_achieve_types[(int)AchieveType.eTYPE_ROLE_NUM][i];
             int roleAmount = 0;
             for (int j = 0; j < self.roles.Count; j++)
             {
                 bool add = true;
                 t_role role = Config.get_t_role(self.roles[j].template_id);
-                if (dic.param1 != 2 && dic.param1 != role.sex)
+                if (achieve.param1 != 2 && achieve.param1 != role.sex)
                 {
                     add = false;
                 }
-                if (dic.param2 != 0 && dic.param2 != role.color)
+                if (achieve.param2 != 0 && achieve.param2 != role.color)
                 {
                     add = false;
                 }
@@ -89,10 +89,10 @@ public class LuaAchieve
                 }
             }
             
-            if (roleAmount >= dic.target_num && IsFirstComplete(dic.id))
+            if (roleAmount >= achieve.target_num && IsFirstComplete(achieve.id))
             {
-                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(dic.id, delay);
-                completeAchieve.Add(dic.id);
+                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(achieve.id, delay);
+                completeAchieve.Add(achieve.id);
             }
         }
         
@@ -105,13 +105,13 @@ public class LuaAchieve
             return;
         }
         
-        for (int i = 0; i < Config.t_achieve_types[2].Count; i++)
+        for (int i = 0; i < Config.t_achieve_types[(int)AchieveType.eTYPE_ACCOUNT_LEVEL].Count; i++)
         {
-            t_achievement dic = Config.t_achieve_types[2][i];
-            if (self.player.level >= dic.target_num && IsFirstComplete(dic.id))
+            t_achievement achieve = Config.t_achieve_types[(int)AchieveType.eTYPE_ACCOUNT_LEVEL][i];
+            if (self.player.level >= achieve.target_num && IsFirstComplete(achieve.id))
             {
-                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(dic.id, false);
-                completeAchieve.Add(dic.id);
+                SHOOTER.AchieveAnimation.Instance.AddHallAchieve(achieve.id, false);
+                completeAchieve.Add(achieve.id);
             }
         }
     }
@@ -122,16 +122,16 @@ public class LuaAchieve
         {
             return;
         }
-        for (int i = 0; i < Config.t_achieve_types[3].Count; i++)
+        for (int i = 0; i < Config.t_achieve_types[(int)AchieveType.eTYPE_ROLE_STAR].Count; i++)
         {
-            t_achievement dic = Config.t_achieve_types[3][i];
-            int role_id = dic.param1;
+            t_achievement achieve = Config.t_achieve_types[(int)AchieveType.eTYPE_ROLE_STAR][i];
+            int role_id = achieve.param1;
             for (int j = 0; j < self.roles.Count; j++)
             {
-                if (role_id == self.roles[j].template_id && dic.target_num <= self.roles[j].level && IsFirstComplete(dic.id))
+                if (role_id == self.roles[j].template_id && achieve.target_num <= self.roles[j].level && IsFirstComplete(achieve.id))
                 {
-                    SHOOTER.AchieveAnimation.Instance.AddHallAchieve(dic.id, false);
-                    completeAchieve.Add(dic.id);
+                    SHOOTER.AchieveAnimation.Instance.AddHallAchieve(achieve.id, false);
+                    completeAchieve.Add(achieve.id);
                     break;
                 }
             }
@@ -140,23 +140,23 @@ public class LuaAchieve
 
     public static void PushCompleteInfoToClient()
     {
-        ArrayList CompleteID = new ArrayList();
+        ArrayList completeIds = new ArrayList();
         for (int i = 0; i < completeAchieve.Count; i++)
         {
-            CompleteID.Add(completeAchieve[i]);
+            completeIds.Add(completeAchieve[i]);
         }
     }
 
     public static void LoadFromClient(ArrayList arrList)
     {
-        Dictionary<int, bool> tmp = new Dictionary<int, bool>();
+        Dictionary<int, bool> completed = new Dictionary<int, bool>();
         for (int i = 0; i < completeAchieve.Count; i++)
         {
-            tmp[completeAchieve[i]] = true;
+            completed[completeAchieve[i]] = true;
         }
         for (int i = 0; i < arrList.Count; i++)
         {
-            if (!tmp.ContainsKey((int)arrList[i]))
+            if (!completed.ContainsKey((int)arrList[i]))
             {
                 completeAchieve.Add((int)arrList[i]);
             }
