@@ -18,50 +18,50 @@ public class State : Singleton<State>
     /// <summary>
     /// 切换游戏状态.
     /// </summary>
-    /// <param name="state_1">游戏状态</param>
-    public static void ChangeState(GameState state_1, Action action = null)
+    /// <param name="state">游戏状态</param>
+    public static void ChangeState(GameState state, Action action = null)
     {
-        Debug.LogError("ChangeState" + (int)state_1);
+        Debug.LogError("ChangeState" + (int)state);
         LeaveState(cur_state, action);
-        cur_state = state_1;
+        cur_state = state;
         EnterState(cur_state, action);
     }
 
-    public static void EnterState(GameState state_1, Action action)
+    public static void EnterState(GameState state, Action action)
     {
-        Debug.LogError("state_1:"+state_1);
-        if (state_1 == GameState.ss_login)
+        Debug.LogError("state_1:"+state);
+        if (state == GameState.ss_login)
         {
             GUIRoot.ShowGUI<SHOOTER.StartPanel>("StartPanel");
 
             LuaHelper.GetSoundManager().play_mus("hall");
         }
-        else if (state_1 == GameState.ss_hall)
+        else if (state == GameState.ss_hall)
         {
             GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,"hall"});
            
             LuaHelper.GetMapManager().LoadScene("sf_start",(LoadEnd));
         }
-        else if (state_1 == GameState.ss_battle)
+        else if (state == GameState.ss_battle)
         {
             LuaHelper.GetMapManager().LoadScene("sf_fight001",(LoadEnd));
-            string ndsd = "fight_00" + UnityEngine.Random.Range(1, 2);
+            string music = "fight_00" + UnityEngine.Random.Range(1, 2);
 
-            GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,ndsd});
+            GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,music});
         }
-        else if (state_1 == GameState.ss_ofbattle)
+        else if (state == GameState.ss_ofbattle)
         {
             LuaHelper.GetMapManager().LoadScene("sf_fight001",(LoadEnd));
-            string ndsd = "fight_00" + UnityEngine.Random.Range(1, 2);
+            string music = "fight_00" + UnityEngine.Random.Range(1, 2);
 
-            GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,ndsd});
+            GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,music});
         }
-        else if(state_1 == GameState.ss_newplayerguide)
+        else if(state == GameState.ss_newplayerguide)
         {
             LuaHelper.GetMapManager().LoadScene("sf_fight001",(LoadEnd));
-            string ndsd = "fight_00" + UnityEngine.Random.Range(1, 2);
+            string music = "fight_00" + UnityEngine.Random.Range(1, 2);
 
-            GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,ndsd});
+            GUIRoot.ShowGUI<SHOOTER.LoadPanel>("LoadPanel",new object[]{false,music});
         }
 
     }
@@ -102,7 +102,7 @@ public class State : Singleton<State>
         {
             
             LuaHelper.GetMapManager().SetInitCam(0f, 0.6f, 3f, -5f, 180f, 0f, 1);
-           SHOOTER.LoadPanel.Instance.close(new Action(LoadEndHall));
+           SHOOTER.LoadPanel.Instance.close(LoadEndHall);
 
         }
         else if (cur_state == GameState.ss_battle)
