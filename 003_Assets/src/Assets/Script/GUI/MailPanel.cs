@@ -43,15 +43,15 @@ namespace SHOOTER
 			Transform del_all_btn = transform.Find("mail_panel/del_all_btn");
 			Transform get_btn = detail_panel_.Find("get_btn");
 			Transform del_btn = detail_panel_.Find("del_btn");
-			lua_script_.AddButtonEvent(get_all_btn.gameObject,"click",(System.Action<GameObject>)Click);
-			lua_script_.AddButtonEvent(get_btn.gameObject,"click",(System.Action<GameObject>)Click);
-			lua_script_.AddButtonEvent(del_all_btn.gameObject,"click",(System.Action<GameObject>)Click);
-			lua_script_.AddButtonEvent(del_btn.gameObject,"click",(System.Action<GameObject>)Click);
+			lua_script_.AddButtonEvent(get_all_btn.gameObject,"click",Click);
+			lua_script_.AddButtonEvent(get_btn.gameObject,"click",Click);
+			lua_script_.AddButtonEvent(del_all_btn.gameObject,"click",Click);
+			lua_script_.AddButtonEvent(del_btn.gameObject,"click",Click);
 
-			lua_script_.AddButtonEvent(mail_view_.gameObject,"onDragFinished",(System.Action<GameObject>)(obj => OnDragFinished()));
+			lua_script_.AddButtonEvent(mail_view_.gameObject,"onDragFinished",obj => OnDragFinished());
 			detail_panel_.gameObject.SetActive(false);
 			empty_panel_.gameObject.SetActive(false);
-			LuaHelper.GetTimerManager().AddRepeatTimer("MailPanel",Refresh,(float)(60),60);
+			LuaHelper.GetTimerManager().AddRepeatTimer("MailPanel",Refresh,60,60);
 			RegisterMessage();
 			InitMailList();
 		}
@@ -187,12 +187,12 @@ namespace SHOOTER
 					}
 					pick_tip.gameObject.SetActive(false);
 				}
-				mail.transform.parent = (mail_content_);
-				mail.transform.localScale = (Vector3.one);
-				mail.name = ((string)(post.guid.ToString()));
+				mail.transform.parent = mail_content_;
+				mail.transform.localScale = Vector3.one;
+				mail.name = post.guid.ToString();
 				title.text = post.title;
 				time.text = TimeUtil.get_time_show(post.send_date.ToString());
-				lua_script_.AddButtonEvent(mail,"click",(System.Action<GameObject>)SelectMail);
+				lua_script_.AddButtonEvent(mail,"click",SelectMail);
 				mail.gameObject.SetActive(true);
 				mail_pos_ ++;
 			}
@@ -217,32 +217,32 @@ namespace SHOOTER
 			if (post.is_read == 0)
 			{
 				cmsg_post_read cmsg = new cmsg_post_read();
-				cmsg.post_guid = (mail_select_id_);
-                GameTcp.Send<cmsg_post_read>(opclient_t.CMSG_POST_READ,cmsg,new List<int>{40419},"",null);
+				cmsg.post_guid = mail_select_id_;
+                GameTcp.Send<cmsg_post_read>(opclient_t.CMSG_POST_READ,cmsg,new List<int>{(int)opclient_t.SMSG_POST_READ},"",null);
 			}
 			int reward_count = 0;
 			for (int i = 0;i < post.type.Count;i++)
 			{
-				tdic_reward data = Config.get_t_reward((int)post.type[i],(int)post.value1[i]);
+				tdic_reward data = Config.get_t_reward(post.type[i],post.value1[i]);
 				if (data != null)
 				{
 					GameObject icon = null;
 					if (reward_count < rewardListObj.Count)
 					{
-					    icon = IconPanel.Instance.GetIcon(rewardListObj[reward_count],"reward_res",null,data.icon,data.color,(int)post.value2[i]);
+					    icon = IconPanel.Instance.GetIcon(rewardListObj[reward_count],"reward_res",null,data.icon,data.color,post.value2[i]);
 					}
 					else
 					{
-						icon = IconPanel.Instance.GetIcon("reward_res",null,data.icon,data.color,(int)post.value2[i]);
+						icon = IconPanel.Instance.GetIcon("reward_res",null,data.icon,data.color,post.value2[i]);
 						rewardListObj.Add(icon);
 					}
 					reward_count ++;
                     if(icon.transform.Find("icon"))
-                        icon.transform.Find("icon").name = ((string)(post.type[i].ToString() + "+" + data.id.ToString()));
+                        icon.transform.Find("icon").name = post.type[i].ToString() + "+" + data.id.ToString();
                     else
-                        icon.transform.GetChild(0).name = ((string)(post.type[i].ToString() + "+" + data.id.ToString()));
-					icon.transform.parent = (reward_root_);
-					icon.transform.localScale = (Vector3.one);
+                        icon.transform.GetChild(0).name = post.type[i].ToString() + "+" + data.id.ToString();
+					icon.transform.parent = reward_root_;
+					icon.transform.localScale = Vector3.one;
 					if (post.is_pick == 1)
 					{
 						icon.transform.Find("mask").gameObject.SetActive(true);
@@ -304,7 +304,7 @@ namespace SHOOTER
 		{
 			if (mail_list_.Count > 0)
 			{
-                GameTcp.Send(opclient_t.CMSG_POST_GET_ALL,new List<int>{40422},"",null);
+                GameTcp.Send(opclient_t.CMSG_POST_GET_ALL,new List<int>{(int)opclient_t.SMSG_POST_GET_ALL},"",null);
 			}
 			else
 			{
@@ -317,7 +317,7 @@ namespace SHOOTER
 		{
 			if (mail_list_.Count > 0)
 			{
-                GameTcp.Send(opclient_t.CMSG_POST_DELETE_ALL,new List<int>{40423},"",null);
+                GameTcp.Send(opclient_t.CMSG_POST_DELETE_ALL,new List<int>{(int)opclient_t.SMSG_POST_DELETE_ALL},"",null);
 			}
 			else
 			{
@@ -332,8 +332,8 @@ namespace SHOOTER
 			if (data != null)
 			{
 				cmsg_post_get cmsg = new cmsg_post_get();
-				cmsg.post_guid = (mail_select_id_);
-                GameTcp.Send<cmsg_post_get>(opclient_t.CMSG_POST_GET,cmsg,new List<int>{40420},"",null);
+				cmsg.post_guid = mail_select_id_;
+                GameTcp.Send<cmsg_post_get>(opclient_t.CMSG_POST_GET,cmsg,new List<int>{(int)opclient_t.SMSG_POST_GET},"",null);
 			}
 		}
 
@@ -343,8 +343,8 @@ namespace SHOOTER
 			if (data != null && data.is_pick == 1 && data.is_read == 1)
 			{
 				cmsg_post_delete cmsg = new cmsg_post_delete();
-				cmsg.post_guid = (mail_select_id_);
-                GameTcp.Send<cmsg_post_delete>(opclient_t.CMSG_POST_DELETE,cmsg,new List<int>{40421},"",null);
+				cmsg.post_guid = mail_select_id_;
+                GameTcp.Send<cmsg_post_delete>(opclient_t.CMSG_POST_DELETE,cmsg,new List<int>{(int)opclient_t.SMSG_POST_DELETE},"",null);
 			}
 		}
 
@@ -416,25 +416,25 @@ namespace SHOOTER
 				InitDetailPanel(mail_select_id_);
 			}
 
-			smsg_post_get cmsg = new smsg_post_get();
+			smsg_post_get msg = new smsg_post_get();
 			using (var ms = new MemoryStream(message.buffer))
 			{
-				cmsg = Serializer.Deserialize<smsg_post_get>(ms);
+				msg = Serializer.Deserialize<smsg_post_get>(ms);
 			}
-			List<Rds> reward_list = self.count_reward(cmsg.types,cmsg.value1s,cmsg.value2s,cmsg.value3s);
+			List<Rds> reward_list = self.count_reward(msg.types,msg.value1s,msg.value2s,msg.value3s);
 			for (int i = 0;i < reward_list.Count;i++)
 			{
 				self.add_reward(reward_list[i]);
 			}
-			for (int i = 0;i < cmsg.roles.Count;i++)
+			for (int i = 0;i < msg.roles.Count;i++)
 			{
-			    self.add_role(cmsg.roles[i]);
+			    self.add_role(msg.roles[i]);
 			}
             if(reward_list.Count > 0)
                 GUIRoot.ShowGUI<GainPanel>("GainPanel",reward_list);
-			if (cmsg.roles.Count > 0)
+			if (msg.roles.Count > 0)
 			{
-				GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel",cmsg.roles,new List<string>{"MailPanel","BackPanel"});
+				GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel",msg.roles,new List<string>{"MailPanel","BackPanel"});
 			}
 		}
 
@@ -450,14 +450,14 @@ namespace SHOOTER
 
 		public void SMSG_POST_GET_ALL(s_net_message message)
 		{
-			smsg_post_get_all cmsg = new smsg_post_get_all();
+			smsg_post_get_all msg = new smsg_post_get_all();
 			using (var ms = new MemoryStream(message.buffer))
 			{
-				cmsg = Serializer.Deserialize<smsg_post_get_all>(ms);
+				msg = Serializer.Deserialize<smsg_post_get_all>(ms);
 			}
-			for (int i = 0;i < cmsg.post_guids.Count;i++)
+			for (int i = 0;i < msg.post_guids.Count;i++)
 			{
-				landaren.post_t data = get_mail(cmsg.post_guids[i]);
+				landaren.post_t data = get_mail(msg.post_guids[i]);
 				if (data != null)
 				{
 					data.is_pick = 1;
@@ -470,36 +470,36 @@ namespace SHOOTER
 					}
 				}
 			}
-			List<Rds> reward_list = self.count_reward(cmsg.types,cmsg.value1s,cmsg.value2s,cmsg.value3s);
+			List<Rds> reward_list = self.count_reward(msg.types,msg.value1s,msg.value2s,msg.value3s);
 			for (int i = 0;i < reward_list.Count;i++)
 			{
 				self.add_reward(reward_list[i]);
 			}
             if(reward_list.Count > 0)
                 GUIRoot.ShowGUI<GainPanel>("GainPanel",reward_list);
-			for (int i = 0;i < cmsg.roles.Count;i++)
+			for (int i = 0;i < msg.roles.Count;i++)
 			{
-				self.add_role(cmsg.roles[i]);
+				self.add_role(msg.roles[i]);
 			}
 			
 			mail_list_ = RankMail(mail_list_);
 			InitMailList(true);
-			if (cmsg.roles.Count > 0)
+			if (msg.roles.Count > 0)
 			{
-				GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel",cmsg.roles,new List<string>{"MailPanel","BackPanel"});
+				GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel",msg.roles,new List<string>{"MailPanel","BackPanel"});
 			}
 		}
 
 		public void SMSG_POST_DELETE_ALL(s_net_message message)
 		{
-			smsg_post_delete_all cmsg = new smsg_post_delete_all();
+			smsg_post_delete_all msg = new smsg_post_delete_all();
 			using (var ms = new MemoryStream(message.buffer))
 			{
-				cmsg = Serializer.Deserialize<smsg_post_delete_all>(ms);
+				msg = Serializer.Deserialize<smsg_post_delete_all>(ms);
 			}
-			for (int i = 0;i < cmsg.post_guids.Count;i++)
+			for (int i = 0;i < msg.post_guids.Count;i++)
 			{
-				landaren.post_t data = get_mail(cmsg.post_guids[i]);
+				landaren.post_t data = get_mail(msg.post_guids[i]);
 				if (data != null)
 				{
 					remove_mail(data.guid);
