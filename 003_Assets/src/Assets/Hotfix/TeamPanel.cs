@@ -277,7 +277,7 @@ namespace SHOOTER
             if (InvalidOperation()) return;
 
             exit_code_ = 2;
-            GameTcp.Send((opclient_t) 30312, new List<int>{40312}, "");
+            GameTcp.Send(opclient_t.CMSG_TEAM_EXIT, new List<int>{(int)opclient_t.SMSG_TEAM_EXIT}, "");
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace SHOOTER
         public void RechargeSure()
         {
             exit_code_ = 3;
-            GameTcp.Send((opclient_t) 30312, new List<int>{40312}, "");
+            GameTcp.Send(opclient_t.CMSG_TEAM_EXIT, new List<int>{(int)opclient_t.SMSG_TEAM_EXIT}, "");
         }
 
         public void JumpRecharge()
@@ -432,8 +432,8 @@ namespace SHOOTER
                 {
                     MemberList[i].transform.Find("icon").gameObject.SetActive(true);
                     int role_id = member[i].player.role_id;
-                    var temp = Config.get_t_role(role_id);
-                    IconPanel.Instance.ModifyIcon(MemberList[i].transform, temp.icon);
+                    var role = Config.get_t_role(role_id);
+                    IconPanel.Instance.ModifyIcon(MemberList[i].transform, role.icon);
                     SetText(MemberList[i].transform.Find("name"), member[i].player.name);
                     MemberList[i].transform.Find("icon_title").gameObject.SetActive(member[i].member_type == 1);
                     MemberList[i].transform.Find("name").gameObject.SetActive(true);
@@ -456,8 +456,8 @@ namespace SHOOTER
             memberParent.GetComponent<UIGrid>().Reposition();
 
             main_panel.transform.Find("Anchor_center/match_dec").gameObject.SetActive(cur_team_msg.team_type == 2);
-            var key = leader_guid == self.player.guid ? Config.get_t_ui_string("BattlePanel_165") : Config.get_t_ui_string("TeamPanel_024");
-            SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), key);
+            var text = leader_guid == self.player.guid ? Config.get_t_ui_string("BattlePanel_165") : Config.get_t_ui_string("TeamPanel_024");
+            SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), text);
         }
         #endregion
 
@@ -531,7 +531,7 @@ namespace SHOOTER
         {
             if (InvalidOperation()) return;
 
-            int index = int.Parse(obj.transform.parent.name.ToString());
+            int index = int.Parse(obj.transform.parent.name);
 
             var player = TuijianPlayersList[index];
             if (player == null)
@@ -554,8 +554,8 @@ namespace SHOOTER
 
         public void UpdateInvertState(UILabel uILabel, int time)
         {
-            var key = time <= 0 ? Config.get_t_ui_string("TeamPanel_011") : string.Format("{0}({1}s)", Config.get_t_ui_string("TeamPanel_011"), time);
-            SetText(uILabel, key);
+            var text = time <= 0 ? Config.get_t_ui_string("TeamPanel_011") : string.Format("{0}({1}s)", Config.get_t_ui_string("TeamPanel_011"), time);
+            SetText(uILabel, text);
         }
         #endregion
 
@@ -570,13 +570,13 @@ namespace SHOOTER
             ++curMatchTime;
             if (leader_guid == self.player.guid)
             {
-                var key = string.Format("{0}({1}s)", Config.get_t_ui_string("BattlePanel_166"), curMatchTime);
-                SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), key);
+                var text = string.Format("{0}({1}s)", Config.get_t_ui_string("BattlePanel_166"), curMatchTime);
+                SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), text);
             }
             else
             {
-                var key = string.Format("{0}({1}s)", Config.get_t_ui_string("BattlePanel_167"), curMatchTime);
-                SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), key);
+                var text = string.Format("{0}({1}s)", Config.get_t_ui_string("BattlePanel_167"), curMatchTime);
+                SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), text);
             }
         }
         #endregion
@@ -648,7 +648,7 @@ namespace SHOOTER
         private void JoinTeam(GameObject obj)
         {
             Debug.LogError("加入队伍");
-            int index = int.Parse(obj.transform.parent.name.ToString());
+            int index = int.Parse(obj.transform.parent.name);
             CMSG_TEAM_JOIN(TeamList[index].leader.guid);
         }
         #endregion
@@ -681,7 +681,7 @@ namespace SHOOTER
         /// </summary>
         public void CMSG_TEAM_TUIJIAN()
         {
-            GameTcp.Send((opclient_t)30310, new List<int> { 40309 }, "");
+            GameTcp.Send(opclient_t.CMSG_TEAM_TUIJIAN, new List<int> { (int)opclient_t.SMSG_TEAM_TUIJIAN }, "");
         }
 
         public void SMSG_TEAM_TUIJIAN(s_net_message message)
@@ -740,13 +740,13 @@ namespace SHOOTER
         {
             if (InvalidOperation()) return;
 
-            var index = int.Parse(obj.transform.parent.name.ToString());
+            var index = int.Parse(obj.transform.parent.name);
 
             if (index >= cur_team_msg.member.Count) return;
 
             cmsg_team_kick msg = new cmsg_team_kick();
             msg.target_guid = cur_team_msg.member[index].player.guid;
-            GameTcp.Send<cmsg_team_kick>((opclient_t)30313, msg, new List<int> { 40313 });
+            GameTcp.Send<cmsg_team_kick>(opclient_t.CMSG_TEAM_KICK, msg, new List<int> { (int)opclient_t.SMSG_TEAM_KICK });
         }
 
         /// <summary>
@@ -797,7 +797,7 @@ namespace SHOOTER
                 op = (int)op,
             };
             Debug.LogError("msg.team_id:"+cmsg.team_id+ "   op:"+cmsg.op);
-            GameTcp.Send<cmsg_hall_match_team>((opclient_t)30322, cmsg, new List<int> { 40324});
+            GameTcp.Send<cmsg_hall_match_team>(opclient_t.CMSG_MATCH_TEAM_OP, cmsg, new List<int> { (int)opclient_t.SMSG_MATCH_TEAM_OP});
         }
         /// <summary>
         /// 匹配返回
@@ -821,8 +821,8 @@ namespace SHOOTER
             else if (op == eMatchOperate.eCancel)
             {
                 IsUpdateMatching = false;
-                var key = leader_guid == self.player.guid ? Config.get_t_ui_string("BattlePanel_165") : Config.get_t_ui_string("TeamPanel_024");
-                SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), key);
+                var text = leader_guid == self.player.guid ? Config.get_t_ui_string("BattlePanel_165") : Config.get_t_ui_string("TeamPanel_024");
+                SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), text);
             }
         }
         /// <summary>
@@ -920,8 +920,7 @@ namespace SHOOTER
 
             var num = GetPlayerIndex(msg.player_guid);
             string name = member.player.name;
-            string str = name + ":" + msg.text;
-            chatcontent_lb_.text = str;
+            chatcontent_lb_.text = name + ":" + msg.text;
         }
         #endregion
 
@@ -948,7 +947,7 @@ namespace SHOOTER
         {
             cmsg_team_create cmsg = new cmsg_team_create() { team_type = (int)type };
             Debug.LogError("创建团队:" + cmsg.team_type);
-            GameTcp.Send((opclient_t)30309, cmsg, new List<int> { 40308 });
+            GameTcp.Send(opclient_t.CMSG_TEAM_CREATE, cmsg, new List<int> { (int)opclient_t.SMSG_TEAM_CREATE });
         }
 
         private TeamPanelType curTeamPanelType = TeamPanelType.Team_type_panel;
@@ -956,7 +955,7 @@ namespace SHOOTER
         private void CMSG_TEAM_LIST(TeamCreateType type)
         {
             cmsg_team_list msg = new cmsg_team_list { count = 10, index = 0, team_type = (int)type };
-            GameTcp.Send((opclient_t)30321, msg, new List<int> { 40323 });
+            GameTcp.Send(opclient_t.CMSG_TEAM_LIST, msg, new List<int> { (int)opclient_t.SMSG_TEAM_LIST });
         }
 
         private void SMSG_TEAM_LIST(s_net_message message)
@@ -987,7 +986,7 @@ namespace SHOOTER
         {
             cmsg_team_join msg = new cmsg_team_join {player_guid = team_guid};
             leader_guid = team_guid;
-            GameTcp.Send((opclient_t)30311, msg, new List<int> {40310, 40311});
+            GameTcp.Send(opclient_t.CMSG_TEAM_JOIN, msg, new List<int> {(int)opclient_t.SMSG_TEAM_JOIN, (int)opclient_t.SMSG_TEAM_OTHER_JOIN});
         }
 
         /// <summary>
