@@ -10,7 +10,6 @@ namespace SHOOTER
 
         public void Awake()
         {
-			LuaUIBehaviour lua_script = transform.GetComponent<LuaUIBehaviour>();
 			transform.GetComponent<BoxCollider>().size = new Vector3(GUIRoot.width,GUIRoot.height,0);
 
 			desc_label_ = transform.Find("desc").GetComponent<UILabel>();

@@ -132,16 +132,16 @@ namespace SHOOTER
             {
                 self.player.first_recharge = 1;
             }
-            tdic_recharge rt = Config.get_t_recharge(msg.rid);
+            tdic_recharge recharge = Config.get_t_recharge(msg.rid);
 
             List<Rds> rwards = new List<Rds>();
-            if(rt.type == 1)
+            if(recharge.type == 1)
             {
                 Rds rd = new Rds()
                 {
-                   type = 1,
-                   value1 = 2,
-                   value2 = rt.value,
+                   type = (int)E_REWARDTYPE.E_REWARDTYPE_RESOURCE,
+                   value1 = self.RES_JEWEL,
+                   value2 = recharge.value,
                    value3 = 0
                 };
                 rwards.Add(rd);
@@ -149,19 +149,19 @@ namespace SHOOTER
             else
             {
                 rwards = self.count_reward(msg.types, msg.value1s, msg.value2s, msg.value3s);
-                if(rt.type == 2)//月卡
+                if(recharge.type == 2)//月卡
                 {
-                    self.player.yue_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * rt.value);
+                    self.player.yue_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * recharge.value);
                 }
                 else//年卡
                 {
-                    self.player.nian_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * rt.value);
+                    self.player.nian_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * recharge.value);
                     if (self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                     {
                         Rds rd = new Rds()
                         {
-                            type = 1,
-                            value1 = 2,
+                            type = (int)E_REWARDTYPE.E_REWARDTYPE_RESOURCE,
+                            value1 = self.RES_JEWEL,
                             value2 = Mathf.CeilToInt((self.player.yue_time - ulong.Parse(LuaHelper.GetTimerManager().now_string())) / 8640000),
                             value3 = 0
                         };
@@ -196,7 +196,7 @@ namespace SHOOTER
                     GUIRoot.ShowGUI<GainPanel>("GainPanel", new object[] { rwards });
             }
 
-            self.player.total_recharge += rt.value;
+            self.player.total_recharge += recharge.value;
         }
 
         public static void Update()
@@ -517,8 +517,8 @@ namespace SHOOTER
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", new object[] { content });
             }
 
-            self.del_social_guid(3, msg.social.target_guid);
-            self.add_social_guid(2, msg.social.target_guid);
+            self.del_social_guid(self.SOCIAL_BLACK, msg.social.target_guid);
+            self.add_social_guid(self.SOCIAL_FRIEND, msg.social.target_guid);
 
             self.add_all_type_num((int)AchieveType.eTYPE_ADD_FRIEND, 1);
             ZonePanel.Instance?.AddFriendEnd(msg.social.target_guid);
@@ -535,9 +535,9 @@ namespace SHOOTER
                 msg = Serializer.Deserialize<smsg_social_delete>(ms);
             }
 
-            if (self.social_type(msg.target_guid) == 2)
+            if (self.social_type(msg.target_guid) == self.SOCIAL_FRIEND)
             {
-                self.del_social_guid(2, msg.target_guid);
+                self.del_social_guid(self.SOCIAL_FRIEND, msg.target_guid);
                 self.unread_msg_num -= FriendPanel.Instance?.GetUnreadNum(msg.target_guid) ?? 0;
                 FriendPanel.Instance?.AddUnreadMsg(msg.target_guid, -FriendPanel.Instance.GetUnreadNum(msg.target_guid));
 
@@ -681,10 +681,9 @@ namespace SHOOTER
             {
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", new object[] { Config.get_t_script_str("Message_011") });
 
-                opclient_t opcode = opclient_t.CMSG_GET_REWARD;
                 List<int> param = new List<int>();
-                param.Add(40430);
-                GameTcp.Send(opcode, param);
+                param.Add((int)opclient_t.SMSG_FENXIANG);
+                GameTcp.Send(opclient_t.CMSG_GET_REWARD, param);
             }
         }
 
