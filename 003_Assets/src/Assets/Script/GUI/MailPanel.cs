@@ -571,12 +571,12 @@ namespace SHOOTER
 			{
 				for (int j = 0;j < mail_list.Count - 1;j++)
 				{
-					int how = ComPareMail(mail_list[j],mail_list[j + 1]);
-					if (how == -1)
+					int order = ComPareMail(mail_list[j],mail_list[j + 1]);
+					if (order == -1)
 					{
-						landaren.post_t re = mail_list[j + 1];
+						landaren.post_t next = mail_list[j + 1];
 						mail_list[j + 1] = mail_list[j];
-						mail_list[j] = re;
+						mail_list[j] = next;
 					}
 				}
 			}
