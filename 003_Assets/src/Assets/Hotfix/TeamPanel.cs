@@ -455,7 +455,7 @@ namespace SHOOTER
 
             memberParent.GetComponent<UIGrid>().Reposition();
 
-            main_panel.transform.Find("Anchor_center/match_dec").gameObject.SetActive(cur_team_msg.team_type == 2);
+            main_panel.transform.Find("Anchor_center/match_dec").gameObject.SetActive(cur_team_msg.team_type == (int)TeamCreateType.Charge);
             var text = leader_guid == self.player.guid ? Config.get_t_ui_string("BattlePanel_165") : Config.get_t_ui_string("TeamPanel_024");
             SetText(main_panel.transform.Find("Anchor_center/start_btn/Label"), text);
         }
