@@ -135,14 +135,14 @@ namespace SHOOTER
                 w_fromNum = w_MaxNum;
             } 
             w_form_uIlabel.value = self.getNumRate(w_fromNum);
-            w_to_label.text = self.getNumRate((ulong)(w_fromNum * w_exchangeRate));
+            w_to_label.text = self.getNumRate(w_fromNum * w_exchangeRate);
         }
 
         void RFormOnChange()
         {
             if (string.IsNullOrEmpty(r_form_uIlabel.value) ||!self.IsDecimalSign(r_form_uIlabel.value))
             {
-                r_fromNum = (ulong)r_minNum;
+                r_fromNum = r_minNum;
             }
             else
             { 
@@ -159,7 +159,7 @@ namespace SHOOTER
             {
                 r_fromNum = r_MaxNum;
             }
-            r_fromNum = (ulong)(r_fromNum / r_exchangeRate) * r_exchangeRate;
+            r_fromNum = r_fromNum / r_exchangeRate * r_exchangeRate;
 
             r_form_uIlabel.value = self.getNumRate(r_fromNum);
             r_to_label.text = (r_fromNum / r_exchangeRate).ToString();
@@ -257,7 +257,7 @@ namespace SHOOTER
             cmsg_get_amc_transfer_tx msg = new cmsg_get_amc_transfer_tx();
             msg.amount =  r_fromNum;
             Debug.LogError(" msg.amount:" + msg.amount);
-            GameTcp.Send((opclient_t)opclient_t.CMSG_GET_AMC_TRANSFER_TX, msg, new List<int> { (int)opclient_t.SMSG_GET_AMC_TRANSFER_TX });
+            GameTcp.Send(opclient_t.CMSG_GET_AMC_TRANSFER_TX, msg, new List<int> { (int)opclient_t.SMSG_GET_AMC_TRANSFER_TX });
         }
 
 
@@ -266,7 +266,7 @@ namespace SHOOTER
             cmsg_withdraw_amcp msg = new cmsg_withdraw_amcp();
             msg.withdraw_num = w_fromNum;
             Debug.LogError("msg.withdraw_num:" + msg.withdraw_num);
-            GameTcp.Send((opclient_t)opclient_t.CMSG_WITHDRAW_AMCP, msg, new List<int> { (int)opclient_t.SMSG_WITHDRAW_AMCP });
+            GameTcp.Send(opclient_t.CMSG_WITHDRAW_AMCP, msg, new List<int> { (int)opclient_t.SMSG_WITHDRAW_AMCP });
         }
 
         //type:0 默认 -1 - +
@@ -287,7 +287,7 @@ namespace SHOOTER
             }
 
             w_form_uIlabel.value = self.getNumRate(w_fromNum);
-            w_to_label.text =  self.getNumRate((ulong)(w_fromNum * w_exchangeRate));
+            w_to_label.text =  self.getNumRate(w_fromNum * w_exchangeRate);
         }
 
         public override void OnParam(params object[] parm)
@@ -368,7 +368,7 @@ namespace SHOOTER
                 }
                 else
                 {
-                    recordItemObj = GameObject.Instantiate(recordItem) as GameObject;
+                    recordItemObj = GameObject.Instantiate(recordItem);
                     recordListObj.Add(recordItemObj);
                 }
                 recordItemObj.transform.SetParent(record_Content.transform);
@@ -407,9 +407,9 @@ namespace SHOOTER
 
         }
 
-        private void WalletCheckSinger(string token)
+        private void WalletCheckSinger(string amc_tx)
         {
-            JObject jObject = JObject.Parse(token);
+            JObject jObject = JObject.Parse(amc_tx);
             string from = jObject["from"].ToString();
             string to = jObject["to"].ToString();
             string gas = jObject["gas"].ToString();
