@@ -171,7 +171,7 @@ namespace SHOOTER
             if (t_exp != null)
             {
                 Instance.exp_slider_.value = self.player.exp * 1.0f / t_exp.exp;
-                Instance.exp_label_.text = string.Format(string.Format("{0}/{1}", self.player.exp, t_exp.exp));
+                Instance.exp_label_.text = string.Format("{0}/{1}", self.player.exp, t_exp.exp);
             }
             else
             {
@@ -233,19 +233,19 @@ namespace SHOOTER
             if (lua_script_ == null || Instance == null)
                 return;
 
-            if (type == 1)
+            if (type == self.RES_GOLD)
             {
                 Instance.res_anim_[type - 1].Play("jewel_up");  //铜币上涨的动画
             }
-            else if (type == 2)
+            else if (type == self.RES_JEWEL)
             {
                 Instance.res_anim_[type - 1].Play("jewel_up");  //钻石上涨的动画
             }
-            else if (type == 3)
+            else if (type == self.RES_EXP)
             {
                 Instance.res_anim_[type - 1].Play("exp_add");
             }
-            else if (type == 4)
+            else if (type == self.RES_SNOW)
             {
                 Instance.res_anim_[type - 1].Play("jewel_up"); //冰雪上涨的动画
             }
@@ -254,19 +254,19 @@ namespace SHOOTER
         public Transform GetResourceTransform(int type)
         {
             Transform resourcePos = null;
-            if (type == 1)
+            if (type == self.RES_GOLD)
             {
                 resourcePos = gold_label_.gameObject.transform.parent;
             }
-            else if (type == 2)
+            else if (type == self.RES_JEWEL)
             {
                 resourcePos = jewel_label_.gameObject.transform.parent;
             }
-            else if (type == 3)
+            else if (type == self.RES_EXP)
             {
                 resourcePos = lv_label_.gameObject.transform.parent;
             }
-            else if (type == 4)
+            else if (type == self.RES_SNOW)
             {
                 resourcePos = snow_label_.gameObject.transform.parent;
             }
