@@ -37,7 +37,7 @@ namespace SHOOTER
 
         public void Awake()
         {
-            GUIRoot.ShowGUI<BackPanel>("BackPanel", 3);
+            GUIRoot.ShowGUI<BackPanel>("BackPanel", (int)BackPanel.BackType.Simple);
             this.lua_script_ = this.transform.GetComponent<LuaUIBehaviour>();
             //左边面板事件处理
             Transform jb_btn = this.transform.Find("left_anchor/left_panel/jb_btn");
@@ -419,9 +419,7 @@ namespace SHOOTER
                 {
                     self_info.region_id = self.player.region_id;
                 }
-                int name_color = NoticePanel.Instance.GetVipNameColor(self.player);
-
-                self_info.name_color = name_color;
+                self_info.name_color = NoticePanel.Instance.GetVipNameColor(self.player);
                 if (rank_code == (int)RankType.T1_TUHAOBANG)
                 {
                     self_info.value = self.player.cup;
@@ -459,8 +457,8 @@ namespace SHOOTER
         public GameObject InitJBRank(GameObject obj, social_t_1 info, int rank_num, bool is_friend)
         {
             ResetGold(obj);
-            Transform old_bg = obj.transform.Find("bg");
-            this.lua_script_.AddButtonEvent(old_bg.gameObject, "click", Click);
+            Transform bg = obj.transform.Find("bg");
+            this.lua_script_.AddButtonEvent(bg.gameObject, "click", Click);
 
             //名次
             if (rank_num < 0)
@@ -612,7 +610,7 @@ namespace SHOOTER
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
-                else if (self.social_type(info.player_guid) == 2)
+                else if (self.social_type(info.player_guid) == self.SOCIAL_FRIEND)
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
@@ -649,7 +647,7 @@ namespace SHOOTER
 
         public void OpenZonePanel(GameObject obj)
         {
-            ulong guid = Decimal.ToUInt64(UInt64.Parse(obj.name));
+            ulong guid = UInt64.Parse(obj.name);
             if (self.player.guid == guid)
             {
                 GUIRoot.HideGUI("RankPanel", false);
@@ -729,7 +727,7 @@ namespace SHOOTER
 
         }
 
-        public GameObject InitOtherRank(GameObject obj, social_t_1 info, int? rank_num, int rank_code, bool is_friend)
+        public GameObject InitOtherRank(GameObject obj, social_t_1 info, int rank_num, int rank_code, bool is_friend)
         {
             ResetGold(obj);
             Transform bg = this.transform.Find("bg");
@@ -839,7 +837,7 @@ namespace SHOOTER
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
-                else if (self.social_type(info.player_guid) == 2)
+                else if (self.social_type(info.player_guid) == self.SOCIAL_FRIEND)
                 {
                     obj.transform.Find("add_friend").gameObject.SetActive(false);
                 }
@@ -921,14 +919,14 @@ namespace SHOOTER
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RankPanel_008"));
                 return;
             }
-            if (self.send_social_golds(Decimal.ToUInt64(UInt64.Parse(obj.name))))
+            if (self.send_social_golds(UInt64.Parse(obj.name)))
             {
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RankPanel_009"));
                 return;
             }
             this.to_gift_gold_obj_ = obj;
             cmsg_social_gift msg = new cmsg_social_gift();
-            msg.target_guid = Decimal.ToUInt64(UInt64.Parse(obj.name));
+            msg.target_guid = UInt64.Parse(obj.name);
             msg.gold = 5;
             GameTcp.Send(opclient_t.CMSG_SOCIAL_GIFT, msg, new List<int> { (int)opclient_t.SMSG_SOCIAL_GIFT }, "");
         }
@@ -937,7 +935,7 @@ namespace SHOOTER
         {
             if (this.to_gift_gold_obj_ != null)
             {
-                self.player.social_golds.Add(Decimal.ToUInt64(UInt64.Parse(this.to_gift_gold_obj_.name)));
+                self.player.social_golds.Add(UInt64.Parse(this.to_gift_gold_obj_.name));
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RankPanel_010"));
                 this.to_gift_gold_obj_.SetActive(false);
             }
@@ -946,7 +944,7 @@ namespace SHOOTER
         public void AddFriend(GameObject obj)
         {
             cmsg_social_apply msg = new cmsg_social_apply();
-            msg.target_guid = Decimal.ToUInt64(UInt64.Parse(obj.transform.Find("guid").GetComponent<UILabel>().text));
+            msg.target_guid = UInt64.Parse(obj.transform.Find("guid").GetComponent<UILabel>().text);
             msg.verify = "";
             GameTcp.Send(opclient_t.CMSG_SOCIAL_APPLY, msg, new List<int> { (int)opclient_t.SMSG_SOCIAL_APPLY }, "");
         }
@@ -1060,8 +1058,7 @@ namespace SHOOTER
             {
                 player_self_info.region_id = self.player.region_id;
             }
-            int name_color = NoticePanel.Instance.GetVipNameColor(self.player);
-            player_self_info.name_color = name_color;
+            player_self_info.name_color = NoticePanel.Instance.GetVipNameColor(self.player);
             player_self_info.cup = self.player.cup;
             player_self_info.achieve_point = self.player.achieve_point;
             player_self_info.max_score = self.player.max_score;
@@ -1076,7 +1073,7 @@ namespace SHOOTER
         public void GetFriendsInfo(int code)
         {
             cmsg_social_look msg = new cmsg_social_look();
-            msg.type = 2;
+            msg.type = self.SOCIAL_FRIEND;
             world_rank_code_ = code;
             GameTcp.Send(opclient_t.CMSG_SOCIAL_LOOK, msg);
         }
