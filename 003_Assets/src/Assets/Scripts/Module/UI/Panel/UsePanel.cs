@@ -150,11 +150,11 @@ namespace SHOOTER
             {
                 if (t_item.type == 3001)
                 {
-                    cmsg_item_apply smsg = new cmsg_item_apply();
-                    smsg.item_id = use_item_id_;
-                    smsg.num = use_item_num_;
-                    smsg.item_index = Config.get_t_item_box(t_item.def1).index;
-                    GameTcp.Send(opclient_t.CMSG_ITEM_APPLY, smsg, new List<int> { (int)opclient_t.SMSG_ITEM_APPLY });
+                    cmsg_item_apply msg = new cmsg_item_apply();
+                    msg.item_id = use_item_id_;
+                    msg.num = use_item_num_;
+                    msg.item_index = Config.get_t_item_box(t_item.def1).index;
+                    GameTcp.Send(opclient_t.CMSG_ITEM_APPLY, msg, new List<int> { (int)opclient_t.SMSG_ITEM_APPLY });
                 }
             }
         }
