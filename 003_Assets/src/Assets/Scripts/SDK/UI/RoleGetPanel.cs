@@ -29,7 +29,7 @@ namespace SHOOTER
             lua_script_.AddButtonEvent(share, "click", Share);
             RegisterMessage();
             hecheng_name_ = transform.Find("HechengPanel/Anchor_bottom/name").GetComponent<UILabel>();
-            hecheng_panel_.gameObject.SetActive(false);
+            hecheng_panel_.SetActive(false);
         }
         public void OnDestroy()
         {
@@ -58,7 +58,7 @@ namespace SHOOTER
             {
                 GUIRoot.HideGUI(hide_panel_[i], false);
             }
-            hecheng_panel_.gameObject.SetActive(true);
+            hecheng_panel_.SetActive(true);
         }
         public void TeamJoin(s_message message)
         {
