@@ -217,13 +217,13 @@ namespace SHOOTER
             avatar_icon.gameObject.SetActive(false);
             toukuang_icon.gameObject.SetActive(false);
 
-            UISprite atlas;
-            UILabel total = detail_panel_.Find("gain_desc").GetComponent<UILabel>();
+            UISprite icon;
+            UILabel gain_desc = detail_panel_.Find("gain_desc").GetComponent<UILabel>();
 
             int state = 0;
             if (type == 1)
             {
-                atlas = avatar_icon.GetComponent<UISprite>();
+                icon = avatar_icon.GetComponent<UISprite>();
                 avatar_icon.gameObject.SetActive(true);
                 if (self.has_avatar(avatar_temp.id))
                 {
@@ -239,7 +239,7 @@ namespace SHOOTER
             }
             else
             {
-                atlas = toukuang_icon.GetComponent<UISprite>();
+                icon = toukuang_icon.GetComponent<UISprite>();
                 toukuang_icon.gameObject.SetActive(true);
                 if (self.has_toukuang(avatar_temp.id))
                 {
@@ -254,7 +254,7 @@ namespace SHOOTER
                     state = (int)avatar_state.lock_state;
             }
             equip_btn.spriteName = "b1_gray";
-            total.text = "";
+            gain_desc.text = "";
             if (state == (int)avatar_state.equip)
             {
                 equip_btn_lab.text = Config.get_t_script_str("AvatarPanel_001");
@@ -262,7 +262,7 @@ namespace SHOOTER
             else if (state == (int)avatar_state.lock_state)
             {
                 equip_btn_lab.text = Config.get_t_script_str("AvatarPanel_002");
-                total.text = avatar_temp.desc2;
+                gain_desc.text = avatar_temp.desc2;
             }
             else if (state == (int)avatar_state.have)
             {
@@ -272,7 +272,7 @@ namespace SHOOTER
             if (avatar_temp.id == 201 && self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
             {
                 ulong time = self.player.yue_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
-                total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
+                gain_desc.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
 
             }
             if (avatar_temp.id == 202 || avatar_temp.id == 201)
@@ -280,7 +280,7 @@ namespace SHOOTER
                 if (self.player.nian_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                 {
                     ulong time = self.player.nian_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
-                    total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
+                    gain_desc.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
                 }
             }
 
@@ -288,11 +288,11 @@ namespace SHOOTER
             role_desc.text = avatar_temp.desc1;
             role_name.text = avatar_temp.name;
             IconPanel.InitQualityLabel(role_name, avatar_temp.color);
-            atlas.atlas = IconPanel.Instance.GetAltas(avatar_temp.icon);
-            atlas.spriteName = avatar_temp.icon;
+            icon.atlas = IconPanel.Instance.GetAltas(avatar_temp.icon);
+            icon.spriteName = avatar_temp.icon;
             if (type == 2)
             {
-                atlas.MakePixelPerfect();
+                icon.MakePixelPerfect();
             }
             detail_panel_.gameObject.SetActive(true);
         }
@@ -308,13 +308,13 @@ namespace SHOOTER
             avatar_icon.gameObject.SetActive(false);
             toukuang_icon.gameObject.SetActive(false);
 
-            UISprite atlas;
-            UILabel total = detail_panel_.Find("gain_desc").GetComponent<UILabel>();
+            UISprite icon;
+            UILabel gain_desc = detail_panel_.Find("gain_desc").GetComponent<UILabel>();
 
             int state = 0;
             if (type == 1)
             {
-                atlas = avatar_icon.GetComponent<UISprite>();
+                icon = avatar_icon.GetComponent<UISprite>();
                 avatar_icon.gameObject.SetActive(true);
                 if (self.has_avatar(avatar_temp.id))
                 {
@@ -330,7 +330,7 @@ namespace SHOOTER
             }
             else
             {
-                atlas = toukuang_icon.GetComponent<UISprite>();
+                icon = toukuang_icon.GetComponent<UISprite>();
                 toukuang_icon.gameObject.SetActive(true);
                 if (self.has_toukuang(avatar_temp.id))
                 {
@@ -345,7 +345,7 @@ namespace SHOOTER
                     state = (int)avatar_state.lock_state;
             }
             equip_btn.spriteName = "b1_gray";
-            total.text = "";
+            gain_desc.text = "";
             if (state == (int)avatar_state.equip)
             {
                 equip_btn_lab.text = Config.get_t_script_str("AvatarPanel_001");
@@ -353,7 +353,7 @@ namespace SHOOTER
             else if (state == (int)avatar_state.lock_state)
             {
                 equip_btn_lab.text = Config.get_t_script_str("AvatarPanel_002");
-                total.text = avatar_temp.desc2;
+                gain_desc.text = avatar_temp.desc2;
             }
             else if (state == (int)avatar_state.have)
             {
@@ -363,7 +363,7 @@ namespace SHOOTER
             if (avatar_temp.id == 201 && self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
             {
                 ulong time = self.player.yue_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
-                total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
+                gain_desc.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
 
             }
             if (avatar_temp.id == 202 || avatar_temp.id == 201)
@@ -371,7 +371,7 @@ namespace SHOOTER
                 if (self.player.nian_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                 {
                     ulong time = self.player.nian_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
-                    total.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
+                    gain_desc.text = Config.get_t_script_str("AvatarPanel_004") + TimeUtil.count_time_day(time);
                 }
             }
 
@@ -379,11 +379,11 @@ namespace SHOOTER
             role_desc.text = avatar_temp.desc1;
             role_name.text = avatar_temp.name;
             IconPanel.InitQualityLabel(role_name, avatar_temp.color);
-            atlas.atlas = IconPanel.Instance.GetAltas(avatar_temp.icon);
-            atlas.spriteName = avatar_temp.icon;
+            icon.atlas = IconPanel.Instance.GetAltas(avatar_temp.icon);
+            icon.spriteName = avatar_temp.icon;
             if (type == 2)
             {
-                atlas.MakePixelPerfect();
+                icon.MakePixelPerfect();
             }
             detail_panel_.gameObject.SetActive(true);
         }
