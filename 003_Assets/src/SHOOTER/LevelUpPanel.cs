@@ -8,17 +8,17 @@ namespace SHOOTER
     {
         UILabel old_lb_;
         UILabel new_lb_;
-        System.Object cj_panel_ = null;
+        System.Object check_achieve_ = null;
         public void Awake()
         {
-            LuaUIBehaviour b = transform.GetComponent<LuaUIBehaviour>();
+            LuaUIBehaviour lua_script = transform.GetComponent<LuaUIBehaviour>();
 
             old_lb_ = transform.Find("old_level/num").GetComponent<UILabel>();
             new_lb_ = transform.Find("new_level/num").GetComponent<UILabel>();
             GameObject obj = transform.Find("bg").gameObject;
-            b.AddButtonEvent(obj, "click", OnClick);
+            lua_script.AddButtonEvent(obj, "click", OnClick);
            
-            b.PlaySound("levelup");
+            lua_script.PlaySound("levelup");
         }
 
         public override void OnParam(params System.Object[] param)
@@ -33,7 +33,7 @@ namespace SHOOTER
             }
             if (param != null && param.Length >= 3)
             {
-                cj_panel_ = param[2];
+                check_achieve_ = param[2];
             }
         }
         protected override void OnClick(GameObject obj)
@@ -41,11 +41,11 @@ namespace SHOOTER
             if (obj.name == "bg")
             {
                 GUIRoot.HideGUI("LevelUpPanel", true); 
-                if(cj_panel_ != null)
+                if(check_achieve_ != null)
                 {
                     
                     AchieveAnimation.Instance.CheckHallAchieve();
-                    cj_panel_ = null;
+                    check_achieve_ = null;
                 }                
             }
         }

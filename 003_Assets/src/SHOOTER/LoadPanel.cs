@@ -46,8 +46,7 @@ namespace SHOOTER
 
         void Update()
         {
-            string text = Config.Format(Config.get_t_script_str("LoadPanel_002"), Mathf.CeilToInt(progress_ * 100));
-            desc_.text = text;
+            desc_.text = Config.Format(Config.get_t_script_str("LoadPanel_002"), Mathf.CeilToInt(progress_ * 100));
             float progress = LuaHelper.GetMapManager().LoadProgress();
             if (progress_ < progress)
             {

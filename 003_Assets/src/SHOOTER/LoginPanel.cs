@@ -198,21 +198,21 @@ namespace SHOOTER {
             LuaHelper.GetToolManager().cancel_notify();
             if (self.player.sign_finish == 0)
             {
-                DateTime tt = LuaHelper.GetTimerManager().dtnow();
-                LuaHelper.GetToolManager().create_notify(Config.get_t_script_str("LoginPanel_009"), Config.get_t_script_str("LoginPanel_010"), tt.Hour, tt.Minute + 1);
+                DateTime now = LuaHelper.GetTimerManager().dtnow();
+                LuaHelper.GetToolManager().create_notify(Config.get_t_script_str("LoginPanel_009"), Config.get_t_script_str("LoginPanel_010"), now.Hour, now.Minute + 1);
             }
 
-           string   login_student_status = self.guid + "|" + self.player.serverid + "|" + self.player.name + "|" + self.player.level;
+           string   login_info = self.guid + "|" + self.player.serverid + "|" + self.player.name + "|" + self.player.level;
             if (self.player.is_guide == 1)
             {
                 State.ChangeState(GameState.ss_newplayerguide);
-                platform._instance.on_game_login(login_student_status, 1);
+                platform._instance.on_game_login(login_info, 1);
             }
             else
             {
                 State.ChangeState(GameState.ss_hall);
                 GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("LoginPanel_011"));
-                platform._instance.on_game_login(login_student_status, 0);
+                platform._instance.on_game_login(login_info, 0);
             }
         }
     }
