@@ -8,7 +8,7 @@ namespace SHOOTER
 		private GameObject role_unit_;
 		private GameObject role_unit_weapon_;
 		private int role_id_;
-		private float r_ = -45f;
+		private float role_angle_ = -45f;
 		private List<GameObject> ui_role_units = new List<GameObject>();
 		private List<GameObject> ui_role_weapons = new List<GameObject>();
 		private GameObject role_show_unit_;
@@ -32,7 +32,7 @@ namespace SHOOTER
                 role_unit_.transform.parent = LuaHelper.GetResManager().UnitRoot;
                 role_unit_.transform.localPosition = Vector3.zero;
                 role_unit_.transform.localScale = Vector3.one;
-				role_unit_.transform.localEulerAngles = new Vector3(0, r_, 0);
+				role_unit_.transform.localEulerAngles = new Vector3(0, role_angle_, 0);
 				role_unit_weapon_ = role_unit_.GetComponent<unit>().get_bone("Bone001").gameObject;
 				role_unit_weapon_.SetActive(false);
 				role_unit_.GetComponent<unit>().action("start");
@@ -80,15 +80,15 @@ namespace SHOOTER
 			{
 				if (self.player.fashion_on[i] != 0)
 				{
-					t_fashion temp = Config.get_t_fashion(self.player.fashion_on[i]);
+					t_fashion fashion = Config.get_t_fashion(self.player.fashion_on[i]);
 
-					GameObject effect_obj = LuaHelper.GetResManager().CreateEffect(temp.show, false);
+					GameObject effect_obj = LuaHelper.GetResManager().CreateEffect(fashion.show, false);
 					effect_obj.transform.parent = LuaHelper.GetResManager().UnitRoot;
-					if (temp.type == 1)
+					if (fashion.type == 1)
 					{
 						effect_obj.transform.localPosition = new Vector3(1, 0.7f, 0);
 					}
-					else if (temp.type == 2)
+					else if (fashion.type == 2)
 					{
 						effect_obj.transform.localPosition = new Vector3(0, 0, 0);
 					}
@@ -118,15 +118,15 @@ namespace SHOOTER
 				role_id_ = 0;
 			}
 
-			r_ = -45;
+			role_angle_ = -45;
 		}
 
-		public void Roll(float r)
+		public void Roll(float delta)
 		{
             if (role_unit_ != null)
 			{
-				r_ -= r;
-				role_unit_.transform.localEulerAngles = new Vector3(0, r_, 0);
+				role_angle_ -= delta;
+				role_unit_.transform.localEulerAngles = new Vector3(0, role_angle_, 0);
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace SHOOTER
 			role_unit_ = null;
 			role_unit_weapon_ = null;
 			role_id_ = 0;
-			r_ = -45;
+			role_angle_ = -45;
 			
 			role_show_unit_ = null;
 			role_show_unit_weapon_ = null;
