@@ -319,23 +319,23 @@ namespace SHOOTER
 
 		public void RefreshInvertList()
 		{
-			bool flag = false;
+			bool list_changed = false;
 			foreach (var item in invertItemMsgDic)
 			{
 				item.Value.time--;
 				if(item.Value.time <= 0)
 				{
-					ulongs.Add(item.Key);
+					expired_guids.Add(item.Key);
 					item.Value.uILabel = null;
-					Invert_msg temp = invert_list_.Find(item_1 =>
+					Invert_msg expired = invert_list_.Find(invert =>
 					{
-						return item_1.msg.player.guid == item.Key;
+						return invert.msg.player.guid == item.Key;
 					});
 					
-					if (temp != null)
+					if (expired != null)
 					{
-						flag = true;
-						invert_list_.Remove(temp);
+						list_changed = true;
+						invert_list_.Remove(expired);
 					}
 				}
 				else
@@ -347,14 +347,14 @@ namespace SHOOTER
 					}
 				}
 			}
-			if (flag)
+			if (list_changed)
 				InitInvertList();
-			foreach (var guid in ulongs)
+			foreach (var guid in expired_guids)
 			{
 				invertItemMsgDic.Remove(guid);
 			} 
-			if(ulongs.Count != 0)
-				ulongs.Clear();
+			if(expired_guids.Count != 0)
+				expired_guids.Clear();
 		}
 
 		public void InvertChose(GameObject obj)
@@ -470,19 +470,19 @@ namespace SHOOTER
 		{
 			if (PlayerPrefs.HasKey(self.player.guid + "social_guids"))
 			{
-				string[] guid = PlayerPrefs.GetString(self.player.guid + "social_guids").Split(";", StringSplitOptions.RemoveEmptyEntries);
-				for (int i = 0; i < guid.Length; i++)
+				string[] guids = PlayerPrefs.GetString(self.player.guid + "social_guids").Split(";", StringSplitOptions.RemoveEmptyEntries);
+				for (int i = 0; i < guids.Length; i++)
 				{
-					if (self.social_type(UInt64.Parse(guid[i])) != 2)
+					if (self.social_type(UInt64.Parse(guids[i])) != self.SOCIAL_FRIEND)
 					{
-						if(PlayerPrefs.HasKey(self.player.guid + guid[i] + "record"))
+						if(PlayerPrefs.HasKey(self.player.guid + guids[i] + "record"))
 						{
-							PlayerPrefs.DeleteKey(self.player.guid + guid[i] + "record");
+							PlayerPrefs.DeleteKey(self.player.guid + guids[i] + "record");
 						}
-						if(PlayerPrefs.HasKey(self.player.guid + guid[i] + "unread"))
+						if(PlayerPrefs.HasKey(self.player.guid + guids[i] + "unread"))
 						{
-							self.unread_msg_num -= Int32.Parse(PlayerPrefs.GetString(self.player.guid + guid[i] + "unread"));
-							PlayerPrefs.DeleteKey(self.player.guid + guid[i] + "unread");
+							self.unread_msg_num -= Int32.Parse(PlayerPrefs.GetString(self.player.guid + guids[i] + "unread"));
+							PlayerPrefs.DeleteKey(self.player.guid + guids[i] + "unread");
 						}
 					}
 				}
@@ -510,9 +510,9 @@ namespace SHOOTER
         /// <summary>
         /// 带颜色的名字
         /// </summary>
-        /// <param name="social"></param>
+        /// <param name="player"></param>
         /// <returns></returns>
-        public int GetVipNameColor(landaren.player_t social)
+        public int GetVipNameColor(landaren.player_t player)
         {
             return 0;
         }
@@ -524,7 +524,7 @@ namespace SHOOTER
 				string[] record = PlayerPrefs.GetString(self.player.guid.ToString() + social.target_guid.ToString() + "record").Split(";");
 				for(int i=0;i<record.Length;i++)
 				{
-				    string[] index = record[i].Split("|");
+				    string[] fields = record[i].Split("|");
 					
 				}
 			}
@@ -607,7 +607,7 @@ namespace SHOOTER
 			{
 				Config.get_t_script_str("NoticePanel_005")
 			});
-			self.del_social_guid(3, add_guid_);
+			self.del_social_guid(self.SOCIAL_BLACK, add_guid_);
 			FriendPanel.Instance?.RemoveBlack(add_guid_);
 			ZonePanel.Instance?.AddFriend();
 		}
@@ -789,7 +789,7 @@ namespace SHOOTER
 			notice_roll_time = 0;
 		}
 		
-		List<ulong> ulongs = new List<ulong>();
+		List<ulong> expired_guids = new List<ulong>();
 	}
 
 	class RankState
