@@ -124,13 +124,13 @@ namespace SHOOTER
             GameObject get_gift_btn = gift_panel_.Find("get_gift_btn").gameObject;
             GameObject friend_del_btn = friend_panel_.Find("friend_del").gameObject;
             GameObject black_del_btn = black_panel_.Find("black_del").gameObject;
-            GameObject black_yidong = black_panel_.Find("clear_btn").gameObject;
+            GameObject clear_btn = black_panel_.Find("clear_btn").gameObject;
             GameObject close_apply = apply_panel_.Find("close_btn").gameObject;
             GameObject close_tuijian = tuijian_panel_.Find("close_btn").gameObject;
             GameObject close_gift = gift_panel_.Find("close_btn").gameObject;
             GameObject close_search = search_panel_.Find("close_btn").gameObject;
-            GameObject send_btn_ = chat_panel_.Find("send_btn").gameObject;
-            GameObject express_btn_ = chat_panel_.Find("express_btn").gameObject;
+            GameObject send_btn = chat_panel_.Find("send_btn").gameObject;
+            GameObject express_btn = chat_panel_.Find("express_btn").gameObject;
             lua_script_.AddButtonEvent(friend_btn_.gameObject, "click", Click);
             lua_script_.AddButtonEvent(black_btn_.gameObject, "click", Click);
             lua_script_.AddButtonEvent(search_btn, "click", Click);
@@ -142,13 +142,13 @@ namespace SHOOTER
             lua_script_.AddButtonEvent(tuijian_btn, "click", Click);
             lua_script_.AddButtonEvent(friend_del_btn, "click", Click);
             lua_script_.AddButtonEvent(black_del_btn, "click", Click);
-            lua_script_.AddButtonEvent(black_yidong, "click", Click);
+            lua_script_.AddButtonEvent(clear_btn, "click", Click);
             lua_script_.AddButtonEvent(close_apply, "click", Click);
             lua_script_.AddButtonEvent(close_tuijian, "click", Click);
             lua_script_.AddButtonEvent(close_gift, "click", Click);
             lua_script_.AddButtonEvent(close_search, "click", Click);
-            lua_script_.AddButtonEvent(send_btn_, "click", Click);
-            lua_script_.AddButtonEvent(express_btn_, "click", Click);
+            lua_script_.AddButtonEvent(send_btn, "click", Click);
+            lua_script_.AddButtonEvent(express_btn, "click", Click);
             lua_script_.AddButtonEvent(unread_btn_.gameObject, "click", Click);
             lua_script_.AddButtonEvent(apply_flag_.gameObject, "click", Click);
             lua_script_.AddButtonEvent(chat_view_.gameObject, "onDragFinished", obj => OnDragFinished());
@@ -414,7 +414,7 @@ namespace SHOOTER
                 obj.transform.localScale = Vector3.one;
                 UILabel name_label = obj.transform.Find("name").GetComponent<UILabel>();
                 UILabel lv_label = obj.transform.Find("lv/Label").GetComponent<UILabel>();
-                GameObject tianjia = obj.transform.Find("add_btn").gameObject;
+                GameObject add_btn = obj.transform.Find("add_btn").gameObject;
                 GameObject cupInf = IconPanel.Instance.GetCupInf(social.cup);
                 int color = NoticePanel.Instance.GetVipNameColor(social);
                 name_label.text = social.name;
@@ -430,8 +430,8 @@ namespace SHOOTER
                 avatar.transform.localScale = Vector3.one;
                 avatar.SetActive(true);
                 avatar.transform.Find("avatar").name = social.target_guid.ToString(); ;
-                tianjia.name = social.target_guid.ToString();
-                lua_script_.AddButtonEvent(tianjia, "click", AddFriend);
+                add_btn.name = social.target_guid.ToString();
+                lua_script_.AddButtonEvent(add_btn, "click", AddFriend);
                 obj.SetActive(true);
             }
             panel.gameObject.SetActive(true);
@@ -474,8 +474,7 @@ namespace SHOOTER
                 name_label.text = social.name;
                 IconPanel.InitVipLabel(name_label, color);
                 lv_label.text = social.level.ToString();
-                string verify = Config.Format(Config.get_t_script_str("FriendPanel_008"), social.verify);
-                verify_label.text = verify;
+                verify_label.text = Config.Format(Config.get_t_script_str("FriendPanel_008"), social.verify);
                 obj.transform.Find("tip").gameObject.SetActive(false);
                 cupInf.transform.parent = obj.transform;
                 cupInf.transform.localPosition = new Vector3(-215, 0, 0);
@@ -512,7 +511,7 @@ namespace SHOOTER
             }
 			gift_panel_.Find("empty_tip").gameObject.SetActive(false);
 			gift_panel_.Find("get_gift_btn").GetComponent<UISprite>().spriteName = "b1";
-			int flag = 0;
+			int gift_count = 0;
 			for (int i = 0; i < friend_list_.Count; i++)
             {
 				social_t social = friend_list_[i];
@@ -520,7 +519,7 @@ namespace SHOOTER
 				{
 					GameObject obj = LuaHelper.Instantiate(gift_res_);
 					obj.transform.parent = gift_view_;
-					obj.transform.localPosition = new Vector3(0, 120 - 125 * flag, 0);
+					obj.transform.localPosition = new Vector3(0, 120 - 125 * gift_count, 0);
 					obj.transform.localScale = Vector3.one;
 					UILabel name_label = obj.transform.Find("name").GetComponent<UILabel>();
 					UILabel lv_label = obj.transform.Find("lv/Label").GetComponent<UILabel>();
@@ -541,10 +540,10 @@ namespace SHOOTER
 					avatar.transform.localScale = Vector3.one;
 					avatar.SetActive(true);
 					obj.SetActive(true);
-					flag++;
+					gift_count++;
 				}
 			}
-			if (flag == 0)
+			if (gift_count == 0)
 			{
 				gift_panel_.Find("empty_tip").gameObject.SetActive(true);
 				gift_panel_.Find("get_gift_btn").GetComponent<UISprite>().spriteName = "b1_gray";
@@ -847,33 +846,33 @@ namespace SHOOTER
 
         public void InitExpressPanel()
         {
-            int num = 0;
+            int express_num = 0;
             foreach (KeyValuePair<int, tdic_biaoqing> pair in Config.t_biaoqing)
             {
-                num++;
+                express_num++;
             }
             int base_line = express_res_.GetComponent<UIWidget>().width;
-            if (num > 0)
+            if (express_num > 0)
             {
-                int root_height = (int)((Mathf.CeilToInt((num - 1) / 6 + 1) - 1) * 50 + base_line + 18);
+                int root_height = (Mathf.CeilToInt((express_num - 1) / 6 + 1) - 1) * 50 + base_line + 18;
                 int root_width = 50 * 5 + base_line + 18;
                 express_root_.GetComponent<UIWidget>().height = root_height;
                 express_root_.GetComponent<UIWidget>().width = root_width;
                 int root_y = root_height - 9 - base_line / 2;
                 int root_x = base_line / 2 + 9;
-                int flag = 0;
+                int index = 0;
                 foreach (KeyValuePair<int, tdic_biaoqing> pair in Config.t_biaoqing)
                 {
                     tdic_biaoqing biaoqing = pair.Value;
                     GameObject obj = LuaHelper.Instantiate(express_res_);
                     obj.transform.parent = express_root_;
-                    obj.transform.localPosition = new Vector3(flag % 6 * 50 + root_x, -(Mathf.CeilToInt(flag / 6) * 50) + root_y, 0);
+                    obj.transform.localPosition = new Vector3(index % 6 * 50 + root_x, -(Mathf.CeilToInt(index / 6) * 50) + root_y, 0);
                     obj.transform.localScale = Vector3.one;
                     obj.transform.GetComponent<UISprite>().spriteName = biaoqing.icon;
                     obj.name = biaoqing.id.ToString();
                     lua_script_.AddButtonEvent(obj, "click", SelectExpress);
                     obj.SetActive(true);
-                    flag++;
+                    index++;
                 }
             }
         }
@@ -1025,13 +1024,13 @@ namespace SHOOTER
             if (search_input_.value != "")
             {
                 string name = search_input_.value;
-                bool flag = TimeUtil.IsMatch(name, "^[A-Za-z0-9@_\u4e00-\u9fa5]+$");
+                bool name_valid = TimeUtil.IsMatch(name, "^[A-Za-z0-9@_\u4e00-\u9fa5]+$");
                 if (name.Length > 24 || name.Length < 4)
                 {
                     GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("FriendPanel_022"));
                     return;
                 }
-                if (flag == false)
+                if (name_valid == false)
                 {
                     GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("FriendPanel_023"));
                     return;
@@ -1156,7 +1155,7 @@ namespace SHOOTER
 
         public void AddBlack(social_t social)
         {
-            if (self.social_type(social.target_guid) == 2)
+            if (self.social_type(social.target_guid) == self.SOCIAL_FRIEND)
             {
                 self.unread_msg_num -= GetUnreadNum(social.target_guid);
                 unread_list_[social.target_guid] = 0;
@@ -1271,15 +1270,15 @@ namespace SHOOTER
 
         public void CountOnlineNum()
         {
-            int num = 0;
+            int online_num = 0;
             for (int i = 0; i < friend_list_.Count; i++)
             {
                 if ((friend_list_[i].sflag & 2) != 0)
                 {
-                    num++;
+                    online_num++;
                 }
             }
-            friend_panel_.Find("num").GetComponent<UILabel>().text = Config.get_t_script_str("FriendPanel_025") + " " + num.ToString() + " / " + friend_list_.Count.ToString();
+            friend_panel_.Find("num").GetComponent<UILabel>().text = Config.get_t_script_str("FriendPanel_025") + " " + online_num.ToString() + " / " + friend_list_.Count.ToString();
         }
 
         //协议
@@ -1357,8 +1356,7 @@ namespace SHOOTER
                     if (chat_view_.GetComponent<UIScrollView>().panel.clipOffset.y >= viewh_ - maxh_ - pre_height + 80 + pre_height / 3)
                     {
                         unread_msg++;
-                        string unread_str = Config.Format(Config.get_t_script_str("FriendPanel_027"), unread_msg);
-                        unread_btn_.Find("Label").GetComponent<UILabel>().text = unread_str;
+                        unread_btn_.Find("Label").GetComponent<UILabel>().text = Config.Format(Config.get_t_script_str("FriendPanel_027"), unread_msg);
                         unread_btn_.gameObject.SetActive(true);
                     }
                 }
@@ -1417,7 +1415,7 @@ namespace SHOOTER
                     self.black_guids = new List<ulong>();
                     SelectPage(1);
                 }
-                else if (self.social_type(msg.target_guid) == 3)
+                else if (self.social_type(msg.target_guid) == self.SOCIAL_BLACK)
                 {
                     self.del_social_guid((int)social_c.SOCIAL_BLACK, msg.target_guid);
                     RemoveSocialGuid(black_list_, msg.target_guid);
@@ -1477,7 +1475,7 @@ namespace SHOOTER
         {
             if (lua_script_ != null)
             {
-                if (self.social_type(msg.target_guid) == 2)
+                if (self.social_type(msg.target_guid) == self.SOCIAL_FRIEND)
                 {
                     social_t social = GetSocialGuid(friend_list_, msg.target_guid);
                     social.sflag = msg.stat;
@@ -1488,7 +1486,7 @@ namespace SHOOTER
                     }
                     CountOnlineNum();
                 }
-                else if (self.social_type(msg.target_guid) == 3 && black_list_.Count > 0)
+                else if (self.social_type(msg.target_guid) == self.SOCIAL_BLACK && black_list_.Count > 0)
                 {
                     social_t social = GetSocialGuid(black_list_, msg.target_guid);
                     social.sflag = msg.stat;
