@@ -112,7 +112,7 @@ namespace SHOOTER
 			if (GameObject.Find("Camera_UIRole") != null)
             {
 				m_role_camera_ = GameObject.Find("Camera_UIRole").transform.GetComponent<Camera>();
-				m_role_camera_.fieldOfView = (float)(GUIRoot.height / 1080 * 47); //47 为基准
+				m_role_camera_.fieldOfView = GUIRoot.height / 1080 * 47; //47 为基准
 			}
 
 			lua_script_ = transform.GetComponent<LuaUIBehaviour>();
@@ -269,12 +269,12 @@ namespace SHOOTER
 
 			if (recharge.type == 1)
 			{
-				var temp = new Rds();
-				temp.type = 1;
-				temp.value1 = 2;
-				temp.value2 = recharge.value;
-				temp.value3 = 0;
-				rds_list.Add(temp);
+				var reward = new Rds();
+				reward.type = 1;
+				reward.value1 = 2;
+				reward.value2 = recharge.value;
+				reward.value3 = 0;
+				rds_list.Add(reward);
 			}
 			else
 			{
@@ -288,12 +288,12 @@ namespace SHOOTER
 					self.player.nian_time = (ulong)(int.Parse(timerMgr.now_string()) + 86400000 * recharge.value);
 					if (self.player.yue_time > ulong.Parse(timerMgr.now_string()))
 					{
-						var temp = new Rds();
-						temp.type = 1;
-						temp.value1 = 2;
-						temp.value2 = Mathf.CeilToInt((float)((self.player.yue_time - ulong.Parse(timerMgr.now_string())) / 8640000));
-						temp.value3 = 0;
-						rds_list.Add(temp);
+						var reward = new Rds();
+						reward.type = 1;
+						reward.value1 = 2;
+						reward.value2 = Mathf.CeilToInt((float)((self.player.yue_time - ulong.Parse(timerMgr.now_string())) / 8640000));
+						reward.value3 = 0;
+						rds_list.Add(reward);
 						self.player.yue_time = 0;
 					}
 				}
@@ -466,62 +466,60 @@ namespace SHOOTER
 		}
 		public void NewSysMessage(smsg_sys_info msg)
         {
-			GameObject tmp = LuaHelper.Instantiate(chat_msg_res_.gameObject);
-			tmp.transform.parent = chat_view_;
-			tmp.transform.localScale = Vector3.one;
+			GameObject msg_obj = LuaHelper.Instantiate(chat_msg_res_.gameObject);
+			msg_obj.transform.parent = chat_view_;
+			msg_obj.transform.localScale = Vector3.one;
 
-			GameObject tip = tmp.transform.Find("tip").gameObject;
-			GameObject quyu = tmp.transform.Find("region").gameObject;
+			GameObject tip = msg_obj.transform.Find("tip").gameObject;
+			GameObject region = msg_obj.transform.Find("region").gameObject;
 			if (tip.activeSelf)
 			{
 				tip.SetActive(false);
 			}
-			if (quyu.activeSelf)
+			if (region.activeSelf)
 			{
-				quyu.SetActive(false);
+				region.SetActive(false);
 			}
 
-			UILabel title = tmp.transform.Find("title").GetComponent<UILabel>();
+			UILabel title = msg_obj.transform.Find("title").GetComponent<UILabel>();
 			title.text = Config.get_t_script_str("HallPanel_003");
 
-			UILabel labelName = tmp.transform.Find("name").GetComponent<UILabel>();
+			UILabel labelName = msg_obj.transform.Find("name").GetComponent<UILabel>();
 			labelName.text = msg.text;
 			labelName.transform.localPosition = new Vector3(30, 0, 0);
 
-			UILabel labelText = tmp.transform.Find("text").GetComponent<UILabel>();
+			UILabel labelText = msg_obj.transform.Find("text").GetComponent<UILabel>();
 			labelText.text = "";
 			int label_name_width_ = labelName.transform.GetComponent<UIWidget>().width + 10;
 			labelText.transform.localPosition = new Vector3(labelName.transform.localPosition.x + label_name_width_, 7, 0);
 
 
-			int labelName_h = labelText.transform.GetComponent<UIWidget>().height;
+			int labelText_h = labelText.transform.GetComponent<UIWidget>().height;
 
-			int labelName_width = labelText.transform.GetComponent<UIWidget>().width;
-			labelName_h += 20;
+			int labelText_width = labelText.transform.GetComponent<UIWidget>().width;
+			labelText_h += 20;
 
-			msg_prefab_height[tmp] = labelName_h;
+			msg_prefab_height[msg_obj] = labelText_h;
 
-			tmp.transform.localPosition = new Vector3(0, -maxh_, 0) + chat_msg_pos;
-
-			float ch = labelName_h;
+			msg_obj.transform.localPosition = new Vector3(0, -maxh_, 0) + chat_msg_pos;
 
 			UIScrollView scrollView = chat_view_.GetComponent<UIScrollView>();
 
-			float ofy = scrollView.panel.clipOffset.y;
+			float offset_y = scrollView.panel.clipOffset.y;
 			float pre = maxh_;
-			maxh_ += ch;
-			float th = pre + ofy;
-			float ch2 = maxh_ + ofy;
+			maxh_ += labelText_h;
+			float old_bottom = pre + offset_y;
+			float new_bottom = maxh_ + offset_y;
 
-			if (th <= viewh_ + 16 && ch2 > viewh_) {
+			if (old_bottom <= viewh_ + 16 && new_bottom > viewh_) {
 				if (chat_view_.GetComponent<SpringPanel>() != null)
 					chat_view_.GetComponent<SpringPanel>().enabled = false;
 				scrollView.panel.clipOffset = new Vector2(0, viewh_ - maxh_);
 				chat_view_.localPosition = new Vector3(0, maxh_ - viewh_ + 76, 0);
 
 			}
-			show_msg_prefabs_.Insert(0, tmp);
-			tmp.SetActive(true);
+			show_msg_prefabs_.Insert(0, msg_obj);
+			msg_obj.SetActive(true);
 			if (show_msg_prefabs_.Count > line_)
 			{
 				GameObject todel = show_msg_prefabs_[show_msg_prefabs_.Count - 1];
@@ -529,7 +527,7 @@ namespace SHOOTER
 				if (todel != null)
 					GameObject.Destroy(todel);
 				minh_ += msg_prefab_height[todel];
-				if (minh_ + ofy >= 0)
+				if (minh_ + offset_y >= 0)
 				{
 					if (chat_view_.GetComponent<SpringPanel>() != null)
 						chat_view_.GetComponent<SpringPanel>().enabled = false;
@@ -540,76 +538,76 @@ namespace SHOOTER
 		}
 		public void NewMesssage(smsg_chat msg)
         {
-			GameObject tmp = LuaHelper.Instantiate(chat_msg_res_.gameObject);
-			tmp.transform.parent = chat_view_;
-			tmp.transform.localScale = Vector3.one;
-			Transform tip = tmp.transform.Find("tip");
-			UILabel labelName = tmp.transform.Find("name").GetComponent<UILabel>();
-			UISprite quyu = tmp.transform.Find("region").GetComponent<UISprite>();
-			UILabel title = tmp.transform.Find("title").GetComponent<UILabel>();
+			GameObject msg_obj = LuaHelper.Instantiate(chat_msg_res_.gameObject);
+			msg_obj.transform.parent = chat_view_;
+			msg_obj.transform.localScale = Vector3.one;
+			Transform tip = msg_obj.transform.Find("tip");
+			UILabel labelName = msg_obj.transform.Find("name").GetComponent<UILabel>();
+			UISprite region = msg_obj.transform.Find("region").GetComponent<UISprite>();
+			UILabel title = msg_obj.transform.Find("title").GetComponent<UILabel>();
 
 			title.text = Config.get_t_script_str("HallPanel_004");
 			labelName.text = msg.player_name + ":";
-			quyu.spriteName = Config.get_t_foregion(msg.region_id).icon;
+			region.spriteName = Config.get_t_foregion(msg.region_id).icon;
 
 			IconPanel.InitVipLabel(labelName, msg.name_color);
 
 			if (msg.type == 1)
 			{
 				tip.gameObject.SetActive(true);
-				quyu.transform.localPosition = new Vector3(61, -1, 0);
+				region.transform.localPosition = new Vector3(61, -1, 0);
 				labelName.transform.localPosition = new Vector3(101, -1, 0);
 			}
 			else
 			{
 				tip.gameObject.SetActive(false);
-				quyu.transform.localPosition = new Vector3(30, -1, 0);
+				region.transform.localPosition = new Vector3(30, -1, 0);
 				labelName.transform.localPosition = new Vector3(71, -1, 0);
 			}
 
-			UILabel labelText = tmp.transform.Find("text").GetComponent<UILabel>();
+			UILabel labelText = msg_obj.transform.Find("text").GetComponent<UILabel>();
 
 			labelName.ProcessText();
 			int label_name_width_ = labelName.transform.GetComponent<UIWidget>().width + 10;
 			labelText.transform.localPosition = new Vector3(labelName.transform.localPosition.x + label_name_width_, 7, 0);
-			UILabel echo_name = tmp.transform.Find("title").GetComponent<UILabel>();
+			UILabel title_label = msg_obj.transform.Find("title").GetComponent<UILabel>();
 
 
 			/// 计算文本长度
 
-			int textLabelHei = 1;
-			int sublen = 0;
+			int line_count = 1;
+			int line_start = 0;
 			string text = msg.text;
 
-			var docode = 362 - label_name_width_; //x坐标长度
+			var max_width = 362 - label_name_width_; //x坐标长度
 
 			if (msg.type == 1) 
             {
-				docode -= 32;
+				max_width -= 32;
 			}
 
-			labelText.overflowWidth = docode; //消息长度限制
+			labelText.overflowWidth = max_width; //消息长度限制
 
-			var vertify = new List<string>();
+			var chars = new List<string>();
 			{
-				var charr = msg.text.ToCharArray();
-				for (var i = 0; i < charr.Length; ++i)
+				var text_chars = msg.text.ToCharArray();
+				for (var i = 0; i < text_chars.Length; ++i)
 				{
-					vertify.Add(charr[i].ToString());
+					chars.Add(text_chars[i].ToString());
 				}
 			}
 			{
-				var vertifylen = (int)vertify.Count;
-				for (int xx = 0; xx < vertifylen; ++xx)
+				var char_count = chars.Count;
+				for (int i = 0; i < char_count; ++i)
 				{
-					if (vertify[xx] == "[" && (xx + 7) <= vertify.Count && vertify[xx + 1] == "#")
+					if (chars[i] == "[" && (i + 7) <= chars.Count && chars[i + 1] == "#")
 					{
 
 					}
-					else if (NGUIText.CalculatePrintedWidth(labelText.trueTypeFont, labelText.fontSize, text.Substring(sublen, xx - sublen)) > docode)
+					else if (NGUIText.CalculatePrintedWidth(labelText.trueTypeFont, labelText.fontSize, text.Substring(line_start, i - line_start)) > max_width)
 					{
-						sublen = xx;
-						textLabelHei++;
+						line_start = i;
+						line_count++;
 					}
 
 				}
@@ -628,31 +626,29 @@ namespace SHOOTER
 
 			labelText_h += 20;
 
-			msg_prefab_height[tmp] = labelText_h;
+			msg_prefab_height[msg_obj] = labelText_h;
 
-			tmp.transform.localPosition = new Vector3(0, -maxh_, 0) + chat_msg_pos;
-
-			float ch = labelText_h;
+			msg_obj.transform.localPosition = new Vector3(0, -maxh_, 0) + chat_msg_pos;
 
 
 
 			UIScrollView scrollView = chat_view_.GetComponent<UIScrollView>();
-			float ofy = scrollView.panel.clipOffset.y;
+			float offset_y = scrollView.panel.clipOffset.y;
 			float pre = maxh_;
 
-			maxh_ += ch;
-			float th = pre + ofy;
-			float ch2 = maxh_ + ofy;
+			maxh_ += labelText_h;
+			float old_bottom = pre + offset_y;
+			float new_bottom = maxh_ + offset_y;
 
-			if (th <= viewh_ + 16 && ch2 > viewh_) {
+			if (old_bottom <= viewh_ + 16 && new_bottom > viewh_) {
 				if (chat_view_.GetComponent<SpringPanel>() != null)
 					chat_view_.GetComponent<SpringPanel>().enabled = false;
 				scrollView.panel.clipOffset = new Vector2(0, viewh_ - maxh_);
 				chat_view_.localPosition = new Vector3(0, maxh_ - viewh_ + 76, 0);
 
 			}
-			show_msg_prefabs_.Insert(0, tmp);
-			tmp.SetActive(true);
+			show_msg_prefabs_.Insert(0, msg_obj);
+			msg_obj.SetActive(true);
 			if (show_msg_prefabs_.Count > line_)
 			{
 				GameObject todel = show_msg_prefabs_[show_msg_prefabs_.Count - 1];
@@ -660,7 +656,7 @@ namespace SHOOTER
 				if (todel != null)
 					GameObject.Destroy(todel);
 				minh_ += msg_prefab_height[todel];
-				if (minh_ + ofy >= 0)
+				if (minh_ + offset_y >= 0)
 				{
 					if (chat_view_.GetComponent<SpringPanel>() != null)
 						chat_view_.GetComponent<SpringPanel>().enabled = false;
@@ -769,9 +765,9 @@ namespace SHOOTER
 
 		// 打开装备界面  
 		public void OpenItemPanel () {
-			float w_s_d = GUIRoot.width / 2;
-			float h_s_d = GUIRoot.height / 2;
-			Vector3 pos = new Vector3(-w_s_d, -h_s_d, 0);
+			float half_width = GUIRoot.width / 2;
+			float half_height = GUIRoot.height / 2;
+			Vector3 pos = new Vector3(-half_width, -half_height, 0);
 			Vector3 open_pos = pos - new Vector3(-444, -20, 0);
 			GUIRoot.UIEffectScalePos(item_panel_.Find("main_panel").gameObject, true, 0, open_pos);
 			InitItemPanel();
@@ -784,7 +780,7 @@ namespace SHOOTER
 			pre_select_item = null;
 
 
-			int num = 0;
+			int icon_index = 0;
 			if (itemList.Count > 0)
 			{
 				for (var i = 0; i < itemList.Count; i++)
@@ -795,7 +791,7 @@ namespace SHOOTER
 			if (item_view_.GetComponent<SpringPanel>() != null)
 				item_view_.GetComponent<SpringPanel>().enabled = false;
 
-			num = 0;
+			icon_index = 0;
 
 			foreach (int tid in Config.t_item_ids)
 			{
@@ -805,19 +801,19 @@ namespace SHOOTER
 					continue;
 				}
 				GameObject icon;
-				if (num < itemList.Count)
+				if (icon_index < itemList.Count)
 				{
-					icon = itemList[num];
+					icon = itemList[icon_index];
 				}
 				else
 				{
 					string idName = "icon";
-					System.Action<GameObject> callas = (GameObject obj) =>
+					System.Action<GameObject> callback = (GameObject obj) =>
 					{
 						SelectItem(obj);
 					};
 
-					icon = IconPanel.Instance.GetIcon("battle_item_res", new List<object>() { idName, callas },
+					icon = IconPanel.Instance.GetIcon("battle_item_res", new List<object>() { idName, callback },
 							   item.icon, item.color, 0);
 					itemList.Add(icon);
 				}
@@ -841,7 +837,7 @@ namespace SHOOTER
 				icon.SetActive(true);
 				icon.GetComponent<UIDragScrollView>().scrollView = item_view_.GetComponent<UIScrollView>();
 
-				num++;
+				icon_index++;
 			}
 
 			if (pre_select_item != null)
@@ -893,9 +889,9 @@ namespace SHOOTER
 
 		// 关闭装备界面
 		public void HideItemPanel () {
-			float w_s_d = GUIRoot.width / 2;
-			float h_s_d = GUIRoot.height / 2;
-			Vector3 pos = new Vector3(-w_s_d, -h_s_d, 0);
+			float half_width = GUIRoot.width / 2;
+			float half_height = GUIRoot.height / 2;
+			Vector3 pos = new Vector3(-half_width, -half_height, 0);
 			Vector3 open_pos = pos - new Vector3(-444, -20, 0);
 			GUIRoot.UIEffectScalePos(item_panel_.Find("main_panel").gameObject, false, 0, open_pos);
 			timerMgr.AddTimer("HallPanel", CloseItemPanel, 0.2f);
@@ -1018,11 +1014,11 @@ namespace SHOOTER
 
 			vip_panel_.gameObject.SetActive(true);
 
-			var v = new Vector3(-33, -0.55f, -1f);
-			HallScene.Instance.AddUIRole(3005, v);
+			var role_pos = new Vector3(-33, -0.55f, -1f);
+			HallScene.Instance.AddUIRole(3005, role_pos);
 
-			v = new Vector3(-37, -0.55f, -1f);
-			HallScene.Instance.AddUIRole(3006, v, new Vector3(0, 45f, 0));
+			role_pos = new Vector3(-37, -0.55f, -1f);
+			HallScene.Instance.AddUIRole(3006, role_pos, new Vector3(0, 45f, 0));
 		}
 
 
@@ -1175,9 +1171,9 @@ namespace SHOOTER
 			SetText(mode_panel_.Find("main_panel/Anchor/tip"), Config.get_t_script_str("HallPanel_014"));
 			SetText(mode_panel_.Find("main_panel/Anchor/time_tip"), Config.get_t_script_str("HallPanel_015"));
 			
-			float w_s_d = GUIRoot.width / 2;
-			float h_s_d = GUIRoot.height / 2;
-			Vector3 pos = new Vector3(w_s_d, -h_s_d, 0);
+			float half_width = GUIRoot.width / 2;
+			float half_height = GUIRoot.height / 2;
+			Vector3 pos = new Vector3(half_width, -half_height, 0);
 			Vector3 open_pos = pos - new Vector3(120, -160, 0);
 			mode_panel_.gameObject.SetActive(true);
 			GUIRoot.UIEffectScalePos(mode_panel_.Find("main_panel").gameObject, true, 0, open_pos);
@@ -1297,9 +1293,9 @@ namespace SHOOTER
 		public void HideModePanel () {
 			mode_page_ = 0;
 
-			float w_s_d = GUIRoot.width / 2;
-			float h_s_d = GUIRoot.height / 2;
-			Vector3 pos = new Vector3(w_s_d, -h_s_d, 0);
+			float half_width = GUIRoot.width / 2;
+			float half_height = GUIRoot.height / 2;
+			Vector3 pos = new Vector3(half_width, -half_height, 0);
 			Vector3 open_pos = pos - new Vector3(120, -160, 0);
 			GUIRoot.UIEffectScalePos(mode_panel_.Find("main_panel").gameObject, false, 0, open_pos);
 			timerMgr.AddTimer("HallPanel", CloseModePanel, 0.2f);
@@ -1599,25 +1595,25 @@ namespace SHOOTER
 			List<landaren.social_t> socials = new List<landaren.social_t>();
 			for (int i = 0; i < recvMessage.players.Count; i++)
 			{
-				landaren.social_t temp = new landaren.social_t();
+				landaren.social_t social = new landaren.social_t();
 
-				temp.guid = recvMessage.players[i].guid;
-				temp.player_guid = recvMessage.players[i].guid;
-				temp.target_guid = recvMessage.players[i].guid;
-				temp.name = recvMessage.players[i].name;
-				temp.cup = recvMessage.players[i].cup;
-				temp.avatar = recvMessage.players[i].avatar;
-				temp.toukuang = recvMessage.players[i].toukuang;
-				temp.level = 1;
-				temp.sex = recvMessage.players[i].sex;
-				temp.stype = 3;
-				temp.gold = 50;
-				temp.verify = Config.get_t_script_str("HallPanel_024");
-
-
+				social.guid = recvMessage.players[i].guid;
+				social.player_guid = recvMessage.players[i].guid;
+				social.target_guid = recvMessage.players[i].guid;
+				social.name = recvMessage.players[i].name;
+				social.cup = recvMessage.players[i].cup;
+				social.avatar = recvMessage.players[i].avatar;
+				social.toukuang = recvMessage.players[i].toukuang;
+				social.level = 1;
+				social.sex = recvMessage.players[i].sex;
+				social.stype = 3;
+				social.gold = 50;
+				social.verify = Config.get_t_script_str("HallPanel_024");
 
 
-				socials.Add(temp);
+
+
+				socials.Add(social);
 			}
 			if (!BattleTcp.Isconnect() && !GUIRoot.HasGUI("TeamPanel"))
 			{//加入战局不加载; 队伍面板的推荐列表不是好友列表
