@@ -907,78 +907,78 @@ namespace SHOOTER
 		}
 
 		public void InitVipPanel () {
-			Transform vip_m_btn = vip_panel_.Find("main_panel/vip_y_btn");
-			Transform vip_y_btn = vip_panel_.Find("main_panel/vip_m_btn");
+			Transform year_btn = vip_panel_.Find("main_panel/vip_y_btn");
+			Transform month_btn = vip_panel_.Find("main_panel/vip_m_btn");
 
-			Transform vip_y_reward = vip_panel_.Find("main_panel/vip_y/reward_root");
-			Transform vip_m_reward = vip_panel_.Find("main_panel/vip_m/reward_root");
-			UILabel vip_m_price = vip_panel_.Find("main_panel/vip_y/price").GetComponent<UILabel>();
-			UILabel vip_y_price = vip_panel_.Find("main_panel/vip_m/price").GetComponent<UILabel>();
-			UILabel vip_m_time = vip_panel_.Find("main_panel/vip_y/time").GetComponent<UILabel>();
-			UILabel vip_y_time = vip_panel_.Find("main_panel/vip_m/time").GetComponent<UILabel>();
+			Transform year_reward = vip_panel_.Find("main_panel/vip_y/reward_root");
+			Transform month_reward = vip_panel_.Find("main_panel/vip_m/reward_root");
+			UILabel year_price = vip_panel_.Find("main_panel/vip_y/price").GetComponent<UILabel>();
+			UILabel month_price = vip_panel_.Find("main_panel/vip_m/price").GetComponent<UILabel>();
+			UILabel year_time = vip_panel_.Find("main_panel/vip_y/time").GetComponent<UILabel>();
+			UILabel month_time = vip_panel_.Find("main_panel/vip_m/time").GetComponent<UILabel>();
 
-			vip_m_price.text = "$" + Config.get_t_recharge(2002).price;
-			vip_y_price.text = "$" + Config.get_t_recharge(2001).price;
+			year_price.text = "$" + Config.get_t_recharge(2002).price;
+			month_price.text = "$" + Config.get_t_recharge(2001).price;
 
 			if (tonumber(self.player.yue_time) > tonumber(timerMgr.now_string()))
 			{
-				vip_y_price.text = "";
+				month_price.text = "";
 				ulong count = self.player.yue_time - ulong.Parse(timerMgr.now_string());
-				vip_y_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
+				month_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
 				if (self.player.yue_reward == 0)
 				{
-					vip_y_btn.GetComponent<UISprite>().spriteName = "b1_green";
-					vip_y_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
+					month_btn.GetComponent<UISprite>().spriteName = "b1_green";
+					month_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
 				}
 				else
 				{
-					vip_y_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-					vip_y_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
+					month_btn.GetComponent<UISprite>().spriteName = "b1_gray";
+					month_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
 				}
 			}
 			else
 			{
-				vip_y_time.text = "";
-				vip_y_btn.GetComponent<UISprite>().spriteName = "b1";
-				vip_y_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_008");
+				month_time.text = "";
+				month_btn.GetComponent<UISprite>().spriteName = "b1";
+				month_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_008");
 			}
 			if (self.player.nian_time > ulong.Parse(timerMgr.now_string()))
 			{
-				vip_y_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-				vip_m_price.text = "";
+				month_btn.GetComponent<UISprite>().spriteName = "b1_gray";
+				year_price.text = "";
 				ulong count = self.player.nian_time - ulong.Parse(timerMgr.now_string());
-				vip_m_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
+				year_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
 				if (self.player.nian_reward == 0)
 				{
-					vip_m_btn.GetComponent<UISprite>().spriteName = "b1_green";
-					vip_m_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
+					year_btn.GetComponent<UISprite>().spriteName = "b1_green";
+					year_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
 				}
 				else
 				{
-					vip_m_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-					vip_m_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
+					year_btn.GetComponent<UISprite>().spriteName = "b1_gray";
+					year_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
 				}
 			}
 			else
 			{
-				vip_m_time.text = "";
-				vip_m_btn.GetComponent<UISprite>().spriteName = "b1_yellow";
-				vip_m_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_009");
+				year_time.text = "";
+				year_btn.GetComponent<UISprite>().spriteName = "b1_yellow";
+				year_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_009");
 			}
 
-			if (vip_y_reward.childCount >= 1)
+			if (year_reward.childCount >= 1)
 			{ //子物品存在
-				for (int i = 0; i < vip_y_reward.childCount; i++)
+				for (int i = 0; i < year_reward.childCount; i++)
 				{
-					GameObject.Destroy(vip_y_reward.GetChild(i).gameObject);
+					GameObject.Destroy(year_reward.GetChild(i).gameObject);
 				}
 			}
 
-			if (vip_m_reward.childCount >= 1)
+			if (month_reward.childCount >= 1)
 			{ //子物品存在
-				for (int i = 0; i < vip_m_reward.childCount; i++)
+				for (int i = 0; i < month_reward.childCount; i++)
 				{
-					GameObject.Destroy(vip_m_reward.GetChild(i).gameObject);
+					GameObject.Destroy(month_reward.GetChild(i).gameObject);
 				}
 			}
 
@@ -991,7 +991,7 @@ namespace SHOOTER
 				GameObject icon = IconPanel.Instance.GetIcon("reward_res", null, reward.icon,
 							reward.color, nian_rewards[i].value2);
 				icon.transform.Find("icon").name = nian_rewards[i].type + "+" + reward.id; ;
-				icon.transform.parent = vip_y_reward;
+				icon.transform.parent = year_reward;
 				icon.transform.localPosition = new Vector3((i - 1) * 95, 0, 0);
 				icon.transform.localScale = Vector3.one;
 				icon.gameObject.SetActive(true);
@@ -1006,7 +1006,7 @@ namespace SHOOTER
 
 				icon.transform.Find("icon").name = yue_rewards[i].type + "+" + reward.id; ;
 
-				icon.transform.parent = vip_m_reward;
+				icon.transform.parent = month_reward;
 				icon.transform.localPosition = new Vector3((i - 1) * 95, 0, 0);
 				icon.transform.localScale = Vector3.one;
 				icon.gameObject.SetActive(true);
