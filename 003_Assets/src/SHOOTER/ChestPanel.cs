@@ -73,11 +73,10 @@ namespace SHOOTER
 
             for (int i = 1; i <= 8; i++)
             {
-                int temp = i;
-                Transform chest_prefab = reward_panel_.Find(string.Format("chest_{0}", temp));
+                Transform chest_prefab = reward_panel_.Find(string.Format("chest_{0}", i));
                 if (chest_prefab != null)
                 {
-                    chest_prefabs_.Add(temp, chest_prefab);
+                    chest_prefabs_.Add(i, chest_prefab);
                 }
             }
 
@@ -92,8 +91,8 @@ namespace SHOOTER
             lock_tip_ = open_panel_.Find("inf_bg/lock_tip").GetComponent<UILabel>();
 
             var unlock_btn_icon = unlock_btn_.Find("icon").GetComponent<UISprite>();
-            var unlock_btn_icon_num = Config.get_t_resource((int)landaren.resource_type.JEWEL);
-            unlock_btn_icon.spriteName = unlock_btn_icon_num.small_icon;
+            var jewel_resource = Config.get_t_resource((int)landaren.resource_type.JEWEL);
+            unlock_btn_icon.spriteName = jewel_resource.small_icon;
 
             unlock_btn_icon.MakePixelPerfect();
 
@@ -376,7 +375,7 @@ namespace SHOOTER
             UISprite num_icon = reward_t.transform.Find("num_slider/icon").GetComponent<UISprite>();
             tip_label.text = " ";
             
-            if (reward_r.type == 1)  //奖励的是资源类型(1 金币; 2 钻石)
+            if (reward_r.type == (int)landaren.reward_type.RESOURCE)  //奖励的是资源类型(1 金币; 2 钻石)
             {
                 num_icon.gameObject.SetActive(true);
                 num_slider.GetComponent<UISlider>().value = 0.0f;
@@ -397,7 +396,7 @@ namespace SHOOTER
                 num_label.text = effect_num_start_.ToString();
 
             }
-            else if (reward_r.type == 2) //奖励的是道具(碎片,宝物)
+            else if (reward_r.type == (int)landaren.reward_type.ITEM) //奖励的是道具(碎片,宝物)
             {
                 tdic_item item_temp = Config.get_t_item(reward_r.value1);
                 int nums = self.get_item_num(reward_r.value1);
@@ -739,10 +738,9 @@ namespace SHOOTER
             tdic_resource past_resource = Config.get_t_resource(past_type);
             icon_sprite.spriteName = past_resource.small_icon;
             InitOpenPanel(chest_temp, panel);
-            tdic_resource jewel_resource = Config.get_t_resource(past_type);
             if (self.get_resource(past_type) >= cost)
             {
-                cost_label.text = self.font_color[jewel_resource.color] + cost.ToString();
+                cost_label.text = self.font_color[past_resource.color] + cost.ToString();
             }
             else
             {
