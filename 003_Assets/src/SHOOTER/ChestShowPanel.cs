@@ -34,7 +34,7 @@ public void Awake()
 	this.tranContent = this.main_panel_.Find("Scroll View/content");
 	this.battle_chest_ = this.main_panel_.Find("battle_chest");
 
-	int num;
+	int half_height;
 	this.battle_chest_.Find("icon").GetComponent<UISprite>().atlas = IconPanel.Instance.GetAltas(Config.get_t_chest(201).icon);
 	this.battle_chest_.Find("icon").GetComponent<UISprite>().spriteName = Config.get_t_chest(201).icon;
 	this.SetText(this.battle_chest_.Find("tip_task"), Config.get_t_script_str("ChestShowPanel_001"));
@@ -46,10 +46,10 @@ public void Awake()
 		this.RefreshChestPanel(i + 1);
 	}
 	this.InitBattleChest();
-	int num2 = GUIRoot.width / 2;
-	num = GUIRoot.height / 2;
-	Vector3 vector = new Vector3((float)num2, (float)num, 0f) - new Vector3(100f, 135f, 0f);
-	GUIRoot.UIEffectScalePos(this.main_panel_.gameObject, true, new int?(0), vector);
+	int half_width = GUIRoot.width / 2;
+	half_height = GUIRoot.height / 2;
+	Vector3 pos = new Vector3(half_width, half_height, 0f) - new Vector3(100f, 135f, 0f);
+	GUIRoot.UIEffectScalePos(this.main_panel_.gameObject, true, new int?(0), pos);
 	this.RegisterMessage();
 }
 
@@ -122,45 +122,45 @@ public void InitChest()
 {
 	for (int i = 0; i < 4; i++)
 	{
-		int num = i + 1;
-		GameObject gameObject = LuaHelper.Instantiate(this.chest_res_.gameObject);
-		gameObject.transform.SetParent(this.tranContent);
-		gameObject.transform.localScale = Vector3.one;
-		Transform transform = gameObject.transform.Find("bg");
-		transform.name = num.ToString();
-		gameObject.transform.Find("unlock_panel/open_inf").GetComponent<UISprite>().spriteName = Config.get_t_resource(2).small_icon;
-		this.lua_script_.AddButtonEvent(transform.gameObject, "click", new Action<GameObject>(this.OpenChest));
-		this.chest_list_.Add(gameObject);
-		gameObject.SetActive(true);
+		int slot = i + 1;
+		GameObject chest_obj = LuaHelper.Instantiate(this.chest_res_.gameObject);
+		chest_obj.transform.SetParent(this.tranContent);
+		chest_obj.transform.localScale = Vector3.one;
+		Transform bg = chest_obj.transform.Find("bg");
+		bg.name = slot.ToString();
+		chest_obj.transform.Find("unlock_panel/open_inf").GetComponent<UISprite>().spriteName = Config.get_t_resource((int)landaren.resource_type.JEWEL).small_icon;
+		this.lua_script_.AddButtonEvent(bg.gameObject, "click", new Action<GameObject>(this.OpenChest));
+		this.chest_list_.Add(chest_obj);
+		chest_obj.SetActive(true);
 	}
 	this.tranContent.GetComponent<UIGrid>().Reposition();
 }
 
 public void RefreshChestPanel(int slot)
 {
-	int num = self.player.box_ids[slot - 1];
+	int chest_id = self.player.box_ids[slot - 1];
 	if (this.chest_list_.Count >= 4)
 	{
 		GameObject chest_t = this.chest_list_[slot - 1];
-		if (num != 0)
+		if (chest_id != 0)
 		{
-			tdic_chest t_chest = Config.get_t_chest(num);
-			UISprite component = chest_t.transform.Find("icon").GetComponent<UISprite>();
-			UILabel component2 = chest_t.transform.Find("name").GetComponent<UILabel>();
-			if (component.atlas != IconPanel.Instance.GetAltas(t_chest.icon))
+			tdic_chest t_chest = Config.get_t_chest(chest_id);
+			UISprite icon_sprite = chest_t.transform.Find("icon").GetComponent<UISprite>();
+			UILabel name_label = chest_t.transform.Find("name").GetComponent<UILabel>();
+			if (icon_sprite.atlas != IconPanel.Instance.GetAltas(t_chest.icon))
 			{
-				component.atlas = IconPanel.Instance.GetAltas(t_chest.icon);
+				icon_sprite.atlas = IconPanel.Instance.GetAltas(t_chest.icon);
 			}
-			component.spriteName = t_chest.icon;
-			component2.text = t_chest.name;
+			icon_sprite.spriteName = t_chest.icon;
+			name_label.text = t_chest.name;
 			if (self.player.box_open_slot != slot)
 			{
-				UILabel component3 = chest_t.transform.Find("tip").GetComponent<UILabel>();
-				string text = Config.Format(Config.get_t_script_str("ChestShowPanel_002"), new object[]
+				UILabel tip_label = chest_t.transform.Find("tip").GetComponent<UILabel>();
+				string tip = Config.Format(Config.get_t_script_str("ChestShowPanel_002"), new object[]
 				{
 					TimeUtil.count_time((ulong)(t_chest.get_time() * 1000))
 				});
-				component3.text = text;
+				tip_label.text = tip;
 				if (self.player.box_open_slot == 0)
 				{
 					this.ChestState(chest_t, ChestShowPanel.chest_state.have, slot);
@@ -177,11 +177,11 @@ public void RefreshChestPanel(int slot)
 			else
 			{
 				this.ChestState(chest_t, ChestShowPanel.chest_state.lock_state, slot);
-				UILabel component4 = chest_t.transform.Find("unlock_panel/time").GetComponent<UILabel>();
-				UILabel component5 = chest_t.transform.Find("unlock_panel/open_inf/cost").GetComponent<UILabel>();
-				ulong num2 = self.player.box_open_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
-				component5.text = self.font_color[2] + "x" + Mathf.CeilToInt((float)((num2 + 179999UL) / 180000UL)).ToString();
-				component4.text = TimeUtil.count_time(num2);
+				UILabel time_label = chest_t.transform.Find("unlock_panel/time").GetComponent<UILabel>();
+				UILabel cost_label = chest_t.transform.Find("unlock_panel/open_inf/cost").GetComponent<UILabel>();
+				ulong off_time = self.player.box_open_time - ulong.Parse(LuaHelper.GetTimerManager().now_string());
+				cost_label.text = self.font_color[2] + "x" + Mathf.CeilToInt((off_time + 179999UL) / 180000UL).ToString();
+				time_label.text = TimeUtil.count_time(off_time);
 			}
 		}
 		else
@@ -193,13 +193,13 @@ public void RefreshChestPanel(int slot)
 
 public void OpenChest(GameObject obj)
 {
-	int num = int.Parse(obj.name);
-	if (self.player.box_ids[num - 1] != 0)
+	int slot = int.Parse(obj.name);
+	if (self.player.box_ids[slot - 1] != 0)
 	{
 		GUIRoot.ShowGUI<ChestPanel>("ChestPanel", new object[]
 		{
 			0,
-			num,
+			slot,
 			new Action(delegate ()
 			{
 			    this.CMSG_BOX_INFO();
@@ -212,17 +212,17 @@ public void ChestState(GameObject chest_t, ChestShowPanel.chest_state state, int
 {
 	chest_t.transform.Find("name").gameObject.SetActive(true);
 	chest_t.transform.Find("tip").gameObject.SetActive(true);
-	Transform transform = chest_t.transform.Find("icon");
-	UILabel component = chest_t.transform.Find("tip").GetComponent<UILabel>();
-	UISprite component2 = chest_t.transform.Find(pos.ToString()).GetComponent<UISprite>();
-	UILabel component3 = chest_t.transform.Find("Label").GetComponent<UILabel>();
-	component3.text = "";
-	component2.spriteName = "nxxt_004";
-	transform.gameObject.SetActive(true);
+	Transform icon = chest_t.transform.Find("icon");
+	UILabel tip_label = chest_t.transform.Find("tip").GetComponent<UILabel>();
+	UISprite bg_sprite = chest_t.transform.Find(pos.ToString()).GetComponent<UISprite>();
+	UILabel label = chest_t.transform.Find("Label").GetComponent<UILabel>();
+	label.text = "";
+	bg_sprite.spriteName = "nxxt_004";
+	icon.gameObject.SetActive(true);
 	if (state == ChestShowPanel.chest_state.empty)
 	{
-		transform.gameObject.SetActive(false);
-		component3.text = Config.get_t_script_str("ChestShowPanel_003");
+		icon.gameObject.SetActive(false);
+		label.text = Config.get_t_script_str("ChestShowPanel_003");
 		chest_t.transform.Find("name").gameObject.SetActive(false);
 		chest_t.transform.Find("tip").gameObject.SetActive(false);
 		chest_t.transform.Find("unlock_panel").gameObject.SetActive(false);
@@ -239,7 +239,7 @@ public void ChestState(GameObject chest_t, ChestShowPanel.chest_state state, int
 	}
 	if (state == ChestShowPanel.chest_state.lock_state)
 	{
-		component.text = "";
+		tip_label.text = "";
 		chest_t.transform.Find("unlock_panel").gameObject.SetActive(true);
 		chest_t.transform.Find("open_panel").gameObject.SetActive(false);
 		chest_t.transform.Find("have_panel").gameObject.SetActive(false);
@@ -252,8 +252,8 @@ public void ChestState(GameObject chest_t, ChestShowPanel.chest_state state, int
 			this.lua_script_.PlaySound("show");
 			this.sound_play_time++;
 		}
-		component.text = Config.get_t_script_str("ChestShowPanel_004");
-		component2.spriteName = "nxxt_002";
+		tip_label.text = Config.get_t_script_str("ChestShowPanel_004");
+		bg_sprite.spriteName = "nxxt_002";
 		chest_t.transform.Find("open_panel").gameObject.SetActive(true);
 		chest_t.transform.Find("unlock_panel").gameObject.SetActive(false);
 		chest_t.transform.Find("have_panel").gameObject.SetActive(false);
@@ -272,7 +272,7 @@ public void ChestState(GameObject chest_t, ChestShowPanel.chest_state state, int
 		chest_t.transform.Find("open_panel").gameObject.SetActive(false);
 		chest_t.transform.Find("have_panel").gameObject.SetActive(false);
 		chest_t.transform.Find("name").gameObject.SetActive(false);
-		transform.gameObject.SetActive(false);
+		icon.gameObject.SetActive(false);
 	}
 }
 
@@ -281,9 +281,9 @@ public void InitBattleChest()
 	if (this.lua_script_ != null)
 	{
 		int time = Config.get_t_chest(201).time;
-		UILabel component = this.battle_chest_.Find("Label").GetComponent<UILabel>();
-		UILabel component2 = this.battle_chest_.Find("tip").GetComponent<UILabel>();
-		UISlider component3 = this.battle_chest_.Find("pro").GetComponent<UISlider>();
+		UILabel label = this.battle_chest_.Find("Label").GetComponent<UILabel>();
+		UILabel tip_label = this.battle_chest_.Find("tip").GetComponent<UILabel>();
+		UISlider pro_slider = this.battle_chest_.Find("pro").GetComponent<UISlider>();
 		this.battle_chest_.Find("open_tip").gameObject.SetActive(false);
 		if (self.player.box_zd_num == 0)
 		{
@@ -293,18 +293,18 @@ public void InitBattleChest()
 		{
 			self.player.box_zd_opened = 0;
 		}
-		component3.value = (float)(self.player.box_zd_num / (time * 1f));
+		pro_slider.value = self.player.box_zd_num / (time * 1f);
 		if (self.player.box_zd_opened > 0)
 		{
-			component2.text = Config.get_t_script_str("ChestShowPanel_005");
-			component.text = Config.get_t_script_str("ChestShowPanel_006");
+			tip_label.text = Config.get_t_script_str("ChestShowPanel_005");
+			label.text = Config.get_t_script_str("ChestShowPanel_006");
 			return;
 		}
-		component2.text = Config.get_t_script_str("ChestShowPanel_007");
-		component.text = self.player.box_zd_num.ToString() + "/" + time.ToString();
+		tip_label.text = Config.get_t_script_str("ChestShowPanel_007");
+		label.text = self.player.box_zd_num.ToString() + "/" + time.ToString();
 		if (self.player.box_zd_num == time)
 		{
-			component.text = Config.get_t_script_str("ChestShowPanel_008");
+			label.text = Config.get_t_script_str("ChestShowPanel_008");
 			this.battle_chest_.Find("open_tip").gameObject.SetActive(true);
 		}
 	}
@@ -315,29 +315,27 @@ private void CMSG_BOX_INFO()
 	cmsg_box_info cmsg = new cmsg_box_info();
 	cmsg.index = 1;
 	cmsg.count = 2;
-	int proto = 30463;
-	cmsg_box_info proto_msg = cmsg;
-	List <int> api_error_codes = new List <int>();
-	api_error_codes.Add(40523);
-	GameTcp.Send <cmsg_box_info>((opclient_t)proto, proto_msg, api_error_codes, "", null);
+	List <int> smsgs = new List <int>();
+	smsgs.Add((int)opclient_t.SMSG_BOX_INFO);
+	GameTcp.Send <cmsg_box_info>(opclient_t.CMSG_BOX_INFO, cmsg, smsgs, "", null);
 }
 
 private void SMSG_BOX_INFO(s_net_message message)
 {
-	smsg_box_info smsg_box_info = new smsg_box_info();
+	smsg_box_info msg = new smsg_box_info();
 	using (MemoryStream memoryStream = new MemoryStream(message.buffer))
 	{
-		smsg_box_info = Serializer.Deserialize<smsg_box_info>(memoryStream);
+		msg = Serializer.Deserialize<smsg_box_info>(memoryStream);
 	}
-	self.player.box_zd_num = smsg_box_info.box_zd_num;
-	self.player.box_zd_opened = smsg_box_info.box_zd_opened;
-	self.player.box_open_slot = smsg_box_info.box_open_slot;
-	self.player.box_open_time = smsg_box_info.box_open_time;
-	for (int i = 0; i < smsg_box_info.box_ids.Count; i++)
+	self.player.box_zd_num = msg.box_zd_num;
+	self.player.box_zd_opened = msg.box_zd_opened;
+	self.player.box_open_slot = msg.box_open_slot;
+	self.player.box_open_time = msg.box_open_time;
+	for (int i = 0; i < msg.box_ids.Count; i++)
 	{
 		if (i < self.player.box_ids.Count)
 		{
-			self.player.box_ids[i] = smsg_box_info.box_ids[i];
+			self.player.box_ids[i] = msg.box_ids[i];
 		}
 	}
 	this.InitBattleChest();
