@@ -81,8 +81,8 @@ public void InitCupInf(int id)
 		this.cur_show_cup.SetActive(true);
 	}
 	this.cur_tip_.gameObject.SetActive(false);
-	UILabel component = this.main_panel_.Find("single").GetComponent<UILabel>();
-	UILabel component2 = this.main_panel_.Find("team").GetComponent<UILabel>();
+	UILabel single_label = this.main_panel_.Find("single").GetComponent<UILabel>();
+	UILabel team_label = this.main_panel_.Find("team").GetComponent<UILabel>();
 
 	t_cup t_cup = Config.get_t_cup(id);
 	if (t_cup.duan == Config.get_t_cup(self.player.cup).duan)
@@ -93,34 +93,34 @@ public void InitCupInf(int id)
 	{
 		this.RewardListObj[i].SetActive(false);
 	}
-	int num = 0;
+	int shown = 0;
 	for (int j = 0; j < t_cup.rewards.Count; j++)
 	{
 		tdic_reward t_reward = Config.get_t_reward(t_cup.rewards[j].type, t_cup.rewards[j].value1);
 		if (t_reward != null)
 		{
-			GameObject gameObject;
-			if (num < this.RewardListObj.Count)
+			GameObject reward_obj;
+			if (shown < this.RewardListObj.Count)
 			{
-				gameObject = IconPanel.Instance.GetIcon(this.RewardListObj[num], "reward_res", null, t_reward.icon, new int?(t_reward.color), new int?(t_cup.rewards[j].value2));
+				reward_obj = IconPanel.Instance.GetIcon(this.RewardListObj[shown], "reward_res", null, t_reward.icon, new int?(t_reward.color), new int?(t_cup.rewards[j].value2));
 			}
 			else
 			{
-				gameObject = IconPanel.Instance.GetIcon("reward_res", null, t_reward.icon, new int?(t_reward.color), new int?(t_cup.rewards[j].value2));
-				this.RewardListObj.Add(gameObject);
+				reward_obj = IconPanel.Instance.GetIcon("reward_res", null, t_reward.icon, new int?(t_reward.color), new int?(t_cup.rewards[j].value2));
+				this.RewardListObj.Add(reward_obj);
 			}
-			if (gameObject.transform.Find("icon"))
+			if (reward_obj.transform.Find("icon"))
 			{
-				gameObject.transform.Find("icon").name = t_cup.rewards[j].type.ToString() + "+" + t_reward.id.ToString();
+				reward_obj.transform.Find("icon").name = t_cup.rewards[j].type.ToString() + "+" + t_reward.id.ToString();
 			}
 			else
 			{
-				gameObject.transform.GetChild(0).name = t_cup.rewards[j].type.ToString() + "+" + t_reward.id.ToString();
+				reward_obj.transform.GetChild(0).name = t_cup.rewards[j].type.ToString() + "+" + t_reward.id.ToString();
 			}
-			gameObject.transform.parent = this.reward_root_;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.SetActive(true);
-			num++;
+			reward_obj.transform.parent = this.reward_root_;
+			reward_obj.transform.localScale = Vector3.one;
+			reward_obj.SetActive(true);
+			shown++;
 		}
 	}
 	this.reward_root_.GetComponent<UIGrid>().Reposition();
@@ -128,17 +128,17 @@ public void InitCupInf(int id)
 	{
 		t_cup.sb
 	});
-	string text2 = text;
+	string single_text = text;
 	text = Config.Format(Config.get_t_script_str("CupPanel_002"), new object[]
 	{
-		text2,
+		single_text,
 		t_cup.jb
 	});
 	if (t_cup.jb > 0)
 	{
-		text2 = text;
+		single_text = text;
 	}
-	string text3 = "";
+	string team_text = "";
 	if (t_cup.tsbnum > 0)
 	{
 		text = Config.Format(Config.get_t_script_str("CupPanel_003"), new object[]
@@ -146,7 +146,7 @@ public void InitCupInf(int id)
 			t_cup.tsb,
 			t_cup.tsbnum
 		});
-		text3 = text;
+		team_text = text;
 	}
 	else
 	{
@@ -154,19 +154,19 @@ public void InitCupInf(int id)
 		{
 			t_cup.tsb
 		});
-		text3 = text;
+		team_text = text;
 	}
 	if (t_cup.tjb > 0)
 	{
 		text = Config.Format(Config.get_t_script_str("CupPanel_005"), new object[]
 		{
-			text3,
+			team_text,
 			t_cup.tjb
 		});
-		text3 = text;
+		team_text = text;
 	}
-	component.text = text2;
-	component2.text = text3;
+	single_label.text = single_text;
+	team_label.text = team_text;
 	this.RefreshArrow(t_cup.duan);
 	this.main_panel_.gameObject.SetActive(true);
 }
@@ -175,8 +175,8 @@ public void Refresh()
 {
 	ulong now = ulong.Parse(LuaHelper.GetTimerManager().now_string());
 	ulong end = self.player.last_week_time + 604800000UL;
-	ulong a = end > now ? end - now : 0UL;
-	this.time_label_.text = TimeUtil.count_time_day(a, 2);
+	ulong left = end > now ? end - now : 0UL;
+	this.time_label_.text = TimeUtil.count_time_day(left, 2);
 }
 
 public void Click(GameObject obj)
@@ -211,7 +211,7 @@ public void SwitchPage(bool is_left)
 	{
 		this.cur_cup_id++;
 	}
-	GameObject gameObject = this.cur_show_cup;
+	GameObject old_cup = this.cur_show_cup;
 	if (this.cur_cup_id == Config.get_t_cup(self.player.cup).duan)
 	{
 		this.cur_show_cup = IconPanel.Instance.GetCup(self.player.cup, false, true, false);
@@ -235,16 +235,16 @@ public void SwitchPage(bool is_left)
 	if (is_left)
 	{
 		this.cur_show_cup.transform.localPosition = new Vector3(-250f, -123f, 0f);
-		LuaHelper.GetTweenManager().Add_Tween_Postion(gameObject, 0.2f, gameObject.transform.localPosition, new Vector3(250f, -123f, 0f));
+		LuaHelper.GetTweenManager().Add_Tween_Postion(old_cup, 0.2f, old_cup.transform.localPosition, new Vector3(250f, -123f, 0f));
 		LuaHelper.GetTweenManager().Add_Tween_Postion(this.cur_show_cup, 0.2f, this.cur_show_cup.transform.localPosition, new Vector3(0f, -123f, 0f));
 	}
 	else
 	{
 		this.cur_show_cup.transform.localPosition = new Vector3(250f, -123f, 0f);
-		LuaHelper.GetTweenManager().Add_Tween_Postion(gameObject, 0.2f, gameObject.transform.localPosition, new Vector3(-250f, -123f, 0f));
+		LuaHelper.GetTweenManager().Add_Tween_Postion(old_cup, 0.2f, old_cup.transform.localPosition, new Vector3(-250f, -123f, 0f));
 		LuaHelper.GetTweenManager().Add_Tween_Postion(this.cur_show_cup, 0.2f, this.cur_show_cup.transform.localPosition, new Vector3(0f, -123f, 0f));
 	}
-	UnityEngine.Object.Destroy(gameObject, 1f);
+	UnityEngine.Object.Destroy(old_cup, 1f);
 	this.cur_show_cup.SetActive(true);
 	LuaHelper.GetTimerManager().AddTimer("CupPanel", new Action(this.EndShow), 0.2f);
 	this.is_show_ = true;
