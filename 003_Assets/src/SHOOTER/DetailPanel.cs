@@ -49,87 +49,87 @@ public override void OnParam(params object[] parm)
 		this.Close(null);
 		return;
 	}
-	string[] array = ((string)parm[0]).Split("+", StringSplitOptions.None);
-	int num = int.Parse(array[0]);
-	int num2 = int.Parse(array[1]);
+	string[] parts = ((string)parm[0]).Split("+", StringSplitOptions.None);
+	int type = int.Parse(parts[0]);
+	int id = int.Parse(parts[1]);
 
-	if (num < 10)
+	if (type < 10)
 	{
 		this.normal_obj_.SetActive(true);
 		this.exp_obj_.SetActive(false);
-		tdic_reward t_reward = Config.get_t_reward(num, num2);
-		string text = "";
-		string text2 = "";
-		if (num == 1)
+		tdic_reward t_reward = Config.get_t_reward(type, id);
+		string type_text = "";
+		string num_text = "";
+		if (type == (int)landaren.reward_type.RESOURCE)
 		{
-			text = Config.get_t_script_str("DetailPanel_001");
+			type_text = Config.get_t_script_str("DetailPanel_001");
 		}
-		else if (num == 2)
+		else if (type == (int)landaren.reward_type.ITEM)
 		{
 			if (t_reward.type == 1001)
 			{
-				text = Config.get_t_script_str("DetailPanel_002");
+				type_text = Config.get_t_script_str("DetailPanel_002");
 			}
 			else
 			{
-				text = Config.get_t_script_str("DetailPanel_003");
+				type_text = Config.get_t_script_str("DetailPanel_003");
 			}
-			int item_num = self.get_item_num(num2);
-			text2 = Config.Format(Config.get_t_script_str("DetailPanel_004"), new object[]
+			int item_num = self.get_item_num(id);
+			num_text = Config.Format(Config.get_t_script_str("DetailPanel_004"), new object[]
 			{
 				item_num
 			});
 		}
-		else if (num == 3)
+		else if (type == (int)landaren.reward_type.ROLE)
 		{
-			text = Config.get_t_script_str("DetailPanel_002");
-			if (self.get_role_id(num2) != null)
+			type_text = Config.get_t_script_str("DetailPanel_002");
+			if (self.get_role_id(id) != null)
 			{
-				text2 = Config.get_t_script_str("DetailPanel_005");
+				num_text = Config.get_t_script_str("DetailPanel_005");
 			}
 			else
 			{
-				text2 = Config.get_t_script_str("DetailPanel_006");
+				num_text = Config.get_t_script_str("DetailPanel_006");
 			}
 		}
-		else if (num == 6)
+		else if (type == (int)landaren.reward_type.TOUKUANG)
 		{
-			if (self.has_toukuang(num2))
+			if (self.has_toukuang(id))
 			{
-				text2 = Config.get_t_script_str("DetailPanel_005");
+				num_text = Config.get_t_script_str("DetailPanel_005");
 			}
 			else
 			{
-				text2 = Config.get_t_script_str("DetailPanel_006");
+				num_text = Config.get_t_script_str("DetailPanel_006");
 			}
-			text = Config.get_t_script_str("DetailPanel_007");
+			type_text = Config.get_t_script_str("DetailPanel_007");
 		}
-		else if (num == 7)
+		else if (type == (int)landaren.reward_type.FASHION)
 		{
-			if (self.has_fashion(num2))
+			if (self.has_fashion(id))
 			{
-				text2 = Config.get_t_script_str("DetailPanel_005");
+				num_text = Config.get_t_script_str("DetailPanel_005");
 			}
 			else
 			{
-				text2 = Config.get_t_script_str("DetailPanel_006");
+				num_text = Config.get_t_script_str("DetailPanel_006");
 			}
 			if (t_reward.type == 1)
 			{
-				text = Config.get_t_script_str("DetailPanel_008");
+				type_text = Config.get_t_script_str("DetailPanel_008");
 			}
 			else if (t_reward.type == 2)
 			{
-				text = Config.get_t_script_str("DetailPanel_009");
+				type_text = Config.get_t_script_str("DetailPanel_009");
 			}
 			else if (t_reward.type == 3)
 			{
-				text = Config.get_t_script_str("DetailPanel_010");
+				type_text = Config.get_t_script_str("DetailPanel_010");
 			}
 		}
 		IconPanel.Instance.ModifyIcon(this.item_icon_, t_reward.icon, new int?(t_reward.color));
-		this.type_label_.text = text;
-		this.num_label_.text = text2;
+		this.type_label_.text = type_text;
+		this.num_label_.text = num_text;
 		this.name_label_.text = t_reward.name;
 		IconPanel.InitQualityLabel(this.name_label_, t_reward.color % 10);
 		this.desc_label_.text = t_reward.desc;
@@ -137,21 +137,21 @@ public override void OnParam(params object[] parm)
 	}
 	this.normal_obj_.SetActive(false);
 	this.exp_obj_.SetActive(true);
-	if (num == 11)
+	if (type == 11)
 	{
-		t_talent t_talent = Config.get_t_talent(num2);
-		int num3 = 0;
+		t_talent t_talent = Config.get_t_talent(id);
+		int param = 0;
 		if (t_talent.id == 3)
 		{
-			num3 = t_talent.param3 / 100;
+			param = t_talent.param3 / 100;
 		}
 		else
 		{
-			num3 = t_talent.param3;
+			param = t_talent.param3;
 		}
 		this.exp_icon_.spriteName = t_talent.icon;
 		this.exp_name_.text = TimeUtil.gsub(t_talent.desc1, "{N1}", 1);
-		this.exp_desc_.text = TimeUtil.gsub(t_talent.desc2, "{N2}", num3);
+		this.exp_desc_.text = TimeUtil.gsub(t_talent.desc2, "{N2}", param);
 	}
 }
 
