@@ -37,8 +37,8 @@ namespace SHOOTER
             //第一部分：购买窗口
             Transform num_add  = buy_panel_.Find("add_btn");
             Transform num_del  = buy_panel_.Find("del_btn");
-            Transform num1_del = buy_panel_.Find("add_ten_btn");
-            Transform num1_add = buy_panel_.Find("del_ten_btn");
+            Transform add_ten_btn = buy_panel_.Find("add_ten_btn");
+            Transform del_ten_btn = buy_panel_.Find("del_ten_btn");
             Transform ok_btn   = buy_panel_.Find("ok_btn");
             Transform no_btn   = buy_panel_.Find("no_btn");
 
@@ -58,8 +58,8 @@ namespace SHOOTER
             //第一部分：购买窗口
             lua_script.AddButtonEvent(num_add.gameObject, "click", Click);
             lua_script.AddButtonEvent(num_del.gameObject, "click", Click);
-            lua_script.AddButtonEvent(num1_del.gameObject, "click", Click);
-            lua_script.AddButtonEvent(num1_add.gameObject, "click", Click);
+            lua_script.AddButtonEvent(add_ten_btn.gameObject, "click", Click);
+            lua_script.AddButtonEvent(del_ten_btn.gameObject, "click", Click);
             lua_script.AddButtonEvent(ok_btn.gameObject, "click", Click);
             lua_script.AddButtonEvent(no_btn.gameObject, "click", Click);
 
@@ -110,11 +110,11 @@ namespace SHOOTER
             buy_func_ = param.Length > 2 ? (Action)param[2] : null;
             buy_item_num_ = 1;
             tdic_shop shop_item_info = Config.get_t_shop(buy_item_id_);
-            if (shop_item_info.item_type == 7)
+            if (shop_item_info.item_type == (int)landaren.reward_type.FASHION)
             {
                 InitExchangePanel();
             }
-            else if (shop_item_info.item_type == 3)
+            else if (shop_item_info.item_type == (int)landaren.reward_type.ROLE)
             {
                 max_num = 1;
                 InitBuyPanel();
@@ -149,14 +149,14 @@ namespace SHOOTER
             UISprite pice_sprite = buy_panel_.Find("infor_panel/item_price/icon").GetComponent<UISprite>();
             UISprite pay_sprite = buy_panel_.Find("buy_price").GetComponent<UISprite>();
 
-            tdic_resource pay_name = Config.get_t_resource(shop_item_info.past_type);
-            pice_sprite.spriteName = pay_name.small_icon;
-            pay_sprite.spriteName = pay_name.small_icon;
+            tdic_resource pay_resource = Config.get_t_resource(shop_item_info.past_type);
+            pice_sprite.spriteName = pay_resource.small_icon;
+            pay_sprite.spriteName = pay_resource.small_icon;
 
             name_label.text = item_info.name;
             IconPanel.InitQualityLabel(name_label, item_info.color % 10);
 
-            pice_label.text = self.font_color[pay_name.color] + shop_item_info.price.ToString();
+            pice_label.text = self.font_color[pay_resource.color] + shop_item_info.price.ToString();
 
             digit_label.text = crrrent_num.ToString();
 
@@ -178,7 +178,7 @@ namespace SHOOTER
             UILabel cost_label = exchange_panel_.Find("cost").GetComponent<UILabel>();
             UILabel desc_label = exchange_panel_.Find("desc").GetComponent<UILabel>();
             Transform icon_trans = exchange_panel_.Find("icon");
-            tdic_resource pay_name = Config.get_t_resource(shop_item_info.past_type);
+            tdic_resource pay_resource = Config.get_t_resource(shop_item_info.past_type);
 
             if(item_info.type == 1)//头像
             {
@@ -204,7 +204,7 @@ namespace SHOOTER
             name_label.text = item_info.name;
             IconPanel.InitQualityLabel(name_label, item_info.color % 10);
 
-            cost_label.text = self.font_color[1] + shop_item_info.price.ToString() + " " + pay_name.name;
+            cost_label.text = self.font_color[1] + shop_item_info.price.ToString() + " " + pay_resource.name;
             //如果这个已经拥有 兑换按钮
             if (self.has_fashion(shop_item_info.value1))
             {
@@ -360,9 +360,9 @@ namespace SHOOTER
         public void Refresh()
         {
             tdic_shop shop_item_info = Config.get_t_shop(buy_item_id_);
-            tdic_resource use_type = Config.get_t_resource(shop_item_info.past_type);
+            tdic_resource pay_resource = Config.get_t_resource(shop_item_info.past_type);
             num_label_.text = buy_item_num_.ToString() + "/" + max_num.ToString();
-            price_label_.text = self.font_color[use_type.color] + (buy_item_num_ * shop_item_info.price).ToString();
+            price_label_.text = self.font_color[pay_resource.color] + (buy_item_num_ * shop_item_info.price).ToString();
         }
 
         public void SMSG_ITEM_BUY(s_net_message message)
