@@ -83,9 +83,9 @@ namespace SHOOTER
         private void InitNftData()
         {
             cmsg_get_nft_reward_list msg = new cmsg_get_nft_reward_list();
-            List<int> members = new List<int>();
-            members.Add((int)opclient_t.SMSG_GET_NFT_DAILY_REWARD_LIST);
-            GameTcp.Send(opclient_t.CMSG_GET_NFT_DAILY_REWARD_LIST, msg, members);
+            List<int> smsgs = new List<int>();
+            smsgs.Add((int)opclient_t.SMSG_GET_NFT_DAILY_REWARD_LIST);
+            GameTcp.Send(opclient_t.CMSG_GET_NFT_DAILY_REWARD_LIST, msg, smsgs);
         }
         
         /// <summary>
@@ -94,9 +94,9 @@ namespace SHOOTER
         private void GetNftReward()
         {
             cmsg_get_nft_reward msg = new cmsg_get_nft_reward();
-            List<int> members = new List<int>();
-            members.Add((int)opclient_t.SMSG_GET_NFT_DAILY_REWARD);
-            GameTcp.Send(opclient_t.CMSG_GET_NFT_DAILY_REWARD, msg, members);
+            List<int> smsgs = new List<int>();
+            smsgs.Add((int)opclient_t.SMSG_GET_NFT_DAILY_REWARD);
+            GameTcp.Send(opclient_t.CMSG_GET_NFT_DAILY_REWARD, msg, smsgs);
         }
 
         /// <summary>
@@ -181,8 +181,8 @@ namespace SHOOTER
             
             List<Rds> rds_list = new List<Rds>();
             Rds coin = new Rds();//金币
-            coin.type = 1;
-            coin.value1 = 10;
+            coin.type = (int)landaren.reward_type.RESOURCE;
+            coin.value1 = (int)landaren.resource_type.AMCP;
             Debug.LogError("msg.reward:" + msg.reward);
             coin.value2 = msg.reward;
             rds_list.Add(coin);
