@@ -223,7 +223,7 @@ namespace SHOOTER
                         visible = false;
                     }
                 }
-                if (shop_info.item_type == 3)
+                if (shop_info.item_type == (int)landaren.reward_type.ROLE)
                 {
                     if (self.get_role_id(shop_info.value1) != null)
                     {
@@ -263,7 +263,7 @@ namespace SHOOTER
                         visible = false;
                     }
                 }
-                if (shop_info.item_type == 3)
+                if (shop_info.item_type == (int)landaren.reward_type.ROLE)
                 {
                     if (self.get_role_id(shop_info.value1) != null)
                     {
@@ -281,7 +281,7 @@ namespace SHOOTER
                     }
                     GameObject item = LuaHelper.Instantiate(res_need.gameObject);
                     item.transform.parent = shop_view_.transform;
-                    item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.FloorToInt((float)count / shop_x_line) * shop_space_y_), 0) + shop_pos;
+                    item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.FloorToInt(count / shop_x_line) * shop_space_y_), 0) + shop_pos;
                     item.transform.localScale = Vector3.one;
                     UILabel item_name = item.transform.Find("name").GetComponent<UILabel>();
                     UISprite currency = item.transform.Find("price_icon").GetComponent<UISprite>();
@@ -335,7 +335,7 @@ namespace SHOOTER
                     count++;
                 }
             }
-            view_max = Mathf.FloorToInt((float)(count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
+            view_max = Mathf.FloorToInt((count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
             OnDragFinished();
         }
 
@@ -353,7 +353,7 @@ namespace SHOOTER
             {
                 GameObject item = LuaHelper.Instantiate(recharge_res_.gameObject);
                 item.transform.parent = shop_view_.transform;
-                item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.FloorToInt((float)count / shop_x_line) * shop_space_y_), 0) + shop_pos;
+                item.transform.localPosition = new Vector3(count % shop_x_line * shop_space_x_, -(Mathf.FloorToInt(count / shop_x_line) * shop_space_y_), 0) + shop_pos;
                 item.transform.localScale = Vector3.one;
                 UILabel item_name = item.transform.Find("name").GetComponent<UILabel>();
                 UILabel price = item.transform.Find("price").GetComponent<UILabel>();
@@ -386,7 +386,7 @@ namespace SHOOTER
                 item.SetActive(true);
                 count++;
             }
-            view_max = Mathf.FloorToInt((float)(count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
+            view_max = Mathf.FloorToInt((count - 1) / shop_x_line) * shop_space_y_ + shop_height + 20;
             OnDragFinished();
         }
 
@@ -418,9 +418,9 @@ namespace SHOOTER
             }
             currency.spriteName = curency_info.small_icon;
             price.text = shop_info.price.ToString();
-            UILabel time = chest_panel_.Find("time").GetComponent<UILabel>();
+            UILabel time_label = chest_panel_.Find("time").GetComponent<UILabel>();
             ulong week_time = self.player.last_week_time + (ulong)604800000 - ulong.Parse(LuaHelper.GetTimerManager().now_string());
-            time.text = Config.get_t_script_str("ShopPanel_007") + " " + TimeUtil.count_time_day(week_time, 1);
+            time_label.text = Config.get_t_script_str("ShopPanel_007") + " " + TimeUtil.count_time_day(week_time, 1);
 
             if (self.player.duobao_num < 10)
             {
@@ -462,27 +462,27 @@ namespace SHOOTER
                 chest.transform.localPosition = pos;
                 tdic_reward reward_info = Config.get_t_reward(self.chest_rewards[i-1].type, self.chest_rewards[i - 1].value1);
 
-                UISprite icon_gameobject = chest.transform.Find("icon").GetComponent<UISprite>();
-                UILabel num = chest.transform.Find("num").GetComponent<UILabel>();
+                UISprite icon_sprite = chest.transform.Find("icon").GetComponent<UISprite>();
+                UILabel num_label = chest.transform.Find("num").GetComponent<UILabel>();
                 UILabel reward_name = chest.transform.Find("name").GetComponent<UILabel>();
-                num.text = "";
+                num_label.text = "";
                 if (self.chest_rewards[i - 1].value2 > 0)
                 {
-                    num.text = "x" + self.chest_rewards[i - 1].value2.ToString();
+                    num_label.text = "x" + self.chest_rewards[i - 1].value2.ToString();
                 }
 
-                if (self.chest_rewards[i - 1].type != 7)
+                if (self.chest_rewards[i - 1].type != (int)landaren.reward_type.FASHION)
                 {
                     chest.transform.GetComponent<UISprite>().spriteName = "xyzpdb_01";
                 }
                 reward_name.text = reward_info.name;
 
-                icon_gameobject.atlas = IconPanel.Instance.GetAltas(reward_info.icon);
-                icon_gameobject.spriteName = reward_info.icon;
+                icon_sprite.atlas = IconPanel.Instance.GetAltas(reward_info.icon);
+                icon_sprite.spriteName = reward_info.icon;
                 IconPanel.InitQualityLabel(reward_name, reward_info.color);
-                IconPanel.InitQualityLabel(num, reward_info.color);
-                icon_gameobject.gameObject.name = self.chest_rewards[i-1].type.ToString() + "+" + self.chest_rewards[i - 1].value1.ToString();
-                lua_script_.AddButtonEvent(icon_gameobject.gameObject, "click", CheckItem);
+                IconPanel.InitQualityLabel(num_label, reward_info.color);
+                icon_sprite.gameObject.name = self.chest_rewards[i-1].type.ToString() + "+" + self.chest_rewards[i - 1].value1.ToString();
+                lua_script_.AddButtonEvent(icon_sprite.gameObject, "click", CheckItem);
                 chest_list.Add(chest.transform);
                 chest.SetActive(true);
             }
@@ -743,12 +743,12 @@ namespace SHOOTER
         {
             int item_id = int.Parse(obj.name);
             tdic_shop shop_info = Config.get_t_shop(item_id);
-            if(shop_info.item_type == 7)
+            if(shop_info.item_type == (int)landaren.reward_type.FASHION)
             {
                 //购买时装
                 GUIRoot.ShowGUI<BuyPanel>("BuyPanel", item_id, null, new Action(() => { RefreshCurrentEffectInfo(); }));
             }
-            else if(shop_info.item_type == 3)
+            else if(shop_info.item_type == (int)landaren.reward_type.ROLE)
             {
                 GUIRoot.ShowGUI<BuyPanel>("BuyPanel", item_id, new List<string>() { "ShopPanel", "BackPanel" }, new Action(() => { RefreshRoleList(); }));
             }
@@ -760,8 +760,7 @@ namespace SHOOTER
 
         public void CheckItem(GameObject obj)
         {
-            string recharge_str = obj.name;
-            GUIRoot.ShowGUI<DetailPanel>("DetailPanel", recharge_str);
+            GUIRoot.ShowGUI<DetailPanel>("DetailPanel", obj.name);
         }
 
         public void Recharge(GameObject obj)
@@ -861,11 +860,11 @@ namespace SHOOTER
             tdic_shop shop_info = Config.get_t_shop(5001);
             self.add_resource(shop_info.past_type, -(shop_info.price));
             Rds reward = self.chest_rewards[msg.id - 1];
-            if (reward.type == 7 && self.has_fashion(reward.value1))
+            if (reward.type == (int)landaren.reward_type.FASHION && self.has_fashion(reward.value1))
             {
                 Rds temp_reward = new Rds();
-                temp_reward.type = 1;
-                temp_reward.value1 = 4;
+                temp_reward.type = (int)landaren.reward_type.RESOURCE;
+                temp_reward.value1 = (int)landaren.resource_type.SNOW;
                 temp_reward.value2 = Config.get_t_fashion(reward.value1).buchang;
                 temp_reward.value3 = 0;
                 roll_rewards.Add(temp_reward);
