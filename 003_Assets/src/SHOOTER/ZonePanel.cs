@@ -117,11 +117,11 @@ namespace SHOOTER
             signature_input_ = home_panel_.Find("self_panel/signature").GetComponent<UIInput>();
             for (int i = 0; i < transform.Find("left_panel").childCount;i++)
             {
-                GameObject temp = transform.Find("left_panel").GetChild(i).gameObject;
-                if (temp.name != "bg")
+                GameObject page_btn = transform.Find("left_panel").GetChild(i).gameObject;
+                if (page_btn.name != "bg")
                 {
-                    this.page_btn_.Add(temp);
-                    this.lua_script_.AddButtonEvent(temp, "click", Click);
+                    this.page_btn_.Add(page_btn);
+                    this.lua_script_.AddButtonEvent(page_btn, "click", Click);
                 }
             }
 
@@ -335,11 +335,11 @@ namespace SHOOTER
             {
                 for (int i = 0; i < expInfo.level_add.Count; i++)
                 {
-                    var tt = Config.get_t_acc_add(expInfo.level_add[i].type,expInfo.level_add[i].param1);
-                    if (tt != null)
+                    var acc_add = Config.get_t_acc_add(expInfo.level_add[i].type,expInfo.level_add[i].param1);
+                    if (acc_add != null)
                     {
-						string xxx = TimeUtil.gsub(tt.desc, "{N1}", expInfo.level_add[i].param3);//"文本描述1{N1}文本描述2";
-                        level_add_info += xxx;
+						string add_desc = TimeUtil.gsub(acc_add.desc, "{N1}", expInfo.level_add[i].param3);//"文本描述1{N1}文本描述2";
+                        level_add_info += add_desc;
                         if (i < expInfo.level_add.Count) level_add_info += "\n";
                     }
 
@@ -472,7 +472,7 @@ namespace SHOOTER
                     {
                         score_str += "\n";
                         score_str += self.getNumRate(battle_result.winlose);
-                        score_str +=Config.get_t_resource(10).name;
+                        score_str +=Config.get_t_resource((int)resource_type.AMCP).name;
                     }
                     SetText(score, score_str);
                 }
@@ -834,19 +834,19 @@ namespace SHOOTER
 
         }
 
-        public void LoadRegion(GameObject obj_1)
+        public void LoadRegion(GameObject obj)
         {
             if (!NavUtil.IsScrollviewEnd(country_iconItem_panel.gameObject))
                 return;
 
-            int temp1 = region_num;
+            int begin = region_num;
             if (region_num == region_list.Count)
                 return;
             if (region_num + 30 >= region_list.Count)
                 region_num = region_list.Count;
             else
                 region_num = region_num + 30;
-            for (int i = temp1; i <= region_num - 1; i++)
+            for (int i = begin; i <= region_num - 1; i++)
             {
 
                 int index_y = i / 5;
@@ -1031,20 +1031,20 @@ namespace SHOOTER
 
         public void SelectSex(GameObject obj)
         {
-            var boy1 = data_panel_.Find("sex_inf/boy/bg");
-            var girl1 = data_panel_.Find("sex_inf/girl/bg");
+            var boy = data_panel_.Find("sex_inf/boy/bg");
+            var girl = data_panel_.Find("sex_inf/girl/bg");
             
-            boy1.gameObject.SetActive(false);
-            girl1.gameObject.SetActive(false);
+            boy.gameObject.SetActive(false);
+            girl.gameObject.SetActive(false);
             if (obj.name == "boy")
             {
                 player_sex_ = 0;
-                boy1.gameObject.SetActive(true);
+                boy.gameObject.SetActive(true);
             }
             else
             {
                 player_sex_ = 1;
-                girl1.gameObject.SetActive(true);
+                girl.gameObject.SetActive(true);
             }
             
         }
@@ -1102,14 +1102,14 @@ namespace SHOOTER
         public void  SelectAchieve(GameObject obj)
         {
             // 打开具体某一成就信息界面
-            t_achievement tIndex = Config.get_t_achievement(int.Parse(obj.name));
+            t_achievement achievement = Config.get_t_achievement(int.Parse(obj.name));
             var main_panel = achieve_detail_.Find("main_panel");
-            UISprite icon_index = main_panel.Find("icon").GetComponent<UISprite>();
-            UILabel name_index = main_panel.Find("name").GetComponent<UILabel>();
-            UILabel desc_index = main_panel.Find("desc").GetComponent<UILabel>();
-            icon_index.spriteName = tIndex.icon;
-            name_index.text = tIndex.name;
-            desc_index.text = tIndex.desc;
+            UISprite icon_sprite = main_panel.Find("icon").GetComponent<UISprite>();
+            UILabel name_label = main_panel.Find("name").GetComponent<UILabel>();
+            UILabel desc_label = main_panel.Find("desc").GetComponent<UILabel>();
+            icon_sprite.spriteName = achievement.icon;
+            name_label.text = achievement.name;
+            desc_label.text = achievement.desc;
             GUIRoot.UIEffectScalePos(main_panel.gameObject);
             achieve_detail_.gameObject.SetActive(true);
         }
