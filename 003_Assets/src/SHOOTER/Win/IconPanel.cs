@@ -152,7 +152,7 @@ namespace SHOOTER
 		{
 			Instance = this;
 			lua_script_ = transform.GetComponent<LuaUIBehaviour>();
-			Transform tt;
+			Transform atlas_root;
 			icon_panel_ = transform;
 			if(icon_panel_.childCount > 0)
 			{
@@ -161,20 +161,20 @@ namespace SHOOTER
 					icon_list_[icon_panel_.GetChild(i).name] = icon_panel_.GetChild(i).gameObject;
 				}
 			}
-			tt = icon_panel_.Find("altas_root");
-			if(tt.childCount > 0)
+			atlas_root = icon_panel_.Find("altas_root");
+			if(atlas_root.childCount > 0)
 			{
-				for(int i = 0; i < tt.childCount; i++)
+				for(int i = 0; i < atlas_root.childCount; i++)
 				{
-					altas_list.Add(tt.GetChild(i).GetComponent<UISprite>().atlas);
+					altas_list.Add(atlas_root.GetChild(i).GetComponent<UISprite>().atlas);
 				}
 			}
-			tt = icon_panel_.Find("new_altas_root");
-			if(tt.childCount > 0)
+			atlas_root = icon_panel_.Find("new_altas_root");
+			if(atlas_root.childCount > 0)
 			{
-				for(int i = 0; i < tt.childCount; i++)
+				for(int i = 0; i < atlas_root.childCount; i++)
 				{
-					NewAltas_list.Add(tt.GetChild(i).GetComponent<UISprite>().atlas);
+					NewAltas_list.Add(atlas_root.GetChild(i).GetComponent<UISprite>().atlas);
 				}
 			}
 		}
@@ -214,8 +214,8 @@ namespace SHOOTER
 			}
 			if(click_parm != null)
 			{
-				var a = icon_temp.transform.Find((string)click_parm[0]);
-				lua_script_.AddButtonEvent(a.gameObject, "click", (Action<GameObject>)click_parm[1]);
+				var click_btn = icon_temp.transform.Find((string)click_parm[0]);
+				lua_script_.AddButtonEvent(click_btn.gameObject, "click", (Action<GameObject>)click_parm[1]);
 			}
 			if(num != null)
 			{
@@ -281,8 +281,8 @@ namespace SHOOTER
 			sprite.spriteName = icon_;
 			if(click_parm != null)
 			{
-				var a = icon_res.transform.Find((string)click_parm[0]);
-				lua_script_.AddButtonEvent(a.gameObject, "click", (Action<GameObject>)click_parm[1]);
+				var click_btn = icon_res.transform.Find((string)click_parm[0]);
+				lua_script_.AddButtonEvent(click_btn.gameObject, "click", (Action<GameObject>)click_parm[1]);
 			}
 			if(num != null)
 			{
@@ -455,9 +455,7 @@ namespace SHOOTER
 		//检查道具详情
 		public void CheckItem(GameObject obj)
 		{
-			string name = obj.name;
-			
-			GUIRoot.ShowGUI<DetailPanel>("DetailPanel",name);
+			GUIRoot.ShowGUI<DetailPanel>("DetailPanel",obj.name);
 		}
 		//修改图标
 		//frame为图标底框，1-3分别是蓝、紫、金，大于10时取个位使用另一套底框
