@@ -144,9 +144,9 @@ namespace SHOOTER
             }
         }
 
-        public void Share(int pt, string share_type_ = "common")
+        public void Share(int pt, string share_type = "common")
         {
-            LuaHelper.GetShareManager().Share(pt, self.share_text[share_type_]["title"], self.share_text[share_type_]["desc"], self.share_url, self.icon_url);
+            LuaHelper.GetShareManager().Share(pt, self.share_text[share_type]["title"], self.share_text[share_type]["desc"], self.share_url, self.icon_url);
         }
 
         public void ClosePanel()
