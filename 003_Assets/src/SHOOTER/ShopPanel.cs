@@ -296,11 +296,11 @@ namespace SHOOTER
                     currency.spriteName = curency_info.small_icon;
                     price.bitmapFont = yellow_font;
                     int color_id = shop_info.color;
-                    if (shop_info.past_type == 2)
+                    if (shop_info.past_type == (int)landaren.resource_type.JEWEL)
                     {
                         price.bitmapFont = purple_font;
                     }
-                    if (shop_info.past_type == 4)
+                    if (shop_info.past_type == (int)landaren.resource_type.SNOW)
                     {
                         price.bitmapFont = blue_font;
                     }
@@ -408,11 +408,11 @@ namespace SHOOTER
             UISprite currency = open_btn.Find("cost").GetComponent<UISprite>();
             UILabel price = open_btn.Find("cost/price").GetComponent<UILabel>();
             price.bitmapFont = yellow_font;
-            if (shop_info.past_type == 2)
+            if (shop_info.past_type == (int)landaren.resource_type.JEWEL)
             {
                 price.bitmapFont = purple_font;
             }
-            if (shop_info.past_type == 4)
+            if (shop_info.past_type == (int)landaren.resource_type.SNOW)
             {
                 price.bitmapFont = blue_font;
             }
@@ -835,7 +835,7 @@ namespace SHOOTER
                 }
             }
             //find space between 2 items
-            shop_space_x_ = Mathf.CeilToInt((float)(GUIRoot.width - 210 - shop_width) / (shop_x_line - 1));
+            shop_space_x_ = Mathf.CeilToInt((GUIRoot.width - 210 - shop_width) / (shop_x_line - 1));
 
             float x = -(GUIRoot.width - 210)/2 + shop_width/2 + view_offset_x;
             float y = (GUIRoot.height - 140) / 2 - shop_height / 2 + view_offset_y - 10;
