@@ -313,7 +313,7 @@ namespace SHOOTER
                 {
                     num_label.text = reward_r.value2.ToString();
                 }
-                if (reward_r.type == 1 && reward_r.value1 == 10)
+                if (reward_r.type == (int)landaren.reward_type.RESOURCE && reward_r.value1 == (int)landaren.resource_type.AMCP)
                 {
                     num_label.text = self.getNumRate((ulong)reward_r.value2);
                 }
@@ -530,7 +530,7 @@ namespace SHOOTER
                     }
                     else
                     {
-                        if (chestReward.type == 1 || chestReward.value1 == 10) //金币单独处理，加速累加
+                        if (chestReward.type == (int)landaren.reward_type.RESOURCE || chestReward.value1 == (int)landaren.resource_type.AMCP) //金币单独处理，加速累加
                         {
                             if (effect_num_start_ >= effect_num_end_)
                             {
@@ -555,7 +555,7 @@ namespace SHOOTER
 
                     if (effect_num_max_ == 0)
                     {
-                        if (chestReward.type == 1 || chestReward.value1 == 10)
+                        if (chestReward.type == (int)landaren.reward_type.RESOURCE || chestReward.value1 == (int)landaren.resource_type.AMCP)
                         {
                             num_label.text = self.getNumRate(effect_num_start_);
                         }
