@@ -573,8 +573,8 @@ namespace SHOOTER
                 case 1:
                     {
                         var val = soundSlider_.value;
-                        int showValue1 = (int)(soundSlider_.value * 100);
-                        mus_panel_.Find("sound_set/eff_volum/value_Label").GetComponent<UILabel>().text = showValue1.ToString();
+                        int showValue = (int)(soundSlider_.value * 100);
+                        mus_panel_.Find("sound_set/eff_volum/value_Label").GetComponent<UILabel>().text = showValue.ToString();
                         LuaHelper.GetSoundManager().SetVolume(1, val);
                         break;
                     }
