@@ -106,7 +106,7 @@ namespace SHOOTER
         public void csharpclose()
         {
             autoclose_ = true;
-            Battle.LanGan();
+            Battle.OnLoadPanelClosed();
         }
         void OnDestroy()
         {

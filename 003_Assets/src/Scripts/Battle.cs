@@ -63,7 +63,7 @@ namespace SHOOTER
         /// <summary>
         /// 场景加载界面已关闭.
         /// </summary>
-        public static void LanGan()
+        public static void OnLoadPanelClosed()
         {
             is_loaded = true;
         }

@@ -60,7 +60,7 @@ namespace SHOOTER
         }
 
 
-        public static void Disconnect1()
+        public static void DisconnectKicked()
         {
             self_dis_ = 2;
             Debug.LogError(" self_dis_ = 2");
@@ -71,7 +71,7 @@ namespace SHOOTER
         }
 
 
-        public static void Disconnect2()
+        public static void DisconnectUser()
         {
             self_dis_ = 3;
             Debug.LogError(" self_dis_ = 3");
@@ -82,7 +82,7 @@ namespace SHOOTER
         }
 
 
-        public static void Disconnect3()
+        public static void DisconnectServerUpdate()
         {
             self_dis_ = 4;
             Debug.LogError(" self_dis_ = 4");

@@ -295,7 +295,7 @@ namespace SHOOTER
                 else if (State.cur_state == GameState.ss_battle)
                 {
                     GameTcp.Disconnect();
-                    BattleTcp.Disconnect1();
+                    BattleTcp.DisconnectKicked();
                 }
                 else if (State.cur_state == GameState.ss_ofbattle)
                 {
