@@ -19,10 +19,9 @@ namespace SHOOTER
             www_avatar_ = new Dictionary<string, UISprite>();
             url_avatar_ = new Dictionary<string, Texture2D>();
 
-            Dictionary<int, string> senxDic = new Dictionary<int, string>();
-            senxDic.Add(1, "boy_icon");
-            senxDic.Add(2, "girl_icon");
-            sex_icon_ = senxDic; 
+            sex_icon_ = new Dictionary<int, string>();
+            sex_icon_.Add(1, "boy_icon");
+            sex_icon_.Add(2, "girl_icon");
         }
 
         public void Awake()

@@ -161,7 +161,7 @@ namespace SHOOTER
                 req.id = sell_item_id_;
                 req.num = sell_item_num_;
 
-                GameTcp.Send(opclient_t.CMSG_ITEM_SELL, req, new List<int>() { 40400 });
+                GameTcp.Send(opclient_t.CMSG_ITEM_SELL, req, new List<int>() { (int)opclient_t.SMSG_ITEM_SELL });
             }
         }
 
@@ -190,13 +190,13 @@ namespace SHOOTER
                 self.delete_item_num(sell_item_id_, sell_item_num_);
 
                 Rds rds = new Rds();
-                rds.type = 1;
+                rds.type = (int)landaren.reward_type.RESOURCE;
                 rds.value1 = item_table.sell_type;
                 rds.value2 = sell_count;
                 rds.value3 = 0;
                 self.add_reward(rds);
 
-                if(item_table.type == 1001)
+                if(item_table.type == (int)E_ITEMTYPE.E_ITEMTYPE_BOX)
                     self.add_all_type_num(240, 1);
 
                 GUIRoot.ShowGUI<GainPanel>("GainPanel", new List<Rds>() { rds });

@@ -15,7 +15,7 @@ namespace SHOOTER
         LuaUIBehaviour lua_script_;
 
                         
-        private UnityEngine.Vector3 view_softness = (UnityEngine.Vector3)new Vector2(0, 20);
+        private UnityEngine.Vector3 view_softness = new Vector2(0, 20);
 
         private GameObject role_panel_;
 
@@ -928,7 +928,7 @@ namespace SHOOTER
                     int need_gold = role_level_upper.get_gold_cost(role_temp.color);
                     if ((self.player.gold >= need_gold) && cost_num >= cure_num)
                     {
-                        self.add_resource(1, -need_gold);
+                        self.add_resource(self.RES_GOLD, -need_gold);
                         self.delete_item_num(role_temp.suipian_id, cure_num);
 
                         ShowEffect();

@@ -1214,8 +1214,8 @@ namespace SHOOTER
             else if(obj.name == "degree_reward")
             {
                 string id_str = obj.transform.parent.name;
-                int? id = int.Parse(id_str);
-                tdic_daily_reward td = Config.get_t_daily_reward((int)id);
+                int id = int.Parse(id_str);
+                tdic_daily_reward td = Config.get_t_daily_reward(id);
                 bool isGet = false;
                 for (int i = 0; i < self.player.daily_get_id.Count; i++)
                 {
@@ -1227,7 +1227,7 @@ namespace SHOOTER
                 }
                 if (!isGet && self.player.daily_point >= td.point)
                 {
-                    CMSG_DAILY_REWARD((int)id);
+                    CMSG_DAILY_REWARD(id);
                 }
                 else
                 {
@@ -1341,7 +1341,7 @@ namespace SHOOTER
             cmsg_level_reward tt = new cmsg_level_reward();
             tt.level = (int)level;
             level_reward_id = (int)level;
-            GameTcp.Send(opclient_t.CMSG_LEVEL_REWARD, tt, new List<int> { 40440 }, "");
+            GameTcp.Send(opclient_t.CMSG_LEVEL_REWARD, tt, new List<int> { (int)opclient_t.SMSG_LEVEL_REWARD }, "");
         }
 
 
@@ -1392,7 +1392,7 @@ namespace SHOOTER
             cmsg_task tt = new cmsg_task();
             tt.id = task_id;
             level_task_id = task_id;
-            GameTcp.Send(opclient_t.CMSG_TASK, tt, new List<int> { 40442 }, "");
+            GameTcp.Send(opclient_t.CMSG_TASK, tt, new List<int> { (int)opclient_t.SMSG_TASK }, "");
 
         }
 
@@ -1417,7 +1417,7 @@ namespace SHOOTER
             cmsg_daily tt = new cmsg_daily();
             tt.id = daily_task_id;
             send_daily_task_id = daily_task_id;
-            GameTcp.Send(opclient_t.CMSG_DAILY, tt, new List<int> { 40445 }, "");
+            GameTcp.Send(opclient_t.CMSG_DAILY, tt, new List<int> { (int)opclient_t.SMSG_DAILY }, "");
         }
 
         public void SMSG_DAILY(s_net_message message)
@@ -1441,7 +1441,7 @@ namespace SHOOTER
             cmsg_daily_reward tt = new cmsg_daily_reward();
             tt.id = daily_reward_id;
             send_daily_activedegree_id = daily_reward_id;
-            GameTcp.Send(opclient_t.CMSG_DAILY_REWARD, tt, new List<int> { 40446 }, "");
+            GameTcp.Send(opclient_t.CMSG_DAILY_REWARD, tt, new List<int> { (int)opclient_t.SMSG_DAILY_REWARD }, "");
         }
 
         public void SMSG_DAILY_REWARD(s_net_message message)

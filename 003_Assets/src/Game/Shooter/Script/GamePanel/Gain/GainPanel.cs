@@ -77,7 +77,7 @@ namespace SHOOTER
                     IconPanel.InitQualityLabel(name_label, reward_config.color % 10);
                     LuaHelper.GetTweenManager().Add_Tween_Scale(icon, 0.5f, new Vector3(0f, 0f, 0f), new Vector3(1f, 1f, 1f), 4, 0.6f);
                     icon.SetActive(true);
-                    if (reward_data.type == 1 && reward_data.value1 == 10) //信用点的时候
+                    if (reward_data.type == (int)landaren.reward_type.RESOURCE && reward_data.value1 == self.RES_AMCP) //信用点的时候
                     {
                         icon.transform.Find("num").GetComponent<UILabel>().text = self.getNumRate(reward_data.value2);
                     }
@@ -91,7 +91,7 @@ namespace SHOOTER
             reward_root_.GetComponent<UIGrid>().Reposition();
 
             main_panel_.Find("title").GetComponent<UIRect>().alpha = 0;
-            main_panel_.Find("title").localPosition = new Vector3(43.125f - 0f, 123f, 0f);
+            main_panel_.Find("title").localPosition = new Vector3(43.125f, 123f, 0f);
 
             LuaHelper.GetTweenManager().Add_Tween_Alpha(main_panel_.Find("title").gameObject, 0.2f, 0f, 1f, 1, 0.2f);
             LuaHelper.GetTweenManager().Add_Tween_Postion(main_panel_.Find("title").gameObject, 0.2f, new Vector3(0f, 123f, 0f), new Vector3(0f, 320f, 0f), 1, 0.4f);
