@@ -194,25 +194,25 @@ namespace SHOOTER
                     role_item.transform.localScale = Vector3.one;
                 }
 
-                GameObject temp_obj = IconPanel.Instance.GetIcon("role_res", new List<object> { "icon", (System.Action<GameObject>)((GameObject obj) =>
+                GameObject role_icon = IconPanel.Instance.GetIcon("role_res", new List<object> { "icon", (System.Action<GameObject>)((GameObject obj) =>
                 {
                     OperateRole(obj);
                 } )}, role_temp.icon, role_temp.color);
-                temp_obj.transform.parent = role_item.transform;
-                temp_obj.name = "role_icon";
-                temp_obj.transform.localPosition = new Vector3(0, 15, 0);
-                temp_obj.transform.localScale = new Vector3(1f, 1f, 1f);
-                temp_obj.SetActive(true);
+                role_icon.transform.parent = role_item.transform;
+                role_icon.name = "role_icon";
+                role_icon.transform.localPosition = new Vector3(0, 15, 0);
+                role_icon.transform.localScale = new Vector3(1f, 1f, 1f);
+                role_icon.SetActive(true);
 
                 UILabel name_label = role_item.transform.GetComponent<UILabel>();
 
                 Transform mask = role_item.transform.Find("mask");
                 Transform battle_tip = role_item.transform.Find("battle_tip");
-                UISlider temp = role_item.transform.Find("patch_slider").GetComponent<UISlider>();
-                UILabel num = role_item.transform.Find("patch_slider/Label").GetComponent<UILabel>();
+                UISlider patch_slider = role_item.transform.Find("patch_slider").GetComponent<UISlider>();
+                UILabel patch_num_label = role_item.transform.Find("patch_slider/Label").GetComponent<UILabel>();
                 Transform arrow = role_item.transform.Find("patch_slider/arrow");
                 Transform fg = role_item.transform.Find("patch_slider/fg");
-                Animator player = role_item.transform.Find("patch_slider").GetComponent<Animator>();
+                Animator patch_anim = role_item.transform.Find("patch_slider").GetComponent<Animator>();
                 UILabel tips = role_item.transform.Find("has").GetComponent<UILabel>();
 
                 int has = 0;
@@ -266,16 +266,16 @@ namespace SHOOTER
                     }
                 }
 
-                num.text = "";
+                patch_num_label.text = "";
                 if (cost_num != 0)
                 {
-                    temp.value = has / (cost_num * 1f);
-                    num.text = (has.ToString() + "/" + cost_num.ToString());
+                    patch_slider.value = has / (cost_num * 1f);
+                    patch_num_label.text = (has.ToString() + "/" + cost_num.ToString());
                 }
                 else
                 {
-                    temp.value = 1f;
-                    num.text = Config.get_t_script_str("RolePanel_001");
+                    patch_slider.value = 1f;
+                    patch_num_label.text = Config.get_t_script_str("RolePanel_001");
                 }
                 
                 if (role_temp.get_type != 0 && role == null)
@@ -306,7 +306,7 @@ namespace SHOOTER
                     }
                 }
 
-                temp_obj.transform.Find("icon").name = role_temp.id.ToString();
+                role_icon.transform.Find("icon").name = role_temp.id.ToString();
                 name_label.text = role_temp.name;
 
                 IconPanel.InitQualityLabel(name_label, role_temp.color % 10);
@@ -316,7 +316,7 @@ namespace SHOOTER
                 role_item.SetActive(true);
                 if (!can_up)
                 {
-                    player.enabled = false;
+                    patch_anim.enabled = false;
                 }
                 else
                 {
@@ -403,10 +403,10 @@ namespace SHOOTER
             {
                 t_role_buff role_buff = Config.get_t_role_buff(role_temp.gskills[i]);
 
-                string test_desc = TimeUtil.gsub(role_buff.desc, "{N1}", role_buff.param_value(color_temp));
-                test_desc = TimeUtil.gsub(test_desc, "{N2}", role_buff.param4);
+                string skill_desc = TimeUtil.gsub(role_buff.desc, "{N1}", role_buff.param_value(color_temp));
+                skill_desc = TimeUtil.gsub(skill_desc, "{N2}", role_buff.param4);
 
-                desc = desc + self.font_color[role_temp.color] + role_buff.name + "[-]" + test_desc;
+                desc = desc + self.font_color[role_temp.color] + role_buff.name + "[-]" + skill_desc;
             }
             halo_skill_label.text = desc;
 
@@ -425,10 +425,10 @@ namespace SHOOTER
                     param_2 = param_2 / 100;
                 }
 
-                string test_desc = TimeUtil.gsub(skill.desc, "{N1}", param_1);
-                test_desc = TimeUtil.gsub(test_desc, "{N2}", param_2);
+                string skill_desc = TimeUtil.gsub(skill.desc, "{N1}", param_1);
+                skill_desc = TimeUtil.gsub(skill_desc, "{N2}", param_2);
 
-                desc = desc + self.font_color[role_temp.color] + skill.name + "[-]" + test_desc;
+                desc = desc + self.font_color[role_temp.color] + skill.name + "[-]" + skill_desc;
             }          
             bat_skill_label.text = desc;
 
@@ -447,16 +447,16 @@ namespace SHOOTER
             Transform arrow = operate_panel_.Find("up_slider/arrow");
             Transform tips = operate_panel_.Find("full_tip");
             Transform fg = operate_panel_.Find("up_slider/fg");
-            UISlider temp = operate_panel_.Find("up_slider").GetComponent<UISlider>();
-            UILabel num = operate_panel_.Find("up_slider/Label").GetComponent<UILabel>();
+            UISlider up_slider = operate_panel_.Find("up_slider").GetComponent<UISlider>();
+            UILabel up_num_label = operate_panel_.Find("up_slider/Label").GetComponent<UILabel>();
             Particle2D effect = operate_panel_.Find("up_slider/effec").GetComponent<Particle2D>();
 
             arrow.GetComponent<UISprite>().spriteName = "jiantou-b";
             arrow.gameObject.SetActive(true);
             fg.GetComponent<UISprite>().spriteName = "jdt-30-blue";
             tips.gameObject.SetActive(false);
-            int cost_num = self.get_item_num(role_temp.suipian_id);
-            int cure_num = role_temp.suipian_cost;
+            int have_num = self.get_item_num(role_temp.suipian_id);
+            int need_num = role_temp.suipian_cost;
             Transform hecheng_btn = craft_panel_.Find("craft_btn");
             hecheng_btn.gameObject.SetActive(true);
             lua_script_.AddButtonEvent(hecheng_btn.gameObject, "click", HECHENG);
@@ -467,10 +467,10 @@ namespace SHOOTER
             {
                 hecheng_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("RolePanel_007");
 
-                num.text = cost_num.ToString() + "/" + cure_num.ToString();
-                temp.value = (cost_num) / (cure_num * 1f);
+                up_num_label.text = have_num.ToString() + "/" + need_num.ToString();
+                up_slider.value = (have_num) / (need_num * 1f);
 
-                if (cost_num >= cure_num)
+                if (have_num >= need_num)
                 {
                     hecheng_btn.GetComponent<UISprite>().spriteName = "b1_green";
                     can_hecheng = true;
@@ -482,20 +482,20 @@ namespace SHOOTER
             }
             else
             {
-                temp.value = (cost_num) / (cure_num * 1f);
+                up_slider.value = (have_num) / (need_num * 1f);
                 if (role_temp.get_type == 1)
                 {
                     hecheng_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("RolePanel_008");
                     if (self.player.level >= role_temp.suipian_cost)
                     {
                         can_hecheng = true;
-                        num.text = Config.get_t_script_str("RolePanel_003");
+                        up_num_label.text = Config.get_t_script_str("RolePanel_003");
                         hecheng_btn.GetComponent<UISprite>().spriteName = "b1_green";
                     }
                     else
                     {
                         hecheng_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-                        num.text = Config.Format(Config.get_t_script_str("RolePanel_002"), role_temp.suipian_cost);
+                        up_num_label.text = Config.Format(Config.get_t_script_str("RolePanel_002"), role_temp.suipian_cost);
                     }
                 }
                 else if(role_temp.get_type == 2)
@@ -503,21 +503,21 @@ namespace SHOOTER
                     hecheng_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("RolePanel_009");
 
                     hecheng_btn.GetComponent<UISprite>().spriteName = "b1_green";
-                    num.text = Config.get_t_script_str("RolePanel_004");
+                    up_num_label.text = Config.get_t_script_str("RolePanel_004");
                 }
                 else if (role_temp.get_type == 3)
                 {
                     hecheng_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("RolePanel_010");
 
                     hecheng_btn.GetComponent<UISprite>().spriteName = "b1_green";
-                    num.text = Config.get_t_script_str("RolePanel_005");
+                    up_num_label.text = Config.get_t_script_str("RolePanel_005");
                 }
                 else if (role_temp.get_type == 4)
                 {
                     hecheng_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("RolePanel_010");
 
                     hecheng_btn.GetComponent<UISprite>().spriteName = "b1_green";
-                    num.text = Config.get_t_script_str("RolePanel_006");
+                    up_num_label.text = Config.get_t_script_str("RolePanel_006");
                 }
             }
 
@@ -526,7 +526,7 @@ namespace SHOOTER
             {
                 arrow.GetComponent<UISprite>().spriteName = "jiantou-g";
                 fg.GetComponent<UISprite>().spriteName = "jdt-30-green";
-                temp.transform.GetComponent<Animator>().Play("role_up");
+                up_slider.transform.GetComponent<Animator>().Play("role_up");
                 effect.sprites.RemoveAt(0);
                 effect.sprites.Add("lizi");
 
@@ -535,7 +535,7 @@ namespace SHOOTER
             {
                 effect.sprites.RemoveAt(0);
                 effect.sprites.Add("lizi3");
-                temp.transform.GetComponent<Animator>().Play("role_normal");
+                up_slider.transform.GetComponent<Animator>().Play("role_normal");
             }
             craft_panel_.gameObject.SetActive(true);
         }
@@ -549,10 +549,10 @@ namespace SHOOTER
             Transform arrow = operate_panel_.Find("up_slider/arrow");
             Transform tips = operate_panel_.Find("full_tip");
             Transform fg = operate_panel_.Find("up_slider/fg");
-            UISlider temp = operate_panel_.Find("up_slider").GetComponent<UISlider>();
-            UILabel num = operate_panel_.Find("up_slider/Label").GetComponent<UILabel>();
+            UISlider up_slider = operate_panel_.Find("up_slider").GetComponent<UISlider>();
+            UILabel up_num_label = operate_panel_.Find("up_slider/Label").GetComponent<UILabel>();
             Particle2D effect = operate_panel_.Find("up_slider/effec").GetComponent<Particle2D>();
-            int cost_num = self.get_item_num(role_temp.suipian_id);
+            int have_num = self.get_item_num(role_temp.suipian_id);
 
             tdic_role_level role_level_upper = Config.get_t_role_level(role.level + 1);
 
@@ -565,10 +565,10 @@ namespace SHOOTER
             bool can_up = false;
             if (role_level_upper != null)
             {
-                int cure_num = role_level_upper.suipian_cost;
+                int need_num = role_level_upper.suipian_cost;
                 int need_gold = role_level_upper.get_gold_cost(role_temp.color);
 
-                if (cost_num >= cure_num)
+                if (have_num >= need_num)
                 {
                     arrow.GetComponent<UISprite>().spriteName = "jiantou-g";
                     fg.GetComponent<UISprite>().spriteName = "jdt-30-green";
@@ -578,8 +578,8 @@ namespace SHOOTER
                     }
                 }
 
-                num.text = cost_num.ToString() + "/" + cure_num.ToString();
-                temp.value = (cost_num) / (cure_num * 1f);
+                up_num_label.text = have_num.ToString() + "/" + need_num.ToString();
+                up_slider.value = (have_num) / (need_num * 1f);
 
                 Transform upgrade_btn = upgrade_panel_.Find("upgrade_btn");
                 lua_script_.AddButtonEvent(upgrade_btn.gameObject, "click", CheckDetail);
@@ -589,8 +589,8 @@ namespace SHOOTER
             {
                 arrow.gameObject.SetActive(false);
                 tips.gameObject.SetActive(true);
-                num.text = cost_num.ToString();
-                temp.value = 1f;
+                up_num_label.text = have_num.ToString();
+                up_slider.value = 1f;
             }
             
             operate_panel_.gameObject.SetActive(true);
@@ -600,13 +600,13 @@ namespace SHOOTER
                 effect.sprites.RemoveAt(0);
                 effect.sprites.Add("lizi");
                 arrow.gameObject.SetActive(true);
-                temp.transform.GetComponent<Animator>().Play("role_up");
+                up_slider.transform.GetComponent<Animator>().Play("role_up");
             }
             else
             {
                 effect.sprites.RemoveAt(0);
                 effect.sprites.Add("lizi3");
-                temp.transform.GetComponent<Animator>().Play("role_normal");
+                up_slider.transform.GetComponent<Animator>().Play("role_normal");
             }
         }
         
@@ -716,9 +716,9 @@ namespace SHOOTER
             tdic_role_level role_level_upper = Config.get_t_role_level(role.level + 1);
 
             int need_gold = role_level_upper.get_gold_cost(role_temp.color);
-            int cure_num = role_level_upper.suipian_cost;
+            int need_num = role_level_upper.suipian_cost;
 
-            if(self.get_item_num(role_temp.suipian_id) >= cure_num)
+            if(self.get_item_num(role_temp.suipian_id) >= need_num)
             {
                 hecheng_icon.spriteName = "b1_green";
             }
@@ -797,17 +797,17 @@ namespace SHOOTER
                 {
                     t_role role_temp = Config.get_t_role(role.template_id);
                     tdic_role_level role_level_upper = Config.get_t_role_level(role.level + 1);
-                    int cost_num = self.get_item_num(role_temp.suipian_id);
-                    int cure_num = role_level_upper.suipian_cost;
+                    int have_num = self.get_item_num(role_temp.suipian_id);
+                    int need_num = role_level_upper.suipian_cost;
                     int need_gold = role_level_upper.get_gold_cost(role_temp.color);
-                    if ((self.player.gold >= need_gold) && cost_num >= cure_num)
+                    if ((self.player.gold >= need_gold) && have_num >= need_num)
                     {
                         cmsg_role_levelup msg = new cmsg_role_levelup();
                         msg.role_guid = role.guid;
 
                         GameTcp.Send<cmsg_role_levelup>(opclient_t.CMSG_ROLE_LEVELUP, msg, new List<int> { (int)opclient_t.SMSG_ROLE_LEVELUP });
                     }
-                    else if (cost_num < cure_num)
+                    else if (have_num < need_num)
                     {
                         GUIRoot.ShowGUI<MessagePanel>("MessagePanel", Config.get_t_script_str("RolePanel_011"));
                     }
@@ -826,11 +826,11 @@ namespace SHOOTER
             if (panel_state == 1)
             {                
                 t_role role_temp = Config.get_t_role(cur_role_id);
-                int cost_num = self.get_item_num(role_temp.suipian_id);
-                int cure_num = role_temp.suipian_cost;
+                int have_num = self.get_item_num(role_temp.suipian_id);
+                int need_num = role_temp.suipian_cost;
                 if (role_temp.get_type == 0)
                 {
-                    if (cost_num >= cure_num)
+                    if (have_num >= need_num)
                     {
                         cmsg_role_hecheng msg = new cmsg_role_hecheng();
                         msg.role_id = role_temp.id;
@@ -923,13 +923,13 @@ namespace SHOOTER
                     t_role role_temp = Config.get_t_role(role.template_id);
 
                     tdic_role_level role_level_upper = Config.get_t_role_level(role.level);
-                    int cure_num = role_level_upper.suipian_cost;
-                    int cost_num = self.get_item_num(role_temp.suipian_id);
+                    int need_num = role_level_upper.suipian_cost;
+                    int have_num = self.get_item_num(role_temp.suipian_id);
                     int need_gold = role_level_upper.get_gold_cost(role_temp.color);
-                    if ((self.player.gold >= need_gold) && cost_num >= cure_num)
+                    if ((self.player.gold >= need_gold) && have_num >= need_num)
                     {
                         self.add_resource(self.RES_GOLD, -need_gold);
-                        self.delete_item_num(role_temp.suipian_id, cure_num);
+                        self.delete_item_num(role_temp.suipian_id, need_num);
 
                         ShowEffect();
 
@@ -956,11 +956,11 @@ namespace SHOOTER
                 self.add_role(role);
 
                 t_role role_temp = Config.get_t_role(cur_role_id);
-                int cost_num = self.get_item_num(role_temp.suipian_id);
-                int cure_num = role_temp.suipian_cost;
-                if (cost_num >= cure_num)
+                int have_num = self.get_item_num(role_temp.suipian_id);
+                int need_num = role_temp.suipian_cost;
+                if (have_num >= need_num)
                 {
-                    self.delete_item_num(role_temp.suipian_id, cure_num);
+                    self.delete_item_num(role_temp.suipian_id, need_num);
                     InitRoleInf(role_temp, role);
                     InitUpgradePanel(role_temp, role);
                     InitbattlePanel(role);
@@ -1048,7 +1048,7 @@ namespace SHOOTER
                 if (starTran.GetChild(j).GetComponent<TweenAlpha>())
                     starTran.GetChild(j).GetComponent<TweenAlpha>().enabled = false;
             }
-            GameObject go = starTran.Find("star_res").gameObject;
+            GameObject star_res = starTran.Find("star_res").gameObject;
             for (int i = 1; i <= star; i++)
             {
                 if (i <= starTran.childCount)
@@ -1062,14 +1062,14 @@ namespace SHOOTER
                 }
                 else
                 {
-                    GameObject go1 = LuaHelper.Instantiate(go);
-                    go1.transform.parent = starTran;
-                    go1.transform.localScale = Vector3.one;
-                    go1.SetActive(true);
+                    GameObject new_star = LuaHelper.Instantiate(star_res);
+                    new_star.transform.parent = starTran;
+                    new_star.transform.localScale = Vector3.one;
+                    new_star.SetActive(true);
 
                     if (isTween && i == star)
                     {
-                        go1.transform.GetComponent<TweenAlpha>().enabled = true;
+                        new_star.transform.GetComponent<TweenAlpha>().enabled = true;
                     }
                 }
             }
