@@ -254,9 +254,9 @@ namespace SHOOTER
             dT.obj.SetActive(true);
             dT.obj.name = level_id + "";
             dT.objt.parent = level_panel_;
-            float y = -275 + (level_id - 1) * 140;
+            float x = -275 + (level_id - 1) * 140;
             bobjpool.set_localScale(dT.objid, 1, 1, 1);
-            bobjpool.set_localPosition(dT.objid, y, 0, 0);
+            bobjpool.set_localPosition(dT.objid, x, 0, 0);
             Transform icon_tf = dT.obj.transform.Find("circle");
             Transform icon = dT.obj.transform.Find("icon");
             icon_tf.GetChild(0).name = level_id + "";
@@ -310,13 +310,13 @@ namespace SHOOTER
                     AppendLevelItem(i);
                 }
             }
-            float y = -275 + (pos - 1) * 140;
+            float x = -275 + (pos - 1) * 140;
             if((level_task_load_Pos - pos) * 140 < 700)
             {
-                NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, y, 1);
+                NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, x, 1);
             }
             else
-                NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, y, 0);
+                NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, x, 0);
             int preId = current_level;
             current_level = pos;
             UpdateSelectLevelIcon(preId);
@@ -392,15 +392,15 @@ namespace SHOOTER
                     icon_tf.GetComponent<UISprite>().spriteName = tr.icon;
                     icon_tf.GetChild(0).name = expt.rewards[i].type + "+" + expt.rewards[i].value1;
                     lua_script_.AddButtonEvent(icon_tf.gameObject, "click", OnClick);
-                    UILabel num = level_task_rewards_[i].Find("num").GetComponent<UILabel>();
+                    UILabel num_label = level_task_rewards_[i].Find("num").GetComponent<UILabel>();
                     if (expt.rewards[i].value2 > 1)
                     {
-                        num.text = expt.rewards[i].value2 + "";
-                        num.gameObject.SetActive(true);
+                        num_label.text = expt.rewards[i].value2 + "";
+                        num_label.gameObject.SetActive(true);
                     }
                     else
                     {
-                        num.gameObject.SetActive(false);
+                        num_label.gameObject.SetActive(false);
                     }
                 }
                 else
@@ -877,15 +877,15 @@ namespace SHOOTER
                 Transform icon_tf = child.Find("degree_reward");
                 icon_tf.GetComponent<UISprite>().spriteName = reward.icon;
                 icon_tf.GetChild(0).name = daily_degrees[i].type + "+" + daily_degrees[i].value1;
-                UILabel num = child.Find("num").GetComponent<UILabel>();
+                UILabel num_label = child.Find("num").GetComponent<UILabel>();
                 if (daily_degrees[i].value2 > 1)
                 {
-                    num.text = daily_degrees[i].value2 + "";
-                    num.gameObject.SetActive(true);
+                    num_label.text = daily_degrees[i].value2 + "";
+                    num_label.gameObject.SetActive(true);
                 }
                 else
                 {
-                    num.gameObject.SetActive(false);
+                    num_label.gameObject.SetActive(false);
                 }
 
                 lua_script_.AddButtonEvent(icon_tf.gameObject, "click", OnClick);
@@ -903,22 +903,22 @@ namespace SHOOTER
             int backgroundWidth = 966;
             for (int j = 0; j < daily_degrees.Count; j++)
             {
-                GameObject dT;
+                GameObject sign;
                 if (j < sign_res_List.Count)
                 {
-                    dT = sign_res_List[j];
+                    sign = sign_res_List[j];
                 }
                 else
                 {
-                    dT = UnityEngine.Object.Instantiate(sign_res_);
-                    sign_res_List.Add(dT);
+                    sign = UnityEngine.Object.Instantiate(sign_res_);
+                    sign_res_List.Add(sign);
                 }
-                dT.transform.SetParent(active_degree_sign_panel_);
-                dT.transform.Find("label").GetComponent<UILabel>().text = daily_degrees[j].point.ToString();
+                sign.transform.SetParent(active_degree_sign_panel_);
+                sign.transform.Find("label").GetComponent<UILabel>().text = daily_degrees[j].point.ToString();
                 float cellWidth = backgroundWidth * (daily_degrees[j].point / (max_point * 1.0f));
-                dT.transform.localScale = Vector3.one;
-                dT.transform.localPosition = new Vector3(cellWidth, 0, 0);
-                dT.SetActive(true);
+                sign.transform.localScale = Vector3.one;
+                sign.transform.localPosition = new Vector3(cellWidth, 0, 0);
+                sign.SetActive(true);
             }
 
             //初始化日常任务
@@ -1176,13 +1176,13 @@ namespace SHOOTER
                                 AppendLevelItem(j);
                             }
                         }
-                        float y = -275 + (i - 1) * 140;
+                        float x = -275 + (i - 1) * 140;
                         if ((level_task_load_Pos - i) * 140 < 700)
                         {
-                            NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, y, 1);
+                            NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, x, 1);
                         }
                         else
-                            NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, y, 0);
+                            NavUtil.AdjustScrollview(level_panel_.gameObject, -275, 225, x, 0);
                         int preId = current_level;
                         current_level = i;
                         UpdateSelectLevelIcon(preId);
@@ -1338,46 +1338,46 @@ namespace SHOOTER
             {
                 return;
             }
-            cmsg_level_reward tt = new cmsg_level_reward();
-            tt.level = (int)level;
+            cmsg_level_reward msg = new cmsg_level_reward();
+            msg.level = (int)level;
             level_reward_id = (int)level;
-            GameTcp.Send(opclient_t.CMSG_LEVEL_REWARD, tt, new List<int> { (int)opclient_t.SMSG_LEVEL_REWARD }, "");
+            GameTcp.Send(opclient_t.CMSG_LEVEL_REWARD, msg, new List<int> { (int)opclient_t.SMSG_LEVEL_REWARD }, "");
         }
 
 
         public void SMSG_LEVEL_REWARD(s_net_message message)
         {
-            smsg_level_reward tt = new smsg_level_reward();
+            smsg_level_reward msg = new smsg_level_reward();
             using (MemoryStream ms = new MemoryStream(message.buffer))
             {
-                tt = Serializer.Deserialize<smsg_level_reward>(ms);
+                msg = Serializer.Deserialize<smsg_level_reward>(ms);
             }
-            List<Rds> dp = self.count_reward(tt.types, tt.value1s, tt.value2s, tt.value3s);
-            for (int ii = 0; ii < dp.Count; ii++)
+            List<Rds> rewards = self.count_reward(msg.types, msg.value1s, msg.value2s, msg.value3s);
+            for (int i = 0; i < rewards.Count; i++)
             {
-                self.add_reward(dp[ii]);//发放道具奖励
+                self.add_reward(rewards[i]);//发放道具奖励
             }
-            for (int j = 0; j < tt.roles.Count; j++)
+            for (int j = 0; j < msg.roles.Count; j++)
             {
-                self.add_role(tt.roles[j]);//发放角色奖励
+                self.add_role(msg.roles[j]);//发放角色奖励
             }
 
             self.player.level_reward.Add(level_reward_id);
 
-            if (dp.Count > 0)
+            if (rewards.Count > 0)
             {
-                GUIRoot.ShowGUI<GainPanel>("GainPanel", dp);
+                GUIRoot.ShowGUI<GainPanel>("GainPanel", rewards);
             }
-            if (tt.roles.Count > 0)
+            if (msg.roles.Count > 0)
             {
-                if (dp.Count > 0)
+                if (rewards.Count > 0)
                 {
-                    GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel", tt.roles, new List<string> { "LevelTask", "BackPanel", "GainPanel" });
+                    GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel", msg.roles, new List<string> { "LevelTask", "BackPanel", "GainPanel" });
 
                 }
                 else
                 {
-                    GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel", tt.roles, new List<string> { "LevelTask", "BackPanel" });
+                    GUIRoot.ShowGUI<RoleGetPanel>("RoleGetPanel", msg.roles, new List<string> { "LevelTask", "BackPanel" });
                 }
             }
 
@@ -1389,10 +1389,10 @@ namespace SHOOTER
 
         public void CMSG_TASK(int task_id)
         {
-            cmsg_task tt = new cmsg_task();
-            tt.id = task_id;
+            cmsg_task msg = new cmsg_task();
+            msg.id = task_id;
             level_task_id = task_id;
-            GameTcp.Send(opclient_t.CMSG_TASK, tt, new List<int> { (int)opclient_t.SMSG_TASK }, "");
+            GameTcp.Send(opclient_t.CMSG_TASK, msg, new List<int> { (int)opclient_t.SMSG_TASK }, "");
 
         }
 
@@ -1401,23 +1401,23 @@ namespace SHOOTER
             self.del_task_num(level_task_id);
             self.player.task_reward.Add(level_task_id);
             t_task tt = Config.get_t_task(level_task_id);
-            List<Rds> dp = new List<Rds>();
+            List<Rds> rewards = new List<Rds>();
             for (int i = 0; i < tt.rewards.Count; i++)
             {
                 self.add_reward(tt.rewards[i]);//发放道具奖励
-                dp.Add(tt.rewards[i]);
+                rewards.Add(tt.rewards[i]);
             }
-            GUIRoot.ShowGUI<GainPanel>("GainPanel", dp);
+            GUIRoot.ShowGUI<GainPanel>("GainPanel", rewards);
             UpdateSelectLevelIcon(current_level);
             RefreshLevelAddDesc();
         }
 
         public void CMSG_DAILY(int daily_task_id)
         {
-            cmsg_daily tt = new cmsg_daily();
-            tt.id = daily_task_id;
+            cmsg_daily msg = new cmsg_daily();
+            msg.id = daily_task_id;
             send_daily_task_id = daily_task_id;
-            GameTcp.Send(opclient_t.CMSG_DAILY, tt, new List<int> { (int)opclient_t.SMSG_DAILY }, "");
+            GameTcp.Send(opclient_t.CMSG_DAILY, msg, new List<int> { (int)opclient_t.SMSG_DAILY }, "");
         }
 
         public void SMSG_DAILY(s_net_message message)
@@ -1425,37 +1425,37 @@ namespace SHOOTER
             self.del_daily_num(send_daily_task_id);
             self.player.daily_reward.Add(send_daily_task_id);
             t_daily td = Config.get_t_daily(send_daily_task_id);
-            List<Rds> rdss = new List<Rds>();
+            List<Rds> rewards = new List<Rds>();
             for (int i = 0; i < td.rewards.Count; i++)
             {
                 self.add_reward(td.rewards[i]);//发放道具奖励
-                rdss.Add(td.rewards[i]);
+                rewards.Add(td.rewards[i]);
             }
 
-            GUIRoot.ShowGUI<GainPanel>("GainPanel", rdss);
+            GUIRoot.ShowGUI<GainPanel>("GainPanel", rewards);
             RefreshDailyTask();
         }
 
         public void CMSG_DAILY_REWARD(int daily_reward_id)
         {
-            cmsg_daily_reward tt = new cmsg_daily_reward();
-            tt.id = daily_reward_id;
+            cmsg_daily_reward msg = new cmsg_daily_reward();
+            msg.id = daily_reward_id;
             send_daily_activedegree_id = daily_reward_id;
-            GameTcp.Send(opclient_t.CMSG_DAILY_REWARD, tt, new List<int> { (int)opclient_t.SMSG_DAILY_REWARD }, "");
+            GameTcp.Send(opclient_t.CMSG_DAILY_REWARD, msg, new List<int> { (int)opclient_t.SMSG_DAILY_REWARD }, "");
         }
 
         public void SMSG_DAILY_REWARD(s_net_message message)
         {
             tdic_daily_reward td = Config.get_t_daily_reward(send_daily_activedegree_id);
-            List<Rds> rdss = new List<Rds>();
+            List<Rds> rewards = new List<Rds>();
             Rds rds = new Rds();
             rds.type = td.type;
             rds.value1 = td.value1;
             rds.value2 = td.value2;
             rds.value3 = td.value3;
             self.add_reward(rds);
-            rdss.Add(rds);
-            GUIRoot.ShowGUI<GainPanel>("GainPanel", rdss);
+            rewards.Add(rds);
+            GUIRoot.ShowGUI<GainPanel>("GainPanel", rewards);
 
             self.player.daily_get_id.Add(send_daily_activedegree_id);
 
