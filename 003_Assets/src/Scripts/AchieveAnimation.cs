@@ -18,7 +18,7 @@ namespace SHOOTER
         public class hall_achieve_data
         {
             public int id;
-            public UISlider sc;
+            public UISlider slider;
             public UILabel l_level_;
             public UILabel r_level_;
             public Transform arrow;
@@ -150,11 +150,11 @@ namespace SHOOTER
             animObj.transform.localScale = Vector3.one;
             animObj.transform.localPosition = new Vector3(0, 320f, 0);
 
-            GameObject btn1 = transform.Find("content/ok_btn").gameObject;
-            lua_script_.AddButtonEvent(btn1.gameObject, "click", OnClick);
+            GameObject ok_btn = transform.Find("content/ok_btn").gameObject;
+            lua_script_.AddButtonEvent(ok_btn.gameObject, "click", OnClick);
 
-            GameObject btn2 = transform.Find("content/can_btn").gameObject;
-            lua_script_.AddButtonEvent(btn2.gameObject, "click", OnClick);
+            GameObject can_btn = transform.Find("content/can_btn").gameObject;
+            lua_script_.AddButtonEvent(can_btn.gameObject, "click", OnClick);
 
             hall_achieve_obj_ = animObj;
             hall_achieve_data_ = hall_achieve_dt;
@@ -175,7 +175,7 @@ namespace SHOOTER
 
             if (hall_achieve_data_.init == false)
             {
-                hall_achieve_data_.sc = hall_achieve_obj_.transform.Find("content/slider").GetComponent<UISlider>();
+                hall_achieve_data_.slider = hall_achieve_obj_.transform.Find("content/slider").GetComponent<UISlider>();
                 hall_achieve_data_.l_level_ = hall_achieve_obj_.transform.Find("content/lb/achieve_level").GetComponent<UILabel>();
                 hall_achieve_data_.r_level_ = hall_achieve_obj_.transform.Find("content/next_level_lb").GetComponent<UILabel>();
                 hall_achieve_data_.arrow = hall_achieve_obj_.transform.Find("content/arrow");
@@ -223,9 +223,9 @@ namespace SHOOTER
 
                 hall_achieve_data_.init = true;
             }
-            UISlider sc = hall_achieve_data_.sc;
-            UILabel l_ = hall_achieve_data_.l_level_;
-            UILabel r_ = hall_achieve_data_.r_level_;
+            UISlider slider = hall_achieve_data_.slider;
+            UILabel l_level = hall_achieve_data_.l_level_;
+            UILabel r_level = hall_achieve_data_.r_level_;
             Transform arrow = hall_achieve_data_.arrow;
             int final_level = hall_achieve_data_.final_level;
             int current_point = hall_achieve_data_.current_point;
@@ -244,27 +244,27 @@ namespace SHOOTER
                 hall_achieve_data_.now_level = next_level;
                 if (hall_achieve_data_.now_level != final_level)
                 {
-                    l_.text = hall_achieve_data_.now_level.ToString();
-                    r_.text = (hall_achieve_data_.now_level + 1).ToString();
+                    l_level.text = hall_achieve_data_.now_level.ToString();
+                    r_level.text = (hall_achieve_data_.now_level + 1).ToString();
                     if (arrow.gameObject.activeSelf == false)
                     {
                         arrow.gameObject.SetActive(true);
                     }
-                    if (r_.gameObject.activeSelf == false)
+                    if (r_level.gameObject.activeSelf == false)
                     {
-                        r_.gameObject.SetActive(true);
+                        r_level.gameObject.SetActive(true);
                     }
                 }
                 else if (hall_achieve_data_.now_level == final_level)
                 {
-                    l_.text = hall_achieve_data_.now_level.ToString();
+                    l_level.text = hall_achieve_data_.now_level.ToString();
                     if (arrow.gameObject.activeSelf == true)
                     {
                         arrow.gameObject.SetActive(false);
                     }
-                    if (r_.gameObject.activeSelf == true)
+                    if (r_level.gameObject.activeSelf == true)
                     {
-                        r_.gameObject.SetActive(false);
+                        r_level.gameObject.SetActive(false);
                     }
                     if (target_value == 1)
                     {
@@ -275,7 +275,7 @@ namespace SHOOTER
             }
             else
             {
-                l_.text = hall_achieve_data_.now_level.ToString();
+                l_level.text = hall_achieve_data_.now_level.ToString();
             } 
             if (current_point < hall_achieve_data_.now_point + Config.get_t_achievement(hall_achieve_data_.achieve_id).point)
             {
@@ -285,7 +285,7 @@ namespace SHOOTER
             {
                 hall_achieve_data_.finish = true;
             }
-            sc.value = target_value;
+            slider.value = target_value;
         }
 
         public int GetCurrentAchieveLevel()

@@ -23,10 +23,10 @@ public static class GameTcp
         {
             ProtoBuf.Serializer.Serialize(stream, t);
             int length = (int)stream.Length;
-            byte[] b = new byte[length];
+            byte[] data = new byte[length];
             stream.Position = 0;
-            stream.Read(b, 0, length);
-            LuaHelper.GetNetManager().SendMessage("GameTcp", (int)opcode, b);
+            stream.Read(data, 0, length);
+            LuaHelper.GetNetManager().SendMessage("GameTcp", (int)opcode, data);
         }
     }
 
@@ -107,10 +107,10 @@ public static class GameTcp
         {
             ProtoBuf.Serializer.Serialize(stream, t);
             int length = (int)stream.Length;
-            byte[] b = new byte[length];
+            byte[] data = new byte[length];
             stream.Position = 0;
-            stream.Read(b, 0, length);
-            LuaHelper.GetNetManager().SendMessage("GameTcp", (int)opcode, b);
+            stream.Read(data, 0, length);
+            LuaHelper.GetNetManager().SendMessage("GameTcp", (int)opcode, data);
         }
     }
 
