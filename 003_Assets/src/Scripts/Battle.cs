@@ -4,7 +4,7 @@ using UnityEngine;
 namespace SHOOTER
 {
     /// <summary>
-    /// 战斗模块的入口. 保存战斗的参数和状态; 战斗场景本身(单位, 操作, 同步)尚未接入.
+    /// 战斗模块的入口. 保存战斗的参数和状态.
     /// </summary>
     public static class Battle
     {
