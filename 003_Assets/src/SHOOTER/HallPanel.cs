@@ -269,12 +269,12 @@ namespace SHOOTER
 
 			if (recharge.type == 1)
 			{
-				var reward = new Rds();
-				reward.type = 1;
-				reward.value1 = 2;
-				reward.value2 = recharge.value;
-				reward.value3 = 0;
-				rds_list.Add(reward);
+				var temp = new Rds();
+				temp.type = 1;
+				temp.value1 = 2;
+				temp.value2 = recharge.value;
+				temp.value3 = 0;
+				rds_list.Add(temp);
 			}
 			else
 			{
@@ -288,12 +288,12 @@ namespace SHOOTER
 					self.player.nian_time = (ulong)(int.Parse(timerMgr.now_string()) + 86400000 * recharge.value);
 					if (self.player.yue_time > ulong.Parse(timerMgr.now_string()))
 					{
-						var reward = new Rds();
-						reward.type = 1;
-						reward.value1 = 2;
-						reward.value2 = Mathf.CeilToInt((float)((self.player.yue_time - ulong.Parse(timerMgr.now_string())) / 8640000));
-						reward.value3 = 0;
-						rds_list.Add(reward);
+						var temp = new Rds();
+						temp.type = 1;
+						temp.value1 = 2;
+						temp.value2 = Mathf.CeilToInt((float)((self.player.yue_time - ulong.Parse(timerMgr.now_string())) / 8640000));
+						temp.value3 = 0;
+						rds_list.Add(temp);
 						self.player.yue_time = 0;
 					}
 				}
@@ -907,78 +907,78 @@ namespace SHOOTER
 		}
 
 		public void InitVipPanel () {
-			Transform year_btn = vip_panel_.Find("main_panel/vip_y_btn");
-			Transform month_btn = vip_panel_.Find("main_panel/vip_m_btn");
+			Transform vip_m_btn = vip_panel_.Find("main_panel/vip_y_btn");
+			Transform vip_y_btn = vip_panel_.Find("main_panel/vip_m_btn");
 
-			Transform year_reward = vip_panel_.Find("main_panel/vip_y/reward_root");
-			Transform month_reward = vip_panel_.Find("main_panel/vip_m/reward_root");
-			UILabel year_price = vip_panel_.Find("main_panel/vip_y/price").GetComponent<UILabel>();
-			UILabel month_price = vip_panel_.Find("main_panel/vip_m/price").GetComponent<UILabel>();
-			UILabel year_time = vip_panel_.Find("main_panel/vip_y/time").GetComponent<UILabel>();
-			UILabel month_time = vip_panel_.Find("main_panel/vip_m/time").GetComponent<UILabel>();
+			Transform vip_y_reward = vip_panel_.Find("main_panel/vip_y/reward_root");
+			Transform vip_m_reward = vip_panel_.Find("main_panel/vip_m/reward_root");
+			UILabel vip_m_price = vip_panel_.Find("main_panel/vip_y/price").GetComponent<UILabel>();
+			UILabel vip_y_price = vip_panel_.Find("main_panel/vip_m/price").GetComponent<UILabel>();
+			UILabel vip_m_time = vip_panel_.Find("main_panel/vip_y/time").GetComponent<UILabel>();
+			UILabel vip_y_time = vip_panel_.Find("main_panel/vip_m/time").GetComponent<UILabel>();
 
-			year_price.text = "$" + Config.get_t_recharge(2002).price;
-			month_price.text = "$" + Config.get_t_recharge(2001).price;
+			vip_m_price.text = "$" + Config.get_t_recharge(2002).price;
+			vip_y_price.text = "$" + Config.get_t_recharge(2001).price;
 
 			if (tonumber(self.player.yue_time) > tonumber(timerMgr.now_string()))
 			{
-				month_price.text = "";
+				vip_y_price.text = "";
 				ulong count = self.player.yue_time - ulong.Parse(timerMgr.now_string());
-				month_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
+				vip_y_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
 				if (self.player.yue_reward == 0)
 				{
-					month_btn.GetComponent<UISprite>().spriteName = "b1_green";
-					month_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
+					vip_y_btn.GetComponent<UISprite>().spriteName = "b1_green";
+					vip_y_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
 				}
 				else
 				{
-					month_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-					month_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
+					vip_y_btn.GetComponent<UISprite>().spriteName = "b1_gray";
+					vip_y_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
 				}
 			}
 			else
 			{
-				month_time.text = "";
-				month_btn.GetComponent<UISprite>().spriteName = "b1";
-				month_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_008");
+				vip_y_time.text = "";
+				vip_y_btn.GetComponent<UISprite>().spriteName = "b1";
+				vip_y_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_008");
 			}
 			if (self.player.nian_time > ulong.Parse(timerMgr.now_string()))
 			{
-				month_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-				year_price.text = "";
+				vip_y_btn.GetComponent<UISprite>().spriteName = "b1_gray";
+				vip_m_price.text = "";
 				ulong count = self.player.nian_time - ulong.Parse(timerMgr.now_string());
-				year_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
+				vip_m_time.text = Config.get_t_script_str("HallPanel_005") + TimeUtil.count_time_day(count, 1);
 				if (self.player.nian_reward == 0)
 				{
-					year_btn.GetComponent<UISprite>().spriteName = "b1_green";
-					year_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
+					vip_m_btn.GetComponent<UISprite>().spriteName = "b1_green";
+					vip_m_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_006");
 				}
 				else
 				{
-					year_btn.GetComponent<UISprite>().spriteName = "b1_gray";
-					year_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
+					vip_m_btn.GetComponent<UISprite>().spriteName = "b1_gray";
+					vip_m_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_007");
 				}
 			}
 			else
 			{
-				year_time.text = "";
-				year_btn.GetComponent<UISprite>().spriteName = "b1_yellow";
-				year_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_009");
+				vip_m_time.text = "";
+				vip_m_btn.GetComponent<UISprite>().spriteName = "b1_yellow";
+				vip_m_btn.Find("Label").GetComponent<UILabel>().text = Config.get_t_script_str("HallPanel_009");
 			}
 
-			if (year_reward.childCount >= 1)
+			if (vip_y_reward.childCount >= 1)
 			{ //子物品存在
-				for (int i = 0; i < year_reward.childCount; i++)
+				for (int i = 0; i < vip_y_reward.childCount; i++)
 				{
-					GameObject.Destroy(year_reward.GetChild(i).gameObject);
+					GameObject.Destroy(vip_y_reward.GetChild(i).gameObject);
 				}
 			}
 
-			if (month_reward.childCount >= 1)
+			if (vip_m_reward.childCount >= 1)
 			{ //子物品存在
-				for (int i = 0; i < month_reward.childCount; i++)
+				for (int i = 0; i < vip_m_reward.childCount; i++)
 				{
-					GameObject.Destroy(month_reward.GetChild(i).gameObject);
+					GameObject.Destroy(vip_m_reward.GetChild(i).gameObject);
 				}
 			}
 
@@ -991,7 +991,7 @@ namespace SHOOTER
 				GameObject icon = IconPanel.Instance.GetIcon("reward_res", null, reward.icon,
 							reward.color, nian_rewards[i].value2);
 				icon.transform.Find("icon").name = nian_rewards[i].type + "+" + reward.id; ;
-				icon.transform.parent = year_reward;
+				icon.transform.parent = vip_y_reward;
 				icon.transform.localPosition = new Vector3((i - 1) * 95, 0, 0);
 				icon.transform.localScale = Vector3.one;
 				icon.gameObject.SetActive(true);
@@ -1006,7 +1006,7 @@ namespace SHOOTER
 
 				icon.transform.Find("icon").name = yue_rewards[i].type + "+" + reward.id; ;
 
-				icon.transform.parent = month_reward;
+				icon.transform.parent = vip_m_reward;
 				icon.transform.localPosition = new Vector3((i - 1) * 95, 0, 0);
 				icon.transform.localScale = Vector3.one;
 				icon.gameObject.SetActive(true);
@@ -1014,11 +1014,11 @@ namespace SHOOTER
 
 			vip_panel_.gameObject.SetActive(true);
 
-			var role_pos = new Vector3(-33, -0.55f, -1f);
-			HallScene.Instance.AddUIRole(3005, role_pos);
+			var v = new Vector3(-33, -0.55f, -1f);
+			HallScene.Instance.AddUIRole(3005, v);
 
-			role_pos = new Vector3(-37, -0.55f, -1f);
-			HallScene.Instance.AddUIRole(3006, role_pos, new Vector3(0, 45f, 0));
+			v = new Vector3(-37, -0.55f, -1f);
+			HallScene.Instance.AddUIRole(3006, v, new Vector3(0, 45f, 0));
 		}
 
 

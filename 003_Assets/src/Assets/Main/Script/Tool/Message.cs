@@ -132,16 +132,16 @@ namespace SHOOTER
             {
                 self.player.first_recharge = 1;
             }
-            tdic_recharge recharge = Config.get_t_recharge(msg.rid);
+            tdic_recharge rt = Config.get_t_recharge(msg.rid);
 
             List<Rds> rwards = new List<Rds>();
-            if(recharge.type == 1)
+            if(rt.type == 1)
             {
                 Rds rd = new Rds()
                 {
-                   type = (int)E_REWARDTYPE.E_REWARDTYPE_RESOURCE,
-                   value1 = self.RES_JEWEL,
-                   value2 = recharge.value,
+                   type = 1,
+                   value1 = 2,
+                   value2 = rt.value,
                    value3 = 0
                 };
                 rwards.Add(rd);
@@ -149,19 +149,19 @@ namespace SHOOTER
             else
             {
                 rwards = self.count_reward(msg.types, msg.value1s, msg.value2s, msg.value3s);
-                if(recharge.type == 2)//月卡
+                if(rt.type == 2)//月卡
                 {
-                    self.player.yue_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * recharge.value);
+                    self.player.yue_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * rt.value);
                 }
                 else//年卡
                 {
-                    self.player.nian_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * recharge.value);
+                    self.player.nian_time = (ulong)(long.Parse(LuaHelper.GetTimerManager().now_string()) + 24L * 60 * 60 * 1000 * rt.value);
                     if (self.player.yue_time > ulong.Parse(LuaHelper.GetTimerManager().now_string()))
                     {
                         Rds rd = new Rds()
                         {
-                            type = (int)E_REWARDTYPE.E_REWARDTYPE_RESOURCE,
-                            value1 = self.RES_JEWEL,
+                            type = 1,
+                            value1 = 2,
                             value2 = Mathf.CeilToInt((self.player.yue_time - ulong.Parse(LuaHelper.GetTimerManager().now_string())) / 8640000),
                             value3 = 0
                         };
@@ -196,7 +196,7 @@ namespace SHOOTER
                     GUIRoot.ShowGUI<GainPanel>("GainPanel", new object[] { rwards });
             }
 
-            self.player.total_recharge += recharge.value;
+            self.player.total_recharge += rt.value;
         }
 
         public static void Update()
